@@ -1,0 +1,6 @@
+namespace JalreRia
+{
+    public class BRIRATORBase : IMsgPipe
+    {
+    }
+}
