@@ -1552,7 +1552,7 @@ namespace GameModel
                 catch (Exception e)
                 {
                     LSLog.LogError(e.Message);
-                    Debug.LogError(e.StackTrace);
+                    UnityEngine.Debug.LogError(e.StackTrace);
                 }
             }
         }
@@ -1587,7 +1587,7 @@ namespace GameModel
                 catch (Exception e)
                 {
                     LSLog.LogError(e.Message);
-                    Debug.LogError(e.StackTrace);
+                    UnityEngine.Debug.LogError(e.StackTrace);
                 }
             }
         }

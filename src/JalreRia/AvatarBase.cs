@@ -211,7 +211,7 @@ namespace JalreRia
                 material = m_listRender[i].material;
                 if (m_listRender[i] == null)
                 {
-                    Debug.LogError("DoParentAlpha no render");
+                    UnityEngine.Debug.LogError("DoParentAlpha no render");
                 }
                 else if (material.HasProperty("_Color"))
                 {

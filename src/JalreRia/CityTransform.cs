@@ -449,7 +449,7 @@ namespace JalreRia
 
                 SetPos(m_position);
 
-                game.GameMessenger.Broadcast<object, object, DgMsgID>(DgMsgID.AVT_VisualMove, LSDataHelper.LSVector2U3DVector(m_position), Parent, DgMsgID.AVT_VisualMove);
+                Global.Messenger.Broadcast<object, object, DgMsgID>(DgMsgID.AVT_VisualMove, LSDataHelper.LSVector2U3DVector(m_position), Parent, DgMsgID.AVT_VisualMove);
 
             }
         }

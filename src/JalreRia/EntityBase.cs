@@ -776,7 +776,7 @@ namespace JalreRia
             }
 
             // Child components are told to refresh their arms, because the nodes have changed.
-            ProcessMsg((int)EntityState.MSG_EVENT.MSG_UPDATEARMS,MsgDispatchDir.MSGDD_DOWN);
+            ProcessMsg((int)MSG_EVENT.MSG_UPDATEARMS,MsgDispatchDir.MSGDD_DOWN);
         }
 
         public virtual bool CreateEntity(int ID, ref ObjInfo info)
@@ -1213,7 +1213,7 @@ namespace JalreRia
             SetEntityActive(true);
             MakeBlockAttr();
             ResetAI();
-            ThrowMsg_Down((int)EntityState.MSG_EVENT.MSG_CREATELATER);
+            ThrowMsg_Down((int)MSG_EVENT.MSG_CREATELATER);
         }
 
         public void ResetAI()
@@ -2623,7 +2623,7 @@ namespace JalreRia
 
         public virtual void OnKeyDown(InputKeyDefine input)
         {
-            this.DoAndSendEventForNet<object>((int)EntityState.MSG_EVENT.MSG_ONKEYDOWN, (int)input);
+            this.DoAndSendEventForNet<object>((int)MSG_EVENT.MSG_ONKEYDOWN, (int)input);
         }
 
         public virtual void Delete()
@@ -2662,11 +2662,11 @@ namespace JalreRia
 
             if (bEnable)
             {
-                ProcessMsg((int)EntityState.MSG_EVENT.MSG_DOAI, MsgDispatchDir.MSGDD_DOWN);
+                ProcessMsg((int)MSG_EVENT.MSG_DOAI, MsgDispatchDir.MSGDD_DOWN);
             }
             else
             {
-                ProcessMsg((int)EntityState.MSG_EVENT.MSG_PAUSEAI, MsgDispatchDir.MSGDD_DOWN);
+                ProcessMsg((int)MSG_EVENT.MSG_PAUSEAI, MsgDispatchDir.MSGDD_DOWN);
             }
         }
 
@@ -2987,7 +2987,7 @@ namespace JalreRia
             {
                 if(m_nBeHitCount >= GetAttrDouble(AttrID.BE_HIT_COUNT_NUMBER))
                 {
-                    ProcessMsg((int)EntityState.MSG_EVENT.MSG_BEHIT_COUNT_PROTECT ,MsgDispatchDir.MSGDD_DOWN);
+                    ProcessMsg((int)MSG_EVENT.MSG_BEHIT_COUNT_PROTECT ,MsgDispatchDir.MSGDD_DOWN);
                     return true;
                 }
                 return false;

@@ -63,7 +63,6 @@ namespace JalreRia
             // A fresh CityGame is built on every entry; OnStateEnd destroys it and clears the
             // reference.
             WorldManager.Instance().m_CityGame = new CityGame();
-            WorldManager.Instance().m_CityGame.GameMessenger = Global.Messenger;
             sendGetTaskList();
             // The room check is asynchronous; the sub-state is only chosen in OnResHasSelfRoom, so
             // none is active until the reply arrives.

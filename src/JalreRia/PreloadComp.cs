@@ -5,7 +5,6 @@ using cs;
 using GameData;
 using GameModel;
 using AbstractVisual;
-using DgMsgID = Global.DgMsgID;
 using Framework;
 using Random = System.Random;
 

@@ -163,7 +163,7 @@ namespace JalreRia
             m_listDelete = new List<SceneAnimationUnit>();
             // Null when the parent is not a Scene.
             scene = m_Parent as Scene;
-            RegisterMsg<object[]>((int)(GameData.DgMsgID.DmiAddSceneAni), OnAddSceneAnimation);
+            RegisterMsg<object[]>((int)DgMsgID.DmiAddSceneAni, OnAddSceneAnimation);
         }
 
         // 0:资源名。 1：动画名称。  2:是否播放并控制人物移动，如果不需要则为false

@@ -4,7 +4,6 @@ using GameData;
 using System.Net.Mail;
 using DG.Tweening;
 using cs;
-using DgMsgID = Global.DgMsgID;
 using Debug = Framework.Debug;
 using Random = System.Random;
 

@@ -84,7 +84,7 @@ namespace JalreRia
                 m_uiTrans = m_objUI.transform;
             }
             else
-                Debug.LogError("SetObjUI objUI == null");
+                UnityEngine.Debug.LogError("SetObjUI objUI == null");
         }
 
         public GameObject GetUIObj()

@@ -284,7 +284,7 @@ namespace JalreRia
                     }
                     catch (Exception ex)
                     {
-                        Debug.LogError("Dns.GetHostAddresses Error=" + ex.ToString() + " ip=" + HttpServer.hCurServer.strHttpIP);
+                        UnityEngine.Debug.LogError("Dns.GetHostAddresses Error=" + ex.ToString() + " ip=" + HttpServer.hCurServer.strHttpIP);
                     }
 
                     // Set only after a response is fully processed. An error, a null response or

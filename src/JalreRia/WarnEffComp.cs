@@ -3,7 +3,6 @@ using System;
 using GameData;
 using System.Net.Mail;
 using DG.Tweening;
-using DgMsgID = Global.DgMsgID;
 using Debug = Framework.Debug;
 using Random = System.Random;
 

@@ -808,7 +808,6 @@ namespace JalreRia
             if (GuideManager == null)
             {
                 GuideManager = new LSGuideManager();
-                GuideManager.SetMessenger(Global.Messenger);
             }
             m_gameTimer = new GameTimer();
             uiEntityManager = new UICityEntityManager();

@@ -1,0 +1,7 @@
+namespace GameData
+{
+    public enum DesignationState
+    {
+        Activated = 0,
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameData
+{
+    public enum DesignationTimeType
+    {
+        Infinite = 0,
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameData
+{
+    public enum EnDiscussType
+    {
+        Type_Gold = 0,
+    }
+}

@@ -1,0 +1,6 @@
+namespace GameData
+{
+    public class RunningHeroModuleData : DataBase
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameData
+{
+    public enum SecretType
+    {
+        All = 0,
+    }
+}

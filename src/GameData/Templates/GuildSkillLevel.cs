@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace GameData
+{
+    public partial class GuildSkillLevel
+    {
+        public int nGuildLevel;
+        public int nNeedGold;
+        public string strName;
+    }
+}

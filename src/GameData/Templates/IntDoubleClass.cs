@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace GameData
+{
+    public partial class IntDoubleClass
+    {
+        public int nKey;
+        public double nValue;
+    }
+}

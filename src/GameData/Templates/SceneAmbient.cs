@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace GameData
+{
+    public partial class SceneAmbient
+    {
+        public bool is3D;
+        public string name;
+        public LSVector position;
+    }
+}

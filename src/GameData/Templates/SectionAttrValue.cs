@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace GameData
+{
+    public partial class SectionAttrValue
+    {
+        public int nSection;
+        public int nValue;
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace GameData
+{
+    public partial class WingStarTemlateData
+    {
+        public int nUpEnergy;
+        public DoubleIntClass consumeEnergy;
+    }
+}

@@ -1,0 +1,8 @@
+namespace GameData
+{
+    public enum eItemChangeSource
+    {
+        seniorRecruit = 0,
+        None,
+    }
+}

@@ -1,0 +1,9 @@
+namespace GameData
+{
+    public enum eSceneAnimType
+    {
+        PlayEffect = 0,
+        CloseAnim,
+        None,
+    }
+}

@@ -1,0 +1,7 @@
+// Listener delegates for the message id broadcasts (LSMessenger / Global.Messenger) and other callers.
+
+public delegate void Callback();
+public delegate void Callback<T>(T arg1);
+public delegate void Callback<T, U>(T arg1, U arg2);
+public delegate void Callback<T, U, V>(T arg1, U arg2, V arg3);
+public delegate void Callback<T, U, V, X>(T arg1, U arg2, V arg3, X arg4);

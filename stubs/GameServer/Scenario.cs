@@ -1,0 +1,78 @@
+// Stand-in for the game's servers: the scenario of notices the gate pushes.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace GameServer
+{
+    /// <summary>
+    /// A scenario file lists the notices the gate pushes to each client connection, one JSON
+    /// object per line (blank lines and lines starting with # are skipped):
+    /// <code>
+    /// {"after_ms": 500, "type": "protocol.S2CEnterLineNtf", "json": {"line": 1}}
+    /// {"after_request": "LoginGate", "after_ms": 0, "type": "protocol.PlayerProfile", "json": {}}
+    /// {"after_ms": 100, "type": "protocol.S2CLobbyRoomInfoNtf", "service": "C2SLobbyService", "method": "RoomInfoNtf", "json": {}}
+    /// </code>
+    /// after_ms: delay in milliseconds, counted from the connection's opening, or, with
+    /// after_request, from the first request of that method name on the connection.
+    /// type: full name of the message type; json: its fields by name (protobuf-net field names).
+    /// service, method: optional; without them the client hands the notice to every registered
+    /// notice method that takes this type.
+    /// </summary>
+    public class Scenario
+    {
+        public class Entry
+        {
+            public int afterMs;
+            public string afterRequest;
+            public string type;
+            public string service = "";
+            public string method = "";
+            /// <summary>The "json" object as text, deserialized when the notice is sent.</summary>
+            public string json = "{}";
+            public int line;
+        }
+
+        public List<Entry> entries = new List<Entry>();
+
+        public int Count
+        {
+            get { return entries.Count; }
+        }
+
+        public static Scenario Load(string path)
+        {
+            Scenario scenario = new Scenario();
+            string[] lines = File.ReadAllLines(path);
+            for (int i = 0; i < lines.Length; i++)
+            {
+                string text = lines[i].Trim();
+                if (text.Length == 0 || text.StartsWith("#"))
+                    continue;
+                using (JsonDocument doc = JsonDocument.Parse(text))
+                {
+                    JsonElement root = doc.RootElement;
+                    Entry entry = new Entry();
+                    entry.line = i + 1;
+                    JsonElement v;
+                    if (root.TryGetProperty("after_ms", out v))
+                        entry.afterMs = v.GetInt32();
+                    if (root.TryGetProperty("after_request", out v))
+                        entry.afterRequest = v.GetString();
+                    if (!root.TryGetProperty("type", out v))
+                        throw new InvalidDataException(path + ":" + (i + 1) + ": no \"type\"");
+                    entry.type = v.GetString();
+                    if (root.TryGetProperty("service", out v))
+                        entry.service = v.GetString();
+                    if (root.TryGetProperty("method", out v))
+                        entry.method = v.GetString();
+                    if (root.TryGetProperty("json", out v))
+                        entry.json = v.GetRawText();
+                    scenario.entries.Add(entry);
+                }
+            }
+            return scenario;
+        }
+    }
+}

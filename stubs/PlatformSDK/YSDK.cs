@@ -1,0 +1,8 @@
+// Stand-in for com.tencent.ysdk (Tencent YSDK Unity plugin). The game imports the namespace; its
+// sign-in and toolbar requests go through the game's own messenger, so the bridge takes no calls here.
+namespace com.tencent.ysdk
+{
+    public static class YSDKBridge
+    {
+    }
+}

@@ -1,0 +1,68 @@
+// Stand-in for the Unity player (the host): a console program that plays Unity's part and no more.
+// It makes the scene's start objects ("Main" with JalreRia.BRIRATORGameAppComp, and "UILayer/Canvas"),
+// lets the engine stand-in call Awake/Start, then runs frames until a frame count is reached or the game quits.
+//
+//   dotnet run --project stubs/Player -- [--frames N] [--fps F]
+using System;
+using System.Reflection;
+using UnityEngine;
+
+namespace Player
+{
+    public static class Program
+    {
+        public const string StartComponent = "JalreRia.BRIRATORGameAppComp";
+
+        public static int Main(string[] args)
+        {
+            int frames = 600;
+            float fps = 30f;
+            for (int i = 0; i + 1 < args.Length; i++)
+            {
+                if (args[i] == "--frames") frames = int.Parse(args[i + 1]);
+                if (args[i] == "--fps") fps = float.Parse(args[i + 1], System.Globalization.CultureInfo.InvariantCulture);
+            }
+            GameObject main = CreateScene();
+            Debug.Log(main.GetComponent(StartComponent) != null
+                ? "[Player] start object made: Main with " + StartComponent
+                : "[Player] " + StartComponent + " is not in the build yet: running frames only");
+            int ran = Run(frames, 1f / fps);
+            Debug.Log("[Player] stopped after " + ran + " frames" + (PlayerLoop.QuitRequested ? " (quit)" : ""));
+            PlayerLoop.Shutdown();
+            return 0;
+        }
+
+        /// <summary>Builds what the game's scene holds: the UI root and the Main object with the start component.</summary>
+        public static GameObject CreateScene()
+        {
+            GameObject uiLayer = new GameObject("UILayer");
+            GameObject canvas = new GameObject("Canvas");
+            canvas.transform.SetParent(uiLayer.transform, false);
+            GameObject main = new GameObject("Main");
+            Type start = FindType(StartComponent);
+            if (start != null)
+                main.AddComponent(start);
+            return main;
+        }
+
+        /// <summary>Runs frames until the count is reached or Application.Quit was called; returns the frames run.</summary>
+        public static int Run(int frames, float deltaTime)
+        {
+            int i = 0;
+            for (; i < frames && !PlayerLoop.QuitRequested; i++)
+                PlayerLoop.RunFrame(deltaTime);
+            return i;
+        }
+
+        private static Type FindType(string fullName)
+        {
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type type = assembly.GetType(fullName);
+                if (type != null)
+                    return type;
+            }
+            return Assembly.Load("Assembly-CSharp").GetType(fullName);
+        }
+    }
+}
