@@ -11,7 +11,7 @@ namespace AbstractVisual
         public bool bFollow;
         public object transFollowTarg;
         public string strFollowObj;
-        public int flowType;
+        public GameData.FlowType flowType;
         public LVector3 vecPos;
         public bool bFaceRight;
         public bool bNeedFaceRight;
@@ -341,7 +341,7 @@ namespace GameData
         public string strEffectID;
         public bool bFollow;
         public string strFollowObj;
-        public int flowType;
+        public GameData.FlowType flowType;
         public LSVector RelatePos = LSVector.Zero;
         public float fKeepTime;
         public bool bAutoSwap;

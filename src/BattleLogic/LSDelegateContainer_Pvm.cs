@@ -224,7 +224,7 @@ namespace BattleLogic
                 {
                     // On a win, breakable objects still alive that can be hit are killed too; dead
                     // ones and non-breakable templates are skipped.
-                    if (entity.Attribute.DeathORAliveFlag == eDeathORAlive.eDeathORAlive_Dead) continue;
+                    if (entity.Attribute.DeathORAliveFlag == eDeathORAlive.Dead) continue;
                     EntityTplData data = DataLayer.Instance.entityTempData.GetEntityTempByID(entity.TemplateID);
                     GameData.BrokenTplData broKenData = data as BrokenTplData;
                     if (broKenData != null)

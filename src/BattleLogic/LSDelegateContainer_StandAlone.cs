@@ -82,7 +82,7 @@ namespace BattleLogic
             // otherwise the result is still recorded and shown without it.
             if (null != game.CurCopy && null != game.CurCopy.CurScene)
             {
-                BattleLogic.AbstractVisual.LSSceneVisual pVisual = game.CurCopy.CurScene.SceneVisual;
+                AbstractVisual.LSSceneVisual pVisual = game.CurCopy.CurScene.SceneVisual;
                 if (null != pVisual)
                 {
                     if (result == LSGame.GameOverResult.RESULT_VITORY)

@@ -1,3 +1,4 @@
+using JalreRia;
 using BattleLogic;
 using UnityEngine;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using XplCommon = GameData.XplCommon;
 using AbstractVisual;
 using GameData;
 using JalreRia;

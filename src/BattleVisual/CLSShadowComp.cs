@@ -1,3 +1,4 @@
+using GameData;
 using System;
 using BattleLogic;
 using UnityEngine;

@@ -40,7 +40,8 @@ namespace GameData
         }
 
         /// <summary>
-        /// Writes the set into DataLayer's binary stream.
+        /// Adds the set to DataLayer's binary pack. The sets are read from the shipped table files,
+        /// so the entry only names the set.
         /// </summary>
         public virtual void Serialize()
         {
@@ -48,7 +49,7 @@ namespace GameData
         }
 
         /// <summary>
-        /// Writes the set alone, as "<type name>.bytes" in strDir.
+        /// Writes the set's own pack file, "&lt;type name&gt;.bytes" in strDir, naming the set.
         /// </summary>
         public virtual void SerializeSingle(string strDir)
         {

@@ -11,7 +11,7 @@ namespace GameData
     /// file system reports ready (MSG_FILESYSTEM_OK): tablemgr loads the shipped tables, then each
     /// set fills itself from them.
     /// </summary>
-    public class DataLayer : BaseLayer
+    public class DataLayer : JalreRia.BaseLayer
     {
         public static DataLayer Instance = null;
 

@@ -8,8 +8,8 @@ namespace GameData
     public class MatchInfo
     {
         public int m_nMatchId;
-        public int m_nType;
-        public int m_nSubType;
+        public MatchType m_eType;
+        public MatchSubType m_eSubType;
         public int m_nGroupId;
         public int m_nCopyId;
         public int m_nLevel;
@@ -17,8 +17,8 @@ namespace GameData
     }
 
     /// <summary>
-    /// Matchmaking entries (Match table: m_nMatchId, m_nType, m_nSubType, m_nGroupId, m_nCopyId,
-    /// m_nLevel, m_nLimitTime).
+    /// Matchmaking entries (Match table: m_nMatchId, m_eType, m_eSubType, m_nGroupId, m_nCopyId,
+    /// m_nLevel, m_nLimitTime; the types by name).
     /// </summary>
     public class MatchModuleData : DataBase
     {
@@ -43,13 +43,13 @@ namespace GameData
         public int GetTypeByMatchId(int nMatchID)
         {
             MatchInfo info = Get(nMatchID);
-            return info != null ? info.m_nType : (int)MatchType.MT_INVALID;
+            return info != null ? (int)info.m_eType : (int)MatchType.MT_INVALID;
         }
 
         public int GetSubTypeByMatchId(int nMatchID)
         {
             MatchInfo info = Get(nMatchID);
-            return info != null ? info.m_nSubType : (int)MatchSubType.MST_NONE;
+            return info != null ? (int)info.m_eSubType : (int)MatchSubType.MST_NONE;
         }
 
         public int GetMatchLimitTime(int nMatchID)
@@ -75,7 +75,7 @@ namespace GameData
         {
             foreach (MatchInfo info in m_dictMatch.Values)
             {
-                if (info.m_nCopyId == nCopyID && info.m_nType == nMatchType && (info.m_nLevel == 0 || info.m_nLevel == nLevel))
+                if (info.m_nCopyId == nCopyID && (int)info.m_eType == nMatchType && (info.m_nLevel == 0 || info.m_nLevel == nLevel))
                 {
                     return info.m_nMatchId;
                 }
@@ -91,7 +91,7 @@ namespace GameData
             int nBest = 0;
             foreach (MatchInfo info in m_dictMatch.Values)
             {
-                if (info.m_nType == nMatchType && (nBest == 0 || info.m_nMatchId < nBest))
+                if ((int)info.m_eType == nMatchType && (nBest == 0 || info.m_nMatchId < nBest))
                 {
                     nBest = info.m_nMatchId;
                 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using JalreRia;
 using Tableload;
 
 namespace GameData
@@ -120,9 +121,9 @@ namespace GameData
             return donate;
         }
 
-        public GuildAuthority GetGuildAuthorityByType(int nType)
+        public GuildAuthority GetGuildAuthorityByType(EnPositionType ePosition)
         {
-            return DataLookup.Find(m_dictAuthority, nType);
+            return DataLookup.Find(m_dictAuthority, (int)ePosition);
         }
 
         public GuildChallengeTableInfo GetGuildChallengeTable(int nID)
@@ -278,6 +279,11 @@ namespace GameData
                 return string.Format("{0:0.##}%", dReal * 100);
             }
             return string.Format("{0:0.##}", dReal);
+        }
+
+        public string GetAttrValueView(AttrID eAttr, float fValue)
+        {
+            return GetAttrValueView((int)eAttr, fValue);
         }
 
         public double GetEquipFightRatio(AttrID eAttr)
@@ -636,8 +642,9 @@ namespace GameData
     /// </summary>
     public class FiveEleTalismanData : DataBase
     {
-        public List<StrucCTblMasterWuXingLuLevel> GetTalismanLevel(int nElement)
+        public List<StrucCTblMasterWuXingLuLevel> GetTalismanLevel(FiveElements eElement)
         {
+            int nElement = (int)eElement;
             List<StrucCTblMasterWuXingLuLevel> list = new List<StrucCTblMasterWuXingLuLevel>();
             Dictionary<int, StrucCTblMasterWuXingLuLevel> rows = tablemgr.Instance.g_oTblMasterWuXingLuLevel.m_hTblMasterWuXingLuLevel;
             if (rows != null)
@@ -653,8 +660,9 @@ namespace GameData
             return list;
         }
 
-        public List<StrucCTblMasterWuXingLuStar> GetTalismanStar(int nElement)
+        public List<StrucCTblMasterWuXingLuStar> GetTalismanStar(FiveElements eElement)
         {
+            int nElement = (int)eElement;
             List<StrucCTblMasterWuXingLuStar> list = new List<StrucCTblMasterWuXingLuStar>();
             Dictionary<int, StrucCTblMasterWuXingLuStar> rows = tablemgr.Instance.g_oTblMasterWuXingLuStar.m_hTblMasterWuXingLuStar;
             if (rows != null)
@@ -741,18 +749,13 @@ namespace GameData
         {
             foreach (TryoutData data in m_dictTryout.Values)
             {
-                if (data.nOriginID == nOriginID)
+                if (data.originID == nOriginID)
                 {
                     return data;
                 }
             }
             return null;
         }
-    }
-
-    public partial class TryoutData
-    {
-        public int nOriginID;
     }
 
     /// <summary>
@@ -959,7 +962,7 @@ namespace GameData
 
     public class TreasureShowData : DataBase
     {
-        public Dictionary<int, List<ItemData>> infosDict = new Dictionary<int, List<ItemData>>();
+        public Dictionary<int, TreasureShowDataInfo> infosDict = new Dictionary<int, TreasureShowDataInfo>();
     }
 
     /// <summary>
@@ -998,6 +1001,43 @@ namespace GameData
     /// </summary>
     public class GuideNewData : DataBase
     {
+        private List<GuideSerialData> m_listSerial = new List<GuideSerialData>();
+        private List<SkillFinishTriggerData> m_listSkillFinishTrigger = new List<SkillFinishTriggerData>();
+        private Dictionary<string, List<UITriggerData>> m_dictUITrigger = new Dictionary<string, List<UITriggerData>>();
+        private Dictionary<long, List<EntityTriggerData>> m_dictEntityTrigger = new Dictionary<long, List<EntityTriggerData>>();
+
+        /// <summary>
+        /// Guide triggers fired when a skill finishes.
+        /// </summary>
+        public List<SkillFinishTriggerData> GetSkillFinishTriggerList()
+        {
+            return m_listSkillFinishTrigger;
+        }
+
+        /// <summary>
+        /// The guide triggers of a UI panel asset; null when it has none.
+        /// </summary>
+        public List<UITriggerData> GetUITriggerList(string strAssetID)
+        {
+            return DataLookup.Find(m_dictUITrigger, strAssetID);
+        }
+
+        /// <summary>
+        /// The guide triggers of an entity kind on a stage; null when there are none.
+        /// </summary>
+        public List<EntityTriggerData> GetEntityTriggerList(int nEntityType, int nStageID)
+        {
+            return DataLookup.Find(m_dictEntityTrigger, DataLookup.Key(nEntityType, nStageID));
+        }
+
+        /// <summary>
+        /// Every guide (tutorial) sequence.
+        /// </summary>
+        public List<GuideSerialData> GetSerialList()
+        {
+            return m_listSerial;
+        }
+
         /// <summary>
         /// A guide is finished once it has run its Count times.
         /// </summary>

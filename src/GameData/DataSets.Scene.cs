@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using JalreRia;
 using Tableload;
 
 namespace GameData
@@ -12,6 +13,22 @@ namespace GameData
     public partial class CitySceneMapData
     {
         public int nId;
+    }
+
+    public partial class EnterBornPos
+    {
+        public EnterBornPos()
+        {
+        }
+
+        /// <summary>
+        /// The box entities appear in when they come through a door.
+        /// </summary>
+        public EnterBornPos(float minX, float minY, float minZ, float maxX, float maxY, float maxZ)
+        {
+            enterPosMin = new LVector3(minX, minY, minZ);
+            enterPosMax = new LVector3(maxX, maxY, maxZ);
+        }
     }
 
     /// <summary>
@@ -686,14 +703,12 @@ namespace GameData
 
     public partial class sPVMParamInfo
     {
-        public void Clear()
+        /// <summary>
+        /// A new, empty parameter set.
+        /// </summary>
+        public static sPVMParamInfo Clear
         {
-            nCopyTempID = 0;
-            nGroupTempID = 0;
-            nStageTempID = 0;
-            nStageIndex = 0;
-            strName = null;
-            borthPoint = LVector3.zero;
+            get { return new sPVMParamInfo(); }
         }
     }
 
@@ -763,17 +778,17 @@ namespace GameData
         /// <summary>
         /// Camp 1 stands at player slot 1, camp 2 at player slot 2, anyone else watches.
         /// </summary>
-        public RoomPos GetPosByTypeCamp(MatchType eMatchType, int nCamp, int nRoomPos)
+        public GameModel.RoomPos GetPosByTypeCamp(MatchType eMatchType, int nCamp, int nRoomPos)
         {
             if (nCamp == 1)
             {
-                return RoomPos.RP_Player1;
+                return GameModel.RoomPos.RP_Player1;
             }
             if (nCamp == 2)
             {
-                return RoomPos.RP_Player2;
+                return GameModel.RoomPos.RP_Player2;
             }
-            return RoomPos.RP_Ob;
+            return GameModel.RoomPos.RP_Ob;
         }
     }
 }

@@ -10,6 +10,6 @@ namespace GameData
         Element_Light,
         Element_Fmin,
         ELEMENT_TYPE_INVALID,
-        ELEMENT_NONE,
+        ELEMENT_NONE = None,
     }
 }

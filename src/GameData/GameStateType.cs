@@ -2,8 +2,9 @@ namespace GameData
 {
     public enum GameStateType
     {
-        DTLOADING = 0,
-        INVALID,
+        INVALID = 0,
+        NotSet,
+        DTLOADING,
         DNLOADING,
         DTLOADING_PVM,
         World,
@@ -27,7 +28,6 @@ namespace GameData
         Loading,
         Login,
         NewMainScene,
-        NotSet,
         MainScene,
         PreEnterScene,
         EnterScene,

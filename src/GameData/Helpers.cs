@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using JalreRia;
 using System.IO;
 using System.Text;
 
@@ -291,6 +292,54 @@ namespace GameData
                 return 0;
             }
             return comboList[m_nComboIndex++];
+        }
+    }
+
+    public partial class AudioRandom
+    {
+        public List<AudioPropGroup> listGroup = new List<AudioPropGroup>();
+
+        /// <summary>
+        /// The groups the audio is picked from.
+        /// </summary>
+        public List<AudioPropGroup> GetRandomAudio()
+        {
+            return listGroup;
+        }
+    }
+
+    public partial class DynamicSkillDataByLevel
+    {
+        public int m_nSkillID;
+        public int m_nSkilllevel;
+        public MatchType m_eMatchType;
+
+        /// <summary>
+        /// The damage data of a skill at a level, taken from the skill's level data.
+        /// </summary>
+        public DynamicSkillDataByLevel(int nSkillID, MatchType eMatchType, int nBreakLevel, int nLevel)
+        {
+            m_nSkillID = nSkillID;
+            m_eMatchType = eMatchType;
+            m_nSkilllevel = nLevel;
+            SkillLevelBaseData levelData = DataLayer.Instance != null ? DataLayer.Instance.skillLevelTplata.GetSkillLevelBaseData(nSkillID, eMatchType) : null;
+            if (levelData != null)
+            {
+                m_DamageByLevel = levelData.souBaseDamage;
+            }
+        }
+
+        /// <summary>
+        /// An attribute of the skill's damage at its level; 0 when the damage does not set it.
+        /// </summary>
+        public float GetDamageAttrById(int nAttrID)
+        {
+            SectionAttrValue value;
+            if (m_DamageByLevel != null && m_DamageByLevel.dictAttr.TryGetValue(nAttrID, out value))
+            {
+                return value.fValue;
+            }
+            return 0f;
         }
     }
 }

@@ -2,7 +2,8 @@ namespace GameData
 {
     public enum InputKeyDefine
     {
-        keyUp = 0,
+        None = 0,
+        keyUp,
         keyDown,
         KeyLeft,
         keyRight,
@@ -32,7 +33,6 @@ namespace GameData
         Dodge,
         IKD_Attack,
         IKD_Skill,
-        None,
         Ultimate,
         KEY_BTN_SPACE,
         Jump,

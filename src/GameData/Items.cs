@@ -192,6 +192,16 @@ namespace GameData
         public int nItemID;
         public int nCount;
 
+        /// <summary>
+        /// The first item of a reward string.
+        /// </summary>
+        public ItemDataStruct(string strReward)
+        {
+            List<ItemDataStruct> list = ParseReward(strReward);
+            nItemID = list.Count > 0 ? list[0].nItemID : 0;
+            nCount = list.Count > 0 ? list[0].nCount : 0;
+        }
+
         public static List<ItemDataStruct> ParseReward(string strReward)
         {
             List<ItemDataStruct> list = new List<ItemDataStruct>();
@@ -247,8 +257,7 @@ namespace GameData
     /// <summary>
     /// A piece of equipment by item id.
     /// </summary>
-    public class EquipData
+    public class EquipData : ItemData
     {
-        public int m_nItemID;
     }
 }

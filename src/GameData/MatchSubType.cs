@@ -2,14 +2,14 @@ namespace GameData
 {
     public enum MatchSubType
     {
-        COMMON = 0,
+        MST_NONE = 0,
+        COMMON,
         MST_TEAM_ARENA,
         MST_NIGHT_RAID,
         MST_ELIMIT_CHALLENGE,
         MST_GUILD_ARENA,
         MatchSubType_14,
         MST_SECRET_AREA,
-        MST_NONE,
         MST_DUEL_NORMAL,
         MST_DUEL_RANK,
         MST_FRIENDLY_DUEL,
@@ -40,7 +40,6 @@ namespace GameData
         CopyPromotion,
         TSports,
         HighLevel,
-        MST_NULL,
         Pvp,
         Challenge,
         Memorial,
@@ -54,5 +53,6 @@ namespace GameData
         SanguoRobot,
         MultiPlayerArenaPod,
         TypeGuild,
+        MST_NULL = MST_NONE,
     }
 }

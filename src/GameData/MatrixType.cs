@@ -2,9 +2,8 @@ namespace GameData
 {
     public enum MatrixType
     {
-        Matrix1 = 0,
-        MT_Main,
-        MATRIX_TYPE_MAIN,
+        Main = 0,
+        Matrix1,
         POS_MATRIX_ARMY,
         EBMT_SINGLE,
         ATTACK,
@@ -12,6 +11,7 @@ namespace GameData
         NOPK,
         World,
         Friend,
-        Main,
+        MT_Main = Main,
+        MATRIX_TYPE_MAIN = Main,
     }
 }

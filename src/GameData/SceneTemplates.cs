@@ -220,15 +220,9 @@ namespace GameData
     /// <summary>
     /// An item dropped in a battle copy and picked up there.
     /// </summary>
-    public class BattleCopyItem
+    public class BattleCopyItem : ItemData
     {
-        public int m_nItemID;
-        public int m_nType;
-        public int m_nQuality;
-        public string m_strName;
-        public string m_strIcon;
         public string strDropMainAsset;
-        public int count;
         public int nPicker;
         public List<int> m_listAbilityID = new List<int>();
     }

@@ -2,8 +2,8 @@ namespace GameData
 {
     public enum eCampKind
     {
-        Campkind_Ally2 = 0,
-        None,
+        None = 0,
+        Campkind_Ally2,
         Blue,
         Watch,
         CAMP_1V1_2,

@@ -451,4 +451,21 @@ public class IMsgPipe
             m_listPipeChild.Clear();
         }
     }
+
+    #region Unity object calls that the components make without naming UnityEngine.Object
+    protected static UnityEngine.Object Instantiate(UnityEngine.Object original)
+    {
+        return UnityEngine.Object.Instantiate(original);
+    }
+
+    protected static UnityEngine.Object Instantiate(UnityEngine.Object original, UnityEngine.Vector3 position, UnityEngine.Quaternion rotation)
+    {
+        return UnityEngine.Object.Instantiate(original, position, rotation);
+    }
+
+    protected static void DestroyImmediate(UnityEngine.Object obj)
+    {
+        UnityEngine.Object.DestroyImmediate(obj);
+    }
+    #endregion
 }

@@ -1,3 +1,4 @@
+using XplCommon = GameData.XplCommon;
 using System;
 using System.Collections.Generic;
 using GameData;

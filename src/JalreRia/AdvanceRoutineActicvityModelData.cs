@@ -1,3 +1,4 @@
+using GameModel;
 using System;
 using System.Collections.Generic;
 using Global;

@@ -1,6 +1,6 @@
+using GameData;
 using Global;
 using protocol;
-using RpcNet;
 using UnityEngine;
 
 

@@ -1,3 +1,4 @@
+using GameData;
 using UnityEngine;
 
 namespace JalreRia

@@ -1,3 +1,4 @@
+using MatchType = GameData.MatchType;
 using System.Collections.Generic;
 using System;
 using UDGame;

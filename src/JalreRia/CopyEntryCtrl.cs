@@ -1937,12 +1937,12 @@ namespace JalreRia
                 HeroModel heroData = ModelLayer.Instance.heroModel;
                 if (copyID == 302)
                 {
-                    BattlePosInfo[] battlePosInfoList = heroData.GetBattleAllInfoByMatrixType(MatrixType.Main);
+                    BattlePosInfo[] battlePosInfoList = heroData.GetBattleAllInfoByMatrixType((int)MatrixType.Main);
                     gmEnterCopyHeros.Add(battlePosInfoList[0].templateId);
                 }
                 else
                 {
-                    foreach (var templateID in heroData.GetBattleAllInfoByMatrixType(MatrixType.Main))
+                    foreach (var templateID in heroData.GetBattleAllInfoByMatrixType((int)MatrixType.Main))
                     {
                         gmEnterCopyHeros.Add(templateID.templateId);
                     }

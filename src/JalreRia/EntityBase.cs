@@ -1,3 +1,4 @@
+using XplCommon = GameData.XplCommon;
 using System.Collections.Generic;
 using BattleLogic;
 using GameData;

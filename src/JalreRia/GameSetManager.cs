@@ -375,11 +375,11 @@ namespace JalreRia
             string templateID = "";
             if (entity != null)
             {
-                avatar = entity.GetAttrStr((int)AttrID.CFA_ROLE_HEAD);
+                avatar = entity.GetAttrStr(AttrID.CFA_ROLE_HEAD);
                 templateID = entity.GetAttrDouble((int)AttrID.CFA_TEMPLATE_ID).ToString();  
             }
         
-            string viplevel = playerdata.GetPlayerAttrInt((int)GameData.PlayerAttrID.VIPLevel).ToString();
+            string viplevel = playerdata.GetPlayerAttrInt(GameData.PlayerAttrID.VIPLevel).ToString();
 
             string nickname = playerdata.GetPlayerAttrString((int)GameData.PlayerAttrID.NickName);
 

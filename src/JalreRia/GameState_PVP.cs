@@ -1,3 +1,4 @@
+using GameModel;
 using UnityEngine;
 using GameData;
 using CRISupport;

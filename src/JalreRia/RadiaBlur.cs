@@ -1,3 +1,4 @@
+using XplCommon = GameData.XplCommon;
 using UnityEngine;
 using UnityEngine.Rendering;
 using GameData;

@@ -1,3 +1,4 @@
+using GameModel;
 using Framework;
 using GameData;
 using UnityEngine;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using GameData;
 using GameModel;
 using protocol;
-using protocol.Item;
 using protocol.Message;
 
 namespace JalreRia

@@ -36,6 +36,14 @@ public enum eUIImpower
 	Prompt,
 	FightUI,
 	Tip,
-	OverlayUI
+	OverlayUI,
+	PopUp,
+	Standard,
+	ExHigh,
+	SHOW,
+	HIDE,
+	FULLSCREEN,
+	FULLSCREEN_BACK,
+	DEFAULT
 }
 }

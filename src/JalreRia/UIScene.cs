@@ -34,9 +34,9 @@ namespace JalreRia
         private bool bSceneCreateOk = false;
         private bool bEntityListShowOk = false;
         private int selectIndex = 0;
-        private Action SelectOkCallBack = null;
+        private System.Action SelectOkCallBack = null;
         private List<Action<int, EUISceneType>> lstSceneOkCallBack = new List<Action<int, EUISceneType>>();
-        private List<Action> lstAllOkCallBack = new List<Action>();
+        private List<System.Action> lstAllOkCallBack = new List<System.Action>();
 
         private int randomActIndex = -1;
         private int randomActTime = 0;
@@ -83,7 +83,7 @@ namespace JalreRia
         /// CheckSceneOkCallBack runs. All-ready callbacks added after models are ready wait until
         /// the next ShowUIEntity.
         /// </summary>
-        public void SetCallBack(Action<int, EUISceneType> _SceneOkCallBack, Action _AllOkCallBack)
+        public void SetCallBack(Action<int, EUISceneType> _SceneOkCallBack, System.Action _AllOkCallBack)
         {
             lstSceneOkCallBack.Add(_SceneOkCallBack);
             lstAllOkCallBack.Add(_AllOkCallBack);
@@ -204,7 +204,7 @@ namespace JalreRia
                 {
                     if(lstAllOkCallBack.Count > 0)
                     {
-                        foreach(Action AllOkCallBack in lstAllOkCallBack)
+                        foreach(System.Action AllOkCallBack in lstAllOkCallBack)
                         {
                             if(AllOkCallBack != null)
                             {
@@ -378,7 +378,7 @@ namespace JalreRia
             return null;
         }
 
-        public void UpdateSelect(int index, Action selectOk)
+        public void UpdateSelect(int index, System.Action selectOk)
         {
             // With no units yet, the request is stored and finished later in CheckSelect. Only the
             // last request is kept.

@@ -263,9 +263,15 @@ namespace JalreRia
             LSLog.LogError(strDes + nIndexTeam);
         }
 
+        NetMsgRoute m_netMsgRoute = null;
+
         public void InitLayer()
         {
             InitDataLayer();
+
+            // Server notices reach the models through the router, so it starts with their layers.
+            m_netMsgRoute = new NetMsgRoute();
+            m_netMsgRoute.Init();
     
             InitBattleLayer();
 
@@ -1089,6 +1095,8 @@ namespace JalreRia
             Global.Messenger.RemoveListener<string, Dictionary<string, string>>(DgMsgID.ON_BUG_POINT_STEP, OnBuryPointStep);
             Global.Messenger.RemoveListener(DgMsgID.HIDE_JOY_AND_KEY_SKILL_UI, HideJoyAndKeySkillUI);
 
+            if (m_netMsgRoute != null)
+                m_netMsgRoute.OnDestory();
             DestroyLayer();
 
             if (GMManager.Instance() != null)

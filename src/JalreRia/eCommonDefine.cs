@@ -73,8 +73,22 @@ namespace JalreRia
 
         AI_Swop_WaitSwop = 42,
         AI_Swop_GotoSwop = 43,
+        AI_Locomotion_IDLE = AI_STATE_IDLE,
+        AI_Locomotion_MOVE = AI_STATE_MOVE,
+        AI_Locomotion_ATTACK = AI_STATE_ATTACK,
+        AI_Intention_PrimeBroken = AI_PlayerIntention_PrimeBroken,
+        AI_Intention_PickUpEquip = AI_PlayerIntention_PickUpEquip,
+        AI_Intention_AssitIdle = 44,
+        AI_Intention_Butt = 45,
+        AI_Intention_Dead = 46,
+        AI_Intention_Normal = 47,
+        AI_Intention_PursuitApproach = 48,
+        AI_Intention_Wait = 49,
+        E_AI_MAIN_STATE = 50,
+        AI_SWOP_MAINSTATE = 51,
+        Pit_Intention_MainState = 52,
         /// <summary>
-        /// AI_MAX follows AI_Swop_GotoSwop and so equals 44, the count of states 0 to 43. New
+        /// AI_MAX follows Pit_Intention_MainState and so equals 53, the count of states 0 to 52. New
         /// states go before it so it stays the count.
         /// </summary>
         AI_MAX                                          //AI最大数量

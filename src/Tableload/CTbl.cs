@@ -12,1631 +12,869 @@ namespace Tableload
         public abstract void Load(byte[] data);
     }
 
-    public class CTblTown : CTblBase
+    /// <summary>
+    /// A table with one row a key (the first column).
+    /// </summary>
+    public abstract class CTblSingle<T> : CTblBase where T : class, new()
     {
-        public Dictionary<int, StrucCTblTown> m_hTblTown = new Dictionary<int, StrucCTblTown>();
+        protected Dictionary<int, T> m_hTable = new Dictionary<int, T>();
 
+        /// <summary>
+        /// The row of a key, or null.
+        /// </summary>
+        public T Get(int nID)
+        {
+            T row = null;
+            if (m_hTable != null)
+            {
+                m_hTable.TryGetValue(nID, out row);
+            }
+            return row;
+        }
+
+        public override void Load(byte[] data)
+        {
+            m_hTable = TableReader.ReadTable<int, T>(data);
+        }
+    }
+
+    /// <summary>
+    /// A table with several rows a key (the first column), in file order.
+    /// </summary>
+    public abstract class CTblGroup<T> : CTblBase where T : class, new()
+    {
+        protected Dictionary<int, List<T>> m_hTable = new Dictionary<int, List<T>>();
+
+        /// <summary>
+        /// The rows of a key, or null.
+        /// </summary>
+        public List<T> Get(int nID)
+        {
+            List<T> rows = null;
+            if (m_hTable != null)
+            {
+                m_hTable.TryGetValue(nID, out rows);
+            }
+            return rows;
+        }
+
+        public override void Load(byte[] data)
+        {
+            m_hTable = TableReader.ReadGroupTable<int, T>(data);
+        }
+    }
+
+    public class CTblTown : CTblSingle<StrucCTblTown>
+    {
         public override string FileName { get { return "Town"; } }
 
-        public StrucCTblTown Get(int nID)
+        public Dictionary<int, StrucCTblTown> m_hTblTown
         {
-            StrucCTblTown row = null;
-            if (m_hTblTown != null)
-            {
-                m_hTblTown.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblTown = TableReader.ReadTable<int, StrucCTblTown>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblBuddy : CTblBase
+    public class CTblBuddy : CTblSingle<StrucCTblBuddy>
     {
-        public Dictionary<int, StrucCTblBuddy> m_hTblBuddy = new Dictionary<int, StrucCTblBuddy>();
-
         public override string FileName { get { return "Buddy"; } }
 
-        public StrucCTblBuddy Get(int nID)
+        public Dictionary<int, StrucCTblBuddy> m_hTblBuddy
         {
-            StrucCTblBuddy row = null;
-            if (m_hTblBuddy != null)
-            {
-                m_hTblBuddy.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblBuddy = TableReader.ReadTable<int, StrucCTblBuddy>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblItem : CTblBase
+    public class CTblItem : CTblSingle<StrucCTblItem>
     {
-        public Dictionary<int, StrucCTblItem> m_hTblItem = new Dictionary<int, StrucCTblItem>();
-
         public override string FileName { get { return "Item"; } }
 
-        public StrucCTblItem Get(int nID)
+        public Dictionary<int, StrucCTblItem> m_hTblItem
         {
-            StrucCTblItem row = null;
-            if (m_hTblItem != null)
-            {
-                m_hTblItem.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblItem = TableReader.ReadTable<int, StrucCTblItem>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblModel : CTblBase
+    public class CTblModel : CTblSingle<StrucCTblModel>
     {
-        public Dictionary<int, StrucCTblModel> m_hTblModel = new Dictionary<int, StrucCTblModel>();
-
         public override string FileName { get { return "Model"; } }
 
-        public StrucCTblModel Get(int nID)
+        public Dictionary<int, StrucCTblModel> m_hTblModel
         {
-            StrucCTblModel row = null;
-            if (m_hTblModel != null)
-            {
-                m_hTblModel.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblModel = TableReader.ReadTable<int, StrucCTblModel>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblJumpPoint : CTblBase
+    public class CTblJumpPoint : CTblSingle<StrucCTblJumpPoint>
     {
-        public Dictionary<int, StrucCTblJumpPoint> m_hTblJumpPoint = new Dictionary<int, StrucCTblJumpPoint>();
-
         public override string FileName { get { return "JumpPoint"; } }
 
-        public StrucCTblJumpPoint Get(int nID)
+        public Dictionary<int, StrucCTblJumpPoint> m_hTblJumpPoint
         {
-            StrucCTblJumpPoint row = null;
-            if (m_hTblJumpPoint != null)
-            {
-                m_hTblJumpPoint.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblJumpPoint = TableReader.ReadTable<int, StrucCTblJumpPoint>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblItemGet : CTblBase
+    public class CTblItemGet : CTblSingle<StrucCTblItemGet>
     {
-        public Dictionary<int, StrucCTblItemGet> m_hTblItemGet = new Dictionary<int, StrucCTblItemGet>();
-
         public override string FileName { get { return "ItemGet"; } }
 
-        public StrucCTblItemGet Get(int nID)
+        public Dictionary<int, StrucCTblItemGet> m_hTblItemGet
         {
-            StrucCTblItemGet row = null;
-            if (m_hTblItemGet != null)
-            {
-                m_hTblItemGet.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblItemGet = TableReader.ReadTable<int, StrucCTblItemGet>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblError : CTblBase
+    public class CTblError : CTblSingle<StrucCTblError>
     {
-        public Dictionary<int, StrucCTblError> m_hTblError = new Dictionary<int, StrucCTblError>();
-
         public override string FileName { get { return "Error"; } }
 
-        public StrucCTblError Get(int nID)
+        public Dictionary<int, StrucCTblError> m_hTblError
         {
-            StrucCTblError row = null;
-            if (m_hTblError != null)
-            {
-                m_hTblError.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblError = TableReader.ReadTable<int, StrucCTblError>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblAchievement : CTblBase
+    public class CTblAchievement : CTblSingle<StrucCTblAchievement>
     {
-        public Dictionary<int, StrucCTblAchievement> m_hTblAchievement = new Dictionary<int, StrucCTblAchievement>();
-
         public override string FileName { get { return "Achievement"; } }
 
-        public StrucCTblAchievement Get(int nID)
+        public Dictionary<int, StrucCTblAchievement> m_hTblAchievement
         {
-            StrucCTblAchievement row = null;
-            if (m_hTblAchievement != null)
-            {
-                m_hTblAchievement.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblAchievement = TableReader.ReadTable<int, StrucCTblAchievement>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblStore : CTblBase
+    public class CTblStore : CTblGroup<StrucCTblStore>
     {
-        public Dictionary<int, List<StrucCTblStore>> m_hTblStore = new Dictionary<int, List<StrucCTblStore>>();
-
         public override string FileName { get { return "Store"; } }
 
-        public List<StrucCTblStore> Get(int nID)
+        public Dictionary<int, List<StrucCTblStore>> m_hTblStore
         {
-            List<StrucCTblStore> rows = null;
-            if (m_hTblStore != null)
-            {
-                m_hTblStore.TryGetValue(nID, out rows);
-            }
-            return rows;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblStore = TableReader.ReadGroupTable<int, StrucCTblStore>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblMap : CTblBase
+    public class CTblMap : CTblSingle<StrucCTblMap>
     {
-        public Dictionary<int, StrucCTblMap> m_hTblMap = new Dictionary<int, StrucCTblMap>();
-
         public override string FileName { get { return "Map"; } }
 
-        public StrucCTblMap Get(int nID)
+        public Dictionary<int, StrucCTblMap> m_hTblMap
         {
-            StrucCTblMap row = null;
-            if (m_hTblMap != null)
-            {
-                m_hTblMap.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblMap = TableReader.ReadTable<int, StrucCTblMap>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblVIPWeal : CTblBase
+    public class CTblVIPWeal : CTblGroup<StrucCTblVIPWeal>
     {
-        public Dictionary<int, List<StrucCTblVIPWeal>> m_hTblVIPWeal = new Dictionary<int, List<StrucCTblVIPWeal>>();
-
         public override string FileName { get { return "VIPWeal"; } }
 
-        public List<StrucCTblVIPWeal> Get(int nID)
+        public Dictionary<int, List<StrucCTblVIPWeal>> m_hTblVIPWeal
         {
-            List<StrucCTblVIPWeal> rows = null;
-            if (m_hTblVIPWeal != null)
-            {
-                m_hTblVIPWeal.TryGetValue(nID, out rows);
-            }
-            return rows;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblVIPWeal = TableReader.ReadGroupTable<int, StrucCTblVIPWeal>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblVIPDescription : CTblBase
+    public class CTblVIPDescription : CTblGroup<StrucCTblVIPDescription>
     {
-        public Dictionary<int, List<StrucCTblVIPDescription>> m_hTblVIPDescription = new Dictionary<int, List<StrucCTblVIPDescription>>();
-
         public override string FileName { get { return "VIPDescription"; } }
 
-        public List<StrucCTblVIPDescription> Get(int nID)
+        public Dictionary<int, List<StrucCTblVIPDescription>> m_hTblVIPDescription
         {
-            List<StrucCTblVIPDescription> rows = null;
-            if (m_hTblVIPDescription != null)
-            {
-                m_hTblVIPDescription.TryGetValue(nID, out rows);
-            }
-            return rows;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblVIPDescription = TableReader.ReadGroupTable<int, StrucCTblVIPDescription>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblVIP : CTblBase
+    public class CTblVIP : CTblSingle<StrucCTblVIP>
     {
-        public Dictionary<int, StrucCTblVIP> m_hTblVIP = new Dictionary<int, StrucCTblVIP>();
-
         public override string FileName { get { return "VIP"; } }
 
-        public StrucCTblVIP Get(int nID)
+        public Dictionary<int, StrucCTblVIP> m_hTblVIP
         {
-            StrucCTblVIP row = null;
-            if (m_hTblVIP != null)
-            {
-                m_hTblVIP.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblVIP = TableReader.ReadTable<int, StrucCTblVIP>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblTreasureReward : CTblBase
+    public class CTblTreasureReward : CTblGroup<StrucCTblTreasureReward>
     {
-        public Dictionary<int, List<StrucCTblTreasureReward>> m_hTblTreasureReward = new Dictionary<int, List<StrucCTblTreasureReward>>();
-
         public override string FileName { get { return "TreasureReward"; } }
 
-        public List<StrucCTblTreasureReward> Get(int nID)
+        public Dictionary<int, List<StrucCTblTreasureReward>> m_hTblTreasureReward
         {
-            List<StrucCTblTreasureReward> rows = null;
-            if (m_hTblTreasureReward != null)
-            {
-                m_hTblTreasureReward.TryGetValue(nID, out rows);
-            }
-            return rows;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblTreasureReward = TableReader.ReadGroupTable<int, StrucCTblTreasureReward>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblTownNpc : CTblBase
+    public class CTblTownNpc : CTblSingle<StrucCTblTownNpc>
     {
-        public Dictionary<int, StrucCTblTownNpc> m_hTblTownNpc = new Dictionary<int, StrucCTblTownNpc>();
-
         public override string FileName { get { return "TownNpc"; } }
 
-        public StrucCTblTownNpc Get(int nID)
+        public Dictionary<int, StrucCTblTownNpc> m_hTblTownNpc
         {
-            StrucCTblTownNpc row = null;
-            if (m_hTblTownNpc != null)
-            {
-                m_hTblTownNpc.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblTownNpc = TableReader.ReadTable<int, StrucCTblTownNpc>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblTimesCost : CTblBase
+    public class CTblTimesCost : CTblSingle<StrucCTblTimesCost>
     {
-        public Dictionary<int, StrucCTblTimesCost> m_hTblTimesCost = new Dictionary<int, StrucCTblTimesCost>();
-
         public override string FileName { get { return "TimesCost"; } }
 
-        public StrucCTblTimesCost Get(int nID)
+        public Dictionary<int, StrucCTblTimesCost> m_hTblTimesCost
         {
-            StrucCTblTimesCost row = null;
-            if (m_hTblTimesCost != null)
-            {
-                m_hTblTimesCost.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblTimesCost = TableReader.ReadTable<int, StrucCTblTimesCost>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblTimeReward : CTblBase
+    public class CTblTimeReward : CTblSingle<StrucCTblTimeReward>
     {
-        public Dictionary<int, StrucCTblTimeReward> m_hTblTimeReward = new Dictionary<int, StrucCTblTimeReward>();
-
         public override string FileName { get { return "TimeReward"; } }
 
-        public StrucCTblTimeReward Get(int nID)
+        public Dictionary<int, StrucCTblTimeReward> m_hTblTimeReward
         {
-            StrucCTblTimeReward row = null;
-            if (m_hTblTimeReward != null)
-            {
-                m_hTblTimeReward.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblTimeReward = TableReader.ReadTable<int, StrucCTblTimeReward>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblSign : CTblBase
+    public class CTblSign : CTblGroup<StrucCTblSign>
     {
-        public Dictionary<int, List<StrucCTblSign>> m_hTblSign = new Dictionary<int, List<StrucCTblSign>>();
-
         public override string FileName { get { return "Sign"; } }
 
-        public List<StrucCTblSign> Get(int nID)
+        public Dictionary<int, List<StrucCTblSign>> m_hTblSign
         {
-            List<StrucCTblSign> rows = null;
-            if (m_hTblSign != null)
-            {
-                m_hTblSign.TryGetValue(nID, out rows);
-            }
-            return rows;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblSign = TableReader.ReadGroupTable<int, StrucCTblSign>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblSeptAward : CTblBase
+    public class CTblSeptAward : CTblSingle<StrucCTblSeptAward>
     {
-        public Dictionary<int, StrucCTblSeptAward> m_hTblSeptAward = new Dictionary<int, StrucCTblSeptAward>();
-
         public override string FileName { get { return "SeptAward"; } }
 
-        public StrucCTblSeptAward Get(int nID)
+        public Dictionary<int, StrucCTblSeptAward> m_hTblSeptAward
         {
-            StrucCTblSeptAward row = null;
-            if (m_hTblSeptAward != null)
-            {
-                m_hTblSeptAward.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblSeptAward = TableReader.ReadTable<int, StrucCTblSeptAward>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblResourceKeep : CTblBase
+    public class CTblResourceKeep : CTblSingle<StrucCTblResourceKeep>
     {
-        public Dictionary<int, StrucCTblResourceKeep> m_hTblResourceKeep = new Dictionary<int, StrucCTblResourceKeep>();
-
         public override string FileName { get { return "ResourceKeep"; } }
 
-        public StrucCTblResourceKeep Get(int nID)
+        public Dictionary<int, StrucCTblResourceKeep> m_hTblResourceKeep
         {
-            StrucCTblResourceKeep row = null;
-            if (m_hTblResourceKeep != null)
-            {
-                m_hTblResourceKeep.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblResourceKeep = TableReader.ReadTable<int, StrucCTblResourceKeep>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblPlayerLevel : CTblBase
+    public class CTblPlayerLevel : CTblSingle<StrucCTblPlayerLevel>
     {
-        public Dictionary<int, StrucCTblPlayerLevel> m_hTblPlayerLevel = new Dictionary<int, StrucCTblPlayerLevel>();
-
         public override string FileName { get { return "PlayerLevel"; } }
 
-        public StrucCTblPlayerLevel Get(int nID)
+        public Dictionary<int, StrucCTblPlayerLevel> m_hTblPlayerLevel
         {
-            StrucCTblPlayerLevel row = null;
-            if (m_hTblPlayerLevel != null)
-            {
-                m_hTblPlayerLevel.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblPlayerLevel = TableReader.ReadTable<int, StrucCTblPlayerLevel>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblMasterAccessoryRefineLock : CTblBase
+    public class CTblMasterAccessoryRefineLock : CTblSingle<StrucCTblMasterAccessoryRefineLock>
     {
-        public Dictionary<int, StrucCTblMasterAccessoryRefineLock> m_hTblMasterAccessoryRefineLock = new Dictionary<int, StrucCTblMasterAccessoryRefineLock>();
-
         public override string FileName { get { return "MasterAccessoryRefineLock"; } }
 
-        public StrucCTblMasterAccessoryRefineLock Get(int nID)
+        public Dictionary<int, StrucCTblMasterAccessoryRefineLock> m_hTblMasterAccessoryRefineLock
         {
-            StrucCTblMasterAccessoryRefineLock row = null;
-            if (m_hTblMasterAccessoryRefineLock != null)
-            {
-                m_hTblMasterAccessoryRefineLock.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblMasterAccessoryRefineLock = TableReader.ReadTable<int, StrucCTblMasterAccessoryRefineLock>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblLoginTimeReward : CTblBase
+    public class CTblLoginTimeReward : CTblSingle<StrucCTblLoginTimeReward>
     {
-        public Dictionary<int, StrucCTblLoginTimeReward> m_hTblLoginTimeReward = new Dictionary<int, StrucCTblLoginTimeReward>();
-
         public override string FileName { get { return "LoginTimeReward"; } }
 
-        public StrucCTblLoginTimeReward Get(int nID)
+        public Dictionary<int, StrucCTblLoginTimeReward> m_hTblLoginTimeReward
         {
-            StrucCTblLoginTimeReward row = null;
-            if (m_hTblLoginTimeReward != null)
-            {
-                m_hTblLoginTimeReward.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblLoginTimeReward = TableReader.ReadTable<int, StrucCTblLoginTimeReward>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblLoginDaysReward : CTblBase
+    public class CTblLoginDaysReward : CTblSingle<StrucCTblLoginDaysReward>
     {
-        public Dictionary<int, StrucCTblLoginDaysReward> m_hTblLoginDaysReward = new Dictionary<int, StrucCTblLoginDaysReward>();
-
         public override string FileName { get { return "LoginDaysReward"; } }
 
-        public StrucCTblLoginDaysReward Get(int nID)
+        public Dictionary<int, StrucCTblLoginDaysReward> m_hTblLoginDaysReward
         {
-            StrucCTblLoginDaysReward row = null;
-            if (m_hTblLoginDaysReward != null)
-            {
-                m_hTblLoginDaysReward.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblLoginDaysReward = TableReader.ReadTable<int, StrucCTblLoginDaysReward>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblLevelGift : CTblBase
+    public class CTblLevelGift : CTblSingle<StrucCTblLevelGift>
     {
-        public Dictionary<int, StrucCTblLevelGift> m_hTblLevelGift = new Dictionary<int, StrucCTblLevelGift>();
-
         public override string FileName { get { return "LevelGift"; } }
 
-        public StrucCTblLevelGift Get(int nID)
+        public Dictionary<int, StrucCTblLevelGift> m_hTblLevelGift
         {
-            StrucCTblLevelGift row = null;
-            if (m_hTblLevelGift != null)
-            {
-                m_hTblLevelGift.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblLevelGift = TableReader.ReadTable<int, StrucCTblLevelGift>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblGuildPkNotice : CTblBase
+    public class CTblGuildPkNotice : CTblGroup<StrucCTblGuildPkNotice>
     {
-        public Dictionary<int, List<StrucCTblGuildPkNotice>> m_hTblGuildPkNotice = new Dictionary<int, List<StrucCTblGuildPkNotice>>();
-
         public override string FileName { get { return "GuildPkNotice"; } }
 
-        public List<StrucCTblGuildPkNotice> Get(int nID)
+        public Dictionary<int, List<StrucCTblGuildPkNotice>> m_hTblGuildPkNotice
         {
-            List<StrucCTblGuildPkNotice> rows = null;
-            if (m_hTblGuildPkNotice != null)
-            {
-                m_hTblGuildPkNotice.TryGetValue(nID, out rows);
-            }
-            return rows;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblGuildPkNotice = TableReader.ReadGroupTable<int, StrucCTblGuildPkNotice>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblGuildPkInspire : CTblBase
+    public class CTblGuildPkInspire : CTblSingle<StrucCTblGuildPkInspire>
     {
-        public Dictionary<int, StrucCTblGuildPkInspire> m_hTblGuildPkInspire = new Dictionary<int, StrucCTblGuildPkInspire>();
-
         public override string FileName { get { return "GuildPkInspire"; } }
 
-        public StrucCTblGuildPkInspire Get(int nID)
+        public Dictionary<int, StrucCTblGuildPkInspire> m_hTblGuildPkInspire
         {
-            StrucCTblGuildPkInspire row = null;
-            if (m_hTblGuildPkInspire != null)
-            {
-                m_hTblGuildPkInspire.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblGuildPkInspire = TableReader.ReadTable<int, StrucCTblGuildPkInspire>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblCopy : CTblBase
+    public class CTblCopy : CTblSingle<StrucCTblCopy>
     {
-        public Dictionary<int, StrucCTblCopy> m_hTblCopy = new Dictionary<int, StrucCTblCopy>();
-
         public override string FileName { get { return "Copy"; } }
 
-        public StrucCTblCopy Get(int nID)
+        public Dictionary<int, StrucCTblCopy> m_hTblCopy
         {
-            StrucCTblCopy row = null;
-            if (m_hTblCopy != null)
-            {
-                m_hTblCopy.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblCopy = TableReader.ReadTable<int, StrucCTblCopy>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblCompetition : CTblBase
+    public class CTblCompetition : CTblSingle<StrucCTblCompetition>
     {
-        public Dictionary<int, StrucCTblCompetition> m_hTblCompetition = new Dictionary<int, StrucCTblCompetition>();
-
         public override string FileName { get { return "Competition"; } }
 
-        public StrucCTblCompetition Get(int nID)
+        public Dictionary<int, StrucCTblCompetition> m_hTblCompetition
         {
-            StrucCTblCompetition row = null;
-            if (m_hTblCompetition != null)
-            {
-                m_hTblCompetition.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblCompetition = TableReader.ReadTable<int, StrucCTblCompetition>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblChat : CTblBase
+    public class CTblChat : CTblSingle<StrucCTblChat>
     {
-        public Dictionary<int, StrucCTblChat> m_hTblChat = new Dictionary<int, StrucCTblChat>();
-
         public override string FileName { get { return "Chat"; } }
 
-        public StrucCTblChat Get(int nID)
+        public Dictionary<int, StrucCTblChat> m_hTblChat
         {
-            StrucCTblChat row = null;
-            if (m_hTblChat != null)
-            {
-                m_hTblChat.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblChat = TableReader.ReadTable<int, StrucCTblChat>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblAnswerReward : CTblBase
+    public class CTblAnswerReward : CTblSingle<StrucCTblAnswerReward>
     {
-        public Dictionary<int, StrucCTblAnswerReward> m_hTblAnswerReward = new Dictionary<int, StrucCTblAnswerReward>();
-
         public override string FileName { get { return "AnswerReward"; } }
 
-        public StrucCTblAnswerReward Get(int nID)
+        public Dictionary<int, StrucCTblAnswerReward> m_hTblAnswerReward
         {
-            StrucCTblAnswerReward row = null;
-            if (m_hTblAnswerReward != null)
-            {
-                m_hTblAnswerReward.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblAnswerReward = TableReader.ReadTable<int, StrucCTblAnswerReward>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblActCopy : CTblBase
+    public class CTblActCopy : CTblSingle<StrucCTblActCopy>
     {
-        public Dictionary<int, StrucCTblActCopy> m_hTblActCopy = new Dictionary<int, StrucCTblActCopy>();
-
         public override string FileName { get { return "ActCopy"; } }
 
-        public StrucCTblActCopy Get(int nID)
+        public Dictionary<int, StrucCTblActCopy> m_hTblActCopy
         {
-            StrucCTblActCopy row = null;
-            if (m_hTblActCopy != null)
-            {
-                m_hTblActCopy.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblActCopy = TableReader.ReadTable<int, StrucCTblActCopy>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblpeak : CTblBase
+    public class CTblpeak : CTblGroup<StrucCTblpeak>
     {
-        public Dictionary<int, List<StrucCTblpeak>> m_hTblpeak = new Dictionary<int, List<StrucCTblpeak>>();
-
         public override string FileName { get { return "peak"; } }
 
-        public List<StrucCTblpeak> Get(int nID)
+        public Dictionary<int, List<StrucCTblpeak>> m_hTblpeak
         {
-            List<StrucCTblpeak> rows = null;
-            if (m_hTblpeak != null)
-            {
-                m_hTblpeak.TryGetValue(nID, out rows);
-            }
-            return rows;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblpeak = TableReader.ReadGroupTable<int, StrucCTblpeak>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblVipPaySpecial : CTblBase
+    public class CTblVipPaySpecial : CTblGroup<StrucCTblVipPaySpecial>
     {
-        public Dictionary<int, List<StrucCTblVipPaySpecial>> m_hTblVipPaySpecial = new Dictionary<int, List<StrucCTblVipPaySpecial>>();
-
         public override string FileName { get { return "VipPaySpecial"; } }
 
-        public List<StrucCTblVipPaySpecial> Get(int nID)
+        public Dictionary<int, List<StrucCTblVipPaySpecial>> m_hTblVipPaySpecial
         {
-            List<StrucCTblVipPaySpecial> rows = null;
-            if (m_hTblVipPaySpecial != null)
-            {
-                m_hTblVipPaySpecial.TryGetValue(nID, out rows);
-            }
-            return rows;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblVipPaySpecial = TableReader.ReadGroupTable<int, StrucCTblVipPaySpecial>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblVipPay : CTblBase
+    public class CTblVipPay : CTblSingle<StrucCTblVipPay>
     {
-        public Dictionary<int, StrucCTblVipPay> m_hTblVipPay = new Dictionary<int, StrucCTblVipPay>();
-
         public override string FileName { get { return "VipPay"; } }
 
-        public StrucCTblVipPay Get(int nID)
+        public Dictionary<int, StrucCTblVipPay> m_hTblVipPay
         {
-            StrucCTblVipPay row = null;
-            if (m_hTblVipPay != null)
-            {
-                m_hTblVipPay.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblVipPay = TableReader.ReadTable<int, StrucCTblVipPay>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblTitle : CTblBase
+    public class CTblTitle : CTblSingle<StrucCTblTitle>
     {
-        public Dictionary<int, StrucCTblTitle> m_hTblTitle = new Dictionary<int, StrucCTblTitle>();
-
         public override string FileName { get { return "Title"; } }
 
-        public StrucCTblTitle Get(int nID)
+        public Dictionary<int, StrucCTblTitle> m_hTblTitle
         {
-            StrucCTblTitle row = null;
-            if (m_hTblTitle != null)
-            {
-                m_hTblTitle.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblTitle = TableReader.ReadTable<int, StrucCTblTitle>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblTaskActivation : CTblBase
+    public class CTblTaskActivation : CTblSingle<StrucCTblTaskActivation>
     {
-        public Dictionary<int, StrucCTblTaskActivation> m_hTblTaskActivation = new Dictionary<int, StrucCTblTaskActivation>();
-
         public override string FileName { get { return "TaskActivation"; } }
 
-        public StrucCTblTaskActivation Get(int nID)
+        public Dictionary<int, StrucCTblTaskActivation> m_hTblTaskActivation
         {
-            StrucCTblTaskActivation row = null;
-            if (m_hTblTaskActivation != null)
-            {
-                m_hTblTaskActivation.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblTaskActivation = TableReader.ReadTable<int, StrucCTblTaskActivation>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblTask : CTblBase
+    public class CTblTask : CTblSingle<StrucCTblTask>
     {
-        public Dictionary<int, StrucCTblTask> m_hTblTask = new Dictionary<int, StrucCTblTask>();
-
         public override string FileName { get { return "Task"; } }
 
-        public StrucCTblTask Get(int nID)
+        public Dictionary<int, StrucCTblTask> m_hTblTask
         {
-            StrucCTblTask row = null;
-            if (m_hTblTask != null)
-            {
-                m_hTblTask.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblTask = TableReader.ReadTable<int, StrucCTblTask>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblStoreTask : CTblBase
+    public class CTblStoreTask : CTblGroup<StrucCTblStoreTask>
     {
-        public Dictionary<int, List<StrucCTblStoreTask>> m_hTblStoreTask = new Dictionary<int, List<StrucCTblStoreTask>>();
-
         public override string FileName { get { return "StoreTask"; } }
 
-        public List<StrucCTblStoreTask> Get(int nID)
+        public Dictionary<int, List<StrucCTblStoreTask>> m_hTblStoreTask
         {
-            List<StrucCTblStoreTask> rows = null;
-            if (m_hTblStoreTask != null)
-            {
-                m_hTblStoreTask.TryGetValue(nID, out rows);
-            }
-            return rows;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblStoreTask = TableReader.ReadGroupTable<int, StrucCTblStoreTask>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblStage : CTblBase
+    public class CTblStage : CTblSingle<StrucCTblStage>
     {
-        public Dictionary<int, StrucCTblStage> m_hTblStage = new Dictionary<int, StrucCTblStage>();
-
         public override string FileName { get { return "Stage"; } }
 
-        public StrucCTblStage Get(int nID)
+        public Dictionary<int, StrucCTblStage> m_hTblStage
         {
-            StrucCTblStage row = null;
-            if (m_hTblStage != null)
-            {
-                m_hTblStage.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblStage = TableReader.ReadTable<int, StrucCTblStage>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblServiceActivity : CTblBase
+    public class CTblServiceActivity : CTblSingle<StrucCTblServiceActivity>
     {
-        public Dictionary<int, StrucCTblServiceActivity> m_hTblServiceActivity = new Dictionary<int, StrucCTblServiceActivity>();
-
         public override string FileName { get { return "ServiceActivity"; } }
 
-        public StrucCTblServiceActivity Get(int nID)
+        public Dictionary<int, StrucCTblServiceActivity> m_hTblServiceActivity
         {
-            StrucCTblServiceActivity row = null;
-            if (m_hTblServiceActivity != null)
-            {
-                m_hTblServiceActivity.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblServiceActivity = TableReader.ReadTable<int, StrucCTblServiceActivity>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblRankCapacity : CTblBase
+    public class CTblRankCapacity : CTblSingle<StrucCTblRankCapacity>
     {
-        public Dictionary<int, StrucCTblRankCapacity> m_hTblRankCapacity = new Dictionary<int, StrucCTblRankCapacity>();
-
         public override string FileName { get { return "RankCapacity"; } }
 
-        public StrucCTblRankCapacity Get(int nID)
+        public Dictionary<int, StrucCTblRankCapacity> m_hTblRankCapacity
         {
-            StrucCTblRankCapacity row = null;
-            if (m_hTblRankCapacity != null)
-            {
-                m_hTblRankCapacity.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblRankCapacity = TableReader.ReadTable<int, StrucCTblRankCapacity>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblPlayPeriod : CTblBase
+    public class CTblPlayPeriod : CTblGroup<StrucCTblPlayPeriod>
     {
-        public Dictionary<int, List<StrucCTblPlayPeriod>> m_hTblPlayPeriod = new Dictionary<int, List<StrucCTblPlayPeriod>>();
-
         public override string FileName { get { return "PlayPeriod"; } }
 
-        public List<StrucCTblPlayPeriod> Get(int nID)
+        public Dictionary<int, List<StrucCTblPlayPeriod>> m_hTblPlayPeriod
         {
-            List<StrucCTblPlayPeriod> rows = null;
-            if (m_hTblPlayPeriod != null)
-            {
-                m_hTblPlayPeriod.TryGetValue(nID, out rows);
-            }
-            return rows;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblPlayPeriod = TableReader.ReadGroupTable<int, StrucCTblPlayPeriod>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblMisc : CTblBase
+    public class CTblMisc : CTblSingle<StrucCTblMisc>
     {
-        public Dictionary<int, StrucCTblMisc> m_hTblMisc = new Dictionary<int, StrucCTblMisc>();
-
         public override string FileName { get { return "Misc"; } }
 
-        public StrucCTblMisc Get(int nID)
+        public Dictionary<int, StrucCTblMisc> m_hTblMisc
         {
-            StrucCTblMisc row = null;
-            if (m_hTblMisc != null)
-            {
-                m_hTblMisc.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblMisc = TableReader.ReadTable<int, StrucCTblMisc>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblMasterEquipQuality : CTblBase
+    public class CTblMasterEquipQuality : CTblGroup<StrucCTblMasterEquipQuality>
     {
-        public Dictionary<int, List<StrucCTblMasterEquipQuality>> m_hTblMasterEquipQuality = new Dictionary<int, List<StrucCTblMasterEquipQuality>>();
-
         public override string FileName { get { return "MasterEquipQuality"; } }
 
-        public List<StrucCTblMasterEquipQuality> Get(int nID)
+        public Dictionary<int, List<StrucCTblMasterEquipQuality>> m_hTblMasterEquipQuality
         {
-            List<StrucCTblMasterEquipQuality> rows = null;
-            if (m_hTblMasterEquipQuality != null)
-            {
-                m_hTblMasterEquipQuality.TryGetValue(nID, out rows);
-            }
-            return rows;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblMasterEquipQuality = TableReader.ReadGroupTable<int, StrucCTblMasterEquipQuality>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblMasterAccessoryAttrCoefficient : CTblBase
+    public class CTblMasterAccessoryAttrCoefficient : CTblGroup<StrucCTblMasterAccessoryAttrCoefficient>
     {
-        public Dictionary<int, List<StrucCTblMasterAccessoryAttrCoefficient>> m_hTblMasterAccessoryAttrCoefficient = new Dictionary<int, List<StrucCTblMasterAccessoryAttrCoefficient>>();
-
         public override string FileName { get { return "MasterAccessoryAttrCoefficient"; } }
 
-        public List<StrucCTblMasterAccessoryAttrCoefficient> Get(int nID)
+        public Dictionary<int, List<StrucCTblMasterAccessoryAttrCoefficient>> m_hTblMasterAccessoryAttrCoefficient
         {
-            List<StrucCTblMasterAccessoryAttrCoefficient> rows = null;
-            if (m_hTblMasterAccessoryAttrCoefficient != null)
-            {
-                m_hTblMasterAccessoryAttrCoefficient.TryGetValue(nID, out rows);
-            }
-            return rows;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblMasterAccessoryAttrCoefficient = TableReader.ReadGroupTable<int, StrucCTblMasterAccessoryAttrCoefficient>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblInviteAchievement : CTblBase
+    public class CTblInviteAchievement : CTblSingle<StrucCTblInviteAchievement>
     {
-        public Dictionary<int, StrucCTblInviteAchievement> m_hTblInviteAchievement = new Dictionary<int, StrucCTblInviteAchievement>();
-
         public override string FileName { get { return "InviteAchievement"; } }
 
-        public StrucCTblInviteAchievement Get(int nID)
+        public Dictionary<int, StrucCTblInviteAchievement> m_hTblInviteAchievement
         {
-            StrucCTblInviteAchievement row = null;
-            if (m_hTblInviteAchievement != null)
-            {
-                m_hTblInviteAchievement.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblInviteAchievement = TableReader.ReadTable<int, StrucCTblInviteAchievement>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblGuildQuitTimes : CTblBase
+    public class CTblGuildQuitTimes : CTblSingle<StrucCTblGuildQuitTimes>
     {
-        public Dictionary<int, StrucCTblGuildQuitTimes> m_hTblGuildQuitTimes = new Dictionary<int, StrucCTblGuildQuitTimes>();
-
         public override string FileName { get { return "GuildQuitTimes"; } }
 
-        public StrucCTblGuildQuitTimes Get(int nID)
+        public Dictionary<int, StrucCTblGuildQuitTimes> m_hTblGuildQuitTimes
         {
-            StrucCTblGuildQuitTimes row = null;
-            if (m_hTblGuildQuitTimes != null)
-            {
-                m_hTblGuildQuitTimes.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblGuildQuitTimes = TableReader.ReadTable<int, StrucCTblGuildQuitTimes>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblGuildPkScoreReward : CTblBase
+    public class CTblGuildPkScoreReward : CTblSingle<StrucCTblGuildPkScoreReward>
     {
-        public Dictionary<int, StrucCTblGuildPkScoreReward> m_hTblGuildPkScoreReward = new Dictionary<int, StrucCTblGuildPkScoreReward>();
-
         public override string FileName { get { return "GuildPkScoreReward"; } }
 
-        public StrucCTblGuildPkScoreReward Get(int nID)
+        public Dictionary<int, StrucCTblGuildPkScoreReward> m_hTblGuildPkScoreReward
         {
-            StrucCTblGuildPkScoreReward row = null;
-            if (m_hTblGuildPkScoreReward != null)
-            {
-                m_hTblGuildPkScoreReward.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblGuildPkScoreReward = TableReader.ReadTable<int, StrucCTblGuildPkScoreReward>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblGroup : CTblBase
+    public class CTblGroup : CTblSingle<StrucCTblGroup>
     {
-        public Dictionary<int, StrucCTblGroup> m_hTblGroup = new Dictionary<int, StrucCTblGroup>();
-
         public override string FileName { get { return "Group"; } }
 
-        public StrucCTblGroup Get(int nID)
+        public Dictionary<int, StrucCTblGroup> m_hTblGroup
         {
-            StrucCTblGroup row = null;
-            if (m_hTblGroup != null)
-            {
-                m_hTblGroup.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblGroup = TableReader.ReadTable<int, StrucCTblGroup>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblGateitemPandect : CTblBase
+    public class CTblGateitemPandect : CTblSingle<StrucCTblGateitemPandect>
     {
-        public Dictionary<int, StrucCTblGateitemPandect> m_hTblGateitemPandect = new Dictionary<int, StrucCTblGateitemPandect>();
-
         public override string FileName { get { return "GateitemPandect"; } }
 
-        public StrucCTblGateitemPandect Get(int nID)
+        public Dictionary<int, StrucCTblGateitemPandect> m_hTblGateitemPandect
         {
-            StrucCTblGateitemPandect row = null;
-            if (m_hTblGateitemPandect != null)
-            {
-                m_hTblGateitemPandect.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblGateitemPandect = TableReader.ReadTable<int, StrucCTblGateitemPandect>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblGateItemDev : CTblBase
+    public class CTblGateItemDev : CTblSingle<StrucCTblGateItemDev>
     {
-        public Dictionary<int, StrucCTblGateItemDev> m_hTblGateItemDev = new Dictionary<int, StrucCTblGateItemDev>();
-
         public override string FileName { get { return "GateItemDev"; } }
 
-        public StrucCTblGateItemDev Get(int nID)
+        public Dictionary<int, StrucCTblGateItemDev> m_hTblGateItemDev
         {
-            StrucCTblGateItemDev row = null;
-            if (m_hTblGateItemDev != null)
-            {
-                m_hTblGateItemDev.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblGateItemDev = TableReader.ReadTable<int, StrucCTblGateItemDev>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblDropPrize : CTblBase
+    public class CTblDropPrize : CTblGroup<StrucCTblDropPrize>
     {
-        public Dictionary<int, List<StrucCTblDropPrize>> m_hTblDropPrize = new Dictionary<int, List<StrucCTblDropPrize>>();
-
         public override string FileName { get { return "DropPrize"; } }
 
-        public List<StrucCTblDropPrize> Get(int nID)
+        public Dictionary<int, List<StrucCTblDropPrize>> m_hTblDropPrize
         {
-            List<StrucCTblDropPrize> rows = null;
-            if (m_hTblDropPrize != null)
-            {
-                m_hTblDropPrize.TryGetValue(nID, out rows);
-            }
-            return rows;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblDropPrize = TableReader.ReadGroupTable<int, StrucCTblDropPrize>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblDevicecpufrequency : CTblBase
+    public class CTblDevicecpufrequency : CTblSingle<StrucCTblDevicecpufrequency>
     {
-        public Dictionary<int, StrucCTblDevicecpufrequency> m_hTblDevicecpufrequency = new Dictionary<int, StrucCTblDevicecpufrequency>();
-
         public override string FileName { get { return "Devicecpufrequency"; } }
 
-        public StrucCTblDevicecpufrequency Get(int nID)
+        public Dictionary<int, StrucCTblDevicecpufrequency> m_hTblDevicecpufrequency
         {
-            StrucCTblDevicecpufrequency row = null;
-            if (m_hTblDevicecpufrequency != null)
-            {
-                m_hTblDevicecpufrequency.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblDevicecpufrequency = TableReader.ReadTable<int, StrucCTblDevicecpufrequency>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblDelegateTask : CTblBase
+    public class CTblDelegateTask : CTblSingle<StrucCTblDelegateTask>
     {
-        public Dictionary<int, StrucCTblDelegateTask> m_hTblDelegateTask = new Dictionary<int, StrucCTblDelegateTask>();
-
         public override string FileName { get { return "DelegateTask"; } }
 
-        public StrucCTblDelegateTask Get(int nID)
+        public Dictionary<int, StrucCTblDelegateTask> m_hTblDelegateTask
         {
-            StrucCTblDelegateTask row = null;
-            if (m_hTblDelegateTask != null)
-            {
-                m_hTblDelegateTask.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblDelegateTask = TableReader.ReadTable<int, StrucCTblDelegateTask>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblCommentTip : CTblBase
+    public class CTblCommentTip : CTblSingle<StrucCTblCommentTip>
     {
-        public Dictionary<int, StrucCTblCommentTip> m_hTblCommentTip = new Dictionary<int, StrucCTblCommentTip>();
-
         public override string FileName { get { return "CommentTip"; } }
 
-        public StrucCTblCommentTip Get(int nID)
+        public Dictionary<int, StrucCTblCommentTip> m_hTblCommentTip
         {
-            StrucCTblCommentTip row = null;
-            if (m_hTblCommentTip != null)
-            {
-                m_hTblCommentTip.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblCommentTip = TableReader.ReadTable<int, StrucCTblCommentTip>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblCollectionRelic : CTblBase
+    public class CTblCollectionRelic : CTblSingle<StrucCTblCollectionRelic>
     {
-        public Dictionary<int, StrucCTblCollectionRelic> m_hTblCollectionRelic = new Dictionary<int, StrucCTblCollectionRelic>();
-
         public override string FileName { get { return "CollectionRelic"; } }
 
-        public StrucCTblCollectionRelic Get(int nID)
+        public Dictionary<int, StrucCTblCollectionRelic> m_hTblCollectionRelic
         {
-            StrucCTblCollectionRelic row = null;
-            if (m_hTblCollectionRelic != null)
-            {
-                m_hTblCollectionRelic.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblCollectionRelic = TableReader.ReadTable<int, StrucCTblCollectionRelic>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblChest : CTblBase
+    public class CTblChest : CTblSingle<StrucCTblChest>
     {
-        public Dictionary<int, StrucCTblChest> m_hTblChest = new Dictionary<int, StrucCTblChest>();
-
         public override string FileName { get { return "Chest"; } }
 
-        public StrucCTblChest Get(int nID)
+        public Dictionary<int, StrucCTblChest> m_hTblChest
         {
-            StrucCTblChest row = null;
-            if (m_hTblChest != null)
-            {
-                m_hTblChest.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblChest = TableReader.ReadTable<int, StrucCTblChest>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblChatQuickMsg : CTblBase
+    public class CTblChatQuickMsg : CTblGroup<StrucCTblChatQuickMsg>
     {
-        public Dictionary<int, List<StrucCTblChatQuickMsg>> m_hTblChatQuickMsg = new Dictionary<int, List<StrucCTblChatQuickMsg>>();
-
         public override string FileName { get { return "ChatQuickMsg"; } }
 
-        public List<StrucCTblChatQuickMsg> Get(int nID)
+        public Dictionary<int, List<StrucCTblChatQuickMsg>> m_hTblChatQuickMsg
         {
-            List<StrucCTblChatQuickMsg> rows = null;
-            if (m_hTblChatQuickMsg != null)
-            {
-                m_hTblChatQuickMsg.TryGetValue(nID, out rows);
-            }
-            return rows;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblChatQuickMsg = TableReader.ReadGroupTable<int, StrucCTblChatQuickMsg>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblChatEmotion : CTblBase
+    public class CTblChatEmotion : CTblSingle<StrucCTblChatEmotion>
     {
-        public Dictionary<int, StrucCTblChatEmotion> m_hTblChatEmotion = new Dictionary<int, StrucCTblChatEmotion>();
-
         public override string FileName { get { return "ChatEmotion"; } }
 
-        public StrucCTblChatEmotion Get(int nID)
+        public Dictionary<int, StrucCTblChatEmotion> m_hTblChatEmotion
         {
-            StrucCTblChatEmotion row = null;
-            if (m_hTblChatEmotion != null)
-            {
-                m_hTblChatEmotion.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblChatEmotion = TableReader.ReadTable<int, StrucCTblChatEmotion>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblChannelProduct : CTblBase
+    public class CTblChannelProduct : CTblGroup<StrucCTblChannelProduct>
     {
-        public Dictionary<int, List<StrucCTblChannelProduct>> m_hTblChannelProduct = new Dictionary<int, List<StrucCTblChannelProduct>>();
-
         public override string FileName { get { return "ChannelProduct"; } }
 
-        public List<StrucCTblChannelProduct> Get(int nID)
+        public Dictionary<int, List<StrucCTblChannelProduct>> m_hTblChannelProduct
         {
-            List<StrucCTblChannelProduct> rows = null;
-            if (m_hTblChannelProduct != null)
-            {
-                m_hTblChannelProduct.TryGetValue(nID, out rows);
-            }
-            return rows;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblChannelProduct = TableReader.ReadGroupTable<int, StrucCTblChannelProduct>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblBuddyTaskDesc : CTblBase
+    public class CTblBuddyTaskDesc : CTblSingle<StrucCTblBuddyTaskDesc>
     {
-        public Dictionary<int, StrucCTblBuddyTaskDesc> m_hTblBuddyTaskDesc = new Dictionary<int, StrucCTblBuddyTaskDesc>();
-
         public override string FileName { get { return "BuddyTaskDesc"; } }
 
-        public StrucCTblBuddyTaskDesc Get(int nID)
+        public Dictionary<int, StrucCTblBuddyTaskDesc> m_hTblBuddyTaskDesc
         {
-            StrucCTblBuddyTaskDesc row = null;
-            if (m_hTblBuddyTaskDesc != null)
-            {
-                m_hTblBuddyTaskDesc.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblBuddyTaskDesc = TableReader.ReadTable<int, StrucCTblBuddyTaskDesc>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblBuddyTSports : CTblBase
+    public class CTblBuddyTSports : CTblSingle<StrucCTblBuddyTSports>
     {
-        public Dictionary<int, StrucCTblBuddyTSports> m_hTblBuddyTSports = new Dictionary<int, StrucCTblBuddyTSports>();
-
         public override string FileName { get { return "BuddyTSports"; } }
 
-        public StrucCTblBuddyTSports Get(int nID)
+        public Dictionary<int, StrucCTblBuddyTSports> m_hTblBuddyTSports
         {
-            StrucCTblBuddyTSports row = null;
-            if (m_hTblBuddyTSports != null)
-            {
-                m_hTblBuddyTSports.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblBuddyTSports = TableReader.ReadTable<int, StrucCTblBuddyTSports>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblAchievementActiveDegree : CTblBase
+    public class CTblAchievementActiveDegree : CTblGroup<StrucCTblAchievementActiveDegree>
     {
-        public Dictionary<int, List<StrucCTblAchievementActiveDegree>> m_hTblAchievementActiveDegree = new Dictionary<int, List<StrucCTblAchievementActiveDegree>>();
-
         public override string FileName { get { return "AchievementActiveDegree"; } }
 
-        public List<StrucCTblAchievementActiveDegree> Get(int nID)
+        public Dictionary<int, List<StrucCTblAchievementActiveDegree>> m_hTblAchievementActiveDegree
         {
-            List<StrucCTblAchievementActiveDegree> rows = null;
-            if (m_hTblAchievementActiveDegree != null)
-            {
-                m_hTblAchievementActiveDegree.TryGetValue(nID, out rows);
-            }
-            return rows;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblAchievementActiveDegree = TableReader.ReadGroupTable<int, StrucCTblAchievementActiveDegree>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblAI : CTblBase
+    public class CTblAI : CTblSingle<StrucCTblAI>
     {
-        public Dictionary<int, StrucCTblAI> m_hTblAI = new Dictionary<int, StrucCTblAI>();
-
         public override string FileName { get { return "AI"; } }
 
-        public StrucCTblAI Get(int nID)
+        public Dictionary<int, StrucCTblAI> m_hTblAI
         {
-            StrucCTblAI row = null;
-            if (m_hTblAI != null)
-            {
-                m_hTblAI.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblAI = TableReader.ReadTable<int, StrucCTblAI>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblArtifactBuddy : CTblBase
+    public class CTblArtifactBuddy : CTblSingle<StrucCTblArtifactBuddy>
     {
-        public Dictionary<int, StrucCTblArtifactBuddy> m_hTblArtifactBuddy = new Dictionary<int, StrucCTblArtifactBuddy>();
-
         public override string FileName { get { return "ArtifactBuddy"; } }
 
-        public StrucCTblArtifactBuddy Get(int nID)
+        public Dictionary<int, StrucCTblArtifactBuddy> m_hTblArtifactBuddy
         {
-            StrucCTblArtifactBuddy row = null;
-            if (m_hTblArtifactBuddy != null)
-            {
-                m_hTblArtifactBuddy.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblArtifactBuddy = TableReader.ReadTable<int, StrucCTblArtifactBuddy>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblBuddyAssistance : CTblBase
+    public class CTblBuddyAssistance : CTblSingle<StrucCTblBuddyAssistance>
     {
-        public Dictionary<int, StrucCTblBuddyAssistance> m_hTblBuddyAssistance = new Dictionary<int, StrucCTblBuddyAssistance>();
-
         public override string FileName { get { return "BuddyAssistance"; } }
 
-        public StrucCTblBuddyAssistance Get(int nID)
+        public Dictionary<int, StrucCTblBuddyAssistance> m_hTblBuddyAssistance
         {
-            StrucCTblBuddyAssistance row = null;
-            if (m_hTblBuddyAssistance != null)
-            {
-                m_hTblBuddyAssistance.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblBuddyAssistance = TableReader.ReadTable<int, StrucCTblBuddyAssistance>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblMasterWuXingLuLevel : CTblBase
+    public class CTblMasterWuXingLuLevel : CTblSingle<StrucCTblMasterWuXingLuLevel>
     {
-        public Dictionary<int, StrucCTblMasterWuXingLuLevel> m_hTblMasterWuXingLuLevel = new Dictionary<int, StrucCTblMasterWuXingLuLevel>();
-
         public override string FileName { get { return "MasterWuXingLuLevel"; } }
 
-        public StrucCTblMasterWuXingLuLevel Get(int nID)
+        public Dictionary<int, StrucCTblMasterWuXingLuLevel> m_hTblMasterWuXingLuLevel
         {
-            StrucCTblMasterWuXingLuLevel row = null;
-            if (m_hTblMasterWuXingLuLevel != null)
-            {
-                m_hTblMasterWuXingLuLevel.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblMasterWuXingLuLevel = TableReader.ReadTable<int, StrucCTblMasterWuXingLuLevel>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblMasterWuXingLuStar : CTblBase
+    public class CTblMasterWuXingLuStar : CTblSingle<StrucCTblMasterWuXingLuStar>
     {
-        public Dictionary<int, StrucCTblMasterWuXingLuStar> m_hTblMasterWuXingLuStar = new Dictionary<int, StrucCTblMasterWuXingLuStar>();
-
         public override string FileName { get { return "MasterWuXingLuStar"; } }
 
-        public StrucCTblMasterWuXingLuStar Get(int nID)
+        public Dictionary<int, StrucCTblMasterWuXingLuStar> m_hTblMasterWuXingLuStar
         {
-            StrucCTblMasterWuXingLuStar row = null;
-            if (m_hTblMasterWuXingLuStar != null)
-            {
-                m_hTblMasterWuXingLuStar.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblMasterWuXingLuStar = TableReader.ReadTable<int, StrucCTblMasterWuXingLuStar>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblMasterWuXingLuStudy : CTblBase
+    public class CTblMasterWuXingLuStudy : CTblSingle<StrucCTblMasterWuXingLuStudy>
     {
-        public Dictionary<int, StrucCTblMasterWuXingLuStudy> m_hTblMasterWuXingLuStudy = new Dictionary<int, StrucCTblMasterWuXingLuStudy>();
-
         public override string FileName { get { return "MasterWuXingLuStudy"; } }
 
-        public StrucCTblMasterWuXingLuStudy Get(int nID)
+        public Dictionary<int, StrucCTblMasterWuXingLuStudy> m_hTblMasterWuXingLuStudy
         {
-            StrucCTblMasterWuXingLuStudy row = null;
-            if (m_hTblMasterWuXingLuStudy != null)
-            {
-                m_hTblMasterWuXingLuStudy.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblMasterWuXingLuStudy = TableReader.ReadTable<int, StrucCTblMasterWuXingLuStudy>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblNewPlayerActivity : CTblBase
+    public class CTblNewPlayerActivity : CTblSingle<StrucCTblNewPlayerActivity>
     {
-        public Dictionary<int, StrucCTblNewPlayerActivity> m_hTblNewPlayerActivity = new Dictionary<int, StrucCTblNewPlayerActivity>();
-
         public override string FileName { get { return "NewPlayerActivity"; } }
 
-        public StrucCTblNewPlayerActivity Get(int nID)
+        public Dictionary<int, StrucCTblNewPlayerActivity> m_hTblNewPlayerActivity
         {
-            StrucCTblNewPlayerActivity row = null;
-            if (m_hTblNewPlayerActivity != null)
-            {
-                m_hTblNewPlayerActivity.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblNewPlayerActivity = TableReader.ReadTable<int, StrucCTblNewPlayerActivity>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblPkTitle : CTblBase
+    public class CTblPkTitle : CTblSingle<StrucCTblPkTitle>
     {
-        public Dictionary<int, StrucCTblPkTitle> m_hTblPkTitle = new Dictionary<int, StrucCTblPkTitle>();
-
         public override string FileName { get { return "PkTitle"; } }
 
-        public StrucCTblPkTitle Get(int nID)
+        public Dictionary<int, StrucCTblPkTitle> m_hTblPkTitle
         {
-            StrucCTblPkTitle row = null;
-            if (m_hTblPkTitle != null)
-            {
-                m_hTblPkTitle.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblPkTitle = TableReader.ReadTable<int, StrucCTblPkTitle>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblHotMisc : CTblBase
+    public class CTblHotMisc : CTblSingle<StrucCTblHotMisc>
     {
-        public Dictionary<int, StrucCTblHotMisc> m_hTblHotMisc = new Dictionary<int, StrucCTblHotMisc>();
-
         public override string FileName { get { return "HotMisc"; } }
 
-        public StrucCTblHotMisc Get(int nID)
+        public Dictionary<int, StrucCTblHotMisc> m_hTblHotMisc
         {
-            StrucCTblHotMisc row = null;
-            if (m_hTblHotMisc != null)
-            {
-                m_hTblHotMisc.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblHotMisc = TableReader.ReadTable<int, StrucCTblHotMisc>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 
-    public class CTblGameConfig : CTblBase
+    public class CTblGameConfig : CTblSingle<StrucCTblGameConfig>
     {
-        public Dictionary<int, StrucCTblGameConfig> m_hTblGameConfig = new Dictionary<int, StrucCTblGameConfig>();
-
         public override string FileName { get { return "GameConfig"; } }
 
-        public StrucCTblGameConfig Get(int nID)
+        public Dictionary<int, StrucCTblGameConfig> m_hTblGameConfig
         {
-            StrucCTblGameConfig row = null;
-            if (m_hTblGameConfig != null)
-            {
-                m_hTblGameConfig.TryGetValue(nID, out row);
-            }
-            return row;
-        }
-
-        public override void Load(byte[] data)
-        {
-            m_hTblGameConfig = TableReader.ReadTable<int, StrucCTblGameConfig>(data);
+            get { return m_hTable; }
+            set { m_hTable = value; }
         }
     }
 }

@@ -89,7 +89,6 @@ namespace net
             CloseSocket();
 
             int generation = ++m_nGeneration;
-            m_nSerial = 0;
             ClientWebSocket socket = new ClientWebSocket();
             CancellationTokenSource cts = new CancellationTokenSource();
             m_socket = socket;
@@ -107,7 +106,7 @@ namespace net
                 return;
             }
 
-            Debug.Log("[TcpProtocol " + m_nID + "] connect " + uri);
+            Debug.Log("[TcpProtocol " + m_nID + " " + m_type + "] connect " + uri);
             Task.Run(async () =>
             {
                 try
@@ -248,7 +247,8 @@ namespace net
         }
 
         /// <summary>
-        /// Number of server frames handled on the current socket; sent when resuming a session.
+        /// Number of server frames handled by this protocol, over all its sockets; sent when
+        /// resuming a session, so it is not reset by a reconnect.
         /// </summary>
         public uint GetSerialNumber()
         {

@@ -6,6 +6,13 @@ using ProtoBuf;
 namespace protocol
 {
     [ProtoContract]
+    public class AdvanceRoutineActivityInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public List<AdvanceRoutineActivityTaskInfo> tasks { get; set; } = new List<AdvanceRoutineActivityTaskInfo>();
+    }
+
+    [ProtoContract]
     public class AdvanceRoutineActivityTaskConfig : Extensible
     {
         [ProtoMember(1)]
@@ -14,6 +21,15 @@ namespace protocol
         public int task_id { get; set; }
         [ProtoMember(3)]
         public int task_type { get; set; }
+    }
+
+    [ProtoContract]
+    public class AdvanceRoutineActivityTaskInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int finish_count { get; set; }
+        [ProtoMember(2)]
+        public int task_id { get; set; }
     }
 
     [ProtoContract]
@@ -284,9 +300,9 @@ namespace protocol
     public class C2SSharePromotionActivityRewardResponse : Extensible
     {
         [ProtoMember(1)]
-        public int prize_show_item { get; set; }
+        public List<PrizeShowItem> prize_show_item { get; set; } = new List<PrizeShowItem>();
         [ProtoMember(2)]
-        public int profile { get; set; }
+        public PlayerProfile profile { get; set; }
     }
 
     [ProtoContract]
@@ -332,8 +348,37 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class CardDrawActivityConf : Extensible
+    public class CommunityFollowConfig : Extensible
     {
+        [ProtoMember(1)]
+        public int act_id { get; set; }
+        [ProtoMember(2)]
+        public string app_name { get; set; }
+        [ProtoMember(3)]
+        public string desc { get; set; }
+        [ProtoMember(4)]
+        public string icon { get; set; }
+        [ProtoMember(5)]
+        public int id { get; set; }
+        [ProtoMember(6)]
+        public string reward { get; set; }
+        [ProtoMember(7)]
+        public int sort_id { get; set; }
+        [ProtoMember(8)]
+        public string tab_name { get; set; }
+        [ProtoMember(9)]
+        public string url { get; set; }
+    }
+
+    [ProtoContract]
+    public class DirectBuyTableItem : Extensible
+    {
+        [ProtoMember(1)]
+        public int direct_buy_id { get; set; }
+        [ProtoMember(2)]
+        public int pay_id { get; set; }
+        [ProtoMember(3)]
+        public List<RewardItem> reward_list { get; set; } = new List<RewardItem>();
     }
 
     [ProtoContract]
@@ -443,6 +488,54 @@ namespace protocol
     }
 
     [ProtoContract]
+    public class GiftPackInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int buytimes { get; set; }
+        [ProtoMember(2)]
+        public int direct_buy_id { get; set; }
+        [ProtoMember(3)]
+        public long endtime { get; set; }
+        [ProtoMember(4)]
+        public int giftid { get; set; }
+        [ProtoMember(5)]
+        public string name { get; set; }
+        [ProtoMember(6)]
+        public int refresh { get; set; }
+        [ProtoMember(7)]
+        public int reward { get; set; }
+        [ProtoMember(8)]
+        public int sortid { get; set; }
+        [ProtoMember(9)]
+        public int type { get; set; }
+        [ProtoMember(10)]
+        public int usetimes { get; set; }
+    }
+
+    [ProtoContract]
+    public class GiftSpecInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int direct_buy_id { get; set; }
+        [ProtoMember(2)]
+        public int endtime { get; set; }
+        [ProtoMember(3)]
+        public int giftid { get; set; }
+        [ProtoMember(4)]
+        public string name { get; set; }
+        [ProtoMember(5)]
+        public int refresh { get; set; }
+        [ProtoMember(6)]
+        public int reward { get; set; }
+        [ProtoMember(7)]
+        public int sortid { get; set; }
+        [ProtoMember(8)]
+        public int type { get; set; }
+        [ProtoMember(9)]
+        public int usetimes { get; set; }
+    }
+
+    [ProtoContract]
     public class GroupBuyingActivityConfig : Extensible
     {
         [ProtoMember(1)]
@@ -520,12 +613,68 @@ namespace protocol
     }
 
     [ProtoContract]
+    public class LevelGiftInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int gift_id { get; set; }
+        [ProtoMember(2)]
+        public bool has_buy_1 { get; set; }
+        [ProtoMember(3)]
+        public bool has_buy_2 { get; set; }
+        [ProtoMember(4)]
+        public bool has_draw { get; set; }
+    }
+
+    [ProtoContract]
+    public class LimitingTableActivityInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int cost_id { get; set; }
+        [ProtoMember(2)]
+        public string end_time { get; set; }
+        [ProtoMember(3)]
+        public int id { get; set; }
+        [ProtoMember(4)]
+        public string name { get; set; }
+        [ProtoMember(5)]
+        public string pic { get; set; }
+        [ProtoMember(6)]
+        public string preview_time { get; set; }
+        [ProtoMember(7)]
+        public int price { get; set; }
+        [ProtoMember(8)]
+        public int score { get; set; }
+        [ProtoMember(9)]
+        public int show_id { get; set; }
+        [ProtoMember(10)]
+        public int sort_id { get; set; }
+        [ProtoMember(11)]
+        public string start_time { get; set; }
+    }
+
+    [ProtoContract]
     public class LimitingTableDataRankReward : Extensible
     {
         [ProtoMember(1)]
         public int rank { get; set; }
         [ProtoMember(2)]
         public string reward { get; set; }
+    }
+
+    [ProtoContract]
+    public class LimitingTableRewardPreview : Extensible
+    {
+        [ProtoMember(1)]
+        public string reward { get; set; }
+    }
+
+    [ProtoContract]
+    public class LimitingTableScoreReward : Extensible
+    {
+        [ProtoMember(1)]
+        public string reward { get; set; }
+        [ProtoMember(2)]
+        public int score { get; set; }
     }
 
     [ProtoContract]
@@ -604,6 +753,27 @@ namespace protocol
     }
 
     [ProtoContract]
+    public class MonthCardInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public bool buy_reward_can_receive { get; set; }
+        [ProtoMember(2)]
+        public List<RewardItem> daily_reward { get; set; } = new List<RewardItem>();
+        [ProtoMember(3)]
+        public int daily_reward_count { get; set; }
+        [ProtoMember(4)]
+        public long expire_at { get; set; }
+        [ProtoMember(5)]
+        public List<RewardItem> first_reward { get; set; } = new List<RewardItem>();
+        [ProtoMember(6)]
+        public bool first_reward_can_receive { get; set; }
+        [ProtoMember(7)]
+        public List<RewardItem> reward_list { get; set; } = new List<RewardItem>();
+        [ProtoMember(8)]
+        public int type { get; set; }
+    }
+
+    [ProtoContract]
     public class NewAdvanceRoutineActivityConfig : Extensible
     {
         [ProtoMember(1)]
@@ -630,20 +800,91 @@ namespace protocol
     }
 
     [ProtoContract]
+    public class NewAdvanceRoutineActivitySubTab : Extensible
+    {
+        [ProtoMember(1)]
+        public string atlas { get; set; }
+        [ProtoMember(2)]
+        public int sub_tab_id { get; set; }
+        [ProtoMember(3)]
+        public string sub_tab_name { get; set; }
+        [ProtoMember(4)]
+        public int sub_tab_type { get; set; }
+        [ProtoMember(5)]
+        public List<AdvanceRoutineActivityTaskConfig> tasks { get; set; } = new List<AdvanceRoutineActivityTaskConfig>();
+    }
+
+    [ProtoContract]
+    public class OpenServerFundInfo : Extensible
+    {
+    }
+
+    [ProtoContract]
+    public class PlayPeriodActivityInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int play_id { get; set; }
+        [ProtoMember(2)]
+        public List<PlayPeriodActivityItemInfo> play_list { get; set; } = new List<PlayPeriodActivityItemInfo>();
+    }
+
+    [ProtoContract]
+    public class PlayPeriodActivityItemInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int id { get; set; }
+        [ProtoMember(2)]
+        public int value { get; set; }
+    }
+
+    [ProtoContract]
     public class ProductionActivityConfig : Extensible
     {
+    }
+
+    [ProtoContract]
+    public class ResourceKeepInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int cur_id { get; set; }
+        [ProtoMember(2)]
+        public int exp_diamond_get { get; set; }
+        [ProtoMember(3)]
+        public int exp_free_get { get; set; }
+        [ProtoMember(4)]
+        public int gold_diamond_get { get; set; }
+        [ProtoMember(5)]
+        public int gold_free_get { get; set; }
+        [ProtoMember(6)]
+        public int offline_days { get; set; }
     }
 
     [ProtoContract]
     public class S2CChangeRewardNtf : Extensible
     {
         [ProtoMember(1)]
-        public int profile { get; set; }
+        public PlayerProfile profile { get; set; }
     }
 
     [ProtoContract]
     public class S2COpenServerFundDirectBuyNtf : Extensible
     {
+    }
+
+    [ProtoContract]
+    public class SeasonTreasureExchange : Extensible
+    {
+        [ProtoMember(1)]
+        public int count { get; set; }
+    }
+
+    [ProtoContract]
+    public class SeasonTreasureTask : Extensible
+    {
+        [ProtoMember(1)]
+        public int finish_count { get; set; }
+        [ProtoMember(2)]
+        public List<TaskProgress> progress { get; set; } = new List<TaskProgress>();
     }
 
     [ProtoContract]
@@ -679,6 +920,17 @@ namespace protocol
         public int id { get; set; }
         [ProtoMember(2)]
         public List<SharePromotionActivityTaskInfo> tasks { get; set; } = new List<SharePromotionActivityTaskInfo>();
+    }
+
+    [ProtoContract]
+    public class SharePromotionActivityTaskInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int finish_count { get; set; }
+        [ProtoMember(2)]
+        public int progress { get; set; }
+        [ProtoMember(3)]
+        public int task_id { get; set; }
     }
 
     [ProtoContract]
@@ -731,9 +983,25 @@ namespace protocol
         [ProtoMember(1)]
         public int rank { get; set; }
         [ProtoMember(2)]
-        public int reward { get; set; }
+        public string reward { get; set; }
         [ProtoMember(3)]
         public int score { get; set; }
+    }
+
+    [ProtoContract]
+    public class SlotRewardInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public string item { get; set; }
+    }
+
+    [ProtoContract]
+    public class TaskProgress : Extensible
+    {
+        [ProtoMember(1)]
+        public int id { get; set; }
+        [ProtoMember(2)]
+        public int value { get; set; }
     }
 
     [ProtoContract]
@@ -790,176 +1058,13 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class CommunityFollowConfig : Extensible
+    public class VIPWealInfo : Extensible
     {
         [ProtoMember(1)]
-        public int act_id { get; set; }
+        public int max_vip_level { get; set; }
         [ProtoMember(2)]
-        public string app_name { get; set; }
+        public int today_level { get; set; }
         [ProtoMember(3)]
-        public string desc { get; set; }
-        [ProtoMember(4)]
-        public string icon { get; set; }
-        [ProtoMember(5)]
-        public int id { get; set; }
-        [ProtoMember(6)]
-        public string reward { get; set; }
-        [ProtoMember(7)]
-        public int sort_id { get; set; }
-        [ProtoMember(8)]
-        public string tab_name { get; set; }
-        [ProtoMember(9)]
-        public string url { get; set; }
-    }
-
-    [ProtoContract]
-    public class LimitingTableActivityInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int cost_id { get; set; }
-        [ProtoMember(2)]
-        public string end_time { get; set; }
-        [ProtoMember(3)]
-        public int id { get; set; }
-        [ProtoMember(4)]
-        public string name { get; set; }
-        [ProtoMember(5)]
-        public string pic { get; set; }
-        [ProtoMember(6)]
-        public string preview_time { get; set; }
-        [ProtoMember(7)]
-        public int price { get; set; }
-        [ProtoMember(8)]
-        public int score { get; set; }
-        [ProtoMember(9)]
-        public int show_id { get; set; }
-        [ProtoMember(10)]
-        public int sort_id { get; set; }
-        [ProtoMember(11)]
-        public string start_time { get; set; }
-    }
-
-    [ProtoContract]
-    public class LimitingTableRewardPreview : Extensible
-    {
-        [ProtoMember(1)]
-        public string reward { get; set; }
-    }
-
-    [ProtoContract]
-    public class LimitingTableScoreReward : Extensible
-    {
-        [ProtoMember(1)]
-        public string reward { get; set; }
-        [ProtoMember(2)]
-        public int score { get; set; }
-    }
-
-    [ProtoContract]
-    public class AdvanceRoutineActivityInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public List<AdvanceRoutineActivityTaskInfo> tasks { get; set; } = new List<AdvanceRoutineActivityTaskInfo>();
-    }
-
-    [ProtoContract]
-    public class AdvanceRoutineActivityTaskInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int finish_count { get; set; }
-        [ProtoMember(2)]
-        public int task_id { get; set; }
-    }
-
-    [ProtoContract]
-    public class NewAdvanceRoutineActivitySubTab : Extensible
-    {
-        [ProtoMember(1)]
-        public string atlas { get; set; }
-        [ProtoMember(2)]
-        public int sub_tab_id { get; set; }
-        [ProtoMember(3)]
-        public string sub_tab_name { get; set; }
-        [ProtoMember(4)]
-        public int sub_tab_type { get; set; }
-        [ProtoMember(5)]
-        public List<AdvanceRoutineActivityTaskConfig> tasks { get; set; } = new List<AdvanceRoutineActivityTaskConfig>();
-    }
-
-    [ProtoContract]
-    public class SharePromotionActivityTaskInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int finish_count { get; set; }
-        [ProtoMember(2)]
-        public int progress { get; set; }
-        [ProtoMember(3)]
-        public int task_id { get; set; }
-    }
-
-    [ProtoContract]
-    public class PlayPeriodActivityInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int play_id { get; set; }
-        [ProtoMember(2)]
-        public List<PlayPeriodActivityItemInfo> play_list { get; set; } = new List<PlayPeriodActivityItemInfo>();
-    }
-
-    [ProtoContract]
-    public class CampaignNumInfo : Extensible
-    {
-    }
-
-    [ProtoContract]
-    public class TaskProgress : Extensible
-    {
-        [ProtoMember(1)]
-        public int id { get; set; }
-        [ProtoMember(2)]
-        public int value { get; set; }
-    }
-
-    [ProtoContract]
-    public class ConvertItem : Extensible
-    {
-    }
-
-    [ProtoContract]
-    public class PlayPeriodActivityItemInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int id { get; set; }
-        [ProtoMember(2)]
-        public int value { get; set; }
-    }
-
-    [ProtoContract]
-    public class SlotRewardInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int item { get; set; }
-    }
-
-    [ProtoContract]
-    public class SeasonTreasureTask : Extensible
-    {
-        [ProtoMember(1)]
-        public int finish_count { get; set; }
-        [ProtoMember(2)]
-        public List<TaskProgress> progress { get; set; } = new List<TaskProgress>();
-    }
-
-    [ProtoContract]
-    public class SeasonTreasureExchange : Extensible
-    {
-        [ProtoMember(1)]
-        public int count { get; set; }
-    }
-
-    [ProtoContract]
-    public enum RoomType
-    {
-        RoomType_SecretArea,
+        public int today_recieved { get; set; }
     }
 }

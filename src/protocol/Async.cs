@@ -6,6 +6,13 @@ using ProtoBuf;
 namespace protocol
 {
     [ProtoContract]
+    public class AsyncInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int rank { get; set; }
+    }
+
+    [ProtoContract]
     public class C2SAsyncBattleRequest : Extensible
     {
         [ProtoMember(1)]

@@ -16,6 +16,20 @@ namespace protocol
     }
 
     [ProtoContract]
+    public class ItemChange : Extensible
+    {
+        [ProtoMember(1)]
+        public Item item { get; set; }
+    }
+
+    [ProtoContract]
+    public class ItemsChangeNtf : Extensible
+    {
+        [ProtoMember(1)]
+        public List<ItemChange> items_change { get; set; } = new List<ItemChange>();
+    }
+
+    [ProtoContract]
     public class S2CBagItemsChangesNtf : Extensible
     {
         [ProtoMember(1)]

@@ -58,6 +58,13 @@ namespace protocol
     }
 
     [ProtoContract]
+    public class BattlePassTask : Extensible
+    {
+        [ProtoMember(1)]
+        public MissionInfo mission { get; set; }
+    }
+
+    [ProtoContract]
     public class BattlePassTaskConf : Extensible
     {
     }

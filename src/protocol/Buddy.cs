@@ -6,30 +6,19 @@ using ProtoBuf;
 namespace protocol
 {
     [ProtoContract]
-    public class BuddyAttrTalent : Extensible
+    public class AssistanceInfo : Extensible
     {
         [ProtoMember(1)]
-        public long guid { get; set; }
+        public long id { get; set; }
         [ProtoMember(2)]
-        public List<int> talentids { get; set; } = new List<int>();
+        public int pos { get; set; }
     }
 
     [ProtoContract]
-    public class BuddyAttribute : Extensible
+    public class Breakthrough : Extensible
     {
         [ProtoMember(1)]
-        public List<BuddyAttrItem> attrs { get; set; } = new List<BuddyAttrItem>();
-        [ProtoMember(2)]
-        public long guid { get; set; }
-    }
-
-    [ProtoContract]
-    public class BuddyBattleProp : Extensible
-    {
-        [ProtoMember(1)]
-        public long buddy_guid { get; set; }
-        [ProtoMember(2)]
-        public List<BattlePropItem> prop_list { get; set; } = new List<BattlePropItem>();
+        public List<int> task_ids { get; set; } = new List<int>();
     }
 
     [ProtoContract]
@@ -72,57 +61,12 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class BuddyScoreShowInfo : Extensible
-    {
-    }
-
-    [ProtoContract]
-    public class BuddySeedData : Extensible
+    public class BuddyPropItem : Extensible
     {
         [ProtoMember(1)]
-        public int artifact_gongji_ratio { get; set; }
+        public int id { get; set; }
         [ProtoMember(2)]
-        public int artifact_grade { get; set; }
-        [ProtoMember(3)]
-        public int artifact_level { get; set; }
-        [ProtoMember(4)]
-        public int artifact_quality { get; set; }
-        [ProtoMember(5)]
-        public int artifact_template_id { get; set; }
-        [ProtoMember(6)]
-        public int buddy_cur_energy { get; set; }
-        [ProtoMember(7)]
-        public long buddy_cur_life { get; set; }
-        [ProtoMember(8)]
-        public int buddy_cur_rage { get; set; }
-        [ProtoMember(9)]
-        public long buddy_guid { get; set; }
-        [ProtoMember(10)]
-        public BuddyAttrTalent buddy_talent { get; set; }
-        [ProtoMember(11)]
-        public int fashion_id { get; set; }
-        [ProtoMember(12)]
-        public int hp_percent { get; set; }
-        [ProtoMember(13)]
-        public bool is_autofight { get; set; }
-        [ProtoMember(14)]
-        public bool is_lost { get; set; }
-        [ProtoMember(15)]
-        public int level { get; set; }
-        [ProtoMember(16)]
-        public int max_hp { get; set; }
-        [ProtoMember(17)]
-        public SkillSeed passive_skill { get; set; }
-        [ProtoMember(18)]
-        public List<BattlePropItem> props { get; set; } = new List<BattlePropItem>();
-        [ProtoMember(19)]
-        public List<SkillSeed> skills { get; set; } = new List<SkillSeed>();
-        [ProtoMember(20)]
-        public int swop_cd { get; set; }
-        [ProtoMember(21)]
-        public int swop_round { get; set; }
-        [ProtoMember(22)]
-        public int template_id { get; set; }
+        public int value { get; set; }
     }
 
     [ProtoContract]
@@ -138,6 +82,28 @@ namespace protocol
         public List<BuddyTaskOn> task_on_list { get; set; } = new List<BuddyTaskOn>();
         [ProtoMember(5)]
         public int task_refresh_count { get; set; }
+    }
+
+    [ProtoContract]
+    public class BuddyTaskGrid : Extensible
+    {
+        [ProtoMember(1)]
+        public int grid_id { get; set; }
+        [ProtoMember(2)]
+        public int task_id { get; set; }
+    }
+
+    [ProtoContract]
+    public class BuddyTaskOn : Extensible
+    {
+        [ProtoMember(1)]
+        public List<long> buddy_list { get; set; } = new List<long>();
+        [ProtoMember(2)]
+        public int task_id { get; set; }
+        [ProtoMember(3)]
+        public int task_index { get; set; }
+        [ProtoMember(4)]
+        public long task_start_time { get; set; }
     }
 
     [ProtoContract]
@@ -248,52 +214,5 @@ namespace protocol
     [ProtoContract]
     public class S2CCampBookNtf : Extensible
     {
-    }
-
-    [ProtoContract]
-    public class BuddyAttrItem : Extensible
-    {
-        [ProtoMember(1)]
-        public int id { get; set; }
-        [ProtoMember(2)]
-        public int value { get; set; }
-    }
-
-    [ProtoContract]
-    public class BuddyPropItem : Extensible
-    {
-        [ProtoMember(1)]
-        public int id { get; set; }
-        [ProtoMember(2)]
-        public int value { get; set; }
-    }
-
-    [ProtoContract]
-    public class BuddyTaskGrid : Extensible
-    {
-        [ProtoMember(1)]
-        public int grid_id { get; set; }
-        [ProtoMember(2)]
-        public int task_id { get; set; }
-    }
-
-    [ProtoContract]
-    public class BuddyTaskOn : Extensible
-    {
-        [ProtoMember(1)]
-        public List<long> buddy_list { get; set; } = new List<long>();
-        [ProtoMember(2)]
-        public int task_id { get; set; }
-        [ProtoMember(3)]
-        public int task_index { get; set; }
-        [ProtoMember(4)]
-        public long task_start_time { get; set; }
-    }
-
-    [ProtoContract]
-    public class Breakthrough : Extensible
-    {
-        [ProtoMember(1)]
-        public List<int> task_ids { get; set; } = new List<int>();
     }
 }

@@ -6,6 +6,15 @@ using ProtoBuf;
 namespace protocol
 {
     [ProtoContract]
+    public class ArtifactFowardInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public List<ArtifactInfo> artifacts { get; set; } = new List<ArtifactInfo>();
+        [ProtoMember(2)]
+        public long player_id { get; set; }
+    }
+
+    [ProtoContract]
     public class S2CInRoomChgArtifactNtf : Extensible
     {
         [ProtoMember(1)]

@@ -18,4 +18,9 @@ namespace protocol
         [ProtoMember(1)]
         public List<CampaignNumInfo> num_infos { get; set; } = new List<CampaignNumInfo>();
     }
+
+    [ProtoContract]
+    public class CampaignNumInfo : Extensible
+    {
+    }
 }

@@ -15,6 +15,11 @@ namespace protocol
     }
 
     [ProtoContract]
+    public class CardDrawActivityConf : Extensible
+    {
+    }
+
+    [ProtoContract]
     public class CardDrawInfo : Extensible
     {
         [ProtoMember(1)]
@@ -72,24 +77,14 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class MonthCardInfo : Extensible
+    public class MissionInfo : Extensible
     {
         [ProtoMember(1)]
-        public bool buy_reward_can_receive { get; set; }
+        public int mission_id { get; set; }
         [ProtoMember(2)]
-        public List<RewardItem> daily_reward { get; set; } = new List<RewardItem>();
+        public int progress { get; set; }
         [ProtoMember(3)]
-        public int daily_reward_count { get; set; }
-        [ProtoMember(4)]
-        public long expire_at { get; set; }
-        [ProtoMember(5)]
-        public List<RewardItem> first_reward { get; set; } = new List<RewardItem>();
-        [ProtoMember(6)]
-        public bool first_reward_can_receive { get; set; }
-        [ProtoMember(7)]
-        public List<RewardItem> reward_list { get; set; } = new List<RewardItem>();
-        [ProtoMember(8)]
-        public int type { get; set; }
+        public int status { get; set; }
     }
 
     [ProtoContract]

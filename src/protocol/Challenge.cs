@@ -72,4 +72,82 @@ namespace protocol
         [ProtoMember(1)]
         public TreasureInfo info { get; set; }
     }
+
+    [ProtoContract]
+    public class ContestInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int battle_times { get; set; }
+        [ProtoMember(2)]
+        public int buy_times { get; set; }
+        [ProtoMember(3)]
+        public List<ContestItem> contest_list { get; set; } = new List<ContestItem>();
+        [ProtoMember(4)]
+        public long last_enter_time { get; set; }
+        [ProtoMember(5)]
+        public int max_battle_times { get; set; }
+    }
+
+    [ProtoContract]
+    public class ContestItem : Extensible
+    {
+        [ProtoMember(1)]
+        public int copy_id { get; set; }
+        [ProtoMember(2)]
+        public int max_groups { get; set; }
+        [ProtoMember(3)]
+        public int perfect_reward { get; set; }
+    }
+
+    [ProtoContract]
+    public class FairylandInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int battle_times { get; set; }
+        [ProtoMember(2)]
+        public int buy_times { get; set; }
+        [ProtoMember(3)]
+        public List<FairylandItem> fairy_list { get; set; } = new List<FairylandItem>();
+        [ProtoMember(4)]
+        public long last_enter_time { get; set; }
+        [ProtoMember(5)]
+        public int max_battle_times { get; set; }
+    }
+
+    [ProtoContract]
+    public class FairylandItem : Extensible
+    {
+        [ProtoMember(1)]
+        public int copy_id { get; set; }
+        [ProtoMember(2)]
+        public int hp_per { get; set; }
+        [ProtoMember(3)]
+        public int perfect_reward { get; set; }
+    }
+
+    [ProtoContract]
+    public class TreasureInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int battle_times { get; set; }
+        [ProtoMember(2)]
+        public int buy_times { get; set; }
+        [ProtoMember(3)]
+        public long last_enter_time { get; set; }
+        [ProtoMember(4)]
+        public int max_battle_times { get; set; }
+        [ProtoMember(5)]
+        public List<TreasureItem> treasure_list { get; set; } = new List<TreasureItem>();
+    }
+
+    [ProtoContract]
+    public class TreasureItem : Extensible
+    {
+        [ProtoMember(1)]
+        public int best_speed { get; set; }
+        [ProtoMember(2)]
+        public int copy_id { get; set; }
+        [ProtoMember(3)]
+        public int perfect_reward { get; set; }
+    }
 }

@@ -48,6 +48,17 @@ namespace protocol
     }
 
     [ProtoContract]
+    public class ChatPlayerInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public MasterShowInfo master_show_info { get; set; }
+        [ProtoMember(2)]
+        public string nickName { get; set; }
+        [ProtoMember(3)]
+        public long user_id { get; set; }
+    }
+
+    [ProtoContract]
     public class Cht2CChatMessageNtf : Extensible
     {
         [ProtoMember(1)]

@@ -13,16 +13,16 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class CollectionRelicInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public List<CollectionRelic> relics { get; set; } = new List<CollectionRelic>();
-    }
-
-    [ProtoContract]
     public class CollectionRelic : Extensible
     {
         [ProtoMember(1)]
         public int id { get; set; }
+    }
+
+    [ProtoContract]
+    public class CollectionRelicInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public List<CollectionRelic> relics { get; set; } = new List<CollectionRelic>();
     }
 }

@@ -6,6 +6,25 @@ using ProtoBuf;
 namespace protocol
 {
     [ProtoContract]
+    public enum ErrorCode
+    {
+        Success = 0,
+        eEngineBusy,
+        eLevelNotOpened,
+        eNotEnoughGuildMemberInviteeNotOnline,
+        SubSystemNotOpened,
+    }
+
+    [ProtoContract]
+    public class AbyssInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public List<AbyssItem> Abyss_list { get; set; } = new List<AbyssItem>();
+        [ProtoMember(2)]
+        public int battle_times { get; set; }
+    }
+
+    [ProtoContract]
     public class AccessoryInfo : Extensible
     {
         [ProtoMember(1)]
@@ -46,44 +65,10 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class ApplyInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public long apply_timestamp { get; set; }
-        [ProtoMember(2)]
-        public long guild_id { get; set; }
-    }
-
-    [ProtoContract]
-    public class ArtifactFowardInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public List<ArtifactInfo> artifacts { get; set; } = new List<ArtifactInfo>();
-        [ProtoMember(2)]
-        public long player_id { get; set; }
-    }
-
-    [ProtoContract]
     public class ArtifactInfo : Extensible
     {
         [ProtoMember(1)]
         public int id { get; set; }
-    }
-
-    [ProtoContract]
-    public class AssistanceInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public long id { get; set; }
-        [ProtoMember(2)]
-        public int pos { get; set; }
-    }
-
-    [ProtoContract]
-    public class AsyncInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int rank { get; set; }
     }
 
     [ProtoContract]
@@ -111,6 +96,91 @@ namespace protocol
     }
 
     [ProtoContract]
+    public class BattleAddrInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int battle_server_id { get; set; }
+        [ProtoMember(2)]
+        public int copyid { get; set; }
+        [ProtoMember(3)]
+        public int groupid { get; set; }
+        [ProtoMember(4)]
+        public string ipaddr { get; set; }
+        [ProtoMember(5)]
+        public int port { get; set; }
+        [ProtoMember(6)]
+        public int sceneid { get; set; }
+    }
+
+    [ProtoContract]
+    public class BattlePropItem : Extensible
+    {
+        [ProtoMember(1)]
+        public int id { get; set; }
+        [ProtoMember(2)]
+        public int value { get; set; }
+    }
+
+    [ProtoContract]
+    public class BattleSeedData : Extensible
+    {
+        [ProtoMember(1)]
+        public int boss_cur_bedamage { get; set; }
+        [ProtoMember(2)]
+        public List<BuffItem> buff_list { get; set; } = new List<BuffItem>();
+        [ProtoMember(3)]
+        public int copy_elapse_time { get; set; }
+        [ProtoMember(4)]
+        public int copy_id { get; set; }
+        [ProtoMember(5)]
+        public int copy_scene_type { get; set; }
+        [ProtoMember(6)]
+        public int diff { get; set; }
+        [ProtoMember(7)]
+        public int first_stage_id { get; set; }
+        [ProtoMember(8)]
+        public int frame_num { get; set; }
+        [ProtoMember(9)]
+        public int group_id { get; set; }
+        [ProtoMember(10)]
+        public int is_reconnect { get; set; }
+        [ProtoMember(11)]
+        public int last_scene_id { get; set; }
+        [ProtoMember(12)]
+        public int level_id { get; set; }
+        [ProtoMember(13)]
+        public int matchmaking_id { get; set; }
+        [ProtoMember(14)]
+        public int mythic_level { get; set; }
+        [ProtoMember(15)]
+        public List<MythicWordItm> mythic_words { get; set; } = new List<MythicWordItm>();
+        [ProtoMember(16)]
+        public int next_door_id { get; set; }
+        [ProtoMember(17)]
+        public int peak_hp { get; set; }
+        [ProtoMember(18)]
+        public int peak_normal_attach { get; set; }
+        [ProtoMember(19)]
+        public int peak_normal_defense { get; set; }
+        [ProtoMember(20)]
+        public int peak_skill_attach { get; set; }
+        [ProtoMember(21)]
+        public int peak_skill_defense { get; set; }
+        [ProtoMember(22)]
+        public List<PlayerSeedData> players { get; set; } = new List<PlayerSeedData>();
+        [ProtoMember(23)]
+        public int random_seed { get; set; }
+        [ProtoMember(24)]
+        public ulong room_id { get; set; }
+        [ProtoMember(25)]
+        public List<int> scene_bufflist { get; set; } = new List<int>();
+        [ProtoMember(26)]
+        public int self_seat_id { get; set; }
+        [ProtoMember(27)]
+        public int type { get; set; }
+    }
+
+    [ProtoContract]
     public class BindInviteRewardInfo : Extensible
     {
         [ProtoMember(1)]
@@ -122,8 +192,88 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class BlackInfo : Extensible
+    public class BuddyAttrItem : Extensible
     {
+        [ProtoMember(1)]
+        public int id { get; set; }
+        [ProtoMember(2)]
+        public int value { get; set; }
+    }
+
+    [ProtoContract]
+    public class BuddyAttrTalent : Extensible
+    {
+        [ProtoMember(1)]
+        public long guid { get; set; }
+        [ProtoMember(2)]
+        public List<int> talentids { get; set; } = new List<int>();
+    }
+
+    [ProtoContract]
+    public class BuddyAttribute : Extensible
+    {
+        [ProtoMember(1)]
+        public List<BuddyAttrItem> attrs { get; set; } = new List<BuddyAttrItem>();
+        [ProtoMember(2)]
+        public long guid { get; set; }
+    }
+
+    [ProtoContract]
+    public class BuddySeedData : Extensible
+    {
+        [ProtoMember(1)]
+        public int artifact_gongji_ratio { get; set; }
+        [ProtoMember(2)]
+        public int artifact_grade { get; set; }
+        [ProtoMember(3)]
+        public int artifact_level { get; set; }
+        [ProtoMember(4)]
+        public int artifact_quality { get; set; }
+        [ProtoMember(5)]
+        public int artifact_template_id { get; set; }
+        [ProtoMember(6)]
+        public int buddy_cur_energy { get; set; }
+        [ProtoMember(7)]
+        public long buddy_cur_life { get; set; }
+        [ProtoMember(8)]
+        public int buddy_cur_rage { get; set; }
+        [ProtoMember(9)]
+        public long buddy_guid { get; set; }
+        [ProtoMember(10)]
+        public BuddyAttrTalent buddy_talent { get; set; }
+        [ProtoMember(11)]
+        public int fashion_id { get; set; }
+        [ProtoMember(12)]
+        public int hp_percent { get; set; }
+        [ProtoMember(13)]
+        public bool is_autofight { get; set; }
+        [ProtoMember(14)]
+        public bool is_lost { get; set; }
+        [ProtoMember(15)]
+        public int level { get; set; }
+        [ProtoMember(16)]
+        public int max_hp { get; set; }
+        [ProtoMember(17)]
+        public SkillSeed passive_skill { get; set; }
+        [ProtoMember(18)]
+        public List<BattlePropItem> props { get; set; } = new List<BattlePropItem>();
+        [ProtoMember(19)]
+        public List<SkillSeed> skills { get; set; } = new List<SkillSeed>();
+        [ProtoMember(20)]
+        public int swop_cd { get; set; }
+        [ProtoMember(21)]
+        public int swop_round { get; set; }
+        [ProtoMember(22)]
+        public int template_id { get; set; }
+    }
+
+    [ProtoContract]
+    public class BuffItem : Extensible
+    {
+        [ProtoMember(1)]
+        public List<int> buff { get; set; } = new List<int>();
+        [ProtoMember(2)]
+        public int type { get; set; }
     }
 
     [ProtoContract]
@@ -193,6 +343,13 @@ namespace protocol
     {
 
         [ProtoContract]
+        public class AchievementMission : Extensible
+        {
+            [ProtoMember(1)]
+            public List<MissionInfo> missions { get; set; } = new List<MissionInfo>();
+        }
+
+        [ProtoContract]
         public class DailyThew : Extensible
         {
             [ProtoMember(1)]
@@ -211,22 +368,6 @@ namespace protocol
         }
 
         [ProtoContract]
-        public class PeriodMission : Extensible
-        {
-            [ProtoMember(1)]
-            public MissionActivationInfo activationInfo { get; set; }
-            [ProtoMember(2)]
-            public List<MissionInfo> missions { get; set; } = new List<MissionInfo>();
-        }
-
-        [ProtoContract]
-        public class AchievementMission : Extensible
-        {
-            [ProtoMember(1)]
-            public List<MissionInfo> missions { get; set; } = new List<MissionInfo>();
-        }
-
-        [ProtoContract]
         public class GuildMission : Extensible
         {
             [ProtoMember(1)]
@@ -234,6 +375,15 @@ namespace protocol
             [ProtoMember(2)]
             public int guild_coin { get; set; }
             [ProtoMember(3)]
+            public List<MissionInfo> missions { get; set; } = new List<MissionInfo>();
+        }
+
+        [ProtoContract]
+        public class PeriodMission : Extensible
+        {
+            [ProtoMember(1)]
+            public MissionActivationInfo activationInfo { get; set; }
+            [ProtoMember(2)]
             public List<MissionInfo> missions { get; set; } = new List<MissionInfo>();
         }
     }
@@ -367,34 +517,23 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class ContestInfo : Extensible
+    public class ConvertItem : Extensible
+    {
+    }
+
+    [ProtoContract]
+    public class CopyLevelItem : Extensible
     {
         [ProtoMember(1)]
-        public int battle_times { get; set; }
+        public int copy_level { get; set; }
         [ProtoMember(2)]
-        public int buy_times { get; set; }
+        public int copyid { get; set; }
         [ProtoMember(3)]
-        public List<ContestItem> contest_list { get; set; } = new List<ContestItem>();
+        public int star { get; set; }
         [ProtoMember(4)]
-        public long last_enter_time { get; set; }
+        public bool three_star_reward { get; set; }
         [ProtoMember(5)]
-        public int max_battle_times { get; set; }
-    }
-
-    [ProtoContract]
-    public class DaysInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int rewards_times { get; set; }
-        [ProtoMember(2)]
-        public long server_timer_stamp { get; set; }
-        [ProtoMember(3)]
-        public bool today_reward { get; set; }
-    }
-
-    [ProtoContract]
-    public class DesignationInfo : Extensible
-    {
+        public int times { get; set; }
     }
 
     [ProtoContract]
@@ -407,28 +546,10 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class EliteTeamInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public List<CopyLevelItem> copy_list { get; set; } = new List<CopyLevelItem>();
-        [ProtoMember(2)]
-        public int group_id { get; set; }
-        [ProtoMember(3)]
-        public List<GroupReward> rewardchest { get; set; } = new List<GroupReward>();
-    }
-
-    [ProtoContract]
     public class EntityListInfo : Extensible
     {
         [ProtoMember(1)]
         public List<EntityItem> entity_list { get; set; } = new List<EntityItem>();
-    }
-
-    [ProtoContract]
-    public class EquipInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public long guid { get; set; }
     }
 
     [ProtoContract]
@@ -441,16 +562,6 @@ namespace protocol
     }
 
     [ProtoContract]
-    public enum ErrorCode
-    {
-        Success = 0,
-        eEngineBusy,
-        eLevelNotOpened,
-        eNotEnoughGuildMemberInviteeNotOnline,
-        SubSystemNotOpened,
-    }
-
-    [ProtoContract]
     public class EventInfo : Extensible
     {
         [ProtoMember(1)]
@@ -459,32 +570,6 @@ namespace protocol
         public long timestamp { get; set; }
         [ProtoMember(3)]
         public int type { get; set; }
-    }
-
-    [ProtoContract]
-    public class ExerciseSkillInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int id { get; set; }
-        [ProtoMember(2)]
-        public int level { get; set; }
-        [ProtoMember(3)]
-        public int training_level { get; set; }
-    }
-
-    [ProtoContract]
-    public class FairylandInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int battle_times { get; set; }
-        [ProtoMember(2)]
-        public int buy_times { get; set; }
-        [ProtoMember(3)]
-        public List<FairylandItem> fairy_list { get; set; } = new List<FairylandItem>();
-        [ProtoMember(4)]
-        public long last_enter_time { get; set; }
-        [ProtoMember(5)]
-        public int max_battle_times { get; set; }
     }
 
     [ProtoContract]
@@ -503,79 +588,10 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class FightSoulScheme : Extensible
-    {
-        [ProtoMember(1)]
-        public List<FightSoulHole> scheme_holes_info { get; set; } = new List<FightSoulHole>();
-    }
-
-    [ProtoContract]
     public class ForgeSlotInfo : Extensible
     {
         [ProtoMember(1)]
         public int pos { get; set; }
-    }
-
-    [ProtoContract]
-    public class FreeFight1V1Info : Extensible
-    {
-        [ProtoMember(1)]
-        public string open_time { get; set; }
-    }
-
-    [ProtoContract]
-    public class FreeFight2V2Info : Extensible
-    {
-        [ProtoMember(1)]
-        public string open_time { get; set; }
-    }
-
-    [ProtoContract]
-    public class GiftPackInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int buytimes { get; set; }
-        [ProtoMember(2)]
-        public int direct_buy_id { get; set; }
-        [ProtoMember(3)]
-        public long endtime { get; set; }
-        [ProtoMember(4)]
-        public int giftid { get; set; }
-        [ProtoMember(5)]
-        public string name { get; set; }
-        [ProtoMember(6)]
-        public int refresh { get; set; }
-        [ProtoMember(7)]
-        public int reward { get; set; }
-        [ProtoMember(8)]
-        public int sortid { get; set; }
-        [ProtoMember(9)]
-        public int type { get; set; }
-        [ProtoMember(10)]
-        public int usetimes { get; set; }
-    }
-
-    [ProtoContract]
-    public class GiftSpecInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int direct_buy_id { get; set; }
-        [ProtoMember(2)]
-        public int endtime { get; set; }
-        [ProtoMember(3)]
-        public int giftid { get; set; }
-        [ProtoMember(4)]
-        public string name { get; set; }
-        [ProtoMember(5)]
-        public int refresh { get; set; }
-        [ProtoMember(6)]
-        public int reward { get; set; }
-        [ProtoMember(7)]
-        public int sortid { get; set; }
-        [ProtoMember(8)]
-        public int type { get; set; }
-        [ProtoMember(9)]
-        public int usetimes { get; set; }
     }
 
     [ProtoContract]
@@ -603,6 +619,17 @@ namespace protocol
     }
 
     [ProtoContract]
+    public class Item : Extensible
+    {
+        [ProtoMember(1)]
+        public long count { get; set; }
+        [ProtoMember(2)]
+        public ulong guid { get; set; }
+        [ProtoMember(3)]
+        public int item_id { get; set; }
+    }
+
+    [ProtoContract]
     public class JewelryInfo : Extensible
     {
         [ProtoMember(1)]
@@ -620,30 +647,6 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class KofInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int today_kof_lose_times { get; set; }
-        [ProtoMember(2)]
-        public int today_kof_score { get; set; }
-        [ProtoMember(3)]
-        public int today_kof_win_times { get; set; }
-    }
-
-    [ProtoContract]
-    public class LevelGiftInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int gift_id { get; set; }
-        [ProtoMember(2)]
-        public bool has_buy_1 { get; set; }
-        [ProtoMember(3)]
-        public bool has_buy_2 { get; set; }
-        [ProtoMember(4)]
-        public bool has_draw { get; set; }
-    }
-
-    [ProtoContract]
     public class LevelTeamInfo : Extensible
     {
         [ProtoMember(1)]
@@ -651,56 +654,86 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class MemberInfo : Extensible
+    public class LimitingTableInfo : Extensible
     {
         [ProtoMember(1)]
-        public int breakthrough { get; set; }
+        public int activity_id { get; set; }
         [ProtoMember(2)]
-        public int check_can_battle { get; set; }
+        public List<int> reward_list { get; set; } = new List<int>();
         [ProtoMember(3)]
-        public int cur_entity { get; set; }
+        public int score { get; set; }
+    }
+
+    [ProtoContract]
+    public class LobbyRoomUnitInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int can_watch { get; set; }
+        [ProtoMember(2)]
+        public long create_time { get; set; }
+        [ProtoMember(3)]
+        public int fight_score_limit { get; set; }
         [ProtoMember(4)]
-        public int cur_entity_rouse { get; set; }
+        public int force_limit_on { get; set; }
         [ProtoMember(5)]
-        public long damage { get; set; }
+        public int heat_nubmer { get; set; }
         [ProtoMember(6)]
-        public int day_contribute { get; set; }
+        public int is_locked { get; set; }
         [ProtoMember(7)]
-        public int day_contribute_exp { get; set; }
+        public long leader_id { get; set; }
         [ProtoMember(8)]
-        public int fight_pvp { get; set; }
-        [ProtoMember(9)]
-        public int fight_score { get; set; }
-        [ProtoMember(10)]
-        public int guild_battle_inspire_times { get; set; }
-        [ProtoMember(11)]
-        public int guild_battle_pk_times { get; set; }
-        [ProtoMember(12)]
-        public int guild_battle_score { get; set; }
-        [ProtoMember(13)]
-        public int head_icon { get; set; }
-        [ProtoMember(14)]
-        public long last_logout_time { get; set; }
-        [ProtoMember(15)]
         public int level { get; set; }
+        [ProtoMember(9)]
+        public int match_id { get; set; }
+        [ProtoMember(10)]
+        public List<MatchmakingMemberInfo> members_info { get; set; } = new List<MatchmakingMemberInfo>();
+        [ProtoMember(11)]
+        public int only_invite { get; set; }
+        [ProtoMember(12)]
+        public string password { get; set; }
+        [ProtoMember(13)]
+        public int rank { get; set; }
+        [ProtoMember(14)]
+        public long room_id { get; set; }
+        [ProtoMember(15)]
+        public string room_name { get; set; }
         [ProtoMember(16)]
-        public string nick_name { get; set; }
+        public long start_fight_at { get; set; }
         [ProtoMember(17)]
-        public int online { get; set; }
-        [ProtoMember(18)]
-        public long player_id { get; set; }
-        [ProtoMember(19)]
-        public MasterShowInfo show_info { get; set; }
-        [ProtoMember(20)]
-        public int star { get; set; }
-        [ProtoMember(21)]
         public int status { get; set; }
-        [ProtoMember(22)]
-        public int title { get; set; }
-        [ProtoMember(23)]
-        public int total_contribute_exp { get; set; }
-        [ProtoMember(24)]
-        public int week_contribute_exp { get; set; }
+        [ProtoMember(18)]
+        public int watcher_nubmer { get; set; }
+    }
+
+    [ProtoContract]
+    public class MasterEquipInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int intensify_level { get; set; }
+        [ProtoMember(2)]
+        public int template_id { get; set; }
+    }
+
+    [ProtoContract]
+    public class MasterEquipStarInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int exp { get; set; }
+        [ProtoMember(2)]
+        public int level { get; set; }
+        [ProtoMember(3)]
+        public int pos { get; set; }
+    }
+
+    [ProtoContract]
+    public class MasterStoneInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public bool can_upgrade { get; set; }
+        [ProtoMember(2)]
+        public int pos { get; set; }
+        [ProtoMember(3)]
+        public int stone { get; set; }
     }
 
     [ProtoContract]
@@ -717,45 +750,21 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class MythicInfo : Extensible
+    public class MythicWordItm : Extensible
     {
         [ProtoMember(1)]
-        public int buy_times { get; set; }
+        public int index { get; set; }
         [ProtoMember(2)]
-        public List<int> copy_list { get; set; } = new List<int>();
-        [ProtoMember(3)]
-        public int cur_copy { get; set; }
-        [ProtoMember(4)]
-        public int last_week_level_record { get; set; }
-        [ProtoMember(5)]
-        public int score_times { get; set; }
-        [ProtoMember(6)]
-        public bool week_draw_reward { get; set; }
-        [ProtoMember(7)]
-        public int week_level_record { get; set; }
-        [ProtoMember(8)]
-        public int week_pass_level { get; set; }
+        public int word { get; set; }
     }
 
     [ProtoContract]
-    public class NightmareTeamInfo : Extensible
+    public class OneActOpenTimeItem : Extensible
     {
         [ProtoMember(1)]
-        public List<CopyLevelItem> copy_list { get; set; } = new List<CopyLevelItem>();
+        public int actId { get; set; }
         [ProtoMember(2)]
-        public int group_id { get; set; }
-        [ProtoMember(3)]
-        public List<GroupReward> rewardchest { get; set; } = new List<GroupReward>();
-    }
-
-    [ProtoContract]
-    public class OpenServerFundInfo : Extensible
-    {
-    }
-
-    [ProtoContract]
-    public class OtherPlayerHonorInfo : Extensible
-    {
+        public string openTime { get; set; }
     }
 
     [ProtoContract]
@@ -770,43 +779,14 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class PlayerData : Extensible
+    public class PlayerCopyInfo : Extensible
     {
         [ProtoMember(1)]
-        public float attr_range { get; set; }
+        public List<CopyLevelItem> copy_list { get; set; } = new List<CopyLevelItem>();
         [ProtoMember(2)]
-        public List<BuddyBattleProp> buddy_props { get; set; } = new List<BuddyBattleProp>();
+        public int groupid { get; set; }
         [ProtoMember(3)]
-        public List<BuddyAttribute> buddyattr { get; set; } = new List<BuddyAttribute>();
-        [ProtoMember(4)]
-        public int camp { get; set; }
-        [ProtoMember(5)]
-        public bool is_robot { get; set; }
-        [ProtoMember(6)]
-        public MatrixInfo matrix { get; set; }
-        [ProtoMember(7)]
-        public string platform_name { get; set; }
-        [ProtoMember(8)]
-        public PlayerBattleProp player_prop { get; set; }
-        [ProtoMember(9)]
-        public int pos_index { get; set; }
-        [ProtoMember(10)]
-        public PlayerProfile profile { get; set; }
-        [ProtoMember(11)]
-        public int server_id { get; set; }
-        [ProtoMember(12)]
-        public List<SkillDetailInfo> skilllist { get; set; } = new List<SkillDetailInfo>();
-        [ProtoMember(13)]
-        public string title { get; set; }
-    }
-
-    [ProtoContract]
-    public class PlayerProfile : Extensible
-    {
-        [ProtoMember(1)]
-        public List<ProfileItem> profile_items { get; set; } = new List<ProfileItem>();
-        [ProtoMember(2)]
-        public long user_id { get; set; }
+        public List<GroupReward> rewardchest { get; set; } = new List<GroupReward>();
     }
 
     [ProtoContract]
@@ -869,23 +849,6 @@ namespace protocol
         public int product_id { get; set; }
         [ProtoMember(3)]
         public int seat_id { get; set; }
-    }
-
-    [ProtoContract]
-    public class ProductInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public string _currencyCode { get; set; }
-        [ProtoMember(2)]
-        public string _currencySymbol { get; set; }
-        [ProtoMember(3)]
-        public string _localizedDescription { get; set; }
-        [ProtoMember(4)]
-        public string _localizedTitle { get; set; }
-        [ProtoMember(5)]
-        public string _price { get; set; }
-        [ProtoMember(6)]
-        public string _productIdentifier { get; set; }
     }
 
     [ProtoContract]
@@ -957,29 +920,12 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class ResourceKeepInfo : Extensible
+    public class RewardItem : Extensible
     {
         [ProtoMember(1)]
-        public int cur_id { get; set; }
+        public int count { get; set; }
         [ProtoMember(2)]
-        public int exp_diamond_get { get; set; }
-        [ProtoMember(3)]
-        public int exp_free_get { get; set; }
-        [ProtoMember(4)]
-        public int gold_diamond_get { get; set; }
-        [ProtoMember(5)]
-        public int gold_free_get { get; set; }
-        [ProtoMember(6)]
-        public int offline_days { get; set; }
-    }
-
-    [ProtoContract]
-    public class RuneDetailInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int rune_id { get; set; }
-        [ProtoMember(2)]
-        public int rune_pos { get; set; }
+        public int template_id { get; set; }
     }
 
     [ProtoContract]
@@ -1000,11 +946,6 @@ namespace protocol
 
     [ProtoContract]
     public class S2CEnterLineSuccessNtf : Extensible
-    {
-    }
-
-    [ProtoContract]
-    public class ScoreComposeInfo : Extensible
     {
     }
 
@@ -1050,6 +991,26 @@ namespace protocol
     }
 
     [ProtoContract]
+    public class SkillItem : Extensible
+    {
+        [ProtoMember(1)]
+        public int level { get; set; }
+        [ProtoMember(2)]
+        public int skill_id { get; set; }
+    }
+
+    [ProtoContract]
+    public class SkillSeed : Extensible
+    {
+        [ProtoMember(1)]
+        public int cd { get; set; }
+        [ProtoMember(2)]
+        public int id { get; set; }
+        [ProtoMember(3)]
+        public int level { get; set; }
+    }
+
+    [ProtoContract]
     public class SyncCommonData : Extensible
     {
         [ProtoMember(1)]
@@ -1071,32 +1032,12 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class TeamInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public List<TeamMemberInfo> members { get; set; } = new List<TeamMemberInfo>();
-    }
-
-    [ProtoContract]
     public class TechInfo : Extensible
     {
         [ProtoMember(1)]
         public int level { get; set; }
         [ProtoMember(2)]
         public int type { get; set; }
-    }
-
-    [ProtoContract]
-    public class TimeInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int online_time { get; set; }
-        [ProtoMember(2)]
-        public long online_timestamp { get; set; }
-        [ProtoMember(3)]
-        public long passtime_nextday { get; set; }
-        [ProtoMember(4)]
-        public List<int> rewards { get; set; } = new List<int>();
     }
 
     [ProtoContract]
@@ -1116,18 +1057,8 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class TreasureInfo : Extensible
+    public class TownPlayerItem : Extensible
     {
-        [ProtoMember(1)]
-        public int battle_times { get; set; }
-        [ProtoMember(2)]
-        public int buy_times { get; set; }
-        [ProtoMember(3)]
-        public long last_enter_time { get; set; }
-        [ProtoMember(4)]
-        public int max_battle_times { get; set; }
-        [ProtoMember(5)]
-        public List<TreasureItem> treasure_list { get; set; } = new List<TreasureItem>();
     }
 
     [ProtoContract]
@@ -1145,13 +1076,6 @@ namespace protocol
         public int equip_stone_expert { get; set; }
         [ProtoMember(6)]
         public int fightsoul_expert { get; set; }
-    }
-
-    [ProtoContract]
-    public class WatcherInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public long user_id { get; set; }
     }
 
     [ProtoContract]
@@ -1178,178 +1102,5 @@ namespace protocol
     [ProtoContract]
     public class sweepingOneLineRewardInfo : Extensible
     {
-    }
-
-    [ProtoContract]
-    public class AbyssInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public List<AbyssItem> Abyss_list { get; set; } = new List<AbyssItem>();
-        [ProtoMember(2)]
-        public int battle_times { get; set; }
-    }
-
-    [ProtoContract]
-    public class LimitingTableInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int activity_id { get; set; }
-        [ProtoMember(2)]
-        public List<int> reward_list { get; set; } = new List<int>();
-        [ProtoMember(3)]
-        public int score { get; set; }
-    }
-
-    [ProtoContract]
-    public class BattleAddrInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int battle_server_id { get; set; }
-        [ProtoMember(2)]
-        public int copyid { get; set; }
-        [ProtoMember(3)]
-        public int groupid { get; set; }
-        [ProtoMember(4)]
-        public string ipaddr { get; set; }
-        [ProtoMember(5)]
-        public int port { get; set; }
-        [ProtoMember(6)]
-        public int sceneid { get; set; }
-    }
-
-    [ProtoContract]
-    public class PlayerBattleAddrInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public long battle_room_id { get; set; }
-        [ProtoMember(2)]
-        public int frame_rate { get; set; }
-        [ProtoMember(3)]
-        public string ip { get; set; }
-        [ProtoMember(4)]
-        public string key { get; set; }
-        [ProtoMember(5)]
-        public int matchmaking_id { get; set; }
-        [ProtoMember(6)]
-        public int port { get; set; }
-        [ProtoMember(7)]
-        public int server_id { get; set; }
-        [ProtoMember(8)]
-        public int sync_area { get; set; }
-        [ProtoMember(9)]
-        public string sync_ip { get; set; }
-        [ProtoMember(10)]
-        public int sync_port { get; set; }
-    }
-
-    [ProtoContract]
-    public class BattleScoreInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int copyid { get; set; }
-        [ProtoMember(2)]
-        public int grade { get; set; }
-        [ProtoMember(3)]
-        public int prize_show_item { get; set; }
-        [ProtoMember(4)]
-        public int prize_show_profile { get; set; }
-        [ProtoMember(5)]
-        public int score { get; set; }
-        [ProtoMember(6)]
-        public int scroe_boss { get; set; }
-        [ProtoMember(7)]
-        public int scroe_effect { get; set; }
-        [ProtoMember(8)]
-        public int scroe_hp { get; set; }
-        [ProtoMember(9)]
-        public long scroe_time { get; set; }
-        [ProtoMember(10)]
-        public int star { get; set; }
-        [ProtoMember(11)]
-        public long time { get; set; }
-        [ProtoMember(12)]
-        public int time_best { get; set; }
-    }
-
-    [ProtoContract]
-    public class OneActOpenTimeItem : Extensible
-    {
-        [ProtoMember(1)]
-        public int actId { get; set; }
-        [ProtoMember(2)]
-        public string openTime { get; set; }
-    }
-
-    [ProtoContract]
-    public class PlayerLevelChange : Extensible
-    {
-        [ProtoMember(1)]
-        public PlayerProfile profile { get; set; }
-    }
-
-    [ProtoContract]
-    public class LobbyRoomUnitInfoList : Extensible
-    {
-        [ProtoMember(1)]
-        public List<LobbyRoomUnitInfo> info { get; set; } = new List<LobbyRoomUnitInfo>();
-    }
-
-    [ProtoContract]
-    public class MasterEquipsInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public MasterEquipInfo equip_list { get; set; }
-        [ProtoMember(2)]
-        public int intensify_master_level { get; set; }
-    }
-
-    [ProtoContract]
-    public class MasterHalidomsInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public List<MasterHalidomInfo> halidom_list { get; set; } = new List<MasterHalidomInfo>();
-    }
-
-    [ProtoContract]
-    public class MythicWordsInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public List<MythicWordItem> mythic_word_infos { get; set; } = new List<MythicWordItem>();
-    }
-
-    [ProtoContract]
-    public class ChatPlayerInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public MasterShowInfo master_show_info { get; set; }
-        [ProtoMember(2)]
-        public string nickName { get; set; }
-        [ProtoMember(3)]
-        public long user_id { get; set; }
-    }
-
-    [ProtoContract]
-    public class ItemsChangeNtf : Extensible
-    {
-        [ProtoMember(1)]
-        public List<ItemChange> items_change { get; set; } = new List<ItemChange>();
-    }
-
-    [ProtoContract]
-    public class BattlePassTask : Extensible
-    {
-        [ProtoMember(1)]
-        public MissionInfo mission { get; set; }
-    }
-
-    [ProtoContract]
-    public class VipPayInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int direct_buy_id { get; set; }
-        [ProtoMember(2)]
-        public int pay_id { get; set; }
-        [ProtoMember(3)]
-        public int pay_times { get; set; }
     }
 }

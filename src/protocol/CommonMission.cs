@@ -40,17 +40,6 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class MissionInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int mission_id { get; set; }
-        [ProtoMember(2)]
-        public int progress { get; set; }
-        [ProtoMember(3)]
-        public int status { get; set; }
-    }
-
-    [ProtoContract]
     public class S2CCommonMissionStatusNtf : Extensible
     {
         [ProtoMember(1)]

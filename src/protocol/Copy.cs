@@ -60,53 +60,11 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class PlayerCopyInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public List<CopyLevelItem> copy_list { get; set; } = new List<CopyLevelItem>();
-        [ProtoMember(2)]
-        public int groupid { get; set; }
-        [ProtoMember(3)]
-        public List<GroupReward> rewardchest { get; set; } = new List<GroupReward>();
-    }
-
-    [ProtoContract]
-    public class CopyLevelItem : Extensible
-    {
-        [ProtoMember(1)]
-        public int copy_level { get; set; }
-        [ProtoMember(2)]
-        public int copyid { get; set; }
-        [ProtoMember(3)]
-        public int star { get; set; }
-        [ProtoMember(4)]
-        public bool three_star_reward { get; set; }
-        [ProtoMember(5)]
-        public int times { get; set; }
-    }
-
-    [ProtoContract]
     public class LevelTeamCopy : Extensible
     {
         [ProtoMember(1)]
         public int copy_id { get; set; }
         [ProtoMember(2)]
         public int times { get; set; }
-    }
-
-    [ProtoContract]
-    public class TeamMemberInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int life { get; set; }
-        [ProtoMember(2)]
-        public long user_id { get; set; }
-    }
-
-    [ProtoContract]
-    public class CopyThumbsUp : Extensible
-    {
-        [ProtoMember(1)]
-        public int copy_id { get; set; }
     }
 }

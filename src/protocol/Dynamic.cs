@@ -146,6 +146,139 @@ namespace protocol
     }
 
     [ProtoContract]
+    public class EliteTeamInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public List<CopyLevelItem> copy_list { get; set; } = new List<CopyLevelItem>();
+        [ProtoMember(2)]
+        public int group_id { get; set; }
+        [ProtoMember(3)]
+        public List<GroupReward> rewardchest { get; set; } = new List<GroupReward>();
+    }
+
+    [ProtoContract]
+    public class FreeFight1V1Info : Extensible
+    {
+        [ProtoMember(1)]
+        public string open_time { get; set; }
+    }
+
+    [ProtoContract]
+    public class FreeFight2V2Info : Extensible
+    {
+        [ProtoMember(1)]
+        public string open_time { get; set; }
+    }
+
+    [ProtoContract]
+    public class KofInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int today_kof_lose_times { get; set; }
+        [ProtoMember(2)]
+        public int today_kof_score { get; set; }
+        [ProtoMember(3)]
+        public int today_kof_win_times { get; set; }
+    }
+
+    [ProtoContract]
+    public class MythicInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int buy_times { get; set; }
+        [ProtoMember(2)]
+        public List<int> copy_list { get; set; } = new List<int>();
+        [ProtoMember(3)]
+        public int cur_copy { get; set; }
+        [ProtoMember(4)]
+        public int last_week_level_record { get; set; }
+        [ProtoMember(5)]
+        public int score_times { get; set; }
+        [ProtoMember(6)]
+        public bool week_draw_reward { get; set; }
+        [ProtoMember(7)]
+        public int week_level_record { get; set; }
+        [ProtoMember(8)]
+        public int week_pass_level { get; set; }
+    }
+
+    [ProtoContract]
+    public class MythicWordItem : Extensible
+    {
+        [ProtoMember(1)]
+        public int index { get; set; }
+        [ProtoMember(2)]
+        public int word { get; set; }
+    }
+
+    [ProtoContract]
+    public class MythicWordsInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public List<MythicWordItem> mythic_word_infos { get; set; } = new List<MythicWordItem>();
+    }
+
+    [ProtoContract]
+    public class NightmareTeamInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public List<CopyLevelItem> copy_list { get; set; } = new List<CopyLevelItem>();
+        [ProtoMember(2)]
+        public int group_id { get; set; }
+        [ProtoMember(3)]
+        public List<GroupReward> rewardchest { get; set; } = new List<GroupReward>();
+    }
+
+    [ProtoContract]
+    public class PKInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int braveryIncreate { get; set; }
+        [ProtoMember(2)]
+        public List<ScoreComposeInfo> braveryScoreInfo { get; set; } = new List<ScoreComposeInfo>();
+        [ProtoMember(3)]
+        public int currBravery { get; set; }
+        [ProtoMember(4)]
+        public int currStar { get; set; }
+        [ProtoMember(5)]
+        public int king_times { get; set; }
+        [ProtoMember(6)]
+        public KofInfo kof_info { get; set; }
+        [ProtoMember(7)]
+        public int max_win_streak { get; set; }
+        [ProtoMember(8)]
+        public int new_season { get; set; }
+        [ProtoMember(9)]
+        public int perfect_win_times { get; set; }
+        [ProtoMember(10)]
+        public int pre_season_section { get; set; }
+        [ProtoMember(11)]
+        public int season_end_left_time { get; set; }
+        [ProtoMember(12)]
+        public int season_pk_times { get; set; }
+        [ProtoMember(13)]
+        public int season_pk_win_times { get; set; }
+        [ProtoMember(14)]
+        public int season_tag_show { get; set; }
+        [ProtoMember(15)]
+        public int section { get; set; }
+        [ProtoMember(16)]
+        public List<int> section_rewards { get; set; } = new List<int>();
+        [ProtoMember(17)]
+        public int sectionInRecord { get; set; }
+        [ProtoMember(18)]
+        public int starChange { get; set; }
+        [ProtoMember(19)]
+        public int starInRecord { get; set; }
+        [ProtoMember(20)]
+        public int starStatus { get; set; }
+        [ProtoMember(21)]
+        public int today_pk_times { get; set; }
+        [ProtoMember(22)]
+        public List<WinStreak> win_info { get; set; } = new List<WinStreak>();
+    }
+
+    [ProtoContract]
     public class S2CMythicWordNtf : Extensible
     {
         [ProtoMember(1)]
@@ -159,5 +292,35 @@ namespace protocol
         public int level_team_count { get; set; }
         [ProtoMember(2)]
         public PlayerProfile profile { get; set; }
+    }
+
+    [ProtoContract]
+    public class ScoreComposeInfo : Extensible
+    {
+    }
+
+    [ProtoContract]
+    public class TeamInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public List<TeamMemberInfo> members { get; set; } = new List<TeamMemberInfo>();
+    }
+
+    [ProtoContract]
+    public class TeamMemberInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int life { get; set; }
+        [ProtoMember(2)]
+        public long user_id { get; set; }
+    }
+
+    [ProtoContract]
+    public class WinStreak : Extensible
+    {
+        [ProtoMember(1)]
+        public int times { get; set; }
+        [ProtoMember(2)]
+        public int type { get; set; }
     }
 }

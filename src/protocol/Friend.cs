@@ -6,6 +6,13 @@ using ProtoBuf;
 namespace protocol
 {
     [ProtoContract]
+    public class BlackInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public long user_id { get; set; }
+    }
+
+    [ProtoContract]
     public class C2SFriendListRequest : Extensible
     {
     }

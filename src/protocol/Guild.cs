@@ -6,6 +6,15 @@ using ProtoBuf;
 namespace protocol
 {
     [ProtoContract]
+    public class ApplyInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public long apply_timestamp { get; set; }
+        [ProtoMember(2)]
+        public long guild_id { get; set; }
+    }
+
+    [ProtoContract]
     public class C2SGuildApplyGuildRequest : Extensible
     {
         [ProtoMember(1)]
@@ -103,6 +112,31 @@ namespace protocol
     }
 
     [ProtoContract]
+    public class CopyThumbsUp : Extensible
+    {
+        [ProtoMember(1)]
+        public int copy_id { get; set; }
+    }
+
+    [ProtoContract]
+    public class EventParam : Extensible
+    {
+        [ProtoMember(1)]
+        public string value { get; set; }
+    }
+
+    [ProtoContract]
+    public class ExerciseSkillInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int id { get; set; }
+        [ProtoMember(2)]
+        public int level { get; set; }
+        [ProtoMember(3)]
+        public int training_level { get; set; }
+    }
+
+    [ProtoContract]
     public class G2CGuildPkResult2ObserverNtf : Extensible
     {
     }
@@ -124,6 +158,21 @@ namespace protocol
         public int high_lv { get; set; }
         [ProtoMember(7)]
         public int use_times { get; set; }
+    }
+
+    [ProtoContract]
+    public class GuildCopyItem : Extensible
+    {
+        [ProtoMember(1)]
+        public int copy_id { get; set; }
+        [ProtoMember(2)]
+        public int day_progress { get; set; }
+        [ProtoMember(3)]
+        public bool is_loop { get; set; }
+        [ProtoMember(4)]
+        public int progress { get; set; }
+        [ProtoMember(5)]
+        public List<int> rewards { get; set; } = new List<int>();
     }
 
     [ProtoContract]
@@ -256,6 +305,59 @@ namespace protocol
     }
 
     [ProtoContract]
+    public class MemberInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int breakthrough { get; set; }
+        [ProtoMember(2)]
+        public int check_can_battle { get; set; }
+        [ProtoMember(3)]
+        public int cur_entity { get; set; }
+        [ProtoMember(4)]
+        public int cur_entity_rouse { get; set; }
+        [ProtoMember(5)]
+        public long damage { get; set; }
+        [ProtoMember(6)]
+        public int day_contribute { get; set; }
+        [ProtoMember(7)]
+        public int day_contribute_exp { get; set; }
+        [ProtoMember(8)]
+        public int fight_pvp { get; set; }
+        [ProtoMember(9)]
+        public int fight_score { get; set; }
+        [ProtoMember(10)]
+        public int guild_battle_inspire_times { get; set; }
+        [ProtoMember(11)]
+        public int guild_battle_pk_times { get; set; }
+        [ProtoMember(12)]
+        public int guild_battle_score { get; set; }
+        [ProtoMember(13)]
+        public int head_icon { get; set; }
+        [ProtoMember(14)]
+        public long last_logout_time { get; set; }
+        [ProtoMember(15)]
+        public int level { get; set; }
+        [ProtoMember(16)]
+        public string nick_name { get; set; }
+        [ProtoMember(17)]
+        public int online { get; set; }
+        [ProtoMember(18)]
+        public long player_id { get; set; }
+        [ProtoMember(19)]
+        public MasterShowInfo show_info { get; set; }
+        [ProtoMember(20)]
+        public int star { get; set; }
+        [ProtoMember(21)]
+        public int status { get; set; }
+        [ProtoMember(22)]
+        public int title { get; set; }
+        [ProtoMember(23)]
+        public int total_contribute_exp { get; set; }
+        [ProtoMember(24)]
+        public int week_contribute_exp { get; set; }
+    }
+
+    [ProtoContract]
     public class S2CCopyProgressNtf : Extensible
     {
         [ProtoMember(1)]
@@ -264,27 +366,5 @@ namespace protocol
         public bool is_loop { get; set; }
         [ProtoMember(3)]
         public int progress { get; set; }
-    }
-
-    [ProtoContract]
-    public class GuildCopyItem : Extensible
-    {
-        [ProtoMember(1)]
-        public int copy_id { get; set; }
-        [ProtoMember(2)]
-        public int day_progress { get; set; }
-        [ProtoMember(3)]
-        public bool is_loop { get; set; }
-        [ProtoMember(4)]
-        public int progress { get; set; }
-        [ProtoMember(5)]
-        public List<int> rewards { get; set; } = new List<int>();
-    }
-
-    [ProtoContract]
-    public class EventParam : Extensible
-    {
-        [ProtoMember(1)]
-        public string value { get; set; }
     }
 }

@@ -72,7 +72,7 @@ namespace protocol
         [ProtoMember(2)]
         public int is_all_convert { get; set; }
         [ProtoMember(3)]
-        public int profile { get; set; }
+        public PlayerProfile profile { get; set; }
     }
 
     [ProtoContract]
@@ -200,7 +200,7 @@ namespace protocol
         [ProtoMember(1)]
         public long exp { get; set; }
         [ProtoMember(2)]
-        public int profile { get; set; }
+        public PlayerProfile profile { get; set; }
     }
 
     [ProtoContract]
@@ -218,7 +218,7 @@ namespace protocol
         [ProtoMember(1)]
         public MatrixInfo matrix { get; set; }
         [ProtoMember(2)]
-        public int profile { get; set; }
+        public PlayerProfile profile { get; set; }
     }
 
     [ProtoContract]
@@ -246,32 +246,21 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class ContestItem : Extensible
-    {
-        [ProtoMember(1)]
-        public int copy_id { get; set; }
-        [ProtoMember(2)]
-        public int max_groups { get; set; }
-        [ProtoMember(3)]
-        public int perfect_reward { get; set; }
-    }
-
-    [ProtoContract]
-    public class DirectBuyTableItem : Extensible
-    {
-        [ProtoMember(1)]
-        public int direct_buy_id { get; set; }
-        [ProtoMember(2)]
-        public int pay_id { get; set; }
-        [ProtoMember(3)]
-        public List<RewardItem> reward_list { get; set; } = new List<RewardItem>();
-    }
-
-    [ProtoContract]
     public class DropItem : Extensible
     {
         [ProtoMember(1)]
         public long pid { get; set; }
+        [ProtoMember(2)]
+        public int count { get; set; }
+        [ProtoMember(3)]
+        public int template_id { get; set; }
+    }
+
+    [ProtoContract]
+    public class EquipInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public long guid { get; set; }
     }
 
     [ProtoContract]
@@ -281,17 +270,6 @@ namespace protocol
         public int consume_item_total_cnt { get; set; }
         [ProtoMember(2)]
         public int sub_id { get; set; }
-    }
-
-    [ProtoContract]
-    public class FairylandItem : Extensible
-    {
-        [ProtoMember(1)]
-        public int copy_id { get; set; }
-        [ProtoMember(2)]
-        public int hp_per { get; set; }
-        [ProtoMember(3)]
-        public int perfect_reward { get; set; }
     }
 
     [ProtoContract]
@@ -330,24 +308,6 @@ namespace protocol
         public int status { get; set; }
         [ProtoMember(12)]
         public long time_limit { get; set; }
-    }
-
-    [ProtoContract]
-    public class Item : Extensible
-    {
-        [ProtoMember(1)]
-        public long count { get; set; }
-        [ProtoMember(2)]
-        public ulong guid { get; set; }
-        [ProtoMember(3)]
-        public int item_id { get; set; }
-    }
-
-    [ProtoContract]
-    public class ItemChange : Extensible
-    {
-        [ProtoMember(1)]
-        public Item item { get; set; }
     }
 
     [ProtoContract]
@@ -423,12 +383,10 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class MythicWordItem : Extensible
+    public class PlayerLevelChange : Extensible
     {
         [ProtoMember(1)]
-        public int index { get; set; }
-        [ProtoMember(2)]
-        public int word { get; set; }
+        public PlayerProfile profile { get; set; }
     }
 
     [ProtoContract]
@@ -454,26 +412,6 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class ProfileItem : Extensible
-    {
-        [ProtoMember(1)]
-        public int ID { get; set; }
-        [ProtoMember(2)]
-        public long int_value { get; set; }
-        [ProtoMember(3)]
-        public string str_value { get; set; }
-    }
-
-    [ProtoContract]
-    public class PropItem : Extensible
-    {
-        [ProtoMember(1)]
-        public int id { get; set; }
-        [ProtoMember(2)]
-        public int value { get; set; }
-    }
-
-    [ProtoContract]
     public class S2CGateItemActiveResponse : Extensible
     {
         [ProtoMember(1)]
@@ -481,7 +419,7 @@ namespace protocol
         [ProtoMember(2)]
         public int item_template_id { get; set; }
         [ProtoMember(3)]
-        public int profile { get; set; }
+        public PlayerProfile profile { get; set; }
     }
 
     [ProtoContract]
@@ -494,7 +432,7 @@ namespace protocol
         [ProtoMember(3)]
         public int new_lvl { get; set; }
         [ProtoMember(4)]
-        public int profile { get; set; }
+        public PlayerProfile profile { get; set; }
     }
 
     [ProtoContract]
@@ -503,7 +441,7 @@ namespace protocol
         [ProtoMember(1)]
         public int new_lvl { get; set; }
         [ProtoMember(2)]
-        public int profile { get; set; }
+        public PlayerProfile profile { get; set; }
     }
 
     [ProtoContract]
@@ -516,16 +454,7 @@ namespace protocol
         [ProtoMember(3)]
         public int new_star { get; set; }
         [ProtoMember(4)]
-        public int profile { get; set; }
-    }
-
-    [ProtoContract]
-    public class SkillItem : Extensible
-    {
-        [ProtoMember(1)]
-        public int level { get; set; }
-        [ProtoMember(2)]
-        public int skill_id { get; set; }
+        public PlayerProfile profile { get; set; }
     }
 
     [ProtoContract]
@@ -543,34 +472,6 @@ namespace protocol
         public int score { get; set; }
         [ProtoMember(6)]
         public int server_id { get; set; }
-    }
-
-    [ProtoContract]
-    public class SupportHeroItem : Extensible
-    {
-        [ProtoMember(1)]
-        public int grade { get; set; }
-        [ProtoMember(2)]
-        public long guid { get; set; }
-        [ProtoMember(3)]
-        public int pos { get; set; }
-        [ProtoMember(4)]
-        public int power { get; set; }
-        [ProtoMember(5)]
-        public int stars { get; set; }
-        [ProtoMember(6)]
-        public long templateid { get; set; }
-    }
-
-    [ProtoContract]
-    public class TreasureItem : Extensible
-    {
-        [ProtoMember(1)]
-        public int best_speed { get; set; }
-        [ProtoMember(2)]
-        public int copy_id { get; set; }
-        [ProtoMember(3)]
-        public int perfect_reward { get; set; }
     }
 
     [ProtoContract]

@@ -6,6 +6,21 @@ using ProtoBuf;
 namespace protocol
 {
     [ProtoContract]
+    public enum RoomAngleOfView
+    {
+        Fight,
+        First,
+        Observer,
+        Prepare,
+        RAOF_Audience,
+        RoomAngleOfView_Closer,
+        SCREENING_VIEW,
+        Third,
+        Watch,
+        WATCH_VIEW,
+    }
+
+    [ProtoContract]
     public class C2SLobbyBattleStatusRequest : Extensible
     {
         [ProtoMember(1)]
@@ -208,44 +223,19 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class LobbyRoomUnitInfo : Extensible
+    public class LobbyRoomUnitInfoList : Extensible
     {
         [ProtoMember(1)]
-        public int can_watch { get; set; }
+        public List<LobbyRoomUnitInfo> info { get; set; } = new List<LobbyRoomUnitInfo>();
+    }
+
+    [ProtoContract]
+    public class ReplayPlayer : Extensible
+    {
+        [ProtoMember(1)]
+        public int camp { get; set; }
         [ProtoMember(2)]
-        public long create_time { get; set; }
-        [ProtoMember(3)]
-        public int fight_score_limit { get; set; }
-        [ProtoMember(4)]
-        public int force_limit_on { get; set; }
-        [ProtoMember(5)]
-        public int heat_nubmer { get; set; }
-        [ProtoMember(6)]
-        public int is_locked { get; set; }
-        [ProtoMember(7)]
-        public long leader_id { get; set; }
-        [ProtoMember(8)]
-        public int level { get; set; }
-        [ProtoMember(9)]
-        public int match_id { get; set; }
-        [ProtoMember(10)]
-        public List<MatchmakingMemberInfo> members_info { get; set; } = new List<MatchmakingMemberInfo>();
-        [ProtoMember(11)]
-        public int only_invite { get; set; }
-        [ProtoMember(12)]
-        public string password { get; set; }
-        [ProtoMember(13)]
-        public int rank { get; set; }
-        [ProtoMember(14)]
-        public long room_id { get; set; }
-        [ProtoMember(15)]
-        public string room_name { get; set; }
-        [ProtoMember(16)]
-        public long start_fight_at { get; set; }
-        [ProtoMember(17)]
-        public int status { get; set; }
-        [ProtoMember(18)]
-        public int watcher_nubmer { get; set; }
+        public int pos_index { get; set; }
     }
 
     [ProtoContract]
@@ -441,45 +431,15 @@ namespace protocol
     }
 
     [ProtoContract]
-    public enum RoomAngleOfView
-    {
-        Fight,
-        First,
-        Observer,
-        Prepare,
-        RAOF_Audience,
-        RoomAngleOfView_Closer,
-        SCREENING_VIEW,
-        Third,
-        Watch,
-        WATCH_VIEW,
-    }
-
-    [ProtoContract]
-    public enum MatchLevelTeamMode
-    {
-        SINGLE,
-    }
-
-    [ProtoContract]
-    public class BuddySelectData : Extensible
+    public class WatcherInfo : Extensible
     {
         [ProtoMember(1)]
-        public int camp { get; set; }
-        [ProtoMember(2)]
-        public List<int> can_select_buddy_ids { get; set; } = new List<int>();
-        [ProtoMember(3)]
-        public long player_id { get; set; }
-        [ProtoMember(4)]
-        public PlayerProfile profile { get; set; }
+        public long user_id { get; set; }
     }
 
     [ProtoContract]
-    public class ReplayPlayer : Extensible
+    public enum RoomType
     {
-        [ProtoMember(1)]
-        public int camp { get; set; }
-        [ProtoMember(2)]
-        public int pos_index { get; set; }
+        RoomType_SecretArea,
     }
 }

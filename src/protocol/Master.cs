@@ -76,23 +76,31 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class MasterEquipInfo : Extensible
+    public class DesignationInfo : Extensible
     {
-        [ProtoMember(1)]
-        public int intensify_level { get; set; }
-        [ProtoMember(2)]
-        public int template_id { get; set; }
     }
 
     [ProtoContract]
-    public class MasterEquipStarInfo : Extensible
+    public class FightSoulHole : Extensible
     {
         [ProtoMember(1)]
-        public int exp { get; set; }
+        public int guid { get; set; }
+    }
+
+    [ProtoContract]
+    public class FightSoulScheme : Extensible
+    {
+        [ProtoMember(1)]
+        public List<FightSoulHole> scheme_holes_info { get; set; } = new List<FightSoulHole>();
+    }
+
+    [ProtoContract]
+    public class MasterEquipsInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public MasterEquipInfo equip_list { get; set; }
         [ProtoMember(2)]
-        public int level { get; set; }
-        [ProtoMember(3)]
-        public int pos { get; set; }
+        public int intensify_master_level { get; set; }
     }
 
     [ProtoContract]
@@ -109,6 +117,13 @@ namespace protocol
     {
         [ProtoMember(1)]
         public int template_id { get; set; }
+    }
+
+    [ProtoContract]
+    public class MasterHalidomsInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public List<MasterHalidomInfo> halidom_list { get; set; } = new List<MasterHalidomInfo>();
     }
 
     [ProtoContract]
@@ -136,17 +151,6 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class MasterStoneInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public bool can_upgrade { get; set; }
-        [ProtoMember(2)]
-        public int pos { get; set; }
-        [ProtoMember(3)]
-        public int stone { get; set; }
-    }
-
-    [ProtoContract]
     public class MasterWuXingLuInfo : Extensible
     {
         [ProtoMember(1)]
@@ -169,12 +173,5 @@ namespace protocol
         public int charm_level { get; set; }
         [ProtoMember(2)]
         public List<DesignationInfo> designation { get; set; } = new List<DesignationInfo>();
-    }
-
-    [ProtoContract]
-    public class FightSoulHole : Extensible
-    {
-        [ProtoMember(1)]
-        public int guid { get; set; }
     }
 }

@@ -6,6 +6,11 @@ using ProtoBuf;
 namespace protocol
 {
     [ProtoContract]
+    public class BuddyScoreShowInfo : Extensible
+    {
+    }
+
+    [ProtoContract]
     public class C2SMatrixGetRequest : Extensible
     {
         [ProtoMember(1)]
@@ -23,6 +28,11 @@ namespace protocol
         public MatrixInfo matrix { get; set; }
         [ProtoMember(4)]
         public List<MatrixInfo> matrix_list { get; set; } = new List<MatrixInfo>();
+    }
+
+    [ProtoContract]
+    public class CopyTypeMatrix : Extensible
+    {
     }
 
     [ProtoContract]
@@ -97,7 +107,25 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class CopyTypeMatrix : Extensible
+    public class OtherPlayerHonorInfo : Extensible
     {
+    }
+
+    [ProtoContract]
+    public class PropItem : Extensible
+    {
+        [ProtoMember(1)]
+        public int id { get; set; }
+        [ProtoMember(2)]
+        public int value { get; set; }
+    }
+
+    [ProtoContract]
+    public class RuneDetailInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int rune_id { get; set; }
+        [ProtoMember(2)]
+        public int rune_pos { get; set; }
     }
 }

@@ -82,6 +82,51 @@ namespace protocol
     }
 
     [ProtoContract]
+    public class PlayerBattleAddrInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public long battle_room_id { get; set; }
+        [ProtoMember(2)]
+        public int frame_rate { get; set; }
+        [ProtoMember(3)]
+        public string ip { get; set; }
+        [ProtoMember(4)]
+        public string key { get; set; }
+        [ProtoMember(5)]
+        public int matchmaking_id { get; set; }
+        [ProtoMember(6)]
+        public int port { get; set; }
+        [ProtoMember(7)]
+        public int server_id { get; set; }
+        [ProtoMember(8)]
+        public int sync_area { get; set; }
+        [ProtoMember(9)]
+        public string sync_ip { get; set; }
+        [ProtoMember(10)]
+        public int sync_port { get; set; }
+    }
+
+    [ProtoContract]
+    public class PlayerProfile : Extensible
+    {
+        [ProtoMember(1)]
+        public List<ProfileItem> profile_items { get; set; } = new List<ProfileItem>();
+        [ProtoMember(2)]
+        public long user_id { get; set; }
+    }
+
+    [ProtoContract]
+    public class ProfileItem : Extensible
+    {
+        [ProtoMember(1)]
+        public int ID { get; set; }
+        [ProtoMember(2)]
+        public long int_value { get; set; }
+        [ProtoMember(3)]
+        public string str_value { get; set; }
+    }
+
+    [ProtoContract]
     public class S2CSystemOpeIdsnNtf : Extensible
     {
         [ProtoMember(1)]

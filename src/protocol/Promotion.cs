@@ -82,8 +82,8 @@ namespace protocol
     public class C2SShareRewardResponse : Extensible
     {
         [ProtoMember(1)]
-        public int prize_show_item { get; set; }
+        public List<PrizeShowItem> prize_show_item { get; set; } = new List<PrizeShowItem>();
         [ProtoMember(2)]
-        public int profile { get; set; }
+        public PlayerProfile profile { get; set; }
     }
 }

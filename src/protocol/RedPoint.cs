@@ -6,13 +6,6 @@ using ProtoBuf;
 namespace protocol
 {
     [ProtoContract]
-    public class RedPoint : Extensible
-    {
-        [ProtoMember(1)]
-        public long id { get; set; }
-    }
-
-    [ProtoContract]
     public enum MainRedPoint
     {
         EM_RP_GuildCut,
@@ -22,5 +15,12 @@ namespace protocol
         EM_RP_GuildStore,
         EM_RP_GuildStudy,
         GuildApply,
+    }
+
+    [ProtoContract]
+    public class RedPoint : Extensible
+    {
+        [ProtoMember(1)]
+        public long id { get; set; }
     }
 }

@@ -18,6 +18,17 @@ namespace protocol
     }
 
     [ProtoContract]
+    public class DaysInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int rewards_times { get; set; }
+        [ProtoMember(2)]
+        public long server_timer_stamp { get; set; }
+        [ProtoMember(3)]
+        public bool today_reward { get; set; }
+    }
+
+    [ProtoContract]
     public class SignInfo : Extensible
     {
         [ProtoMember(1)]
@@ -28,5 +39,18 @@ namespace protocol
         public int sign_times { get; set; }
         [ProtoMember(4)]
         public bool today_signed { get; set; }
+    }
+
+    [ProtoContract]
+    public class TimeInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int online_time { get; set; }
+        [ProtoMember(2)]
+        public long online_timestamp { get; set; }
+        [ProtoMember(3)]
+        public long passtime_nextday { get; set; }
+        [ProtoMember(4)]
+        public List<int> rewards { get; set; } = new List<int>();
     }
 }

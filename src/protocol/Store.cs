@@ -6,28 +6,6 @@ using ProtoBuf;
 namespace protocol
 {
     [ProtoContract]
-    public class CampaignStoreConf : Extensible
-    {
-        [ProtoMember(1)]
-        public List<CampaignSecStoreInfo> sec_store_infos { get; set; } = new List<CampaignSecStoreInfo>();
-        [ProtoMember(2)]
-        public int store_id { get; set; }
-        [ProtoMember(3)]
-        public string store_name { get; set; }
-        [ProtoMember(4)]
-        public int system_id { get; set; }
-    }
-
-    [ProtoContract]
-    public class StoreInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int store_id { get; set; }
-        [ProtoMember(2)]
-        public List<StoreItem> store_item_list { get; set; } = new List<StoreItem>();
-    }
-
-    [ProtoContract]
     public class CampaignSecStoreInfo : Extensible
     {
         [ProtoMember(1)]
@@ -49,10 +27,16 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class StoreItem : Extensible
+    public class CampaignStoreConf : Extensible
     {
         [ProtoMember(1)]
-        public int filter_id { get; set; }
+        public List<CampaignSecStoreInfo> sec_store_infos { get; set; } = new List<CampaignSecStoreInfo>();
+        [ProtoMember(2)]
+        public int store_id { get; set; }
+        [ProtoMember(3)]
+        public string store_name { get; set; }
+        [ProtoMember(4)]
+        public int system_id { get; set; }
     }
 
     [ProtoContract]
@@ -88,5 +72,21 @@ namespace protocol
         public int origin_price { get; set; }
         [ProtoMember(15)]
         public int prop { get; set; }
+    }
+
+    [ProtoContract]
+    public class StoreInfo : Extensible
+    {
+        [ProtoMember(1)]
+        public int store_id { get; set; }
+        [ProtoMember(2)]
+        public List<StoreItem> store_item_list { get; set; } = new List<StoreItem>();
+    }
+
+    [ProtoContract]
+    public class StoreItem : Extensible
+    {
+        [ProtoMember(1)]
+        public int filter_id { get; set; }
     }
 }

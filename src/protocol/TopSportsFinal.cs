@@ -13,6 +13,19 @@ namespace protocol
     }
 
     [ProtoContract]
+    public class RankItem2 : Extensible
+    {
+        [ProtoMember(1)]
+        public long id { get; set; }
+        [ProtoMember(2)]
+        public PlayerProfile profile { get; set; }
+        [ProtoMember(3)]
+        public int rank { get; set; }
+        [ProtoMember(4)]
+        public long score { get; set; }
+    }
+
+    [ProtoContract]
     public class S2CTopSportsFinalStartNtf : Extensible
     {
         [ProtoMember(1)]
@@ -61,23 +74,23 @@ namespace protocol
     }
 
     [ProtoContract]
+    public class TopSportsFinalScore : Extensible
+    {
+        [ProtoMember(1)]
+        public long player1 { get; set; }
+        [ProtoMember(2)]
+        public long player2 { get; set; }
+        [ProtoMember(3)]
+        public int score1 { get; set; }
+        [ProtoMember(4)]
+        public int score2 { get; set; }
+    }
+
+    [ProtoContract]
     public class TopSportsFinalSeat : Extensible
     {
         [ProtoMember(1)]
         public MatchmakingMemberInfo member_info { get; set; }
-    }
-
-    [ProtoContract]
-    public class RankItem2 : Extensible
-    {
-        [ProtoMember(1)]
-        public long id { get; set; }
-        [ProtoMember(2)]
-        public PlayerProfile profile { get; set; }
-        [ProtoMember(3)]
-        public int rank { get; set; }
-        [ProtoMember(4)]
-        public long score { get; set; }
     }
 
     [ProtoContract]
@@ -89,18 +102,5 @@ namespace protocol
         public string rewards { get; set; }
         [ProtoMember(3)]
         public int start_rank { get; set; }
-    }
-
-    [ProtoContract]
-    public class TopSportsFinalScore : Extensible
-    {
-        [ProtoMember(1)]
-        public long player1 { get; set; }
-        [ProtoMember(2)]
-        public long player2 { get; set; }
-        [ProtoMember(3)]
-        public int score1 { get; set; }
-        [ProtoMember(4)]
-        public int score2 { get; set; }
     }
 }

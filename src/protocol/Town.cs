@@ -47,9 +47,4 @@ namespace protocol
         [ProtoMember(1)]
         public int town_id { get; set; }
     }
-
-    [ProtoContract]
-    public class TownPlayerItem : Extensible
-    {
-    }
 }

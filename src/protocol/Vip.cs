@@ -61,7 +61,7 @@ namespace protocol
     public class C2SVipPayActivityInfoResponse : Extensible
     {
         [ProtoMember(1)]
-        public int config { get; set; }
+        public List<VipPayActivityConfig> config { get; set; } = new List<VipPayActivityConfig>();
         [ProtoMember(2)]
         public List<VipPayActivityInfo> pay_activity_infos { get; set; } = new List<VipPayActivityInfo>();
     }
@@ -111,17 +111,6 @@ namespace protocol
         public string draw_page_url { get; set; }
         [ProtoMember(2)]
         public List<VipRandPayNtfInfo> rand_pay_infos { get; set; } = new List<VipRandPayNtfInfo>();
-    }
-
-    [ProtoContract]
-    public class VIPWealInfo : Extensible
-    {
-        [ProtoMember(1)]
-        public int max_vip_level { get; set; }
-        [ProtoMember(2)]
-        public int today_level { get; set; }
-        [ProtoMember(3)]
-        public int today_recieved { get; set; }
     }
 
     [ProtoContract]
@@ -187,8 +176,14 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class VipPayProductNtf : Extensible
+    public class VipPayInfo : Extensible
     {
+        [ProtoMember(1)]
+        public int direct_buy_id { get; set; }
+        [ProtoMember(2)]
+        public int pay_id { get; set; }
+        [ProtoMember(3)]
+        public int pay_times { get; set; }
     }
 
     [ProtoContract]
@@ -213,14 +208,5 @@ namespace protocol
         public int price { get; set; }
         [ProtoMember(7)]
         public string product_name { get; set; }
-    }
-
-    [ProtoContract]
-    public class RewardItem : Extensible
-    {
-        [ProtoMember(1)]
-        public int count { get; set; }
-        [ProtoMember(2)]
-        public int template_id { get; set; }
     }
 }

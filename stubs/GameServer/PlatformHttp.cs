@@ -15,6 +15,8 @@ namespace GameServer
     /// <list type="bullet">
     /// <item>/serverlist or ?method=game.server.list: the one local server (this gate).</item>
     /// <item>?method=game.api.getlist: geolocation, with nothing known about the address.</item>
+    /// <item>?method=anti_addiction.v2.client.aas.getConfig: every anti-addiction switch on (real-name
+    /// popup, main switch, guest entrance), heartbeat every 60 seconds, so the client's checks run.</item>
     /// <item>order.commit.php, order.ck.php, order.finishset.php, order.finishget.php: no
     /// payment is ever made here, so every order is unpaid (code 1, no orders).</item>
     /// <item>anything else (anti-addiction, platform map, video, ...): code 0 and empty data.</item>
@@ -90,6 +92,8 @@ namespace GameServer
                 json = ServerList();
             else if (method == "game.api.getlist")
                 json = "{\"code\":0,\"msg\":\"\",\"data\":{\"ipadd\":{\"country\":\"\",\"province\":\"\"},\"geo\":{}}}";
+            else if (method == "anti_addiction.v2.client.aas.getConfig")
+                json = "{\"code\":0,\"msg\":\"\",\"data\":{\"guest_pattern\":\"1\",\"popup_switch\":\"1\",\"main_switch\":\"1\",\"online_interval\":\"60\"}}";
             else if (path.EndsWith("order.commit.php") || path.EndsWith("order.ck.php")
                 || path.EndsWith("order.finishset.php") || path.EndsWith("order.finishget.php"))
                 json = "{\"code\":1,\"msg\":\"unpaid\",\"result\":[]}";

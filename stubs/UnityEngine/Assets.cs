@@ -65,7 +65,7 @@ namespace UnityEngine
         private Rect m_Rect;
         private Vector2 m_Pivot;
 
-        internal static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             Sprite s = new Sprite();
             s.m_Texture = texture;

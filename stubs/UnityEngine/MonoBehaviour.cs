@@ -16,7 +16,6 @@ namespace UnityEngine
             public MethodInfo Start;
             public MethodInfo Update;
             public MethodInfo LateUpdate;
-            public MethodInfo FixedUpdate;
             public MethodInfo OnEnable;
             public MethodInfo OnDisable;
             public MethodInfo OnDestroy;
@@ -59,7 +58,6 @@ namespace UnityEngine
             set.Start = FindMessage(type, "Start", null);
             set.Update = FindMessage(type, "Update", null);
             set.LateUpdate = FindMessage(type, "LateUpdate", null);
-            set.FixedUpdate = FindMessage(type, "FixedUpdate", null);
             set.OnEnable = FindMessage(type, "OnEnable", null);
             set.OnDisable = FindMessage(type, "OnDisable", null);
             set.OnDestroy = FindMessage(type, "OnDestroy", null);

@@ -36,13 +36,6 @@ namespace UnityEngine
             MonoBehaviour[] behaviours = MonoBehaviour.BehaviourSnapshot();
             foreach (MonoBehaviour mb in behaviours)
             {
-                if (mb.m_Started && !mb.m_Destroyed && mb.Messages.FixedUpdate != null && mb.isActiveAndEnabled)
-                {
-                    mb.CallMessage(mb.Messages.FixedUpdate);
-                }
-            }
-            foreach (MonoBehaviour mb in behaviours)
-            {
                 if (mb.m_Started && !mb.m_Destroyed && mb.Messages.Update != null && mb.isActiveAndEnabled)
                 {
                     mb.CallMessage(mb.Messages.Update);
@@ -101,6 +94,7 @@ namespace UnityEngine
             MonoBehaviour.ClearInvokes();
             MonoBehaviour.ClearBehaviours();
             GameObject.ClearLive();
+            s_QuitRequested = false;
         }
     }
 }

@@ -4,5 +4,6 @@ namespace GameData
 {
     public partial class AudioResBase
     {
+        public string strAssetID;
     }
 }

@@ -5,7 +5,7 @@ namespace GameData
     public partial class CitySceneInfo
     {
         public CitySceneMapData citySceneMapData;
-        public int sceneType;
+        public SceneDefine sceneType;
         public List<int> CityFunIDList = new List<int>();
         public List<int> CityJumpPointId = new List<int>();
     }

@@ -4,6 +4,6 @@ namespace GameData
 {
     public partial class SectionAttr
     {
-        public Dictionary<int, int> dictAttr;
+        public Dictionary<AttrID, SectionAttrValue> dictAttr = new Dictionary<AttrID, SectionAttrValue>();
     }
 }

@@ -4,6 +4,7 @@ namespace GameData
 {
     public partial class SectionAttrValue
     {
+        public float fValue;
         public int nSection;
         public int nValue;
     }

@@ -4,9 +4,9 @@ namespace GameData
 {
     public partial class TryoutData
     {
-        public object activeTip;
+        public string activeTip;
         public int itemID;
         public int originID;
-        public object ownedTip;
+        public string ownedTip;
     }
 }

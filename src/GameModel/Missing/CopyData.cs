@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using GameData;
 
-namespace GameModel
+namespace GameData
 {
     /// <summary>
     /// One copy of a PvE group as the server reports it: the entry of each difficulty level the

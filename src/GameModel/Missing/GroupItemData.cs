@@ -1,8 +1,7 @@
 using System.Collections.Generic;
-using GameData;
 using protocol;
 
-namespace GameModel
+namespace GameData
 {
     /// <summary>
     /// One PvE group (chapter): its copies by copy id, the star chests already taken, and how many

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace GameModel
+namespace GameData
 {
     /// <summary>
     /// A guild copy: the guild's progress on it (10000 is cleared), today's progress, whether it

@@ -85,6 +85,40 @@ namespace GameModel
     }
 
     /// <summary>
+    /// Star grade reached in the current copy; UNKNOWN until the copy is scored.
+    /// </summary>
+    public enum StarDefine
+    {
+        UNKNOWN,
+    }
+
+    /// <summary>
+    /// What the buy-gold-or-thew view sells.
+    /// </summary>
+    public enum BuyResourceType
+    {
+        BuyGoldType,
+    }
+
+    /// <summary>
+    /// How the fashion show view presents a fashion: just activated or already active.
+    /// </summary>
+    public enum FashionActiveShowType
+    {
+        Active,
+        HasActived,
+    }
+
+    /// <summary>
+    /// Names of UI panels the models open.
+    /// </summary>
+    public static class UINameConst
+    {
+        public const string UGUI_Prompt_TipsCtrl = "UGUI_Prompt_TipsCtrl";
+        public const string UGUI_battlePass_mainCtrl = "UGUI_battlePass_mainCtrl";
+    }
+
+    /// <summary>
     /// Names of the UI views the models open.
     /// </summary>
     public static class ViewName

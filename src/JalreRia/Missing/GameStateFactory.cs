@@ -68,3 +68,27 @@ namespace JalreRia
         }
     }
 }
+
+namespace JalreRia
+{
+    /// <summary>
+    /// Main-state messages of the login screen: a login request (after an account switch) is
+    /// the main state's go-to-login message.
+    /// </summary>
+    public static class UIMsgCmd
+    {
+        public const int UIMSg_CmdLogin = (int)msg.MSG_GOTO_LOGIN;
+    }
+
+    /// <summary>Main-state ids by the names the replay code uses.</summary>
+    public enum STATE_GAME_MAIN
+    {
+        PLAY_BACK = GameData.GameStateType.Replay,
+    }
+
+    /// <summary>Main-state ids by the names the battle debug code uses.</summary>
+    public enum MainGameState
+    {
+        E_BATTLE_DEBUG = GameData.GameStateType.EditorMode,
+    }
+}

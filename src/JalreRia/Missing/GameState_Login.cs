@@ -11,7 +11,8 @@ namespace JalreRia
     /// Login state (MSG_GOTO_LOGIN). It names the account, asks the platform for the server list,
     /// chooses the last used server (else the one the list recommends, else the first), connects
     /// the gate and, once the gate has logged the account in (DgMsgID_GateServer_ConnectSucceed),
-    /// starts the after-login requests and enters the lobby.
+    /// sends the after-login requests (LoginProtocolData, resending unanswered ones) and enters
+    /// the lobby when they are answered (or after LOAD_WAIT_SECONDS).
     /// </summary>
     public class GameState_Login : GameState
     {
@@ -20,11 +21,15 @@ namespace JalreRia
         private const string METHOD_SERVER_LIST = "game.server.list";
         /// <summary>Seconds before an unanswered server list request is sent again.</summary>
         private const float RETRY_SECONDS = 5.0f;
+        /// <summary>Longest wait for the after-login answers before the lobby is entered.</summary>
+        private const float LOAD_WAIT_SECONDS = 30.0f;
 
         private bool m_bActive = false;
         private bool m_bWaitServerList = false;
         private bool m_bConnecting = false;
+        private bool m_bLoadingData = false;
         private float m_fRetryTime = 0.0f;
+        private float m_fLoadTime = 0.0f;
 
         public GameState_Login(int stateid, State parent) : base(stateid, parent)
         {
@@ -35,10 +40,12 @@ namespace JalreRia
             base.OnStateBegin(parameter);
             m_bActive = true;
             Global.Messenger.AddListener(DgMsgID.DgMsgID_GateServer_ConnectSucceed, OnGateLoginSucceed);
+            Global.Messenger.AddListener<bool>(DgMsgID.START_SAND_PROTOCOL, OnSendProtocol);
             Global.Messenger.Broadcast(DgMsgID.MSG_CHANGEUSEENVIR, eUseEnvir.Client);
             BuryPointManager.Instance().Step("Login_Start", null);
 
             m_bConnecting = false;
+            m_bLoadingData = false;
             InitAccount();
             RequestServerList();
         }
@@ -46,7 +53,9 @@ namespace JalreRia
         protected override void OnStateEnd()
         {
             Global.Messenger.RemoveListener(DgMsgID.DgMsgID_GateServer_ConnectSucceed, OnGateLoginSucceed);
+            Global.Messenger.RemoveListener<bool>(DgMsgID.START_SAND_PROTOCOL, OnSendProtocol);
             m_bActive = false;
+            m_bLoadingData = false;
             m_bWaitServerList = false;
             m_bConnecting = false;
             base.OnStateEnd();
@@ -55,6 +64,17 @@ namespace JalreRia
         protected override void OnUpdate()
         {
             base.OnUpdate();
+            if (m_bLoadingData)
+            {
+                ModelLayer.Instance.loginProtocolData.OnUpdate();
+                m_fLoadTime += Time.deltaTime;
+                if (m_fLoadTime >= LOAD_WAIT_SECONDS)
+                {
+                    Debug.LogWarning("GameState_Login: after-login data not all answered, entering the lobby");
+                    EnterLobby();
+                }
+                return;
+            }
             if (m_bWaitServerList)
             {
                 m_fRetryTime += Time.deltaTime;
@@ -192,7 +212,22 @@ namespace JalreRia
 
             LoginProtocolData.bSendStar = true;
             Global.Messenger.Broadcast(DgMsgID.REFRESH_NEW_PLAYER);
+            m_bLoadingData = true;
+            m_fLoadTime = 0.0f;
+        }
 
+        /// <summary>START_SAND_PROTOCOL false: every after-login request is answered.</summary>
+        private void OnSendProtocol(bool bStart)
+        {
+            if (!bStart && m_bLoadingData)
+                EnterLobby();
+        }
+
+        private void EnterLobby()
+        {
+            if (!m_bLoadingData)
+                return;
+            m_bLoadingData = false;
             WorldManager.Instance().ProMsgToState<object[]>((int)msg.MSG_GOTO_LOBBY, new object[] { WorldManager.Instance().m_NextCityParam });
         }
     }

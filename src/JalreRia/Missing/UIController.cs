@@ -21,6 +21,8 @@ namespace JalreRia
         private bool m_bLoading = false;
         private bool m_bLoadedOK = false;
         private bool m_bDelayHide = false;
+        /// <summary>Set when the panel asset could not be had; later opens do not try again.</summary>
+        private bool m_bAssetMissing = false;
         private int m_nConnectCount = 0;
         private object m_openArg;
 
@@ -71,13 +73,14 @@ namespace JalreRia
                 ShowView();
                 return;
             }
-            if (m_bLoading)
+            if (m_bLoading || m_bAssetMissing)
                 return;
 
             m_bLoading = true;
             if (!m_uiSystem.LoadUIAsset(strAssetID, OnPanelAsset))
             {
                 m_bLoading = false;
+                m_bAssetMissing = true;
                 LSLog.LogError("UIController: cannot load panel " + strAssetID + " of " + strCtrl);
             }
         }
@@ -108,15 +111,11 @@ namespace JalreRia
         private void OnPanelAsset(string assetID, Object asset)
         {
             m_bLoading = false;
-            if (asset == null)
-            {
-                LSLog.LogError("UIController: panel asset missing " + assetID);
-                return;
-            }
             GameObject prefab = asset as GameObject;
             if (prefab == null)
             {
-                LSLog.LogError("UIController: panel asset is no prefab " + assetID);
+                m_bAssetMissing = true;
+                LSLog.LogError("UIController: panel asset missing or not a prefab: " + assetID);
                 return;
             }
             GameObject obj = Object.Instantiate(prefab, m_uiSystem.RootTrans) as GameObject;

@@ -7,9 +7,8 @@ namespace JalreRia
 {
     /// <summary>
     /// The UI of the game: the root canvas, the panels by controller name, and the UI assets in
-    /// use. A panel is opened and closed by name through the UI messages (UICTRL_OPEN, _EX,
-    /// _WITHPARAM, UICTRL_CLOSE, _EX, MSG_CREATE_WINDOW, CreateUIController / HideUIController,
-    /// MSG_CloseThirdView, OPEN_ / CLOSE_LOADING_VIEW) or by Open / Close. Its controller is made
+    /// use. A panel is opened, hidden and freed by name through the UI messages (the open, open
+    /// with argument, close and destroy channels below) or by Open / Close / DestroyPanel. Its controller is made
     /// on first open: the class named like the panel when there is one (a UIController), else a
     /// UGUIController; its view is the class named like the panel without "Ctrl" (a UIBase),
     /// else a UGUIBase. The first use makes the system on the "UILayer/Canvas" object.
@@ -94,32 +93,12 @@ namespace JalreRia
             }
             UguiHudContainer = hud;
 
-            Global.Messenger.AddListener<string>(DgMsgID.UICTRL_OPEN, OnOpen);
-            Global.Messenger.AddListener<string>(DgMsgID.UICTRL_OPEN_EX, OnOpen);
-            Global.Messenger.AddListener<string, object>(DgMsgID.UICTRL_OPEN_WITHPARAM, OnOpenWithParam);
-            Global.Messenger.AddListener<string>(DgMsgID.UICTRL_CLOSE, OnClose);
-            Global.Messenger.AddListener<string>(DgMsgID.UICTRL_CLOSE_EX, OnClose);
-            Global.Messenger.AddListener<string>(DgMsgID.MSG_CREATE_WINDOW, OnOpen);
-            Global.Messenger.AddListener<string>(DgMsgID.OPEN_LOADING_VIEW, OnOpen);
-            Global.Messenger.AddListener<string>(DgMsgID.CLOSE_LOADING_VIEW, OnClose);
-            Global.Messenger.AddListener<string>(PandoraMsg.CreateUIController, OnOpen);
-            Global.Messenger.AddListener<string>(PandoraMsg.HideUIController, OnClose);
-            Global.Messenger.AddListener<string>((DgMsgID)MsgType.MSG_CloseThirdView, OnClose);
+            RegisterChannels(true);
         }
 
         protected virtual void OnDestroy()
         {
-            Global.Messenger.RemoveListener<string>(DgMsgID.UICTRL_OPEN, OnOpen);
-            Global.Messenger.RemoveListener<string>(DgMsgID.UICTRL_OPEN_EX, OnOpen);
-            Global.Messenger.RemoveListener<string, object>(DgMsgID.UICTRL_OPEN_WITHPARAM, OnOpenWithParam);
-            Global.Messenger.RemoveListener<string>(DgMsgID.UICTRL_CLOSE, OnClose);
-            Global.Messenger.RemoveListener<string>(DgMsgID.UICTRL_CLOSE_EX, OnClose);
-            Global.Messenger.RemoveListener<string>(DgMsgID.MSG_CREATE_WINDOW, OnOpen);
-            Global.Messenger.RemoveListener<string>(DgMsgID.OPEN_LOADING_VIEW, OnOpen);
-            Global.Messenger.RemoveListener<string>(DgMsgID.CLOSE_LOADING_VIEW, OnClose);
-            Global.Messenger.RemoveListener<string>(PandoraMsg.CreateUIController, OnOpen);
-            Global.Messenger.RemoveListener<string>(PandoraMsg.HideUIController, OnClose);
-            Global.Messenger.RemoveListener<string>((DgMsgID)MsgType.MSG_CloseThirdView, OnClose);
+            RegisterChannels(false);
 
             for (int i = 0; i < m_listCtrl.Count; ++i)
                 m_listCtrl[i].Destroy();
@@ -131,6 +110,82 @@ namespace JalreRia
                 UguiHudContainer = null;
             }
         }
+
+        #region 消息
+        /// <summary>Messages that open a panel by name.</summary>
+        private static readonly uint[] s_arrOpen =
+        {
+            (uint)DgMsgID.UICTRL_OPEN, (uint)DgMsgID.UICTRL_OPEN_EX, (uint)DgMsgID.MSG_CREATE_WINDOW,
+            (uint)DgMsgID.OPEN_LOADING_VIEW, (uint)DgMsgID.UI_OPEN, (uint)DgMsgID.DgMsgID_UICtrlOpen,
+            (uint)DgMsgID.LS_UITOUI_Show, (uint)DgMsgID.UI_LOAD, (uint)DgMsgID.LoadWindow,
+            (uint)DgMsgID.MSG_UI_SHOW, (uint)DgMsgID.MSG_UI_OPEN, (uint)DgMsgID.MSG_OPEN_SINGLE_GUI,
+            (uint)DgMsgID.SHOW_PANEL, (uint)DgMsgID.DmiShowUI, (uint)DgMsgID.DGMSG_ID_LOADINGSCREEN_SHOW,
+            (uint)PandoraMsg.CreateUIController, (uint)MsgType.MSG_OpenThirdView,
+        };
+
+        /// <summary>Messages that open a panel by name with an argument for its view.</summary>
+        private static readonly uint[] s_arrOpenWithParam =
+        {
+            (uint)DgMsgID.UICTRL_OPEN_WITHPARAM, (uint)DgMsgID.UI_OPEN, (uint)DgMsgID.UI_OPEN_PARAM,
+            (uint)DgMsgID.UI_OPEN_PARAMS, (uint)DgMsgID.UI_OPEN_EXCLUSIVE, (uint)DgMsgID.MSG_OPEN_GUI,
+            (uint)DgMsgID.DgMsgID_AddUI, (uint)DgMsgID.DgMsgID_UICtrlOpenWithParam,
+            (uint)DgMsgID.LS_UITOUI_ShowWithParam, (uint)DgMsgID.OPEN_SPECIFIED_CTRL, (uint)DgMsgID.SHOW_UI,
+            (uint)DgMsgID.SHOW_UI_SECOND, (uint)DgMsgID.ShowUI, (uint)DgMsgID.UI_DISPLAY_PANEL,
+            (uint)DgMsgID.uguiOpen, (uint)DgMsgID.eUI_ShowPanel, (uint)DgMsgID.DmiShowUIWithParam,
+            (uint)DgMsgID.MSG_UI_OPEN, (uint)MsgType.MSG_OpenView, (uint)MsgType.MSG_ShowView,
+            (uint)DgMsgID.ADD_TIPS, (uint)DgMsgID.LAYER_ATL_GLOBAL_TIPS, (uint)DgMsgID.UIMessageShow,
+            (uint)DgMsgID.CLIENT_MSG_UI_SHOW_TIPS, (uint)DgMsgID.UGUI_Prompt_TipsCtrl,
+        };
+
+        /// <summary>Messages that hide a panel by name.</summary>
+        private static readonly uint[] s_arrClose =
+        {
+            (uint)DgMsgID.UICTRL_CLOSE, (uint)DgMsgID.UICTRL_CLOSE_EX, (uint)DgMsgID.CLOSE_LOADING_VIEW,
+            (uint)DgMsgID.UI_CLOSE, (uint)DgMsgID.DgMsgID_UICtrlClose, (uint)DgMsgID.HIDE_PANEL,
+            (uint)DgMsgID.MSG_UI_CLOSE, (uint)DgMsgID.MSG_CLOSE_GUI, (uint)DgMsgID.DmiHideUI,
+            (uint)DgMsgID.DGMSG_ID_LOADINGSCREEN_HIDE, (uint)DgMsgID.CLOSE_SPECIFY_WINDOW,
+            (uint)DgMsgID.m_msgID_CloseUI, (uint)PandoraMsg.HideUIController,
+            (uint)MsgType.MSG_CloseThirdView, (uint)MsgType.MSG_CloseView, (uint)MsgType.MSG_HideView,
+        };
+
+        /// <summary>Messages that close a panel and free it.</summary>
+        private static readonly uint[] s_arrDestroy =
+        {
+            (uint)DgMsgID.LS_UITOUI_Destroy, (uint)DgMsgID.MSG_UI_DESTROY,
+        };
+
+        private void RegisterChannels(bool bAdd)
+        {
+            for (int i = 0; i < s_arrOpen.Length; ++i)
+            {
+                if (bAdd)
+                    Global.Messenger.AddListener<string>(s_arrOpen[i], OnOpen);
+                else
+                    Global.Messenger.RemoveListener<string>(s_arrOpen[i], OnOpen);
+            }
+            for (int i = 0; i < s_arrOpenWithParam.Length; ++i)
+            {
+                if (bAdd)
+                    Global.Messenger.AddListener<string, object>(s_arrOpenWithParam[i], OnOpenWithParam);
+                else
+                    Global.Messenger.RemoveListener<string, object>(s_arrOpenWithParam[i], OnOpenWithParam);
+            }
+            for (int i = 0; i < s_arrClose.Length; ++i)
+            {
+                if (bAdd)
+                    Global.Messenger.AddListener<string>(s_arrClose[i], OnClose);
+                else
+                    Global.Messenger.RemoveListener<string>(s_arrClose[i], OnClose);
+            }
+            for (int i = 0; i < s_arrDestroy.Length; ++i)
+            {
+                if (bAdd)
+                    Global.Messenger.AddListener<string>(s_arrDestroy[i], DestroyPanel);
+                else
+                    Global.Messenger.RemoveListener<string>(s_arrDestroy[i], DestroyPanel);
+            }
+        }
+        #endregion
 
         /// <summary>
         /// Puts a node under the UI root (world HUD, joysticks) keeping its local placement.

@@ -183,3 +183,26 @@ namespace JalreRia
         }
     }
 }
+
+namespace JalreRia
+{
+    /// <summary>Wwise switch groups the game sets on emitters.</summary>
+    public static class AudioDefine
+    {
+        /// <summary>[0]: whose sound it is (the own player or another one).</summary>
+        public static readonly string[] AudioSwitchGroup = { "Player_Type" };
+    }
+
+    /// <summary>Switch states of the sound banks' switch groups.</summary>
+    public static class WwiseBankInfoData
+    {
+        public const string SWITCH_LOCAL_PLAYER = "Local";
+        public const string SWITCH_OTHER_PLAYER = "Other";
+
+        /// <summary>State of the player switch: own player's sounds are mixed apart from others'.</summary>
+        public static string GetPlayerSwitch(bool bLocalPlayer)
+        {
+            return bLocalPlayer ? SWITCH_LOCAL_PLAYER : SWITCH_OTHER_PLAYER;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace GameData
+{
+    public enum EnGuildTechType
+    {
+    }
+}

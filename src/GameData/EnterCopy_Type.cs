@@ -1,0 +1,8 @@
+namespace GameData
+{
+    public enum EnterCopy_Type
+    {
+        None = 0,
+        GroupMap,
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameData
+{
+    public enum HeroAttrID
+    {
+        eLevel = 0,
+    }
+}

@@ -1,0 +1,9 @@
+namespace GameData
+{
+    public enum MatchLevelTeamMode
+    {
+        SINGLE = 0,
+        Quick,
+        Invite,
+    }
+}

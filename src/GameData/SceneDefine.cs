@@ -1,0 +1,9 @@
+namespace GameData
+{
+    public enum SceneDefine
+    {
+        City = 0,
+        ROOM_SCENE,
+        SceneDemeType_PLAYER,
+    }
+}

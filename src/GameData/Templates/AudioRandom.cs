@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace GameData
+{
+    public partial class AudioRandom : AudioResBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace GameData
+{
+    public partial class AuraTplData : EntityTplData
+    {
+        public string strMainEffID;
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace GameData
+{
+    public partial class GrowthPathTemplate
+    {
+        public int nPathID;
+        public int nPathSystemID;
+        public int nStarLevel;
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace GameData
+{
+    public partial class UITriggerData
+    {
+        public int DispatchType;
+        public int EventId;
+        public string UIChild;
+    }
+}

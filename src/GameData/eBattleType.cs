@@ -1,0 +1,10 @@
+namespace GameData
+{
+    public enum eBattleType
+    {
+        Duel = 0,
+        FairyTrial,
+        MultiPlayer,
+        RandomPlayer,
+    }
+}

@@ -1,0 +1,8 @@
+namespace GameData
+{
+    public enum eSkillType
+    {
+        skill = 0,
+        SkillType_Passive,
+    }
+}
