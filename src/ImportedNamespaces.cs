@@ -53,6 +53,7 @@ namespace SDK { }
 namespace SDK.Lib { }
 namespace SGDefine { }
 namespace Sanguo.Core.Json { }
+namespace Scenario { }
 namespace ScenarioSystem { }
 namespace SceneBridge { }
 namespace Skill { }

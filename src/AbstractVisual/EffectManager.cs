@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using GameData;
 using BattleLogic;
 
-namespace AbstractVisual
+namespace GameData
 {
     /// <summary>Start settings of an effect: where it plays, what it follows, facing and speed.</summary>
     public struct sEffectInit
@@ -45,7 +45,10 @@ namespace AbstractVisual
             }
         }
     }
+}
 
+namespace AbstractVisual
+{
     /// <summary>
     /// One playing effect. The engine subclass (made by the class factory) shows the effect
     /// object; this base keeps its id, owner, lifetime and the settings it started with.
@@ -243,6 +246,19 @@ namespace AbstractVisual
             return ActiveEffect(effectID, owner, ref init);
         }
 
+        /// <summary>
+        /// Starts the effect at a position (engine units); bFollow makes it follow its owner and
+        /// bFaceRight sets its facing.
+        /// </summary>
+        public EffectPlayer ActiveEffect(string effectID, LSEntity owner, ref LVector3 pos, bool bFollow, bool bFaceRight)
+        {
+            sEffectInit init = sEffectInit.Clear;
+            init.vecPos = pos;
+            init.bFollow = bFollow;
+            init.bFaceRight = bFaceRight;
+            return ActiveEffect(effectID, owner, ref init);
+        }
+
         public void RemoveEffect(EffectPlayer player)
         {
             if (player == null)
@@ -356,6 +372,22 @@ namespace GameData
 
         public EffectPlayParam()
         {
+        }
+
+        /// <summary>Takes the settings of an action-data effect; it starts at once (no delay).</summary>
+        public EffectPlayParam(SEffectPlay play)
+        {
+            strEffectID = play.strEffectID;
+            bFollow = play.bFollow;
+            strFollowObj = play.strFollowObj;
+            flowType = play.flowType;
+            RelatePos = play.RelatePos;
+            bAutoSwap = play.bAutoSwap;
+            bSlowByAni = play.bSlowByAni;
+            bNeedClearWhileAniEnd = play.bNeedClearWhileAniEnd;
+            bNeedClearWhileStateEnd = play.bNeedClearWhileStateEnd;
+            bNeedFaceRight = play.bNeedFaceRight;
+            strAniName = play.strAniName;
         }
 
         public EffectPlayParam(EffectPlayParam other)

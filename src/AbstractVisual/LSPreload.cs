@@ -7,7 +7,7 @@ using JalreRia;
 namespace AbstractVisual
 {
     /// <summary>Collects the assets an entity needs and loads them before it enters the battle.</summary>
-    public class LSPreload : LSVisualComponent
+    public class LSPreload : LSVisualComponent, IPreLoad
     {
         /// <summary>Template of the entity being preloaded.</summary>
         protected EntityTplData m_tplData = null;

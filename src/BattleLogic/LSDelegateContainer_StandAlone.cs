@@ -74,7 +74,7 @@ namespace BattleLogic
 
         private bool pauseShowUI = false;
         private bool isGetScore = false;
-        private JalreRia.ScoreData scoreData = null;
+        private BattleScoreData scoreData = null;
         // 游戏战斗结束
         private void OnGameOver(LSGame.GameOverResult result)
         {
@@ -114,12 +114,12 @@ namespace BattleLogic
             if (result == LSGame.GameOverResult.RESULT_VITORY)
             {
                 //计算关卡总得分
-                scoreData = new JalreRia.ScoreData();
-                scoreData.stageClearBouns = new System.Collections.Generic.List<protocol.PrizeShowItem>();
-                scoreData.wipeoutDropPrize = new System.Collections.Generic.List<protocol.PrizeShowItem>();
-                // Stand-alone victories always award the full three stars with empty clear and
-                // drop prize lists, since no score data arrives here.
-                scoreData.star = 3;
+                scoreData = new BattleScoreData();
+                scoreData.prize_show_item = new System.Collections.Generic.List<protocol.PrizeShowItem>();
+                scoreData.convert_show_item = new System.Collections.Generic.List<protocol.ConvertItem>();
+                // Stand-alone victories always award the full three stars with empty prize and
+                // convert lists, since no score data arrives here.
+                scoreData.stars = 3;
                 Global.Messenger.Broadcast<string, object>(DgMsgID.SHOW_UI_SECOND, "UIPvmWinAndFailCtrl", new object[] { LSGame.GameOverResult.RESULT_VITORY, scoreData });
             }
             else

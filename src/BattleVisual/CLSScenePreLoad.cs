@@ -649,7 +649,7 @@ namespace BattleVisual
             sEffectBase curEffect = sEffectBase.Clear;
             effectData.GetEffectDataByID(strEffectID, ref curEffect);
 
-            if (curEffect != null)
+            if (curEffect.strEffectID != null)
             {
                 AddPreLoadAsset(curEffect.strAssetID);
 

@@ -286,7 +286,7 @@ namespace GameData
             return GetAttrValueView((int)eAttr, fValue);
         }
 
-        public double GetEquipFightRatio(AttrID eAttr)
+        public float GetEquipFightRatio(AttrID eAttr)
         {
             AttrChange change = Get((int)eAttr);
             return change != null ? change.fFightRatio : 0;
@@ -345,12 +345,22 @@ namespace GameData
     }
 
     /// <summary>
+    /// One enhance level of a master accessory: the experience it needs and its attribute bonus
+    /// (in 1/10000).
+    /// </summary>
+    public class FightSoulExpLevel
+    {
+        public int nExp;
+        public int attrPercent;
+    }
+
+    /// <summary>
     /// Master accessory templates.
     /// </summary>
     public class AccessoryTemplateData : DataBase
     {
         private Dictionary<int, AccessorySingleTemplate> m_dictSingle = new Dictionary<int, AccessorySingleTemplate>();
-        private Dictionary<int, int> m_dictFightSoulExp = new Dictionary<int, int>();
+        private Dictionary<int, List<FightSoulExpLevel>> m_dictFightSoulExp = new Dictionary<int, List<FightSoulExpLevel>>();
         private Dictionary<long, float> m_dictRatio = new Dictionary<long, float>();
         private Dictionary<long, List<DoubleIntClass>> m_dictDevConsume = new Dictionary<long, List<DoubleIntClass>>();
         private Dictionary<int, List<DoubleIntClass>> m_dictRefineConsume = new Dictionary<int, List<DoubleIntClass>>();
@@ -360,10 +370,12 @@ namespace GameData
             return DataLookup.Find(m_dictSingle, nItemID);
         }
 
-        public int GetMasterFightSoulExp(int nQuality)
+        /// <summary>
+        /// The enhance levels of an accessory quality, level 1 first (null: unknown quality).
+        /// </summary>
+        public List<FightSoulExpLevel> GetMasterFightSoulExp(int nQuality)
         {
-            int nExp;
-            return m_dictFightSoulExp.TryGetValue(nQuality, out nExp) ? nExp : 0;
+            return DataLookup.Find(m_dictFightSoulExp, nQuality);
         }
 
         public float GetAccessoryRatio(int nScore, int nLevel, bool bRefine)
@@ -556,7 +568,8 @@ namespace GameData
     {
         public int maxCopyLevel = 0;
         public Dictionary<int, List<int>> m_dicLevelToWord = new Dictionary<int, List<int>>();
-        public Dictionary<int, List<ItemData>> m_dicLevelReward = new Dictionary<int, List<ItemData>>();
+        /// <summary>Reward rows of the mystery copies: copy id to level to row.</summary>
+        public Dictionary<int, Dictionary<int, MythicLevelRewardTbl>> m_dicLevelReward = new Dictionary<int, Dictionary<int, MythicLevelRewardTbl>>();
         public Dictionary<EnSecretCopyRewardType, List<ItemData>> m_dicAlllCopyRewardShow = new Dictionary<EnSecretCopyRewardType, List<ItemData>>();
     }
 
@@ -614,21 +627,21 @@ namespace GameData
 
     public class ItemLanguage
     {
-        public Dictionary<int, string> ItemLanDic = new Dictionary<int, string>();
+        public Dictionary<string, string> ItemLanDic = new Dictionary<string, string>();
     }
 
     public class EquipLanguage
     {
-        public Dictionary<int, string> EquipLanDic = new Dictionary<int, string>();
+        public Dictionary<string, string> EquipLanDic = new Dictionary<string, string>();
     }
 
     public class ActivityLanguage
     {
-        public Dictionary<int, string> ActivityLanDic = new Dictionary<int, string>();
+        public Dictionary<string, string> ActivityLanDic = new Dictionary<string, string>();
     }
 
     /// <summary>
-    /// Item, equipment and activity texts by id.
+    /// Item, equipment and activity texts by key.
     /// </summary>
     public class LanguageXmlData : DataBase
     {
@@ -771,13 +784,14 @@ namespace GameData
         }
 
         /// <summary>
-        /// An item of the bag as item data: its template and count.
+        /// A header item of the bag as item data: its guid, template and count.
         /// </summary>
-        public static void UpdateItemData(int nTemplateID, long lCount, out ItemData data)
+        public static void UpdateItemData(protocol.ItemInfo item, out ItemData data)
         {
             data = new ItemData();
-            data.m_nItemID = nTemplateID;
-            data.count = lCount;
+            data.guid = item.item_guid;
+            data.m_nItemID = item.template_id;
+            data.count = item.count;
             data.UpdateItemData();
         }
     }

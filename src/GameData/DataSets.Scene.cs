@@ -22,12 +22,12 @@ namespace GameData
         }
 
         /// <summary>
-        /// The box entities appear in when they come through a door.
+        /// The box entities appear in when they come through a door (town units, centimetres).
         /// </summary>
         public EnterBornPos(float minX, float minY, float minZ, float maxX, float maxY, float maxZ)
         {
-            enterPosMin = new LVector3(minX, minY, minZ);
-            enterPosMax = new LVector3(maxX, maxY, maxZ);
+            enterPosMin = new LSVector((long)minX, (long)minY, (long)minZ);
+            enterPosMax = new LSVector((long)maxX, (long)maxY, (long)maxZ);
         }
     }
 

@@ -27,9 +27,9 @@ namespace GameData
             get { return SRC_Value / (float)Scale; }
         }
 
-        public double Divided
+        public float Divided
         {
-            get { return SRC_Value / (double)Scale; }
+            get { return SRC_Value / (float)Scale; }
         }
     }
 
@@ -151,7 +151,7 @@ namespace GameData
         /// <summary>
         /// Queues the assets the entity needs: its model, shadow and foot halo.
         /// </summary>
-        public virtual void PreLoad(IPreLoad load, eUseEnvir envir, MatchType matchType, bool bWatch, bool bUI, int nSkinID)
+        public virtual void PreLoad(IPreLoad load, eUseEnvir envir, MatchType matchType, bool bWatch = false, bool bUI = false, int nSkinID = 0)
         {
             if (load == null)
             {
@@ -237,7 +237,7 @@ namespace GameData
         public List<stModelPoint> listHighModelPoint = new List<stModelPoint>();
         public List<int> listShockOrCounterID = new List<int>();
         public List<HeroSjData> m_listSjData = new List<HeroSjData>();
-        public Dictionary<int, int> dictItemSkillHand = new Dictionary<int, int>();
+        public Dictionary<string, int> dictItemSkillHand = new Dictionary<string, int>();
     }
 
     /// <summary>
@@ -301,7 +301,7 @@ namespace GameData
     {
         public int templateid;
         public int displayid;
-        public int grade;
+        public EntityGrade grade;
         public int nbuddyGrade;
         public int nbuddyFrag;
         public int nItemId;

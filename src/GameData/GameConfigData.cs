@@ -30,7 +30,7 @@ namespace GameData
     /// </summary>
     public class sScoreItem
     {
-        public float value;
+        public int value;
         public float ratio;
     }
 
@@ -82,7 +82,7 @@ namespace GameData
         public Dictionary<int, int> m_dictComboEnergy = new Dictionary<int, int>();
         public Dictionary<int, int> m_dictExpDropPrice = new Dictionary<int, int>();
         public Dictionary<int, int> m_dictEleDamageColorID = new Dictionary<int, int>();
-        public Dictionary<int, float> m_dictEleDamageDuration = new Dictionary<int, float>();
+        public Dictionary<int, int> m_dictEleDamageDuration = new Dictionary<int, int>();
         public Dictionary<int, float> m_dictScoreLevel = new Dictionary<int, float>();
         public Dictionary<int, float> m_dictScoreComb = new Dictionary<int, float>();
         public Dictionary<int, float> m_dictScoreTime = new Dictionary<int, float>();
@@ -128,10 +128,10 @@ namespace GameData
             return m_dictEleDamageColorID.TryGetValue(nElement, out nID) ? nID : 0;
         }
 
-        public float GetEleDamageDuration(int nElement)
+        public int GetEleDamageDuration(int nElement)
         {
-            float fTime;
-            return m_dictEleDamageDuration.TryGetValue(nElement, out fTime) ? fTime : 0f;
+            int nTime;
+            return m_dictEleDamageDuration.TryGetValue(nElement, out nTime) ? nTime : 0;
         }
 
         /// <summary>

@@ -56,7 +56,6 @@ namespace GameData
         GST_PVM_PLAY,
         GST_CHALLENGE,
         GST_ACTIVE_PLAY_ROOM,
-        GST_LOGIN,
         GST_NEWBIE_PVE,
         GST_CREATROLE,
         GST_PVP_READY,
@@ -65,5 +64,7 @@ namespace GameData
         GST_ASYNC_PVP,
         GST_QUICK_RUN_GAME,
         GST_CHESS_GAME,
+        /// <summary>The login state under the name WorldManager.IsInLogin asks for.</summary>
+        GST_LOGIN = Login,
     }
 }

@@ -271,6 +271,8 @@ namespace GameData
     public interface ITriggerCondition
     {
         bool CheckGuideCanTrigger(GuideSerialData data);
+
+        GuideTriCheckData CheckData { get; set; }
     }
 
     public partial class BehaviorComboData

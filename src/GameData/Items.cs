@@ -7,9 +7,10 @@ namespace GameData
 {
     /// <summary>
     /// An item: its template id and count, with the display data read from the Item table.
-    /// Reward strings list items as "itemId;count", separated by '|'.
+    /// Reward strings list items as "itemId;count", separated by '|'. An item is a message pipe, so
+    /// gear can tell its owner when its attributes change.
     /// </summary>
-    public class ItemData : IComparable, ICloneable
+    public class ItemData : IMsgPipe, IComparable, ICloneable
     {
         public const char ItemSeparator = '|';
         public const char CountSeparator = ';';
@@ -68,6 +69,14 @@ namespace GameData
         public virtual object Clone()
         {
             return MemberwiseClone();
+        }
+
+        /// <summary>
+        /// The attribute table (names and ratios of attribute ids).
+        /// </summary>
+        protected AttrExchangeData attrData
+        {
+            get { return DataLayer.Instance.attrExchangeData; }
         }
 
         /// <summary>

@@ -53,6 +53,8 @@ namespace GameData
         SanguoRobot,
         MultiPlayerArenaPod,
         TypeGuild,
+        /// <summary>Trial rooms (LobbyRoomModel: entering or being kicked from a trial room).</summary>
+        Trial,
         MST_NULL = MST_NONE,
     }
 }

@@ -36,6 +36,7 @@ namespace GameData
         MatchType_Unlimit,
         MatchType_QuantumBathroom,
         Peak,
+        MatchType_FreeFight_MIX,
         MT_INVALID = Invalid,
         NONE = Invalid,
         MatchType_None = Invalid,

@@ -41,6 +41,17 @@ namespace GameData
         public BornAction actBorn;
         public bool bFaceRight;
         public TplNumber fDelayTime = new TplNumber();
+
+        /// <summary>A copy that shares nothing with this one.</summary>
+        public BornParam Copy()
+        {
+            BornParam param = new BornParam();
+            param.typeBorn = typeBorn;
+            param.actBorn = actBorn;
+            param.bFaceRight = bFaceRight;
+            param.fDelayTime = new TplNumber(fDelayTime.SRC_Value);
+            return param;
+        }
     }
 
     public class AwakeParam
@@ -85,7 +96,7 @@ namespace GameData
         public int nObjID;
         public int nTemplateID;
         public int nLevel;
-        public int nOwnerID;
+        public long nOwnerID;
         public long nNetID;
         public long nPlayerGuid;
         public string strPlayerName;
@@ -162,7 +173,7 @@ namespace GameData
         public LVector3 vecCameraInitPos;
         public LVector2 vecPushMapGap;
         public Dictionary<int, string> dictBoatHitHeroAudio = new Dictionary<int, string>();
-        public Dictionary<int, float> dictBoatHitHeroForce = new Dictionary<int, float>();
+        public Dictionary<int, LVector3> dictBoatHitHeroForce = new Dictionary<int, LVector3>();
         public Dictionary<int, ObjInfo> DictBroken = new Dictionary<int, ObjInfo>();
         public Dictionary<int, ObjInfo> DictPit = new Dictionary<int, ObjInfo>();
         public Dictionary<int, StageBatch> dictStageBatch = new Dictionary<int, StageBatch>();

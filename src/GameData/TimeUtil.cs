@@ -160,6 +160,27 @@ namespace GameData
         }
 
         /// <summary>
+        /// Time left of an activity whose times are config strings: a timestamp, a date such as
+        /// "2020-01-01 00:00:00", or the activity form "2020:01:01-00:00:00".
+        /// </summary>
+        public static string GetActivityRestTime(string strStartTime, string strEndTime, eTimeShowType eShow)
+        {
+            return GetActivityRestTime(ParseActivityTimeStr(strStartTime), ParseActivityTimeStr(strEndTime), eShow);
+        }
+
+        private static long ParseActivityTimeStr(string strTime)
+        {
+            long lStamp = ParseServerConfigTimeStr(strTime);
+            DateTime dt;
+            if (lStamp == 0 && !string.IsNullOrEmpty(strTime)
+                && DateTime.TryParseExact(strTime.Trim(), "yyyy:MM:dd-HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out dt))
+            {
+                lStamp = GetTimeStamp(dt);
+            }
+            return lStamp;
+        }
+
+        /// <summary>
         /// Time left until lEndTime (seconds), or "" before lStartTime and after the end.
         /// </summary>
         public static string GetActivityRestTime(long lStartTime, long lEndTime, eTimeShowType eShow)

@@ -556,7 +556,7 @@ namespace GameModel
         {
             Global.Messenger.Broadcast<string, object>(DgMsgID.UI_OPEN, "UE_Common_tipsDialogCtrl", new object[]
             {
-                TipsDialogType.TipsDialogType_TipsWords, new TipsDialogUIData(desc, okAction)
+                TipsDialogType.TipsDialogType_TipsWords, new TipsDialogUIData(desc, okAction, null)
             });
         }
 

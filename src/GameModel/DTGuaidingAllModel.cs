@@ -33,7 +33,7 @@ namespace GameModel
     public class GuaidingHeroDetailData
     {
         public BuddyJHData buddyData;
-        public int state = (int)GuaidingHeroState.COMMONESTATE;
+        public int state = (int)GuaidingHeroState.Rhs_NoRecruit;
         public int nTemplateID;
         public GuaidingHeroDetailData()
         {
@@ -116,7 +116,7 @@ namespace GameModel
         }
 
         /// <summary>
-        /// Entries in GUAIDING or COMMONESTATE keep their mask. Every other state takes bMask.
+        /// Entries in Rhs_Guaiding or Rhs_NoRecruit keep their mask. Every other state takes bMask.
         /// </summary>
         public void SetMask(bool bMask)
         {
@@ -124,7 +124,7 @@ namespace GameModel
             {
                 for (int i = 0; i < m_listHeroDetailData.Count; i++)
                 {
-                    if (m_listHeroDetailData[i].state != (int)GuaidingHeroState.GUAIDING && m_listHeroDetailData[i].state != (int)GuaidingHeroState.COMMONESTATE)
+                    if (m_listHeroDetailData[i].state != (int)GuaidingHeroState.Rhs_Guaiding && m_listHeroDetailData[i].state != (int)GuaidingHeroState.Rhs_NoRecruit)
                     {
                         m_listHeroDetailData[i].buddyData.bMask = bMask;
                     }
@@ -228,7 +228,7 @@ namespace GameModel
                     fData.buddyData.bLeftTopFlash = false;
                 }
 
-                fData.state = (int)GuaidingHeroState.NOFIGHT;
+                fData.state = (int)GuaidingHeroState.Rhs_NoGuaiding;
                 fData.nTemplateID = m_noFightList[i].templateid;
                 m_listHeroDetailData.Add(fData);
             }
@@ -247,11 +247,11 @@ namespace GameModel
                 fightData.buddyData.entity = WorldManager.ms_TeamMgr.GetHeroByTemplateID(m_fightList[i].templateid);
                 fightData.buddyData.strLeftTop = string.Format(PromptData.GetPrompt("HeroGuaiding"));
                 fightData.buddyData.colorLeftTop = UseColor.white;
-                // Heroes out on tasks are always masked, and SetMask skips GUAIDING entries, so
+                // Heroes out on tasks are always masked, and SetMask skips Rhs_Guaiding entries, so
                 // they stay masked.
                 fightData.buddyData.bMask = true;
                 fightData.nTemplateID = m_fightList[i].templateid;
-                fightData.state = (int)GuaidingHeroState.GUAIDING;
+                fightData.state = (int)GuaidingHeroState.Rhs_Guaiding;
                 m_listHeroDetailData.Add(fightData);
             }
 
@@ -265,7 +265,7 @@ namespace GameModel
                 unRecData.buddyData.entity = WorldManager.ms_TeamMgr.GetHeroByTemplateID(m_noRecruitList[i].templateid);
                 unRecData.buddyData.strLeftTop = "";
                 unRecData.nTemplateID = m_noRecruitList[i].templateid;
-                unRecData.state = (int)GuaidingHeroState.COMMONESTATE;
+                unRecData.state = (int)GuaidingHeroState.Rhs_NoRecruit;
                 m_listHeroDetailData.Add(unRecData);
             }
 

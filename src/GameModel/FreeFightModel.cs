@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Protocol;
+using protocol;
 using GameUI;
 using GameData;
 using LitJson;
@@ -60,7 +61,7 @@ namespace GameModel
             foreach (LobbyRoomInfo item in list)
             {
                 // Only free battle entries with a non-null info list are turned into rooms.
-                if (item.room_type != (int)LobbyRoomType.Lobby_FreeBattle || item.info == null)
+                if (item.room_type != (int)LobbyRoomType.Lobby_FreeFight || item.info == null)
                     continue;
 
                 for (int i = 0; i < item.info.Count; ++i)

@@ -250,7 +250,7 @@ namespace GameModel
         /// <summary>
         /// 更新数据并提示红点
         /// </summary>
-        public void UpdateGamePlayRewardProgressData(List<PlayPeriodActivityInfo> serviceInfoList)
+        public void UpdateGamePlayRewardProgressData(List<protocol.PlayPeriodActivityInfo> serviceInfoList)
         {
 
             // Progress entries for unknown play ids are ignored. value is stored as buyStatus, and
@@ -263,7 +263,7 @@ namespace GameModel
 
 
                     OneGamePlayAllData allD = GamePlayRewardDataAllDic[serviceInfoID];
-                    List<PlayPeriodActivityItemInfo> ListEventItemProgress = serviceInfoList[i].play_list;
+                    List<protocol.PlayPeriodActivityItemInfo> ListEventItemProgress = serviceInfoList[i].play_list;
                     for (int j = 0; j < ListEventItemProgress.Count; j++)
                     {
                         int curItemID = ListEventItemProgress[j].id;

@@ -74,13 +74,13 @@ namespace GameModel
             }
             else
             {
-                // Duel keeps only 1v1 matches and MultiPlayer keeps only MNM; any other bType
+                // Sigle_Plalyer keeps only 1v1 matches and MultiPlayer keeps only MNM; any other bType
                 // gives an empty list.
                 List<protocol.LobbyRoomUnitInfo> curList = new List<protocol.LobbyRoomUnitInfo>();
                 for (int i = 0; i < list.Count; ++i)
                 {
                     MatchType matchType = (MatchType)DataLayer.Instance.matchModuleData.GetTypeByMatchId(list[i].match_id);
-                    if (bType == FreeBattleType.Duel && matchType == MatchType.MatchType_1v1)
+                    if (bType == FreeBattleType.Sigle_Plalyer && matchType == MatchType.MatchType_1v1)
                         curList.Add(list[i]);
                     else if (bType == FreeBattleType.MultiPlayer && matchType == MatchType.MatchType_MNM)
                         curList.Add(list[i]);

@@ -438,11 +438,11 @@ namespace GameModel
             // sees the player as having no room.
             ResetSelfRoom();
 
-            if (DataLayer.Instance.matchModuleData.GetSubTypeByMatchId(ntf.matchmaking_id) == (int)SingleMatchType.Trial)
+            if (DataLayer.Instance.matchModuleData.GetSubTypeByMatchId(ntf.matchmaking_id) == (int)MatchSubType.Trial)
             {
                 WorldManager.Instance().m_CityGame.SetCheck();
             }
-            WorldManager.Instance().ProMsgToState(StateMessage.EEnterLobbyState.OpenMainInterface, true);
+            WorldManager.Instance().ProMsgToState((int)DgMsgID.GOTO_LOBBY_CITY, true);
             // Leaving the room chat is the last step, after the interface has switched to the main
             // screen.
             ModelLayer.Instance.uChatModel.RemoveServerChannel(eServerChannel.room_channel);
@@ -450,7 +450,7 @@ namespace GameModel
 
         private void OnEnterFreeFightRoomNtf(S2CLobbyEnterLobbyRoomNtf ntf)      // 主动请求创建、加入房间 客户端收到响应在这 也包括车轮匹配的情况
         {
-            if (DataLayer.Instance.matchModuleData.GetSubTypeByMatchId(ntf.room_info.match_id) == (int)SingleMatchType.Trial)
+            if (DataLayer.Instance.matchModuleData.GetSubTypeByMatchId(ntf.room_info.match_id) == (int)MatchSubType.Trial)
             {
                 Global.Messenger.Broadcast(DgMsgID.ENTER_TRIAL_ROOM_NTF);
                 Global.Messenger.Broadcast(DgMsgID.CLOSE_MAIN_INTERFACE);
@@ -601,7 +601,7 @@ namespace GameModel
         {
             if (selfRoomInfo != null)
             {
-                selfRoomInfo.OnSwitchLock(ntf.is_locked);
+                selfRoomInfo.OnSwitchLock(ntf.is_locked, selfRoomInfo.strPassword);
                 Global.Messenger.Broadcast(DgMsgID.REFRESH_LOBBY_ROOM_INFO);
             }
         }
@@ -695,7 +695,7 @@ namespace GameModel
                     else
                     {
                         needCheckRoomState = true;
-                        WorldManager.Instance().ProMsgToState(StateMessage.EEnterLobbyState.OpenFightRoomInterface, true);
+                        WorldManager.Instance().ProMsgToState((int)DgMsgID.GOTO_LOBBY_ROOM, true);
                     }
 
                     break;

@@ -37,7 +37,7 @@ namespace GameModel
             eMatchType = (MatchType)DataLayer.Instance.matchModuleData.GetTypeByMatchId(nMatchId);
             MatchSubType matchSubType = (MatchSubType)DataLayer.Instance.matchModuleData.GetSubTypeByMatchId(nMatchId);
             // Match sub type 14 marks the room as play-with-friend; all others are free battle.
-            room_type = matchSubType == MatchSubType.MatchSubType_14 ? LobbyRoomType.Lobby_PlayWithFriend : LobbyRoomType.Lobby_FreeBattle;
+            room_type = matchSubType == MatchSubType.MatchSubType_14 ? LobbyRoomType.Lobby_Practice : LobbyRoomType.Lobby_FreeFight;
 
             bLocked = info.is_locked != 0;
             strPassword = info.password;
@@ -268,7 +268,7 @@ namespace GameModel
             {
                 return false;
             }
-            else if (status != LobbyRoomStatus.Prepare)//比赛状态不能加入房间
+            else if (status != LobbyRoomStatus.Idle)//比赛状态不能加入房间
             {
                 return false;
             }

@@ -5,6 +5,7 @@ using System.IO;
 using GameData;
 using LitJson;
 using JalreRia;
+using GameData.VideoInfo;
 using UnityEngine;
 
 namespace GameModel

@@ -2042,7 +2042,7 @@ namespace GameModel
         /// </summary>
         void RequestInvite()
         {
-            InviteFriendService._C2SInviteIDInfoRequest requestData = new InviteFriendService._C2SInviteIDInfoRequest();
+            JalreRia.InviteFriendService._C2SInviteIDInfoRequest requestData = new JalreRia.InviteFriendService._C2SInviteIDInfoRequest();
             requestData.SetCustomBegineCallback(() => canJump.Set((int)GetInfos.Invite, true));
             requestData.Send();
         }

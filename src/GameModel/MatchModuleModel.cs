@@ -1209,7 +1209,7 @@ namespace GameModel
                     return;
                 }
                 Debug.LogError("Room ID : " + response.matchmaking_id);
-                practiceGameData.SetCurRoomInfo(m_curMatchmaking_id, PlayerModel.Instance.GetPlayerAttrInt64(GameData.PlayerAttrID.PA_ID));
+                practiceGameData.SetCurRoomInfo(m_curMatchmaking_id, ModelLayer.Instance.playerModel.GetPlayerAttrInt64(GameData.PlayerAttrID.PA_ID));
 
                 // The match type and sub type are derived from the server-assigned ID before the
                 // practice list is seeded, because later lookups key off these fields.

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using GameData;
 using JalreRia;
+using GameData.VideoInfo;
 using UnityEngine;
 
 namespace GameModel

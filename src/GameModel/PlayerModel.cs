@@ -948,7 +948,7 @@ namespace GameModel
 
             PlayerPrefs.SetString("AllAccount_Pass", value);
         }
-        public void UpdateTeamMemberPingInfo(List<PingInfo> info)
+        public void UpdateTeamMemberPingInfo(List<protocol.PingInfo> info)
         {
             if (info != null)
             {

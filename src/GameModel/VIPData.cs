@@ -469,7 +469,7 @@ namespace GameModel
             {
                 case 1://武将
                     templateId = int.Parse(strList[1]);
-                    List<HeroPosState> heroPosList = ModelLayer.Instance.heroModel.GetAllHeroStateList(MatrixType.NOPK);
+                    List<HeroPosState> heroPosList = ModelLayer.Instance.heroModel.GetAllHeroStateList(MatrixType.NOPK, false, false);
                     foreach (var heroPos in heroPosList)
                     {
                         if (templateId == heroPos.templateId)
@@ -548,7 +548,7 @@ namespace GameModel
                 case 5://武将星数据;例：5;111;4;武将能到达4星才能购买
                     templateId = int.Parse(strList[1]);
                     nStar = int.Parse(strList[2]);
-                    List<HeroPosState> heroPosStates = ModelLayer.Instance.heroModel.GetAllHeroStateList(MatrixType.NOPK);
+                    List<HeroPosState> heroPosStates = ModelLayer.Instance.heroModel.GetAllHeroStateList(MatrixType.NOPK, false, false);
                     BuddyJH buddydata = GameData.DataLayer.Instance.entityTempData.GetBuddyJhByTplID(templateId);
                     foreach (var heroPosState in heroPosStates)
                     {

@@ -5,7 +5,7 @@ namespace JalreRia
 {
     /// <summary>
     /// Escape intention: runs to a point on the far side of the current target, then attacks, falls
-    /// back to normal, or hands over to a sibling escape state depending on how the walk ended.
+    /// back to normal, or hands over to the approach or stand sibling depending on how the walk ended.
     /// </summary>
     class AIIntention_Escape : AIState
     {
@@ -34,7 +34,7 @@ namespace JalreRia
             m_AISystem.PrepareNormalAttack();
 
             m_AISystem._locomotion.AddWalkEvent(268435483,
-				GetEscapeOffset(), Pace.Run, locomotion.LocomotionSpeedExpandID.LSE_None, true);
+				GetEscapeOffset(), Pace.Run, 0, true);
 			m_AISystem._locomotion.UpdateEvent();
         }
 
@@ -45,19 +45,19 @@ namespace JalreRia
             // break flag set in the same frame.
             if (m_AISystem._locomotion._isDestinationReached)
             {
-                m_AISystem._intention.GotoSubState((int)EnAIIntention.EAI_Atk, m_AISystem.m_NormalAttackID);
+                m_AISystem._intention.GotoSubState((int)AI_State.AI_Intention_Strike, new object[] { m_AISystem.m_NormalAttackID });
             }
             else if( m_AISystem._locomotion._isDestinationNoWay )
             {
-                m_AISystem._intention.GotoSubState((int)EnAIIntention.EAI_Normal, true );
+                m_AISystem._intention.GotoSubState((int)AI_State.AI_Intention_Normal, new object[] { true } );
             }
             else if (m_AISystem._locomotion._isDestinationUnreachable)
             {
-                GotoBrotherState((int)AIStateType.EAI_EscapeBack);                
+                GotoBrotherState((int)AI_State.AI_Intention_Approach);                
             }
             else if (m_AISystem._locomotion._isDestinationBreak)
             {
-                GotoBrotherState((int)AIStateType.EAI_EscapeStop);
+                GotoBrotherState((int)AI_State.AI_Intention_Stand);
             }
         }
 

@@ -83,7 +83,7 @@ namespace JalreRia
                 // The last attacker gets priority over a normal target search.
                 m_AISystem.ResetTargetLastAttacker();
                 m_AISystem.StartTargetLastAttacker();
-                m_AISystem.SetTarget(m_AISystem.m_lastAttacker);
+                m_AISystem.SetTarget(m_AISystem.m_lastAttacker, 0.0f);
                 m_AISystem._hasLastAttacker = true;
                 GotoBrotherState(AI_State.AI_Intention_Follow);
             }

@@ -331,7 +331,7 @@ namespace JalreRia
 
                 if (m_AISystem.IsTargetInOppoRange())
                 {
-                    GotoBrotherState((int)AI_State.AI_Intention_ChargeStrike, m_AISystem.m_OppoSkillID);
+                    GotoBrotherState((int)AI_State.AI_Intention_ChargeStrike, new object[] { m_AISystem.m_OppoSkillID });
                 }
                 else
                 {
@@ -346,7 +346,7 @@ namespace JalreRia
                     {
                         // The true argument is passed along with the switch to Butt when no path
                         // exists.
-                        m_AISystem._intention.GotoSubState((int)AI_State.AI_Intention_Butt, true);
+                        m_AISystem._intention.GotoSubState((int)AI_State.AI_Intention_Butt, new object[] { true });
                     }
                     else
                     {
@@ -495,7 +495,7 @@ namespace JalreRia
                         {
                             unreachableCount = 0;
                             m_AISystem.FaceTarget(true);
-                            m_AISystem._intention.GotoSubState((int)AI_State.AI_Intention_Strike, m_AISystem.m_OppoSkillID);
+                            m_AISystem._intention.GotoSubState((int)AI_State.AI_Intention_Strike, new object[] { m_AISystem.m_OppoSkillID });
                             // One chance strike per detour; cleared until the next OnStateBegin
                             // sets it again.
                             m_AISystem.bCheckStrikeEnable = false;
@@ -511,7 +511,7 @@ namespace JalreRia
             }
             else if (m_AISystem._locomotion._isDestinationNoWay)
             {
-                m_AISystem._intention.GotoSubState((int)AI_State.AI_Intention_Butt, true);
+                m_AISystem._intention.GotoSubState((int)AI_State.AI_Intention_Butt, new object[] { true });
             }
             else if (m_AISystem._locomotion._isDestinationUnreachable)
             {
@@ -519,7 +519,7 @@ namespace JalreRia
                 if (unreachableCount > 3)
                 {
                     m_AISystem.FaceTarget(true);
-                    m_AISystem._intention.GotoSubState((int)AI_State.AI_Intention_Strike, m_AISystem.m_OppoSkillID);
+                    m_AISystem._intention.GotoSubState((int)AI_State.AI_Intention_Strike, new object[] { m_AISystem.m_OppoSkillID });
                     m_AISystem.bCheckStrikeEnable = false;
                     unreachableCount = 0;
                 }

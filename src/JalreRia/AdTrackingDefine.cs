@@ -10,12 +10,4 @@ namespace JalreRia
         onGuideEvent,
         onFinishCopy,
     }
-
-    public enum conv_type
-    {
-        CT_Mobileapp_Activite,
-        CT_Mobileapp_Register,
-        CT_Mobileapp_AddToCart,
-        CT_Mobileapp_Cost,
-    }
 }

@@ -553,7 +553,7 @@ namespace JalreRia
                 }
                 catch (Exception e)
                 {
-                    ILog.LogError(e.Message);
+                    LSLog.LogError(e.Message);
                 }
 
             }

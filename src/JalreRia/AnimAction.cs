@@ -419,7 +419,7 @@ namespace JalreRia
                             // the WALK sub-state.
                             if (!PlayAnimate("zoulu_01"))
                             {
-                                m_stateMain.GotoSubState((int)DgSubStateID.WALK);
+                                m_stateMain.GotoSubState((int)EntityStateType.EST_Walk);
                             }
                         }
                     }
@@ -431,7 +431,7 @@ namespace JalreRia
                     {
                         m_bStarteBorn = false;
                         m_bActiveBorn = false;
-                        m_stateMain.GotoSubState((int)DgSubStateID.WALK);
+                        m_stateMain.GotoSubState((int)EntityStateType.EST_Walk);
                     }
                     else
                     {

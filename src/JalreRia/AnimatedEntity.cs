@@ -1,5 +1,6 @@
 using UnityEngine;
 using GameData;
+using BattleLogic;
 
 namespace JalreRia
 {
@@ -73,9 +74,9 @@ namespace JalreRia
 
                 AddComponent<AIPlayer, AI_System>(param);
 
-                base.AddComponent<SummonedEntityComp>(null);
-                base.AddComponent<Boxing>(null);
-                OperationLimit = base.AddComponent<PlayerOperationLimitCom>(null);
+                base.AddComponent<SummonedEntityComp>();
+                base.AddComponent<Boxing>();
+                OperationLimit = base.AddComponent<PlayerOperationLimitCom>();
                 SetLayer(m_objMain, "Character");
                 SetLayer(m_objAckBox, "AttackBox");
                 SetTagName(m_objAckBox, "AttackBox");

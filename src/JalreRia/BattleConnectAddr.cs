@@ -13,7 +13,7 @@ namespace JalreRia
         public string center_server_ip;
         public int center_server_port;
         public int nServerID;
-        public string sync_server_area;
+        public int sync_server_area;
         public long battle_room_id;
     }
 }

@@ -146,10 +146,10 @@ namespace JalreRia
         public override void InitComponent()
         {
             base.InitComponent();
-            cameraComp = AddComponent<SceneCamera>(null);
+            cameraComp = AddComponent<SceneCamera>();
             AddDynamicSceneComp();
-            AddComponent<SceneStateCtrl>(null);
-            AddComponent<SceneAnimation>(null);
+            AddComponent<SceneStateCtrl>();
+            AddComponent<SceneAnimation>();
         }
 
         public override void RemoveComponentToDel()

@@ -121,7 +121,7 @@ namespace JalreRia
 
         private int GetPlayerAttrValue(PlayerAttrID attrID)
         {
-            ulong playerId = m_trunk.PlayerGuid;
+            long playerId = m_trunk.PlayerGuid;
 
             if (playerId == playerData.m_nPlayerID)
             {

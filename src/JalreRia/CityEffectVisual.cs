@@ -106,7 +106,7 @@ namespace JalreRia
                     if (trans != null)
                         initData.vecPos = trans.position.ToLVector3();
 
-                    initData.vecDeltaPos = effectParam.RelatePos.LSVector2U3DVector();
+                    initData.vecDeltaPos = effectParam.RelatePos;
                 }
 
                 initData.bAutoSwap = effectParam.bAutoSwap;
@@ -268,7 +268,7 @@ namespace JalreRia
                 {
                     if (lstAllEffect[i] is BattleVisual.CEffectPlayer)
                     {
-                        ((lstAllEffect[i] as BattleVisual.CEffectPlayer).SetActive(false));
+                        (lstAllEffect[i] as BattleVisual.CEffectPlayer).SetActive(false);
                     }
                 }
             }

@@ -190,7 +190,7 @@ namespace JalreRia
             return SetSubState(stateid, null);
         }
 
-        public bool GotoSubState(int stateid, object[] command)
+        public bool GotoSubState(int stateid, params object[] command)
         {
             return SetSubState(stateid, command);
         }
@@ -203,7 +203,7 @@ namespace JalreRia
             return GetParent().GotoSubState(stateid, null);
         }
 
-        public bool GotoBrotherState(int stateid, object[] command)
+        public bool GotoBrotherState(int stateid, params object[] command)
         {
             return GetParent().GotoSubState(stateid, command);
         }

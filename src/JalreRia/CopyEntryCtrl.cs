@@ -1093,7 +1093,7 @@ namespace JalreRia
             if (ping>poorValue)
             {
                 Global.Messenger.Broadcast<string, object>((DgMsgID)MsgType.MSG_OpenView, "UE_Common_tipsDialogCtrl", new object[]{ TipsDialogType.TipsDialogType_TipsWords,new TipsDialogUIData(
-                    PromptData.GetPrompt("NetworkIsPoor"), OnReqEnterPVPOK, unit)});
+                    PromptData.GetPrompt("NetworkIsPoor"), OnReqEnterPVPOK, unit, null, null)});
             }else
             {
                 ReqMatchmakingCreateWaitingRoom(unit);
@@ -1793,7 +1793,7 @@ namespace JalreRia
             {
                 Debug.LogError("无法进入战斗Ping值：" + ping);
                 Global.Messenger.Broadcast<string,object>((DgMsgID)MsgType.MSG_OpenView, "UE_Common_tipsDialogCtrl",new object[]{ TipsDialogType.TipsDialogType_TipsWords,
-                    new TipsDialogUIData(PromptData.GetPrompt("NetworkIsPoor"), OnStartMatchOK,bStartNow)});
+                    new TipsDialogUIData(PromptData.GetPrompt("NetworkIsPoor"), OnStartMatchOK,bStartNow, null, null)});
             }
             else
             {
@@ -2704,7 +2704,7 @@ namespace JalreRia
                 return;
             string strPrompt = PromptData.GetPrompt("GuildPromotion_ReEnter");
             Global.Messenger.Broadcast<string, object>((DgMsgID)MsgType.MSG_OpenView, "UE_Common_tipsDialogCtrl",
-                new object[]{ TipsDialogType.TipsDialogType_TipsWords,new TipsDialogUIData(strPrompt, OnReEnterGuildPk)});
+                new object[]{ TipsDialogType.TipsDialogType_TipsWords,new TipsDialogUIData(strPrompt, OnReEnterGuildPk, null)});
         }
 
         public void OnReEnterGuildPk()

@@ -104,6 +104,11 @@ namespace JalreRia
                 Send(req);
             }
 
+            protected override SendDelegate GetSendAction()
+            {
+                return RpcNet.stubItemS.PutGateOnBattle;
+            }
+
             /// <summary>
             /// Neither cast is null-checked, so a response of another type throws here before any
             /// broadcast.

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using GameData;
 using SceneBridge;
+using BattleLogic;
 
 namespace JalreRia
 {

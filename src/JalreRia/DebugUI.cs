@@ -1,3 +1,4 @@
+using MatchType = GameData.MatchType;
 using System;
 using System.Collections.Generic;
 using System.IO;

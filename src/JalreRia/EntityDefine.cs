@@ -6,8 +6,8 @@ namespace JalreRia
     public enum EntityStateType
     {
         /// <summary>
-        /// Because EST_Invalid is -1, EST_Main is 0 and the run ends with EST_JumpPoint_Close at
-        /// 19.
+        /// Because EST_Invalid is -1, EST_Main is 0 and the run ends with EST_Window at
+        /// 22.
         /// </summary>
         EST_Invalid = -1,
         EST_Main,
@@ -30,8 +30,11 @@ namespace JalreRia
         EST_NPCTalk,
         EST_JumpPoint_Open,
         EST_JumpPoint_Close,
+        EST_Skill,
+        EST_Dead,
+        EST_Window,
         /// <summary>
-        /// EST_ANY is 255, outside the 0 to 19 range, so it stays distinct from every real state as
+        /// EST_ANY is 255, outside the 0 to 22 range, so it stays distinct from every real state as
         /// more are added.
         /// </summary>
         EST_ANY = 255,

@@ -4,6 +4,7 @@ using GameData;
 using GameModel;
 using UnityEngine;
 using protocol;
+using BattleLogic;
 
 namespace JalreRia
 {

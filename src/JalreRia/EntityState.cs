@@ -148,7 +148,7 @@ namespace JalreRia {
 			return SetSubState(stateid, null);
 		}
 		//跳转子状态
-		public bool GotoSubState(int stateid, object[] command) {
+		public bool GotoSubState(int stateid, params object[] command) {
 			return SetSubState(stateid, command);
 		}
 		//跳转父同级状态

@@ -48,7 +48,7 @@ namespace JalreRia
             // An empty list leaves at once without playing anything.
             if (m_eleActList.Count == 0)
             {
-                GotoBrotherState((int)eEntityStateID.eGoBack);
+                GotoBrotherState((int)EntityStateType.EST_Idle);
             }
             else
             {
@@ -125,7 +125,7 @@ namespace JalreRia
                 m_iActStep++;
                 if (m_iActStep >= m_iMaxActStep)
                 {
-                    GotoBrotherState((int)eEntityStateID.eGoBack);
+                    GotoBrotherState((int)EntityStateType.EST_Idle);
                 }
                 else
                 {

@@ -85,7 +85,7 @@ namespace JalreRia
             if ( InputKeyDefine.KEY_BTN_SPACE == inputKey )
             {
                 // The two true flags are passed through unchanged to the attack state.
-                GotoBrotherState( (int)OWN_STATE.OST_NORMAL_ATTACK, new object[] { true, true } );
+                GotoBrotherState( (int)EntityStateType.EST_Attack, new object[] { true, true } );
             }
         }
         public override void OnAnimationEvent(AniEventType type, params object[] obj)

@@ -242,7 +242,7 @@ namespace JalreRia
 
             var camera = (CameraManager.Instance as CCameraManager).GetCameraTarget();
             entity.Attribute.DeathORAliveFlag = eDeathORAlive.Alive;
-            entity.Behavior.StateMain.GotoSubState((int)eBehaviorState.Idle);
+            entity.Behavior.StateMain.GotoSubState((int)LSStateSubCommon.Idle);
             entity.CountProtectComp.SetProtectTime(nRevivalProtectTime);
             entity.GodComp.ForceSetGod(false);
 

@@ -381,7 +381,7 @@ namespace JalreRia
         
             string viplevel = playerdata.GetPlayerAttrInt(GameData.PlayerAttrID.VIPLevel).ToString();
 
-            string nickname = playerdata.GetPlayerAttrString((int)GameData.PlayerAttrID.NickName);
+            string nickname = playerdata.GetPlayerAttrString(GameData.PlayerAttrID.NickName);
 
             string lang = LanguageRegion.currentLanguage.ToString();
             string time = GameData.TimeUtil.ClientTimeStamp.ToString();

@@ -148,7 +148,7 @@ namespace JalreRia
         {
             Global.Messenger.Broadcast<eSceneType>(DgMsgID.LOBBY_LOAD_SCENE, eSceneType.LOBBY_SCENE);
             LobbySingleRoomInfo myRoom = lobbyRoomModel.GetMySelfRoom();
-            GotoSubState((int)GameStateType.GST_LOBBY_ROOM, myRoom.eMatchType);
+            GotoSubState((int)GameStateType.GST_LOBBY_ROOM, new object[] { myRoom.eMatchType });
         }
 
         /// <summary>

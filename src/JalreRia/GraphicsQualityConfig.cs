@@ -9,35 +9,6 @@ using Global;
 using UnityEngine.SceneManagement;
 using EffectBridge;
 
-public enum BloomQuality
-{
-    High,
-    Low,
-    Off
-}
-
-public enum EffectQuality
-{
-    High,
-    Middle,
-    Low
-}
-
-public enum BattleFullScreenEffect
-{
-    High,
-    Middle,
-    Low,
-    Off
-}
-
-public enum RoleRendingLevel
-{
-    High,
-    Mid,
-    Low
-}
-
 namespace JalreRia
 {
 public class GraphicsQualityConfig

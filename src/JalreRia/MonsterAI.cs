@@ -108,14 +108,14 @@ namespace JalreRia
             
             switch (state)
             {
-                case (int)eEntityState.ATTACK_NORMAL_1:
+                case (int)EntityStateType.EST_Attack:
                     m_vecDir = Vector3.zero;
                     m_trunk.stateMain.DirectInput(m_vecDir, true);
                     
                     //攻击结束以后，AI状态停顿1s
                     m_pauseTime = 1;
                     break;
-                case (int)eEntityState.MOVE:
+                case (int)EntityStateType.EST_Walk:
                     m_trunk.stateMain.DirectInput(m_vecDir, true);
                     break;
             }

@@ -18,13 +18,14 @@ namespace JalreRia
     public enum NetStateID
     {
         /// <summary>
-        /// Start is 0, and the states follow declared order through End at 4.
+        /// Start is 0, and the states follow declared order through End at 4; Root, after them, is 5.
         /// </summary>
         Start,
         Wait,
         SilentReconnect,
         Reconnect,
         End,
+        Root,
     }
 
     public enum TryRequeatType

@@ -547,7 +547,7 @@ namespace JalreRia
         /// </summary>
         private void OnNoticePointData(List<bool> data)
         {
-            ModelLayer.Instance.noticePointData.UpdateData(data);
+            ModelLayer.Instance.noticePointData.m_NoticeList = data;
         }
 
         private void OnSignData(protocol.SignInfo data)

@@ -95,7 +95,7 @@ namespace JalreRia
 
         public override void InitComponent()
         {
-            AddComponent<SceneCamera>(null);
+            AddComponent<SceneCamera>();
         }
 
 
@@ -136,7 +136,7 @@ namespace JalreRia
                             // If no entry exists, TryGetValue leaves the default force and a null
                             // audio name.
                             m_curPartInfo.dictBoatHitHeroForce.TryGetValue(heroTableId, out force);
-                            entity.stateMain.GotoSubState((int)GameConsts.GAME_SUBSTATE_BATTLE18_LANDING, force.x, force.y, force.z, true);
+                            entity.stateMain.GotoSubState((int)GameConsts.GAME_SUBSTATE_BATTLE18_LANDING, new object[] { force.x, force.y, force.z, true });
 
                             string audioName;
                             m_curPartInfo.dictBoatHitHeroAudio.TryGetValue(heroTableId, out audioName);

@@ -14,7 +14,7 @@ namespace JalreRia
         /// <summary>
         /// Events, so Add methods accumulate handlers and never replace earlier ones.
         /// </summary>
-        protected event Action m_resBeginCallback;
+        protected event System.Action m_resBeginCallback;
         protected event Action<T> m_callback;
         #endregion
 
@@ -23,7 +23,7 @@ namespace JalreRia
         /// 添加开始返回时的回调
         /// </summary>
         /// <param name="beginCallback">Begin callback.</param>
-        public void AddBeginCallback(Action beginCallback)
+        public void AddBeginCallback(System.Action beginCallback)
         {
             m_resBeginCallback += beginCallback;
         }

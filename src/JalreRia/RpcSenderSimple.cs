@@ -103,7 +103,7 @@ namespace JalreRia
 
         #region 私有函数 
 
-        protected net.Controller SetCallback()
+        protected net.Controller.Controller SetCallback()
         {
             return RpcNet.Instance.SetCallBack(OnCallback);
         }

@@ -168,7 +168,7 @@ namespace JalreRia
             EntityBase heroEntity = WorldManager.ms_TeamMgr.GetCurHero();
             if (heroEntity != null && heroEntity.stateMain != null)
             {
-                heroEntity.stateMain.GotoSubState((int)Fight.LOGIC_STATE.LS_NORMALMOVE);
+                heroEntity.stateMain.GotoSubState((int)EntityStateType.EST_Idle);
                 if (heroEntity is CharacterEntity)
                     (heroEntity as CharacterEntity).ClearSlinkState();
             }

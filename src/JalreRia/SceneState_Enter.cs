@@ -34,7 +34,7 @@ namespace JalreRia
             RegisterMsg((int)GameMsg.MSG_SCENE_READY, OnGotoReady);
             // Sub states are added before base.OnStateInit so they exist when the base
             // initialises.
-            IState subState = SceneStateFactory.CreateState(SceneStateType.SST_PVM_SUB_SHOW_COPYNAME, this);
+            State subState = SceneStateFactory.CreateState(SceneStateType.SST_PVM_SUB_SHOW_COPYNAME, this);
             AddSubState(subState);
 
             subState = SceneStateFactory.CreateState(SceneStateType.SST_PVM_SUB_HEROENTER, this);

@@ -27,7 +27,7 @@ namespace JalreRia
 
             // Read before broadcasting so listeners get the stage template id of the city being
             // entered.
-            PVMParamInfo info = WorldManager.Instance().m_NextCityParam;
+            sPVMParamInfo info = WorldManager.Instance().m_NextCityParam;
 
             Global.Messenger.Broadcast<object, DgMsgID>(PandoraMsg.SceneLoadSuccess, info.nStageTempID, PandoraMsg.SceneLoadSuccess);
 

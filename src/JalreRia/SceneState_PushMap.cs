@@ -29,7 +29,7 @@ namespace JalreRia
         public void OnSceneStatePushMapEnd()
         {
             // Push-map ends only on the EndPushMap message, moving on to entity generation.
-            GotoBrotherState((int)SceneStateType.ESC_GenEntity);
+            GotoBrotherState((int)SceneStateType.SST_CHANGEBATCH);
         }
 
         protected override void OnStateEnd()

@@ -173,7 +173,7 @@ namespace JalreRia
         // 前面条件准备完成，准备进入游戏
         public void OnGotoReady()
         {
-            GotoBrotherState((int)SceneStateType.SST_RECONNECT_SUB_READY);
+            GotoBrotherState((int)SceneStateType.SST_NORMAL);
         }
 
         // 等待副本状态ok
@@ -199,7 +199,7 @@ namespace JalreRia
             m_bServerAllowEnter = false;
 
             GetScene().GetCopy().ProcessMsg<bool>((int)MSG.MSG_RECONNECT_PVM_WAIT_GAMESTATE, true, MsgDispatchDir.DIR_DOWN);
-            GotoBrotherState((int)SceneStateType.SST_RECONNECT_SUB_SHOW_COPYNAME);
+            GotoSubState((int)SceneStateType.SST_PVM_SUB_SHOW_COPYNAME);
 		}
 	}
 }

@@ -203,7 +203,7 @@ namespace JalreRia
 				}
 			}
 			if (null != data["is_forever"])
-				gateItemInfo.is_forever = (int)data["is_forever"];
+				gateItemInfo.is_forever = (int)data["is_forever"] != 0;
 			if (null != data["is_new"])
 				gateItemInfo.is_new = (int)data["is_new"];
 			if (null != data["item_guid"])

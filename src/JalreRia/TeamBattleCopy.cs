@@ -32,12 +32,12 @@ namespace JalreRia
 
         public override void InitComponent()
         {
-            m_teamCol = AddComponent<TeamCollection>(null);
+            m_teamCol = AddComponent<TeamCollection>();
 
-            AddComponent<Recount>(null);
-            AddComponent<NewResult>(null);
-            m_autoFightComp = AddComponent<AutoFightData>(null);
-            forceSyncReferee = AddComponent<ForceSyncReferee>(null);
+            AddComponent<Recount>();
+            AddComponent<NewResult>();
+            m_autoFightComp = AddComponent<AutoFightData>();
+            forceSyncReferee = AddComponent<ForceSyncReferee>();
 
             // Set on every component init; nothing in this class clears it.
             WorldManager.Instance().IsTeam = true;

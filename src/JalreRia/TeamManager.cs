@@ -71,7 +71,7 @@ namespace JalreRia
 		{
 			get{ return GameModel.ModelLayer.Instance.playerModel; }
 		}
-		public GameModel.RunningHeroModuleModel runningheroModel
+		public GameModel.RunningHeroModel runningheroModel
 		{
 			get{ return GameModel.ModelLayer.Instance.runningHeroModel; }
 		}
@@ -999,7 +999,7 @@ namespace JalreRia
 			//通知副本即将切换英雄
 			WorldManager.Instance().GetCurCopy().ProcessMsg((uint)MSG_CORE.ACTIVE_CHANGEENITY, MsgDispatchDir.toChildren, null, 0);
 			
-            m_curHero.ProcessMsg<eBuffTriggerType>((uint)MSG_CORE.TirggerBuffPassiveSkill, eBuffTriggerType.bTTActiveCutEntity, MsgDispatchDir.toChildren, null, 0);
+            m_curHero.ProcessMsg<BattleLogic.eBuffTriggerType>((uint)MSG_CORE.TirggerBuffPassiveSkill, BattleLogic.eBuffTriggerType.bTTActiveCutEntity, MsgDispatchDir.toChildren, null, 0);
         }
 
         //换人状态下，播放换人特效
@@ -1793,7 +1793,7 @@ namespace JalreRia
             {
                 if (RequestSwopHero(m_FightTeamMember[nIndex]))
                 {
-                    m_curHero.action.DoBattleInputRecord(nIndex == 1 ? (uint)F2L_CMD.Swap1 : (uint)F2L_CMD.Swap2);
+                    m_curHero.action.DoBattleInputRecord(nIndex == 1 ? (int)F2L_CMD.Swap1 : (int)F2L_CMD.Swap2);
                 }
             }
         }

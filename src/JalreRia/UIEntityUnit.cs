@@ -250,7 +250,7 @@ namespace JalreRia
 
             if (ActType == UIEntityActType.AT_Idle)
             {
-                entity.Behavior.StateMain.GotoSubState((int)EntityStateType.EST_MoveBondIdle);
+                entity.Behavior.StateMain.GotoSubState((int)EntityStateType.EST_PoseIdle);
             }
             else
             {

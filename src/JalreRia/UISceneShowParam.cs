@@ -14,7 +14,7 @@ namespace JalreRia
         public EUISceneType sceneType = EUISceneType.Buddy;
         public UIEntityActType actType = UIEntityActType.AT_Idle;
         public Action<int, EUISceneType> sceneOKCallBack = null;
-        public Action allOKCallBack = null;
+        public System.Action allOKCallBack = null;
         public bool isShowPost = false;
 
         /// <summary>

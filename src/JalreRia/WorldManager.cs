@@ -276,6 +276,8 @@ namespace JalreRia
             InitBattleLayer();
 
             InitManagerLayer();
+
+            CreateLayer();
         }
 
         //返回 Layer

@@ -43,6 +43,26 @@ namespace GameData
             return new LVector3(a.x / d, a.y / d, a.z / d);
         }
 
+        public static bool operator ==(LVector3 a, LVector3 b)
+        {
+            return a.x == b.x && a.y == b.y && a.z == b.z;
+        }
+
+        public static bool operator !=(LVector3 a, LVector3 b)
+        {
+            return !(a == b);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is LVector3 && this == (LVector3)obj;
+        }
+
+        public override int GetHashCode()
+        {
+            return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
+        }
+
         public float magnitude
         {
             get { return (float)Math.Sqrt(x * x + y * y + z * z); }

@@ -26,6 +26,12 @@ public static class VisualExtension
         return new LColor(color.r, color.g, color.b, color.a);
     }
 
+    /// <summary>Logic vector (whole centimetres) to an engine vector (metres).</summary>
+    public static UnityEngine.Vector3 ToVector3(this LSVector vec)
+    {
+        return LSDataHelper.LSVector2U3DVector(vec).ToVector3();
+    }
+
     public static LVector3 LSVector2U3DVector(this LSVector vec)
     {
         return LSDataHelper.LSVector2U3DVector(vec);

@@ -222,6 +222,11 @@ public class tablemgr
         List<CTblBase> tables = GetAllTables();
         for (int i = 0; i < tables.Count; i++)
         {
+            // A user may have released its table (set it to null) once read.
+            if (tables[i] == null)
+            {
+                continue;
+            }
             byte[] data = LoadTable(strPath, strNation, tables[i].FileName);
             if (data != null)
             {

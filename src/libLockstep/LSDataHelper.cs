@@ -16,10 +16,10 @@ namespace GameData
             return new LVector3(vec.x / UNIT_RATE, vec.y / UNIT_RATE, vec.z / UNIT_RATE);
         }
 
-        /// <summary>Ground-plane conversion: y is dropped (set to 0).</summary>
+        /// <summary>2D conversion (a logic pair such as a trigger gap): x and y are kept, z is 0.</summary>
         public static LVector3 LSVector22U3DVector(LSVector vec)
         {
-            return new LVector3(vec.x / UNIT_RATE, 0f, vec.z / UNIT_RATE);
+            return new LVector3(vec.x / UNIT_RATE, vec.y / UNIT_RATE, 0f);
         }
 
         /// <summary>Engine vector to logic units, rounded to the nearest unit.</summary>

@@ -16,6 +16,12 @@ public static class LSDefine
         return (float)frames / LS_FRAME_RATE;
     }
 
+    /// <summary>Seconds that a (table-scaled, possibly fractional) number of logic frames last.</summary>
+    public static float FrameToTime(float frames)
+    {
+        return frames / LS_FRAME_RATE;
+    }
+
     /// <summary>Whole logic frames in the given seconds (rounded down).</summary>
     public static int TimeToFrame(float seconds)
     {

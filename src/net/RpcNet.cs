@@ -235,9 +235,10 @@ public class RpcNet
 
     #region 调用
     /// <summary>
-    /// Controller for one call: the reply goes to cb; the call goes to the connection of type.
+    /// Controller for one call: the reply goes to cb (none when null); the call goes to the
+    /// connection of type.
     /// </summary>
-    public net.Controller.Controller SetCallBack(MessageCBDelegate cb, ServerType type = ServerType.Default)
+    public net.Controller.Controller SetCallBack(MessageCBDelegate cb = null, ServerType type = ServerType.Default)
     {
         return new net.Controller.Controller(cb, type);
     }

@@ -872,6 +872,46 @@ namespace protocol
     }
 
     [ProtoContract]
+    public class SeasonTreasureDataTask : Extensible
+    {
+        [ProtoMember(1)]
+        public int id { get; set; }
+        [ProtoMember(2)]
+        public string name { get; set; }
+        [ProtoMember(3)]
+        public string description { get; set; }
+        [ProtoMember(4)]
+        public int type { get; set; }
+        [ProtoMember(5)]
+        public int task_type { get; set; }
+        [ProtoMember(6)]
+        public string condition { get; set; }
+        [ProtoMember(7)]
+        public int condition_type { get; set; }
+        [ProtoMember(8)]
+        public int level { get; set; }
+        [ProtoMember(9)]
+        public string jump_type { get; set; }
+        [ProtoMember(10)]
+        public string reward { get; set; }
+    }
+
+    [ProtoContract]
+    public class SeasonTreasureDataExchange : Extensible
+    {
+        [ProtoMember(1)]
+        public int id { get; set; }
+        [ProtoMember(2)]
+        public int level { get; set; }
+        [ProtoMember(3)]
+        public int cost { get; set; }
+        [ProtoMember(4)]
+        public int times { get; set; }
+        [ProtoMember(5)]
+        public string reward { get; set; }
+    }
+
+    [ProtoContract]
     public class SeasonTreasureExchange : Extensible
     {
         [ProtoMember(1)]

@@ -194,4 +194,9 @@ namespace protocol
     public class TeamScoreInfo : Extensible
     {
     }
+
+    [ProtoContract]
+    public class PlayerScore : Extensible
+    {
+    }
 }

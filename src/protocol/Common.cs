@@ -431,6 +431,11 @@ namespace protocol
     }
 
     [ProtoContract]
+    public class C2SNotifyInfoRequest : Extensible
+    {
+    }
+
+    [ProtoContract]
     public class C2SNotifyInfoResponse : Extensible
     {
         [ProtoMember(1)]

@@ -6,6 +6,12 @@ using ProtoBuf;
 namespace protocol
 {
     [ProtoContract]
+    public enum OpType
+    {
+        OP_TYPE_APPLY,
+    }
+
+    [ProtoContract]
     public class ApplyInfo : Extensible
     {
         [ProtoMember(1)]

@@ -21,6 +21,12 @@ namespace protocol
     }
 
     [ProtoContract]
+    public enum RoomType
+    {
+        RoomType_SecretArea,
+    }
+
+    [ProtoContract]
     public class C2SLobbyBattleStatusRequest : Extensible
     {
         [ProtoMember(1)]
@@ -435,11 +441,5 @@ namespace protocol
     {
         [ProtoMember(1)]
         public long user_id { get; set; }
-    }
-
-    [ProtoContract]
-    public enum RoomType
-    {
-        RoomType_SecretArea,
     }
 }

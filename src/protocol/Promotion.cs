@@ -44,7 +44,7 @@ namespace protocol
         [ProtoMember(2)]
         public string invite_id { get; set; }
         [ProtoMember(3)]
-        public C2SInviteIDInfoResponse invite_info_list { get; set; }
+        public List<BindInviteRewardInfo> invite_info_list { get; set; } = new List<BindInviteRewardInfo>();
         [ProtoMember(4)]
         public int invite_state { get; set; }
     }

@@ -9,7 +9,7 @@ namespace protocol
     public class C2WGetWatchGateRequest : Extensible
     {
         [ProtoMember(1)]
-        public int room_id { get; set; }
+        public long room_id { get; set; }
     }
 
     [ProtoContract]

@@ -148,7 +148,7 @@ namespace GameServer
             Type type = FindType(frame.replyType);
             if (type != null)
             {
-                reply.body = Serialize(Activator.CreateInstance(type));
+                reply.body = Serialize(NewMessage(type, 0));
             }
             else
             {
@@ -202,6 +202,32 @@ namespace GameServer
                     Program.Log("scenario line " + entry.line + ": " + e.Message);
                 }
             });
+        }
+
+        /// <summary>
+        /// An empty message of the type, with each single sub-message present and empty too (as
+        /// a server that fills its replies sends them), down to a few levels; lists stay empty.
+        /// </summary>
+        private static object NewMessage(Type type, int depth)
+        {
+            object message = Activator.CreateInstance(type);
+            if (depth >= 4)
+            {
+                return message;
+            }
+            foreach (System.Reflection.PropertyInfo property in type.GetProperties())
+            {
+                Type fieldType = property.PropertyType;
+                if (property.CanWrite && property.GetIndexParameters().Length == 0
+                    && Attribute.IsDefined(property, typeof(ProtoMemberAttribute))
+                    && Attribute.IsDefined(fieldType, typeof(ProtoContractAttribute))
+                    && fieldType.GetConstructor(Type.EmptyTypes) != null
+                    && property.GetValue(message) == null)
+                {
+                    property.SetValue(message, NewMessage(fieldType, depth + 1));
+                }
+            }
+            return message;
         }
 
         private static Type FindType(string fullName)

@@ -32,12 +32,22 @@ namespace Player
             return 0;
         }
 
-        /// <summary>Builds what the game's scene holds: the UI root and the Main object with the start component.</summary>
+        /// <summary>
+        /// Builds what the game's scene holds and its code looks up by name: the UI root
+        /// (UILayer/Canvas with the UI camera, UILayer/ModuleRoot/Camera), the base camera
+        /// (ModelCamera), the download panel (ui_download), and the Main object with the start
+        /// component.
+        /// </summary>
         public static GameObject CreateScene()
         {
             GameObject uiLayer = new GameObject("UILayer");
-            GameObject canvas = new GameObject("Canvas");
-            canvas.transform.SetParent(uiLayer.transform, false);
+            GameObject uiCamera = Child(uiLayer, "UICamera");
+            uiCamera.AddComponent<Camera>();
+            Canvas canvas = Child(uiLayer, "Canvas").AddComponent<Canvas>();
+            canvas.worldCamera = uiCamera.GetComponent<Camera>();
+            Child(Child(uiLayer, "ModuleRoot"), "Camera").AddComponent<Camera>();
+            new GameObject("ModelCamera").AddComponent<Camera>();
+            new GameObject("ui_download");
             GameObject main = new GameObject("Main");
             Type start = FindType(StartComponent);
             if (start != null)
@@ -45,12 +55,29 @@ namespace Player
             return main;
         }
 
-        /// <summary>Runs frames until the count is reached or Application.Quit was called; returns the frames run.</summary>
+        private static GameObject Child(GameObject parent, string name)
+        {
+            GameObject child = new GameObject(name);
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+
+        /// <summary>
+        /// Runs frames until the count is reached or Application.Quit was called; returns the frames
+        /// run. Like Unity's player, each frame takes its time in real time, so replies from the
+        /// network arrive between frames.
+        /// </summary>
         public static int Run(int frames, float deltaTime)
         {
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
             int i = 0;
             for (; i < frames && !PlayerLoop.QuitRequested; i++)
+            {
                 PlayerLoop.RunFrame(deltaTime);
+                int wait = (int)((i + 1) * deltaTime * 1000f - clock.ElapsedMilliseconds);
+                if (wait > 0)
+                    System.Threading.Thread.Sleep(wait);
+            }
             return i;
         }
 

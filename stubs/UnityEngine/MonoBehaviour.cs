@@ -462,6 +462,7 @@ namespace UnityEngine
         private readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         private object m_Wait;
         private int m_WaitFrame;
+        private List<Coroutine> m_Waiters;
         private float m_ResumeTime;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
@@ -549,6 +550,15 @@ namespace UnityEngine
                 }
                 m_Wait = current;
                 m_WaitFrame = Time.frameCount;
+                Coroutine awaited = current as Coroutine;
+                if (awaited != null && !awaited.m_Finished)
+                {
+                    if (awaited.m_Waiters == null)
+                    {
+                        awaited.m_Waiters = new List<Coroutine>();
+                    }
+                    awaited.m_Waiters.Add(this);
+                }
                 WaitForSeconds seconds = current as WaitForSeconds;
                 if (seconds != null)
                 {
@@ -557,6 +567,20 @@ namespace UnityEngine
                 return;
             }
             Finish();
+            // Like Unity, a coroutine that waited on this one goes on in the same frame.
+            if (m_Waiters != null)
+            {
+                List<Coroutine> waiters = m_Waiters;
+                m_Waiters = null;
+                foreach (Coroutine w in waiters)
+                {
+                    if (!w.m_Finished && w.m_Wait == this)
+                    {
+                        w.m_Wait = null;
+                        w.Step();
+                    }
+                }
+            }
         }
     }
 

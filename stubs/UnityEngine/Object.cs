@@ -80,7 +80,7 @@ namespace UnityEngine
         public override bool Equals(object other)
         {
             Object o = other as Object;
-            if (o == null && other != null)
+            if (ReferenceEquals(o, null) && other != null)
             {
                 return false;
             }

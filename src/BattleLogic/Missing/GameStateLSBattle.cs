@@ -20,6 +20,12 @@ namespace JalreRia
         {
         }
 
+        /// <summary>A battle played for real on this client (FT_Real).</summary>
+        public GameStateLSBattle(int stateid, State parent)
+            : this(stateid, parent, FrameworkType.FT_Real)
+        {
+        }
+
         protected override void OnStateBegin(object[] parameter)
         {
             base.OnStateBegin(parameter);

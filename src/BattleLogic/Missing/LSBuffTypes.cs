@@ -375,7 +375,7 @@ namespace BattleLogic
         public int nDataCount;
         public List<int> buffIDList = new List<int>();
         public Dictionary<int, long> dictItemDamageData = new Dictionary<int, long>();
-        public SRefDamage refDamage = new SRefDamage();
+        public DamageEx refDamage = new DamageEx();
 
         /// <summary>A power that deals nothing.</summary>
         public static SAttackPower Clear
@@ -385,10 +385,10 @@ namespace BattleLogic
     }
 
     /// <summary>Element and attribute values a hit's damage refers to.</summary>
-    public class SRefDamage
+    public class DamageEx
     {
         public int eEleType;
-        public Dictionary<int, long> dictAttr = new Dictionary<int, long>();
+        public Dictionary<int, SectionAttrValue> dictAttr = new Dictionary<int, SectionAttrValue>();
     }
     #endregion
 

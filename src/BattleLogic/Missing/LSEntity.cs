@@ -320,6 +320,11 @@ namespace BattleLogic
         DeathFromNormalKill = 3,
         SkillDead = 4,
         FallDead = 5,
+        // Names the JalreRia battle code uses: a normal death, a death while airborne, a death
+        // from a kill trigger (DeadTri).
+        NORMAL = Normal,
+        AIRFALL = 6,
+        DT_KILL = 7,
     }
 
     /// <summary>Invulnerability of an entity, forced on or off (GM tools, scripted scenes).</summary>

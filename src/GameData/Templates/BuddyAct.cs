@@ -5,8 +5,8 @@ namespace GameData
     public partial class BuddyAct
     {
         public string strSwopAudio;
-        public List<int> list_randomAct;
-        public List<int> list_randomAudio;
+        public List<string> list_randomAct;
+        public List<string> list_randomAudio;
         public string strSwopAct;
     }
 }

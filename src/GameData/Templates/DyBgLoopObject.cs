@@ -12,7 +12,7 @@ namespace GameData
         public float fSpeed;
         public float fUnitHeight;
         public float fUnitHeightTimes;
-        public List<int> listCommonRes;
+        public List<string> listCommonRes;
         public string strMesh;
         public string strMoveDir;
     }

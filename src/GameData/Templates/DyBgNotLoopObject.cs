@@ -8,7 +8,7 @@ namespace GameData
         public float fDelayTime;
         public float fMoveEndPos;
         public float fSpeed;
-        public List<int> listCommonRes;
+        public List<string> listCommonRes;
         public string strMesh;
         public string strMoveDir;
     }

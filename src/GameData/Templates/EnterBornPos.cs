@@ -4,7 +4,7 @@ namespace GameData
 {
     public partial class EnterBornPos
     {
-        public LVector3 enterPosMax;
-        public LVector3 enterPosMin;
+        public LSVector enterPosMax;
+        public LSVector enterPosMin;
     }
 }

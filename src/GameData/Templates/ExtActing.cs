@@ -4,8 +4,8 @@ namespace GameData
 {
     public partial class ExtActing
     {
-        public Dictionary<string, string> dictEffect = new Dictionary<string, string>();
-        public Dictionary<string, string> dictSound = new Dictionary<string, string>();
+        public Dictionary<int, SEffectPlay> dictEffect = new Dictionary<int, SEffectPlay>();
+        public Dictionary<int, SActMidSound> dictSound = new Dictionary<int, SActMidSound>();
         public FadeParam paramFade;
         public AbstractVisual.GhostingParam paramGhost;
         public string strAniName;

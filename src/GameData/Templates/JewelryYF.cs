@@ -8,6 +8,6 @@ namespace GameData
         public int nAttrID;
         public int nAttrValue;
         public int nCount;
-        public int nTypeYF;
+        public TypeYF nTypeYF;
     }
 }

@@ -4,7 +4,7 @@ namespace GameData
 {
     public partial class JumpPointTplData : EntityTplData
     {
-        public UnityEngine.Vector3 fJumpScale;
+        public float fJumpScale;
         public LVector3 vecOffsetPos;
     }
 }

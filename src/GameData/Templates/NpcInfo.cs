@@ -8,7 +8,7 @@ namespace GameData
         public string closetalk;
         public float fBubbleHeight;
         public float fBubbleLastTime;
-        public List<int> m_listNpcAction;
-        public List<int> m_listNpcDialog;
+        public List<NpcRandomItem> m_listNpcAction;
+        public List<NpcRandomItem> m_listNpcDialog;
     }
 }

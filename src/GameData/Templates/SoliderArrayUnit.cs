@@ -6,7 +6,7 @@ namespace GameData
     {
         public bool bIsNeedKill;
         public LSVector BornPos;
-        public List<int> listAction;
+        public List<BornParam> listAction = new List<BornParam>();
         public int TemplateID;
     }
 }

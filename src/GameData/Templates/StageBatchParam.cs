@@ -4,7 +4,8 @@ namespace GameData
 {
     public partial class StageBatchParam
     {
-        public LVector2 vecGap;
+        /// <summary>Trigger gap in logic units (x: from, y: to); read through LSDataHelper.LSVector22U3DVector.</summary>
+        public LSVector vecGap;
         public float nTimeGap;
         public int nTimeCount;
         public int nStageID;

@@ -44,6 +44,8 @@ namespace GameData.XplCommon
 
         public bool m_bRadiateEffect;
         public bool m_bReverseDir;
+        /// <summary>The hit breaks a target's steadiness (it is knocked even when steady).</summary>
+        public bool m_bBrokenSteady;
         public string m_strHitAct;
         public string m_strHitAirAct;
         public ShakeTar m_oShakeTar = new ShakeTar();

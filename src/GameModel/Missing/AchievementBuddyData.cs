@@ -27,4 +27,15 @@ namespace GameModel
         public int gridID;
         public int taskID;
     }
+
+    /// <summary>
+    /// A buddy task in progress: the heroes sent on it, which task and grid, and when it started.
+    /// </summary>
+    public class AchievementBuddyGet
+    {
+        public List<long> buddy_list = new List<long>();
+        public int task_id;
+        public int task_index;
+        public long task_start_time;
+    }
 }

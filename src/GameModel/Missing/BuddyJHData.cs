@@ -19,7 +19,7 @@ namespace GameModel
         public int buddyRouse;
         public int buddyBreak;
         public string strLeftTop = "";
-        public string colorLeftTop;
+        public LColor colorLeftTop;
         public bool bLeftTopFlash;
     }
 }

@@ -9,7 +9,7 @@ namespace GameModel
     {
         public long guid;
         public int templateId;
-        public long fight;
+        public int fight;
         public Dictionary<int, double> dictAttrDouble = new Dictionary<int, double>();
         public Dictionary<int, long> dictProp = new Dictionary<int, long>();
     }

@@ -46,7 +46,7 @@ namespace GameModel
         public DTGuaidingAllModel dtGuaidingAllModel { get; private set; }
         public EarlyDaysRewardData earlyDaysRewardData { get; private set; }
         public EquipModel equipModel { get; private set; }
-        public ExchangeActivityData exchangeEvtData { get; private set; }
+        public ExchangeEventAllData exchangeEvtData { get; private set; }
         public FestivalEventAllData festivalEvtData { get; private set; }
         public FiveEleTalismanModel fiveEleTalismanModel { get; private set; }
         public FreeFightModel freeFightModel { get; private set; }
@@ -151,7 +151,7 @@ namespace GameModel
             dtGuaidingAllModel = AddModel(new DTGuaidingAllModel());
             earlyDaysRewardData = AddModel(new EarlyDaysRewardData());
             equipModel = AddModel(new EquipModel());
-            exchangeEvtData = AddModel(new ExchangeActivityData());
+            exchangeEvtData = AddModel(new ExchangeEventAllData());
             festivalEvtData = AddModel(new FestivalEventAllData());
             fiveEleTalismanModel = AddModel(new FiveEleTalismanModel());
             freeFightModel = AddModel(new FreeFightModel());

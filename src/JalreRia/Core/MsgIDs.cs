@@ -263,11 +263,12 @@ namespace JalreRia
     /// <summary>
     /// Local pipe message ids (RegisterMsg / ProcessMsg).
     /// </summary>
-    public enum LocomotionEventID
+    public static class LocomotionEventID
     {
-        AttackSuc = 0x10000005,
-        LocationStand = 0x20230001,
-        PathMove = 0x20230002,
+        // int constants: the locomotion's AddEvent/AddWalkEvent take the event id as an int.
+        public const int AttackSuc = 0x10000005;
+        public const int LocationStand = 0x20230001;
+        public const int PathMove = 0x20230002;
     }
 
     /// <summary>

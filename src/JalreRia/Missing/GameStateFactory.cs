@@ -19,7 +19,6 @@ namespace JalreRia
                 case GameStateType.Update:
                     return new GameState_Update(id, parent);
                 case GameStateType.Login:
-                case GameStateType.GST_LOGIN:
                     return new GameState_Login(id, parent);
                 case GameStateType.MainScene:
                     return new GameState_MainScene(id, parent);

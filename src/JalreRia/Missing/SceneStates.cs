@@ -327,14 +327,14 @@ namespace JalreRia
             return go != null ? go.transform : null;
         }
 
-        private static GameObject[] FindObjects(Transform root, List<int> listRes)
+        private static GameObject[] FindObjects(Transform root, List<string> listRes)
         {
             List<GameObject> list = new List<GameObject>();
             if (root != null && listRes != null)
             {
                 for (int i = 0; i < listRes.Count; ++i)
                 {
-                    Transform t = root.Find(listRes[i].ToString());
+                    Transform t = root.Find(listRes[i]);
                     if (t != null)
                         list.Add(t.gameObject);
                 }

@@ -120,6 +120,13 @@ namespace JalreRia
             return path;
         }
 
+        /// <summary>The colour with its alpha replaced by a.</summary>
+        public static Color SetA(this Color color, float a)
+        {
+            color.a = a;
+            return color;
+        }
+
         /// <summary>The component T on the child at path (null when either is missing).</summary>
         public static T FindComponent<T>(this GameObject go, string path) where T : Component
         {

@@ -44,7 +44,8 @@ namespace JalreRia
         public HttpProtocol pretocol;
 
         private HttpClient m_client;
-        private ConcurrentQueue<Action> m_replies = new ConcurrentQueue<Action>();
+        // System.Action: JalreRia has a class named Action.
+        private ConcurrentQueue<System.Action> m_replies = new ConcurrentQueue<System.Action>();
 
         public override bool Initialized()
         {
@@ -59,7 +60,7 @@ namespace JalreRia
 
         public override void Update()
         {
-            Action reply;
+            System.Action reply;
             while (m_replies.TryDequeue(out reply))
                 reply();
         }
@@ -98,7 +99,7 @@ namespace JalreRia
         /// <summary>
         /// Anti-addiction api of the platform: posts the parameters to gapiURL with the method.
         /// </summary>
-        public void AntiAddictionSendPost(string gapiURL, string method, Action<string> callback, Dictionary<string, string> paramDict)
+        public void AntiAddictionSendPost(string gapiURL, string method, System.Action<string> callback, Dictionary<string, string> paramDict)
         {
             PlatformSendPost(gapiURL, method, callback, paramDict);
         }
@@ -106,7 +107,7 @@ namespace JalreRia
         /// <summary>
         /// Platform api: posts the parameters as a form to {scheme}{gapiURL}/?method={method}.
         /// </summary>
-        public void PlatformSendPost(string gapiURL, string method, Action<string> callback, Dictionary<string, string> paramDict)
+        public void PlatformSendPost(string gapiURL, string method, System.Action<string> callback, Dictionary<string, string> paramDict)
         {
             string url = string.Format("{0}{1}/?method={2}", GameConfig.bUseHttps ? "https://" : "http://", gapiURL, Uri.EscapeDataString(method));
             HttpRequestMessage msg = new HttpRequestMessage(HttpMethod.Post, url);

@@ -1,4 +1,3 @@
-using System;
 using LitJson;
 using UnityEngine;
 
@@ -15,6 +14,6 @@ namespace JalreRia
         /// <summary>Gets the reply text (a string).</summary>
         public HttpManager.ResNetMsgHandler callfunc;
         /// <summary>Gets a JSON reply routed through NetMsgRoute.</summary>
-        public Action<JsonData> callBack;
+        public System.Action<JsonData> callBack;
     }
 }

@@ -9,6 +9,13 @@ namespace protocol
     /// </summary>
     public class C2SCommonMissionService : RpcService
     {
+        #region 请求
+        public void GetCommonMissionList(IRpcController controller, C2SGetCommonMissionListRequest request, Action<C2SGetCommonMissionListResponse> done = null)
+        {
+            CallMethod("GetCommonMissionList", controller, request, done);
+        }
+        #endregion
+
         #region 推送
         public virtual void CommonMissionStatusNtf(IRpcController controller, S2CCommonMissionStatusNtf request, Action<JalreRia.Void> done)
         {

@@ -24,6 +24,11 @@ namespace protocol
         {
             CallMethod("AntiAddictionOffline", controller, request, done);
         }
+
+        public void NotifyInfo(IRpcController controller, C2SNotifyInfoRequest request, Action<C2SNotifyInfoResponse> done = null)
+        {
+            CallMethod("NotifyInfo", controller, request, done);
+        }
         #endregion
     }
 }
