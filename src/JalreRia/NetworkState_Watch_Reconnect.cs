@@ -81,7 +81,7 @@ namespace JalreRia
             }
         }
 
-        private void Reconnect()
+        protected virtual void Reconnect()
         {
             RpcNet.Instance.ReConnect(ServerType.WatchServer, WatchServer.ip, WatchServer.port, WatchServer.serverID);
         }

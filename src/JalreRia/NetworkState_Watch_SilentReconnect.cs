@@ -32,7 +32,7 @@ namespace JalreRia
 
             connectAccGapTime = 0;
             connectAccMaxTime = 0;
-            RpcNet.Instance.ReConnect(ServerType.WatchServer, WatchServer.ip, WatchServer.port, WatchServer.serverID);
+            Reconnect();
         }
 
         protected override void OnStateEnd()
@@ -57,9 +57,14 @@ namespace JalreRia
                 }
                 else
                 {
-                    RpcNet.Instance.ReConnect(ServerType.WatchServer, WatchServer.ip, WatchServer.port, WatchServer.serverID);
+                    Reconnect();
                 }
             }
+        }
+
+        protected virtual void Reconnect()
+        {
+            RpcNet.Instance.ReConnect(ServerType.WatchServer, WatchServer.ip, WatchServer.port, WatchServer.serverID);
         }
     }
 }

@@ -1,87 +1,21 @@
-using GameData;
-using UnityEngine;
-using Framework;
-
 namespace JalreRia
 {
-    internal class NetworkState_Gate_Reconnect : State
+    /// <summary>
+    /// The gate's visible reconnect: the watch connection's reconnect state, aimed at the gate.
+    /// </summary>
+    internal class NetworkState_Gate_Reconnect : NetworkState_Watch_Reconnect
     {
         public NetworkState_Gate_Reconnect(State parent, int stateID)
-            : base(stateID, parent)
+            : base(parent, stateID)
         {
         }
 
-        protected override void OnStateInit()
+        protected override void Reconnect()
         {
-            base.OnStateInit();
-
-            // 重连配置表
-            GameConfigData gameConfigData = DataLayer.Instance.gameConfigData;
-            // When no reconnect config exists, the defaults below apply: retry every 4 seconds for
-            // up to 600 seconds.
-            ReConnectData data = gameConfigData.GetReConnectData();
-            if (null != data)
-            {
-                connect_gap_time = data.socialConnect_gap_time;
-                connect_max_time = data.socialConnect_max_time;
-            }
+            ReconnectGate();
         }
 
-        float connectAccGapTime = 0;
-        float connectAccMaxTime = 0;
-
-        float connect_gap_time = 4;
-
-        readonly float CIRCLE_MAX_TIME = 5;
-
-        float connect_max_time = 600;
-
-        protected override void OnStateBegin(object[] parameter)
-        {
-            base.OnStateBegin(parameter);
-            bool bUINetWait = true;
-            // The optional second parameter chooses whether the network wait UI is shown; it
-            // defaults to shown.
-            if(parameter.Length == 2)
-                bUINetWait = (bool)parameter[1];
-
-            connectAccGapTime = 0;
-            connectAccMaxTime = 0;
-            // The first attempt is made at once; later attempts follow each gap interval.
-            Reconnect();
-
-            Global.Messenger.Broadcast<string, object>(DgMsgID.DgMsgID_GameStatus_State, "UICircleCtrl", new object[2] { connect_max_time, bUINetWait });
-            Global.Messenger.Broadcast<bool>(DgMsgID.DgMsgID_GameStatus_Circle, true);
-        }
-
-        protected override void OnStateEnd()
-        {
-            base.OnStateEnd();
-        }
-
-        protected override void OnUpdate()
-        {
-            base.OnUpdate();
-
-            connectAccGapTime += Time.deltaTime;
-            connectAccMaxTime += Time.deltaTime;
-            if (connectAccGapTime >= connect_gap_time)
-            {
-                connectAccGapTime = 0;
-                // The time limit is checked only on gap boundaries, so the session can end up to
-                // one gap after the limit.
-                if (connectAccMaxTime > connect_max_time)
-                {
-                    ((NetworkState_Root)GetParentState()).SwitchToEnd(NetDisconnectReason.client);
-                }
-                else
-                {
-                    Reconnect();
-                }
-            }
-        }
-
-        private void Reconnect()
+        internal static void ReconnectGate()
         {
             // The gate is reached at the server chosen from the server list.
             HttpDes server = HttpServer.hCurServer;

@@ -1,77 +1,18 @@
-using GameData;
-using Framework;
-
 namespace JalreRia
 {
     /// <summary>
-    /// Quick reconnect with no UI; about two seconds of retries, then it escalates to the visible
-    /// reconnect state.
+    /// The gate's quick reconnect with no UI: the watch connection's, aimed at the gate.
     /// </summary>
-    internal class NetworkState_Gate_SilentReconnect : State
+    internal class NetworkState_Gate_SilentReconnect : NetworkState_Watch_SilentReconnect
     {
-        readonly int CONNECT_MAX_TIME = 2;
-
-        readonly int CONNECT_GAP_TIME = 2;
-
         public NetworkState_Gate_SilentReconnect(State parent, int stateID)
-            : base(stateID, parent)
+            : base(parent, stateID)
         {
         }
 
-        protected override void OnStateInit()
+        protected override void Reconnect()
         {
-            base.OnStateInit();
-        }
-
-        float connectAccGapTime = 0;
-        float connectAccMaxTime = 0;
-
-        protected override void OnStateBegin(object[] parameter)
-        {
-            base.OnStateBegin(parameter);
-
-            connectAccGapTime = 0;
-            connectAccMaxTime = 0;
-            Reconnect();
-        }
-
-        protected override void OnStateEnd()
-        {
-            base.OnStateEnd();
-        }
-
-        protected override void OnUpdate()
-        {
-            base.OnUpdate();
-
-            connectAccGapTime += UnityEngine.Time.deltaTime;
-            connectAccMaxTime += UnityEngine.Time.deltaTime;
-            if (connectAccGapTime >= CONNECT_GAP_TIME)
-            {
-                connectAccGapTime = 0;
-                // Both values are 2, so at most the initial attempt plus one retry happen before
-                // escalating.
-                if (connectAccMaxTime > CONNECT_MAX_TIME)
-                {
-                    ((NetworkState_Root)GetParentState()).SwitchToReconnect();
-                }
-                else
-                {
-                    Reconnect();
-                }
-            }
-        }
-
-        private void Reconnect()
-        {
-            // The gate is reached at the server chosen from the server list.
-            HttpDes server = HttpServer.hCurServer;
-            if (server == null)
-            {
-                LSLog.LogError("[NetworkState_Gate] no current server to reconnect to");
-                return;
-            }
-            RpcNet.Instance.ReConnect(ServerType.GateServer, server.strHttpIP, int.Parse(server.strHttpPort), server.nZoneId);
+            NetworkState_Gate_Reconnect.ReconnectGate();
         }
     }
 }
