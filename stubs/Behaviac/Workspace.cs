@@ -1,4 +1,4 @@
-// Stand-in for behaviac (Tencent's behaviour-tree runtime): the Workspace that loads trees by name.
+// Stand-in for behaviac (a behaviour-tree runtime): the Workspace that loads trees by name.
 using System.Collections.Generic;
 
 namespace behaviac

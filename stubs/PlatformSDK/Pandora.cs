@@ -1,4 +1,4 @@
-// Stand-in for com.tencent.pandora.utils (Tencent Pandora SDK utilities). The game imports the
+// Stand-in for com.tencent.pandora.utils (platform SDK utilities). The game imports the
 // namespace; its Pandora messages are the game's own ids, so the namespace holds only this marker.
 namespace com.tencent.pandora.utils
 {

@@ -1,4 +1,4 @@
-// Stand-in for com.tencent.ysdk (Tencent YSDK Unity plugin). The game imports the namespace; its
+// Stand-in for com.tencent.ysdk (a channel SDK plugin). The game imports the namespace; its
 // sign-in and toolbar requests go through the game's own messenger, so the bridge takes no calls here.
 namespace com.tencent.ysdk
 {

@@ -1,4 +1,4 @@
-// Stand-in for tsf4g_tdr_csharp (Tencent TDR runtime): TdrError, TdrDebug, TdrReadBuf, TdrWriteBuf (big-endian).
+// Stand-in for tsf4g_tdr_csharp (the TDR buffer runtime): TdrError, TdrDebug, TdrReadBuf, TdrWriteBuf (big-endian).
 using System;
 using System.Diagnostics;
 
@@ -59,11 +59,6 @@ namespace tsf4g_tdr_csharp
             return m_Length - m_Pos;
         }
 
-        public int getTotalSize()
-        {
-            return m_Length;
-        }
-
         private bool Take(int count, out int at)
         {
             at = m_Pos;
@@ -88,17 +83,6 @@ namespace tsf4g_tdr_csharp
                 value = (value << 8) | m_Buf[at + i];
             }
             return TdrError.ErrorType.TDR_NO_ERROR;
-        }
-
-        public TdrError.ErrorType readInt8(ref sbyte dest)
-        {
-            ulong v;
-            TdrError.ErrorType ret = ReadBits(1, out v);
-            if (ret == TdrError.ErrorType.TDR_NO_ERROR)
-            {
-                dest = unchecked((sbyte)v);
-            }
-            return ret;
         }
 
         public TdrError.ErrorType readUInt8(ref byte dest)
@@ -167,33 +151,6 @@ namespace tsf4g_tdr_csharp
             return ret;
         }
 
-        public TdrError.ErrorType readUInt64(ref ulong dest)
-        {
-            return ReadBits(8, out dest);
-        }
-
-        public TdrError.ErrorType readFloat(ref float dest)
-        {
-            uint bits = 0;
-            TdrError.ErrorType ret = readUInt32(ref bits);
-            if (ret == TdrError.ErrorType.TDR_NO_ERROR)
-            {
-                dest = BitConverter.Int32BitsToSingle(unchecked((int)bits));
-            }
-            return ret;
-        }
-
-        public TdrError.ErrorType readDouble(ref double dest)
-        {
-            long bits = 0;
-            TdrError.ErrorType ret = readInt64(ref bits);
-            if (ret == TdrError.ErrorType.TDR_NO_ERROR)
-            {
-                dest = BitConverter.Int64BitsToDouble(bits);
-            }
-            return ret;
-        }
-
         /// <summary>
         /// Copies count raw bytes into dest (which must hold them).
         /// </summary>
@@ -243,11 +200,6 @@ namespace tsf4g_tdr_csharp
             return m_Length - m_Pos;
         }
 
-        public int getTotalSize()
-        {
-            return m_Length;
-        }
-
         public byte[] getBeginPtr()
         {
             return m_Buf;
@@ -266,11 +218,6 @@ namespace tsf4g_tdr_csharp
             }
             m_Pos += count;
             return TdrError.ErrorType.TDR_NO_ERROR;
-        }
-
-        public TdrError.ErrorType writeInt8(sbyte src)
-        {
-            return WriteBits(unchecked((byte)src), 1);
         }
 
         public TdrError.ErrorType writeUInt8(byte src)
@@ -301,21 +248,6 @@ namespace tsf4g_tdr_csharp
         public TdrError.ErrorType writeInt64(long src)
         {
             return WriteBits(unchecked((ulong)src), 8);
-        }
-
-        public TdrError.ErrorType writeUInt64(ulong src)
-        {
-            return WriteBits(src, 8);
-        }
-
-        public TdrError.ErrorType writeFloat(float src)
-        {
-            return WriteBits(unchecked((uint)BitConverter.SingleToInt32Bits(src)), 4);
-        }
-
-        public TdrError.ErrorType writeDouble(double src)
-        {
-            return WriteBits(unchecked((ulong)BitConverter.DoubleToInt64Bits(src)), 8);
         }
 
         /// <summary>

@@ -56,35 +56,17 @@ namespace GameData
 
         public void UpdateData(PlayerCopyInfo data)
         {
-            foreach (var copy in data.copy_list)
-            {
-                CopyData copyData = GetOrAddCopy(copy.copyid);
-                copyData.SetLevelInfo(copy.copy_level, copy.star, copy.times);
-                copyData.bThreeStarRewardGetted = copy.three_star_reward;
-            }
-            SetRewardChest(data.rewardchest);
+            UpdateCopies(data.copy_list, data.rewardchest);
         }
 
         public void UpdateData(EliteTeamInfo data)
         {
-            foreach (var copy in data.copy_list)
-            {
-                CopyData copyData = GetOrAddCopy(copy.copyid);
-                copyData.SetLevelInfo(copy.copy_level, copy.star, copy.times);
-                copyData.bThreeStarRewardGetted = copy.three_star_reward;
-            }
-            SetRewardChest(data.rewardchest);
+            UpdateCopies(data.copy_list, data.rewardchest);
         }
 
         public void UpdateData(NightmareTeamInfo data)
         {
-            foreach (var copy in data.copy_list)
-            {
-                CopyData copyData = GetOrAddCopy(copy.copyid);
-                copyData.SetLevelInfo(copy.copy_level, copy.star, copy.times);
-                copyData.bThreeStarRewardGetted = copy.three_star_reward;
-            }
-            SetRewardChest(data.rewardchest);
+            UpdateCopies(data.copy_list, data.rewardchest);
         }
 
         public void UpdateData(GuildGroupInfo data)
@@ -110,6 +92,17 @@ namespace GameData
             guildCopy.groupId = groupId;
             guildCopy.dayProgress = dayProgress;
             guildCopy.isLoop = isloop;
+        }
+
+        private void UpdateCopies(List<CopyLevelItem> copies, List<GroupReward> rewards)
+        {
+            foreach (var copy in copies)
+            {
+                CopyData copyData = GetOrAddCopy(copy.copyid);
+                copyData.SetLevelInfo(copy.copy_level, copy.star, copy.times);
+                copyData.bThreeStarRewardGetted = copy.three_star_reward;
+            }
+            SetRewardChest(rewards);
         }
 
         private void SetRewardChest(List<GroupReward> rewards)
