@@ -13,8 +13,9 @@ using ProtoBuf;
 namespace GameServer
 {
     /// <summary>
-    /// Accepts WebSocket connections; answers each request frame with an empty message of the
-    /// reply type the frame names, and pushes the scenario's notices to each connection.
+    /// Accepts WebSocket connections; answers each request frame with the scenario's reply for its
+    /// method (content or an error), else with an empty message of the reply type the frame names,
+    /// and pushes the scenario's notices to each connection.
     /// </summary>
     public class GateServer
     {
@@ -146,7 +147,18 @@ namespace GameServer
             reply.method = frame.method;
             reply.bodyType = frame.replyType;
             Type type = FindType(frame.replyType);
-            if (type != null)
+            Scenario.Reply answer = m_scenario.FindReply(frame.service, frame.method);
+            if (answer != null && answer.isError)
+            {
+                reply.kind = FrameKind.Error;
+                reply.bodyType = typeof(protocol.Error).FullName;
+                reply.body = Serialize(new protocol.Error { code = answer.errorCode, info = answer.errorInfo });
+            }
+            else if (answer != null && answer.json != null && type != null)
+            {
+                reply.body = Serialize(JsonSerializer.Deserialize(answer.json, type, s_json));
+            }
+            else if (type != null)
             {
                 reply.body = Serialize(NewMessage(type, 0));
             }
@@ -155,7 +167,9 @@ namespace GameServer
                 // An empty message encodes as no bytes whatever its type.
                 Program.Log("gate #" + conn.id + " reply type " + frame.replyType + " unknown here, answering it empty");
             }
-            Program.Log("gate #" + conn.id + " " + frame.service + "." + frame.method + " -> " + frame.replyType);
+            Program.Log("gate #" + conn.id + " " + frame.service + "." + frame.method + " -> "
+                + (reply.kind == FrameKind.Error ? "error " + answer.errorCode : frame.replyType)
+                + (answer != null ? " (scenario line " + answer.line + ")" : ""));
             await conn.Send(reply, token);
 
             if (conn.MarkFirstRequest(frame.method))

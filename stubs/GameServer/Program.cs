@@ -7,8 +7,9 @@ namespace GameServer
     /// <summary>
     /// Usage: dotnet run --project stubs/GameServer -- [--host 127.0.0.1] [--http-port 8000]
     ///        [--gate-port 8001] [--zone 1] [--scenario FILE]
-    /// The gate answers every request with an empty response of the type the request names; the
-    /// scenario file (format in Scenario.cs) lists the notices to push. The HTTP api answers the
+    /// The gate answers every request with an empty response of the type the request names, unless
+    /// the scenario file (format in Scenario.cs) gives its reply or an error; the scenario also lists
+    /// the notices to push. The HTTP api answers the
     /// server list, geolocation, anti-addiction and order calls; billing always answers unpaid.
     /// Runs until Ctrl+C.
     /// </summary>
@@ -49,7 +50,7 @@ namespace GameServer
                 http.Start(cts.Token);
                 gate.Start(cts.Token);
                 Log("http api on http://" + settings.host + ":" + settings.httpPort + "/, gate on ws://" + settings.host + ":" + settings.gatePort + "/"
-                    + (scenarioPath != null ? ", scenario " + scenarioPath + " (" + scenario.Count + " notices)" : ""));
+                    + (scenarioPath != null ? ", scenario " + scenarioPath + " (" + scenario.Count + " notices, " + scenario.replies.Count + " replies)" : ""));
 
                 cts.Token.WaitHandle.WaitOne();
                 http.Stop();

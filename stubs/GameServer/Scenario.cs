@@ -7,8 +7,9 @@ using System.Text.Json;
 namespace GameServer
 {
     /// <summary>
-    /// A scenario file lists the notices the gate pushes to each client connection, one JSON
-    /// object per line (blank lines and lines starting with # are skipped):
+    /// A scenario file lists the notices the gate pushes to each client connection and the replies
+    /// it gives to requests, one JSON object per line (blank lines and lines starting with # are
+    /// skipped):
     /// <code>
     /// {"after_ms": 500, "type": "protocol.S2CEnterLineNtf", "json": {"line": 1}}
     /// {"after_request": "LoginGate", "after_ms": 0, "type": "protocol.PlayerProfile", "json": {}}
@@ -19,6 +20,14 @@ namespace GameServer
     /// type: full name of the message type; json: its fields by name (protobuf-net field names).
     /// service, method: optional; without them the client hands the notice to every registered
     /// notice method that takes this type.
+    /// A line with "reply" answers each request of that method name (and of "service", if given)
+    /// instead of the empty reply: "json" is the reply's content (fields of the reply type the
+    /// request names), or "error" (a code, with optional "info") answers with an Error frame
+    /// carrying protocol.Error:
+    /// <code>
+    /// {"reply": "GetTownInfo", "json": {"stageId": 1001}}
+    /// {"reply": "CheckRoom", "error": 1, "info": "no room"}
+    /// </code>
     /// </summary>
     public class Scenario
     {
@@ -34,7 +43,31 @@ namespace GameServer
             public int line;
         }
 
+        public class Reply
+        {
+            public string method;
+            public string service = "";
+            /// <summary>The reply's content as JSON text; null for an error reply.</summary>
+            public string json;
+            public int errorCode;
+            public string errorInfo = "";
+            public bool isError;
+            public int line;
+        }
+
         public List<Entry> entries = new List<Entry>();
+        public List<Reply> replies = new List<Reply>();
+
+        /// <summary>The reply line for a request, or null for the empty reply.</summary>
+        public Reply FindReply(string service, string method)
+        {
+            foreach (Reply reply in replies)
+            {
+                if (reply.method == method && (reply.service.Length == 0 || reply.service == service))
+                    return reply;
+            }
+            return null;
+        }
 
         public int Count
         {
@@ -53,9 +86,28 @@ namespace GameServer
                 using (JsonDocument doc = JsonDocument.Parse(text))
                 {
                     JsonElement root = doc.RootElement;
+                    JsonElement v;
+                    if (root.TryGetProperty("reply", out v))
+                    {
+                        Reply reply = new Reply();
+                        reply.line = i + 1;
+                        reply.method = v.GetString();
+                        if (root.TryGetProperty("service", out v))
+                            reply.service = v.GetString();
+                        if (root.TryGetProperty("error", out v))
+                        {
+                            reply.isError = true;
+                            reply.errorCode = v.GetInt32();
+                            if (root.TryGetProperty("info", out v))
+                                reply.errorInfo = v.GetString();
+                        }
+                        else if (root.TryGetProperty("json", out v))
+                            reply.json = v.GetRawText();
+                        scenario.replies.Add(reply);
+                        continue;
+                    }
                     Entry entry = new Entry();
                     entry.line = i + 1;
-                    JsonElement v;
                     if (root.TryGetProperty("after_ms", out v))
                         entry.afterMs = v.GetInt32();
                     if (root.TryGetProperty("after_request", out v))
