@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.EventSystems (Unity UI event system): EventSystem, event data, handlers, EventTrigger.
+// Stand-in for UnityEngine.EventSystems (Unity UI event system): EventSystem (dispatches the host's pointer events
+// to the handlers of a named object), event data, handlers, EventTrigger.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -80,6 +81,131 @@ namespace UnityEngine.EventSystems
         public void SetSelectedGameObject(GameObject selected)
         {
             m_Selected = selected;
+        }
+
+        /// <summary>
+        /// The active object whose path in the hierarchy ends with the given path ("bottomleft",
+        /// "UIJoystickCity_/bottomleft"); the one the input module's raycast would hit. Null if none.
+        /// </summary>
+        public static GameObject FindTarget(string path)
+        {
+            foreach (GameObject go in GameObject.LiveSnapshot())
+            {
+                if (!go.activeInHierarchy)
+                {
+                    continue;
+                }
+                string full = go.name;
+                for (Transform t = go.transform.parent; t != null; t = t.parent)
+                {
+                    full = t.name + "/" + full;
+                }
+                if (full == path || full.EndsWith("/" + path))
+                {
+                    return go;
+                }
+            }
+            return null;
+        }
+
+        private PointerEventData m_Pointer;
+        private GameObject m_Dragging;
+
+        /// <summary>A press on target at a screen position: IPointerDownHandler of the target or its nearest parent that has one.</summary>
+        public void PointerDown(GameObject target, Vector2 position)
+        {
+            m_Pointer = new PointerEventData(this);
+            m_Pointer.position = position;
+            m_Pointer.pressPosition = position;
+            m_Pointer.pointerEnter = target;
+            m_Pointer.pointerPress = ExecuteHierarchy<IPointerDownHandler>(target, h => h.OnPointerDown(m_Pointer)) ?? target;
+            m_Dragging = null;
+        }
+
+        /// <summary>The pressed pointer moves: IBeginDragHandler once, then IDragHandler.</summary>
+        public void PointerDrag(Vector2 position)
+        {
+            if (m_Pointer == null)
+            {
+                return;
+            }
+            m_Pointer.delta = position - m_Pointer.position;
+            m_Pointer.position = position;
+            if (m_Dragging == null)
+            {
+                m_Pointer.dragging = true;
+                m_Dragging = m_Pointer.pointerEnter;
+                ExecuteHierarchy<IBeginDragHandler>(m_Dragging, h => h.OnBeginDrag(m_Pointer));
+            }
+            ExecuteHierarchy<IDragHandler>(m_Dragging, h => h.OnDrag(m_Pointer));
+        }
+
+        /// <summary>
+        /// The pressed pointer is released: IPointerUpHandler on the pressed object, IEndDragHandler
+        /// after a drag, else IPointerClickHandler when released over the pressed object.
+        /// </summary>
+        public void PointerUp(Vector2 position)
+        {
+            if (m_Pointer == null)
+            {
+                return;
+            }
+            PointerEventData data = m_Pointer;
+            m_Pointer = null;
+            data.delta = position - data.position;
+            data.position = position;
+            ExecuteHierarchy<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data));
+            if (m_Dragging != null)
+            {
+                ExecuteHierarchy<IEndDragHandler>(m_Dragging, h => h.OnEndDrag(data));
+                m_Dragging = null;
+            }
+            else
+            {
+                data.clickCount = 1;
+                ExecuteHierarchy<IPointerClickHandler>(data.pointerEnter, h => h.OnPointerClick(data));
+            }
+        }
+
+        /// <summary>A tap on target (a Button's click): press and release in place.</summary>
+        public void Click(GameObject target, Vector2 position)
+        {
+            PointerDown(target, position);
+            PointerUp(position);
+        }
+
+        /// <summary>
+        /// Like ExecuteEvents.ExecuteHierarchy: from target up, the first object with an active
+        /// handler of type T gets the event on each such handler; returns that object or null.
+        /// </summary>
+        private static GameObject ExecuteHierarchy<T>(GameObject target, Action<T> handle) where T : class, IEventSystemHandler
+        {
+            for (Transform t = target != null ? target.transform : null; t != null; t = t.parent)
+            {
+                bool handled = false;
+                foreach (Component c in t.gameObject.GetComponents<Component>())
+                {
+                    T handler = c as T;
+                    Behaviour behaviour = c as Behaviour;
+                    if (handler != null && (behaviour == null || behaviour.isActiveAndEnabled))
+                    {
+                        try
+                        {
+                            handle(handler);
+                        }
+                        catch (Exception e)
+                        {
+                            Debug.LogException(e);
+                        }
+                        handled = true;
+                    }
+                }
+                if (handled)
+                {
+                    return t.gameObject;
+                }
+            }
+            return null;
         }
 
         protected virtual void OnEnable()
