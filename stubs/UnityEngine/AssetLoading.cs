@@ -1,4 +1,6 @@
-// Stand-in for UnityEngine (Unity engine): Resources and AssetBundle. Assets come from the game's data folder; art comes back as blank placeholders.
+// Stand-in for UnityEngine (Unity engine): Resources and AssetBundle. Assets come from the game's data folder; a prefab
+// with a plain layout file (NAME.prefab, format at AssetFactory.CreateFromLayout) is built from it; other art comes back
+// as blank placeholders.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,7 +51,89 @@ namespace UnityEngine
                     return found;
                 }
             }
+            return FindEntry(files, parts[parts.Length - 1] + LayoutExtension);
+        }
+
+        internal const string LayoutExtension = ".prefab";
+
+        private static bool IsLayout(string file)
+        {
+            return file != null && file.EndsWith(LayoutExtension, StringComparison.OrdinalIgnoreCase);
+        }
+
+        private static readonly string[] s_Namespaces = { "", "UnityEngine.", "UnityEngine.UI.", "UnityEngine.EventSystems.", "TMPro." };
+
+        private static Type FindComponentType(string name)
+        {
+            foreach (string ns in s_Namespaces)
+            {
+                foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    Type type = assembly.GetType(ns + name);
+                    if (type != null && typeof(Component).IsAssignableFrom(type))
+                    {
+                        return type;
+                    }
+                }
+            }
             return null;
+        }
+
+        /// <summary>
+        /// A prefab from its plain layout: one line per object, its path below the root ("." is
+        /// the root itself; missing parents are made on the way), a colon, and the types of its
+        /// components (full names, or names in UnityEngine, UnityEngine.UI, UnityEngine.EventSystems
+        /// or TMPro); blank lines and lines starting with # are skipped:
+        /// <code>
+        /// .: RectTransform
+        /// bottomleft: RectTransform EventTrigger
+        /// hero_1/Dummy_01/Bip001/Bip001 Head:
+        /// </code>
+        /// </summary>
+        internal static GameObject CreateFromLayout(string name, string file)
+        {
+            GameObject root = GameObject.CreateAsset(name);
+            string[] lines = File.ReadAllLines(file);
+            for (int i = 0; i < lines.Length; i++)
+            {
+                string text = lines[i].Trim();
+                if (text.Length == 0 || text.StartsWith("#"))
+                {
+                    continue;
+                }
+                int colon = text.IndexOf(':');
+                string path = (colon < 0 ? text : text.Substring(0, colon)).Trim();
+                string[] words = colon < 0 ? new string[0] : text.Substring(colon + 1).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                GameObject go = root;
+                if (path != ".")
+                {
+                    Transform t = root.transform;
+                    foreach (string part in path.Split('/'))
+                    {
+                        Transform child = t.Find(part);
+                        if (child == null)
+                        {
+                            child = GameObject.CreateAsset(part).transform;
+                            child.SetParent(t, false);
+                        }
+                        t = child;
+                    }
+                    go = t.gameObject;
+                }
+                for (int c = 0; c < words.Length; c++)
+                {
+                    Type type = FindComponentType(words[c]);
+                    if (type == null)
+                    {
+                        Debug.LogError(file + ":" + (i + 1) + ": no component type " + words[c]);
+                    }
+                    else if (go.GetComponent(type) == null || type == typeof(RectTransform))
+                    {
+                        go.AddComponent(type);
+                    }
+                }
+            }
+            return root;
         }
 
         private static string FindEntry(string[] entries, string name)
@@ -76,7 +160,7 @@ namespace UnityEngine
             string name = Path.GetFileNameWithoutExtension(path ?? string.Empty);
             if (type == null || type == typeof(Object))
             {
-                type = file != null ? typeof(TextAsset) : typeof(GameObject);
+                type = file != null && !IsLayout(file) ? typeof(TextAsset) : typeof(GameObject);
             }
             if (type == typeof(TextAsset))
             {
@@ -85,7 +169,7 @@ namespace UnityEngine
             Object asset;
             if (type == typeof(GameObject))
             {
-                asset = GameObject.CreateAsset(name);
+                asset = IsLayout(file) ? CreateFromLayout(name, file) : GameObject.CreateAsset(name);
             }
             else if (type == typeof(Texture2D) || type == typeof(Texture))
             {
@@ -109,7 +193,11 @@ namespace UnityEngine
             }
             else if (typeof(Component).IsAssignableFrom(type))
             {
-                GameObject go = GameObject.CreateAsset(name);
+                GameObject go = IsLayout(file) ? CreateFromLayout(name, file) : GameObject.CreateAsset(name);
+                if (type != typeof(Transform) && go.GetComponent(type) != null)
+                {
+                    return go.GetComponent(type);
+                }
                 asset = type == typeof(Transform) ? go.transform : go.AddComponent(type);
                 return asset;
             }
