@@ -83,11 +83,12 @@ namespace UnityEngine
         /// A prefab from its plain layout: one line per object, its path below the root ("." is
         /// the root itself; missing parents are made on the way), a colon, and the types of its
         /// components (full names, or names in UnityEngine, UnityEngine.UI, UnityEngine.EventSystems
-        /// or TMPro); blank lines and lines starting with # are skipped:
+        /// or TMPro), or tag=TAG for the object's tag; blank lines and lines starting with # are skipped:
         /// <code>
         /// .: RectTransform
         /// bottomleft: RectTransform EventTrigger
         /// hero_1/Dummy_01/Bip001/Bip001 Head:
+        /// .: Camera tag=MainCamera
         /// </code>
         /// </summary>
         internal static GameObject CreateFromLayout(string name, string file)
@@ -122,6 +123,11 @@ namespace UnityEngine
                 }
                 for (int c = 0; c < words.Length; c++)
                 {
+                    if (words[c].StartsWith("tag="))
+                    {
+                        go.tag = words[c].Substring(4);
+                        continue;
+                    }
                     Type type = FindComponentType(words[c]);
                     if (type == null)
                     {
