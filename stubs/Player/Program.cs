@@ -58,6 +58,8 @@ namespace Player
         public static GameObject CreateScene()
         {
             GameObject uiLayer = new GameObject("UILayer");
+            // Far below the world, as a scene keeps its UI apart, so rays from the UI camera meet no world collider.
+            uiLayer.transform.position = new Vector3(0f, -10000f, 0f);
             GameObject uiCamera = Child(uiLayer, "UICamera");
             uiCamera.AddComponent<Camera>();
             Canvas canvas = Child(uiLayer, "Canvas").AddComponent<Canvas>();

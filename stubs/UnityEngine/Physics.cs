@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine (Unity engine): layers, colliders, rigidbodies and Physics (there is no physics world: casts hit nothing).
+// Stand-in for UnityEngine (Unity engine): layers, colliders, rigidbodies and Physics (no simulation: a ray cast hits the
+// active colliders on the ray, each taken as its bounding box).
 using System;
 using System.Collections.Generic;
 
@@ -55,10 +56,44 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
+        /// <summary>The ray meets this collider's bounds within maxDistance (slab test on the box).</summary>
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = new RaycastHit();
-            return false;
+            Bounds b = bounds;
+            Vector3 min = b.min;
+            Vector3 max = b.max;
+            float tMin = 0f;
+            float tMax = maxDistance;
+            for (int axis = 0; axis < 3; axis++)
+            {
+                float o = ray.origin[axis];
+                float d = ray.direction[axis];
+                if (Math.Abs(d) < 1e-8f)
+                {
+                    if (o < min[axis] || o > max[axis])
+                    {
+                        return false;
+                    }
+                    continue;
+                }
+                float t1 = (min[axis] - o) / d;
+                float t2 = (max[axis] - o) / d;
+                if (t1 > t2)
+                {
+                    float t = t1;
+                    t1 = t2;
+                    t2 = t;
+                }
+                tMin = Math.Max(tMin, t1);
+                tMax = Math.Min(tMax, t2);
+                if (tMin > tMax)
+                {
+                    return false;
+                }
+            }
+            hitInfo = new RaycastHit(this, ray.GetPoint(tMin), tMin);
+            return true;
         }
     }
 
@@ -77,6 +112,11 @@ namespace UnityEngine
     {
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
+
+        public override Bounds bounds
+        {
+            get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(Vector3.one * radius * 2f, transform.lossyScale)); }
+        }
     }
 
     public sealed class CapsuleCollider : Collider
@@ -127,12 +167,21 @@ namespace UnityEngine
         private Vector3 m_Point;
         private Vector3 m_Normal;
         private float m_Distance;
+        private Collider m_Collider;
 
-        public Collider collider { get { return null; } }
+        internal RaycastHit(Collider collider, Vector3 point, float distance)
+        {
+            m_Collider = collider;
+            m_Point = point;
+            m_Normal = Vector3.zero;
+            m_Distance = distance;
+        }
+
+        public Collider collider { get { return m_Collider; } }
         public Vector3 point { get { return m_Point; } set { m_Point = value; } }
         public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
         public float distance { get { return m_Distance; } set { m_Distance = value; } }
-        public Transform transform { get { return null; } }
+        public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
     }
 
     public class Collision
@@ -145,46 +194,77 @@ namespace UnityEngine
 
     public static class Physics
     {
+        public const int IgnoreRaycastLayer = 1 << 2;
+        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+        public const int AllLayers = ~0;
+
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+
+        /// <summary>Every enabled collider on an active object of the mask's layers that the ray meets, nearest first.</summary>
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            List<RaycastHit> hits = new List<RaycastHit>();
+            foreach (GameObject go in GameObject.LiveSnapshot())
+            {
+                if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0)
+                {
+                    continue;
+                }
+                foreach (Collider collider in go.GetComponents<Collider>())
+                {
+                    RaycastHit hit;
+                    if (collider.enabled && collider.Raycast(ray, out hit, maxDistance))
+                    {
+                        hits.Add(hit);
+                    }
+                }
+            }
+            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            return hits.ToArray();
+        }
+
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            return RaycastAll(new Ray(origin, direction), maxDistance, layerMask);
+        }
 
         public static bool Raycast(Ray ray)
         {
-            return false;
+            RaycastHit hitInfo;
+            return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
         }
 
+        /// <summary>The nearest hit of RaycastAll.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
+            hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
+            return hits.Length > 0;
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction)
         {
-            return false;
+            return Raycast(new Ray(origin, direction));
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance);
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
         }
     }
 }
