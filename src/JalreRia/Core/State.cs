@@ -229,6 +229,8 @@ namespace JalreRia
                 SetSubState(nNext, null);
             }
             OnUpdate();
+            if (m_curSubState != null)
+                m_curSubState.Update();
         }
 
         public void LateUpdate()
@@ -268,12 +270,10 @@ namespace JalreRia
         }
 
         /// <summary>
-        /// Updates the current sub-state.
+        /// This state's own frame work; Update runs the current sub-state after it.
         /// </summary>
         protected virtual void OnUpdate()
         {
-            if (m_curSubState != null)
-                m_curSubState.Update();
         }
 
         protected virtual void OnLateUpdate()
