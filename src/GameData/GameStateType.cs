@@ -23,6 +23,9 @@ namespace GameData
         Cur_Game_State_Norlmal,
         Cur_Game_State_SMelee_PVM,
         CreateRole,
+        /// <summary>0x15 and 0x16: GameState_Room and GameState_RoomLoading name the room sub-states by number.</summary>
+        RoomLoading,
+        RoomNormal,
         VideoAnimation,
         NewbieScene,
         Loading,
@@ -47,8 +50,6 @@ namespace GameData
         Observe,
         GST_LOBBY_ROOM,
         GST_LOBBY_CITY,
-        RoomLoading,
-        RoomNormal,
         STATE_OnlineChildSel,
         STATE_STAGE,
         GSTYPE_BATTLE,

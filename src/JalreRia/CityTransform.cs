@@ -448,6 +448,8 @@ namespace JalreRia
                 m_position.y = groundHeight;
 
                 SetPos(m_position);
+                // Walking into a door's or an NPC's area on the pick grid triggers it.
+                game.GroundPickManager.CheckGroundEntity(Parent);
 
                 Global.Messenger.Broadcast<object, object, DgMsgID>(DgMsgID.AVT_VisualMove, LSDataHelper.LSVector2U3DVector(m_position), Parent, DgMsgID.AVT_VisualMove);
 

@@ -187,8 +187,8 @@ namespace JalreRia
     /// </summary>
     public enum MsgID_Entity
     {
-        Entity_cityOnTouch = 0x201a0001,
-        Entity_cityPickItemTrigger = 0x201a0002,
+        Entity_cityOnTouch = 34,
+        Entity_cityPickItemTrigger = 35,
     }
 
     /// <summary>

@@ -228,7 +228,12 @@ namespace JalreRia
             if (!m_bLoadingData)
                 return;
             m_bLoadingData = false;
-            WorldManager.Instance().ProMsgToState<object[]>((int)msg.MSG_GOTO_LOBBY, new object[] { WorldManager.Instance().m_NextCityParam });
+            // The lobby city, as CopyEntryCtrl.OnGotoLobby enters it: group 1, copy 11, stage 111.
+            sPVMParamInfo cityParam = sPVMParamInfo.Clear;
+            cityParam.nGroupTempID = 1;
+            cityParam.nCopyTempID = 11;
+            cityParam.nStageTempID = 111;
+            WorldManager.Instance().ProMsgToState<object[]>((int)msg.MSG_GOTO_LOBBY, new object[] { cityParam });
         }
     }
 }

@@ -272,8 +272,10 @@ namespace JalreRia
             if (ctrl == null)
                 ctrl = new UGUIController();
 
-            string strView = strCtrl.EndsWith(CTRL_SUFFIX) ? strCtrl.Substring(0, strCtrl.Length - CTRL_SUFFIX.Length) : strCtrl;
+            string strView = strCtrl.EndsWith(CTRL_SUFFIX) ? strCtrl.Substring(0, strCtrl.Length - CTRL_SUFFIX.Length).TrimEnd('_') : strCtrl;
             UIBase view = CreateByName<UIBase>(strView);
+            if (view == null)
+                view = CreateByName<UIBase>(UGUIViewName(strView));
             if (view == null)
                 view = new UGUIBase();
 
@@ -293,6 +295,21 @@ namespace JalreRia
             if (type.GetConstructor(Type.EmptyTypes) == null)
                 return null;
             return Activator.CreateInstance(type) as T;
+        }
+
+        /// <summary>
+        /// The UGUI view class written for a panel, as UGUIJoystick_City for UIJoystickCity: "UGUI"
+        /// for "UI", with '_' between words; the panel name itself when there is none.
+        /// </summary>
+        private static string UGUIViewName(string strView)
+        {
+            FindType(strView);
+            foreach (string strName in s_dictTypes.Keys)
+            {
+                if (strName.StartsWith("UGUI") && "UI" + strName.Substring(4).Replace("_", "") == strView)
+                    return strName;
+            }
+            return strView;
         }
 
         private static Dictionary<string, Type> s_dictTypes;
