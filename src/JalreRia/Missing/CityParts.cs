@@ -105,7 +105,7 @@ namespace JalreRia
         public override void OnSceneLoadFinish()
         {
             CurScene.Active();
-            CurScene.LoadScenePlayerHero();
+            CurScene.LoadRoomCityPlayerHero(RoomType);
             CurScene.LoadJumpPointEntity();
             CurScene.LoadNpcEntity();
             CurScene.LoadSceneFinished();
