@@ -112,6 +112,19 @@ namespace JalreRia
             bSceneEntityOK = false;
             entityManager.CheckEntityLoadFinish = true;
         }
+
+        /// <summary>
+        /// Once the room's entities are in, the room loading state learns it by its message 0x83.
+        /// </summary>
+        public override void Update()
+        {
+            base.Update();
+            if (bSceneEntityOK)
+            {
+                bSceneEntityOK = false;
+                WorldManager.Instance().ProMsgToState(0x83);
+            }
+        }
     }
 
     /// <summary>
