@@ -62,6 +62,12 @@ namespace Player
                     Debug.LogError("[Player] input line " + line.number + ": " + e.Message);
                 }
             }
+            PublishTouches();
+        }
+
+        /// <summary>Input shows the touches as they are now (a pointer's handlers read its touch at once).</summary>
+        private void PublishTouches()
+        {
             Touch[] touches = new Touch[m_touches.Count];
             m_touches.Values.CopyTo(touches, 0);
             InputState.SetTouches(touches);
@@ -108,19 +114,18 @@ namespace Player
                     InputState.SetKey(KeyCode.Mouse0 + int.Parse(w[2]), false);
                     break;
                 case "touch":
-                    Touch touch = new Touch();
-                    touch.fingerId = int.Parse(w[2]);
-                    touch.phase = (TouchPhase)Enum.Parse(typeof(TouchPhase), w[3], true);
-                    touch.position = new Vector2(Number(w[4]), Number(w[5]));
-                    m_touches[touch.fingerId] = touch;
+                    SetTouch(int.Parse(w[2]), (TouchPhase)Enum.Parse(typeof(TouchPhase), w[3], true), new Vector2(Number(w[4]), Number(w[5])));
                     break;
                 case "pointer_down":
+                    SetTouch(PointerFinger, TouchPhase.Began, Position(w, 3));
                     Events().PointerDown(Target(w[2]), Position(w, 3));
                     break;
                 case "pointer_drag":
+                    SetTouch(PointerFinger, TouchPhase.Moved, Position(w, 2));
                     Events().PointerDrag(Position(w, 2));
                     break;
                 case "pointer_up":
+                    SetTouch(PointerFinger, TouchPhase.Ended, Position(w, 2));
                     Events().PointerUp(Position(w, 2));
                     break;
                 case "click":
@@ -132,6 +137,19 @@ namespace Player
                 default:
                     throw new InvalidDataException("unknown event " + w[1]);
             }
+        }
+
+        /// <summary>The finger of the pointer events: as on a touch screen, the press on a UI object is a touch too.</summary>
+        private const int PointerFinger = 0;
+
+        private void SetTouch(int finger, TouchPhase phase, Vector2 position)
+        {
+            Touch touch = new Touch();
+            touch.fingerId = finger;
+            touch.phase = phase;
+            touch.position = position;
+            m_touches[finger] = touch;
+            PublishTouches();
         }
 
         private static KeyCode Key(string name)

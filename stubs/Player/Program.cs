@@ -15,7 +15,8 @@
 //                                 began/moved touch stays as stationary, an ended one is gone
 //   40 pointer_down PATH X Y      the EventSystem presses PATH (IPointerDownHandler, e.g. an EventTrigger)
 //   45 pointer_drag X Y           the pressed pointer moves (IBeginDragHandler once, IDragHandler)
-//   50 pointer_up X Y             it is released (IPointerUpHandler; IEndDragHandler, or IPointerClickHandler)
+//   50 pointer_up X Y             it is released (IPointerUpHandler; IEndDragHandler, or IPointerClickHandler);
+//                                 as on a touch screen, the pointer is also touch 0 (began, moved, ended)
 //   60 click PATH                 a tap on PATH: down, up and click (a Button runs onClick)
 //   70 sdk DM_PLATFORM_LOGIN_OUT  a platform SDK callback through SDKCallBack (DM_PLATFORM_ACCOUNT_SWITCH_SUCCESS...)
 using System;
