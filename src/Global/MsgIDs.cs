@@ -150,7 +150,8 @@ public enum DgMsgID
     DgMsgID_Chat_UpdatePrivatePlayer = 0x2000008d,
     DgMsgID_Chat_VoiceLoadSucess = 0x2000008e,
     DgMsgID_CloseAdvanceGainMenu = 0x2000008f,
-    DgMsgID_CloseLoginWaitView = 0x20000090,
+    // The end of a refused resume (GateServerConnection.OnConfirmChange): CopyEntryCtrl.OnReturnLogin takes it back to login.
+    DgMsgID_CloseLoginWaitView = MSG_Copy_ReturnLogin,
     DgMsgID_CutInToFight = 0x20000091,
     DgMsgID_EntityBeKill = 0x20000092,
     DgMsgID_GMGoMap_NoSkillData = 0x20000093,
@@ -166,7 +167,8 @@ public enum DgMsgID
     DgMsgID_Guild_ApplyList_Up = 0x2000009d,
     DgMsgID_MainScene_StartRoleSelect_XYRotate = 0x2000009e,
     DgMsgID_NetCheckReConnect = 0x2000009f,
-    DgMsgID_NetCloseLoginView = 0x200000a0,
+    // A connection the server closed (NetworkState_*_End): CopyEntryCtrl.OnReturnLogin takes it back to login.
+    DgMsgID_NetCloseLoginView = MSG_Copy_ReturnLogin,
     DgMsgID_NetOffLine = 0x200000a1,
     DgMsgID_OnEntityHurt = 0x200000a2,
     DgMsgID_OpenFightCountDown = 0x200000a3,

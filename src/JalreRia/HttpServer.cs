@@ -114,6 +114,7 @@ namespace JalreRia
             // has already been set to null and before curChosenServerID changes; callers must pass
             // a non-null server.
             curChosenServerID = hCurServer.strId;
+            GameData.TimeUtil.OpenServerTimeStamp = GameData.TimeUtil.ParseServerConfigTimeStr(hCurServer.strStartTime);
         }
 
         /// <summary>

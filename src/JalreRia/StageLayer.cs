@@ -315,7 +315,7 @@ namespace JalreRia
 				WorldManager.Instance().CurLSGame.scenarioManager.HideScenario();
 			}
 			
-			WorldManager.Instance().ProMsgToState((int)GameStateType.STATE_STAGE);
+			WorldManager.Instance().ProMsgToState((int)msg.MSG_GOTO_LOGIN);
 		}
 		
 		private void OnCloseSessionResponse(IExtensible requestStub, IExtensible responseStub, IExtensible errorStub)
@@ -348,7 +348,7 @@ namespace JalreRia
 				RpcNet.Instance.Close(ServerType.ST_GATE);
 			}
 
-			WorldManager.Instance().ProMsgToState((int)GameStateType.STATE_STAGE);
+			WorldManager.Instance().ProMsgToState((int)msg.MSG_GOTO_LOGIN);
 		}
 		
 		/// <summary>

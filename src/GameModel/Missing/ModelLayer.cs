@@ -242,6 +242,15 @@ namespace GameModel
             return bResult;
         }
 
+        /// <summary>
+        /// Drives the after-login load each frame: LoginProtocolData sends its queue, resends what
+        /// stays unanswered and ends the load, whichever state the game is in by then.
+        /// </summary>
+        public override void Update()
+        {
+            loginProtocolData.OnUpdate();
+        }
+
         private T AddModel<T>(T model) where T : ModelData
         {
             m_dictModel[typeof(T)] = model;

@@ -11,8 +11,8 @@ namespace JalreRia
     /// Login state (MSG_GOTO_LOGIN). It names the account, asks the platform for the server list,
     /// chooses the last used server (else the one the list recommends, else the first), connects
     /// the gate and, once the gate has logged the account in (DgMsgID_GateServer_ConnectSucceed),
-    /// sends the after-login requests (LoginProtocolData, resending unanswered ones) and enters
-    /// the lobby when they are answered (or after LOAD_WAIT_SECONDS).
+    /// starts the after-login requests (LoginProtocolData, which ModelLayer drives until they are
+    /// answered) and enters the lobby when they are answered (or after LOAD_WAIT_SECONDS).
     /// </summary>
     public class GameState_Login : GameState
     {
@@ -66,7 +66,6 @@ namespace JalreRia
             base.OnUpdate();
             if (m_bLoadingData)
             {
-                ModelLayer.Instance.loginProtocolData.OnUpdate();
                 m_fLoadTime += Time.deltaTime;
                 if (m_fLoadTime >= LOAD_WAIT_SECONDS)
                 {

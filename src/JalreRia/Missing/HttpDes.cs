@@ -20,6 +20,8 @@ namespace JalreRia
         public int nStatus = 0;
         /// <summary>True when the list marks the server as new.</summary>
         public bool bNew = false;
+        /// <summary>Opening time of the server as the list gives it (TimeUtil.ParseServerConfigTimeStr reads it).</summary>
+        public string strStartTime = "";
 
         public static HttpDes FromListData(ServerListData data)
         {
@@ -31,6 +33,7 @@ namespace JalreRia
             des.nZoneId = data.zone;
             des.nStatus = data.server_status;
             des.bNew = data.show_new_tips != 0;
+            des.strStartTime = data.start_time;
             return des;
         }
     }
