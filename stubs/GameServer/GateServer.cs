@@ -148,6 +148,11 @@ namespace GameServer
             reply.bodyType = frame.replyType;
             Type type = FindType(frame.replyType);
             Scenario.Reply answer = m_scenario.FindReply(frame.service, frame.method);
+            if (answer != null && Interlocked.Decrement(ref answer.drop) >= 0)
+            {
+                Program.Log("gate #" + conn.id + " " + frame.service + "." + frame.method + " left unanswered (scenario line " + answer.line + ")");
+                return;
+            }
             if (answer != null && answer.isError)
             {
                 reply.kind = FrameKind.Error;

@@ -28,6 +28,11 @@ namespace GameServer
     /// {"reply": "GetTownInfo", "json": {"stageId": 1001}}
     /// {"reply": "CheckRoom", "error": 1, "info": "no room"}
     /// </code>
+    /// "drop": N on a reply line leaves the first N requests of that method unanswered (a lost
+    /// reply); later ones get the line's reply, or the empty one:
+    /// <code>
+    /// {"reply": "AllHonorInfo", "drop": 1}
+    /// </code>
     /// </summary>
     public class Scenario
     {
@@ -52,6 +57,8 @@ namespace GameServer
             public int errorCode;
             public string errorInfo = "";
             public bool isError;
+            /// <summary>Requests still to leave unanswered.</summary>
+            public int drop;
             public int line;
         }
 
@@ -94,6 +101,8 @@ namespace GameServer
                         reply.method = v.GetString();
                         if (root.TryGetProperty("service", out v))
                             reply.service = v.GetString();
+                        if (root.TryGetProperty("drop", out v))
+                            reply.drop = v.GetInt32();
                         if (root.TryGetProperty("error", out v))
                         {
                             reply.isError = true;
