@@ -17,7 +17,7 @@ namespace Game.Tests
         /// ports the shipped settings name) with the given scenario and input lines; returns what
         /// the game logged.
         /// </summary>
-        private static string RunPlayer(int frames, string scenario, string input)
+        internal static string RunPlayer(int frames, string scenario, string input)
         {
             string scenarioFile = Path.GetTempFileName();
             string inputFile = Path.GetTempFileName();
