@@ -9,22 +9,22 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Starts the game once, as the Player does: the scene's start objects, then frames. The game
-    /// is static singletons, so every test class that takes this fixture shares the one game.
+    /// Starts the game once per process, as the Player does: the scene's start objects, then
+    /// frames; every test class that uses it shares that game.
     /// </summary>
     public class StartedGame
     {
-        private static GameObject s_main;
+        private static GameObject s_Main;
         public readonly GameObject Main;
 
         public StartedGame()
         {
-            if (s_main == null)
+            if (s_Main == null)
             {
-                s_main = Player.Program.CreateScene();
+                s_Main = Player.Program.CreateScene();
                 Player.Program.Run(300, 1f / 30f);
             }
-            Main = s_main;
+            Main = s_Main;
         }
     }
 
