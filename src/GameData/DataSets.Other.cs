@@ -310,6 +310,15 @@ namespace GameData
         private Dictionary<long, WingStarTemlateData> m_dictStar = new Dictionary<long, WingStarTemlateData>();
         private Dictionary<long, int> m_dictShowLevel = new Dictionary<long, int>();
 
+        public override void LoadGameData()
+        {
+            m_dictWing.Clear();
+            foreach (WingTemplateData wing in CitySceneData.Rows<WingTemplateData>("Wing"))
+            {
+                m_dictWing[wing.nWingID] = wing;
+            }
+        }
+
         public WingTemplateData GetWingTplData(int nItemID)
         {
             return DataLookup.Find(m_dictWing, nItemID);
