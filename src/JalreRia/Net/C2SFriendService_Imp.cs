@@ -1,11 +1,10 @@
 using System;
-using System.Collections.Generic;
 using protocol;
 
 namespace JalreRia
 {
     /// <summary>
-    /// Friend pushes: a blacklist entry, handed to the friend module as a one-entry list.
+    /// Friend pushes: a blacklist entry, handed to the friend module's single-entry path.
     /// </summary>
     public class C2SFriendService_Imp : protocol.C2SFriendService
     {
@@ -13,9 +12,7 @@ namespace JalreRia
         {
             if (ntf != null)
             {
-                List<BlackInfo> list = new List<BlackInfo>();
-                list.Add(ntf);
-                Global.Messenger.Broadcast<List<BlackInfo>>(DgMsgID.ResponseBlackList, list);
+                Global.Messenger.Broadcast<long>(DgMsgID.AddBlackListSuccess, ntf.user_id);
             }
         }
     }
