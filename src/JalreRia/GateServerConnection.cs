@@ -446,6 +446,7 @@ namespace JalreRia
 
             bConnectedSocial = true;
             bDisconnectedSocialByException = false;
+            GameModel.AntiAddictionModel.Get().OnC2SLoginResponse(responseStub as C2SLoginResponse);
 
             socialPing.OnConnected();
             Global.Messenger.Broadcast(DgMsgID.DgMsgID_GateServer_ConnectSucceed);

@@ -51,11 +51,6 @@ namespace protocol
     }
 
     [ProtoContract]
-    public class C2NLoginGateResponse : Extensible
-    {
-    }
-
-    [ProtoContract]
     public class C2NLoginGateTownRequest : Extensible
     {
         [ProtoMember(1)]

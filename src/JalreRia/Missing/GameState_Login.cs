@@ -47,6 +47,7 @@ namespace JalreRia
             m_bConnecting = false;
             m_bLoadingData = false;
             InitAccount();
+            AntiAddictionModel.Get().GetAntiAddictionConfig();
             RequestServerList();
         }
 
@@ -216,11 +217,17 @@ namespace JalreRia
             m_fLoadTime = 0.0f;
         }
 
-        /// <summary>START_SAND_PROTOCOL false: every after-login request is answered.</summary>
+        /// <summary>
+        /// START_SAND_PROTOCOL false: every after-login request is answered; the player's unfinished
+        /// orders are checked, then the lobby is entered.
+        /// </summary>
         private void OnSendProtocol(bool bStart)
         {
             if (!bStart && m_bLoadingData)
+            {
+                CostInfoOrderManager.Instance.DoCheck();
                 EnterLobby();
+            }
         }
 
         private void EnterLobby()

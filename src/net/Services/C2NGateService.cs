@@ -29,7 +29,7 @@ namespace protocol
             CallMethod("ReconnectSession", controller, request, done);
         }
 
-        public void LoginGate(IRpcController controller, C2NLoginGateRequest request, Action<C2NLoginGateResponse> done = null)
+        public void LoginGate(IRpcController controller, C2NLoginGateRequest request, Action<C2SLoginResponse> done = null)
         {
             CallMethod("LoginGate", controller, request, done);
         }
