@@ -1,0 +1,102 @@
+using System.Reflection;
+using GameData;
+using GameModel;
+using JalreRia;
+using protocol;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class NoticeTests : IClassFixture<StartedGame>
+    {
+        private const long HERO = 20011001100101;
+
+        public NoticeTests(StartedGame game)
+        {
+        }
+
+        // J4: each joined family's push, handed to its registered Imp as TcpProtocol does, reaches its model.
+        [Fact]
+        public void PushesOfTheJoinedFamiliesReachTheirModels()
+        {
+            ModelLayer models = ModelLayer.Instance;
+
+            // a: a profile inside a reward push.
+            PlayerProfile profile = new PlayerProfile();
+            profile.profile_items.Add(new ProfileItem { ID = (int)PlayerAttrID.ID_LEVEL, int_value = 9 });
+            Push("JalreRia.C2SActivityServiceImpl", new S2CChangeRewardNtf { profile = profile });
+            Assert.Equal(9, models.playerModel.GetPlayerAttrInt(PlayerAttrID.ID_LEVEL));
+
+            // b: bag change.
+            S2CBagItemsChangesNtf bag = new S2CBagItemsChangesNtf { items_change_ntf = new ItemsChangeNtf() };
+            bag.items_change_ntf.items_change.Add(new ItemChange { item = new Item { guid = 9001, item_id = 2, count = 33 } });
+            new BagUpdateImp().BagItemsChangeNtf(null, bag, null);
+            Assert.Equal(33L, models.bagModelData.getItemCount(2));
+
+            // c: a hero with its attributes and skills; a wing from the shipped wing table.
+            BuddyInfo buddy = new BuddyInfo { guid = HERO, template_id = 101, is_new = true };
+            buddy.buddy_attrs = new BuddyAttribute { guid = HERO };
+            buddy.buddy_skills = new SkillDetailInfo { guid = HERO };
+            new C2SBuddyServiceImp().BuddyInfoNtf(null, new S2CBuddyInfoNtf { buddy = buddy }, null);
+            Assert.True(models.heroModel.IsNew(HERO));
+            Assert.NotNull(models.heroModel.FindHeroByGuid(HERO));
+
+            C2SGetWingInfoResponse wings = new C2SGetWingInfoResponse();
+            wings.winglist.Add(new WingInfo { id = 7001, template_id = 5001, improve_level = 2, star_level = 1 });
+            new C2SItemServiceImp().WingItemListNtf(null, wings, null);
+            Assert.Equal(1, models.wingModel.GetBuddyWingData(7001).tplData.nQuality);
+
+            // e: hero team-copy count.
+            Push("JalreRia.C2SDynamicServiceImp", new S2CTeamCopyCountNtf { level_team_count = 4, profile = new PlayerProfile() });
+            Assert.Equal(4, models.teamCopyModel.m_nUnifyBattleTimes);
+
+            // g: each blacklist push adds one entry and keeps the others.
+            new C2SFriendService_Imp().BlackInfoNtf(null, new BlackInfo { user_id = 555 }, null);
+            new C2SFriendService_Imp().BlackInfoNtf(null, new BlackInfo { user_id = 556 }, null);
+            Assert.True(models.friendModuleData.IsInBlackList(555));
+            Assert.True(models.friendModuleData.IsInBlackList(556));
+
+            // j: achievements from the shipped table; the battle pass.
+            AchievementList achieve = new AchievementList();
+            achieve.achievement_challenge_list.Add(new AchievementInfo { aid = 1001, sta = 1, count = 3 });
+            new NewDailAchieveServiceImp().AchieveListNtf(null, achieve, null);
+            Assert.Equal(3, models.achievementModel.GetAchieveData(1001).count);
+
+            S2CBattlePassInfoNtf pass = new S2CBattlePassInfoNtf { player_info = new BattlePassInfo { id = 3, level = 6 } };
+            new BattlePassServiceImp().BattlePassInfoNtf(null, pass, null);
+            Assert.Equal(6, models.battlePassData.GetBattlePassInfo(3).level);
+        }
+
+        /// <summary>Hands a push to the notice method of the Imp that takes its type, as TcpProtocol.OnNotice does.</summary>
+        private static void Push(string imp, object ntf)
+        {
+            object service = System.Activator.CreateInstance(typeof(BagUpdateImp).Assembly.GetType(imp), true);
+            foreach (MethodInfo method in service.GetType().GetMethods())
+            {
+                ParameterInfo[] ps = method.GetParameters();
+                if (ps.Length == 3 && ps[1].ParameterType == ntf.GetType())
+                    method.Invoke(service, new object[] { null, ntf, null });
+            }
+        }
+
+        // J3: after-login replies, handed to LoginProtocolData's callbacks as RpcNet does, fill PvmModel and BagModelData.
+        [Fact]
+        public void AfterLoginRepliesFillPvmModelAndBagModelData()
+        {
+            ModelLayer models = ModelLayer.Instance;
+
+            C2SCopyAllInfoResponse copies = new C2SCopyAllInfoResponse();
+            PlayerCopyInfo group = new PlayerCopyInfo { groupid = 1 };
+            group.copy_list.Add(new CopyLevelItem { copyid = 101, star = 7, times = 1 });
+            copies.copyallinfo.Add(group);
+            models.loginProtocolData.OnResCopyInfo(new C2SCopyAllInfoRequest(), copies, null);
+            Assert.Equal(3, models.pvmModel.GetStarLevelByID(101));
+
+            C2SGetPropInfoResponse props = new C2SGetPropInfoResponse();
+            props.proplist.Add(new ItemInfo { item_guid = 9101, template_id = 1001, count = 5 });
+            typeof(LoginProtocolData).GetMethod("OnResGetPropItem", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(models.loginProtocolData, new object[] { new C2SGetPropInfoRequest(), props, null });
+            Assert.True(models.bagModel.dictAllStuff.ContainsKey(9101));
+        }
+    }
+}
