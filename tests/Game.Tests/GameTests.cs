@@ -8,15 +8,23 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Starts the game once, as the Player does: the scene's start objects, then frames.</summary>
+    /// <summary>
+    /// Starts the game once, as the Player does: the scene's start objects, then frames. The game is
+    /// static singletons, so every test class that asks for it shares the one scene.
+    /// </summary>
     public class StartedGame
     {
+        private static GameObject s_main;
         public readonly GameObject Main;
 
         public StartedGame()
         {
-            Main = Player.Program.CreateScene();
-            Player.Program.Run(300, 1f / 30f);
+            if (s_main == null)
+            {
+                s_main = Player.Program.CreateScene();
+                Player.Program.Run(300, 1f / 30f);
+            }
+            Main = s_main;
         }
     }
 
