@@ -242,6 +242,15 @@ namespace GameModel
             return bResult;
         }
 
+        /// <summary>
+        /// Each frame: the anti-addiction model's heartbeat and online-time checks (they run only
+        /// once a login has started it).
+        /// </summary>
+        public override void Update()
+        {
+            antiAddModel.Update();
+        }
+
         private T AddModel<T>(T model) where T : ModelData
         {
             m_dictModel[typeof(T)] = model;
