@@ -2,6 +2,7 @@ extern alias server;
 
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Threading;
 using Xunit;
 
@@ -15,30 +16,51 @@ namespace Game.Tests
         [Fact]
         public void StartLogsInThroughTheGateAndSendsTheAfterLoginRequests()
         {
-            server::GameServer.ServerSettings settings = new server::GameServer.ServerSettings();
-            server::GameServer.PlatformHttp http = new server::GameServer.PlatformHttp(settings);
-            server::GameServer.GateServer gate = new server::GameServer.GateServer(settings, new server::GameServer.Scenario());
-            string log;
-            using (CancellationTokenSource cts = new CancellationTokenSource())
-            {
-                http.Start(cts.Token);
-                gate.Start(cts.Token);
-                ProcessStartInfo start = new ProcessStartInfo("dotnet", "Player.dll --frames 150");
-                start.WorkingDirectory = AppContext.BaseDirectory;
-                start.RedirectStandardOutput = true;
-                using (Process player = Process.Start(start))
-                {
-                    log = player.StandardOutput.ReadToEnd();
-                    player.WaitForExit();
-                }
-                cts.Cancel();
-                http.Stop();
-                gate.Stop();
-            }
+            string log = RunPlayer(new server::GameServer.Scenario(), 150, out _);
 
             Assert.Contains("GameState_Login: connecting gate 127.0.0.1:8001", log);
             Assert.Contains("step=Login_Finish", log);
             Assert.Contains("协议发送完毕", log);
+        }
+
+        /// <summary>
+        /// Runs the Player in its own process for some frames against the server stand-in (in this
+        /// process, with the scenario); returns the game's log and gives the server's.
+        /// </summary>
+        internal static string RunPlayer(server::GameServer.Scenario scenario, int frames, out string serverLog)
+        {
+            server::GameServer.ServerSettings settings = new server::GameServer.ServerSettings();
+            server::GameServer.PlatformHttp http = new server::GameServer.PlatformHttp(settings);
+            server::GameServer.GateServer gate = new server::GameServer.GateServer(settings, scenario);
+            string log;
+            StringWriter server = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(TextWriter.Synchronized(server));
+            try
+            {
+                using (CancellationTokenSource cts = new CancellationTokenSource())
+                {
+                    http.Start(cts.Token);
+                    gate.Start(cts.Token);
+                    ProcessStartInfo start = new ProcessStartInfo("dotnet", "Player.dll --frames " + frames);
+                    start.WorkingDirectory = AppContext.BaseDirectory;
+                    start.RedirectStandardOutput = true;
+                    using (Process player = Process.Start(start))
+                    {
+                        log = player.StandardOutput.ReadToEnd();
+                        player.WaitForExit();
+                    }
+                    cts.Cancel();
+                    http.Stop();
+                    gate.Stop();
+                }
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            serverLog = server.ToString();
+            return log;
         }
     }
 }

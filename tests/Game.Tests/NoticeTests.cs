@@ -1,10 +1,6 @@
 extern alias server;
 
-using System;
-using System.Diagnostics;
-using System.IO;
 using System.Reflection;
-using System.Threading;
 using GameData;
 using GameModel;
 using JalreRia;
@@ -114,42 +110,14 @@ namespace Game.Tests
         [Fact]
         public void LoginStartsAntiAddictionAndTheOrderCheck()
         {
-            server::GameServer.ServerSettings settings = new server::GameServer.ServerSettings();
             server::GameServer.Scenario scenario = new server::GameServer.Scenario();
             server::GameServer.Scenario.Reply login = new server::GameServer.Scenario.Reply();
             login.method = "LoginGate";
             login.json = "{\"is_child\": true, \"today_left_sec\": 3600}";
             scenario.replies.Add(login);
-            server::GameServer.PlatformHttp http = new server::GameServer.PlatformHttp(settings);
-            server::GameServer.GateServer gate = new server::GameServer.GateServer(settings, scenario);
-            StringWriter serverLog = new StringWriter();
-            TextWriter console = Console.Out;
-            Console.SetOut(TextWriter.Synchronized(serverLog));
-            try
-            {
-                using (CancellationTokenSource cts = new CancellationTokenSource())
-                {
-                    http.Start(cts.Token);
-                    gate.Start(cts.Token);
-                    ProcessStartInfo start = new ProcessStartInfo("dotnet", "Player.dll --frames 180");
-                    start.WorkingDirectory = AppContext.BaseDirectory;
-                    start.RedirectStandardOutput = true;
-                    using (Process player = Process.Start(start))
-                    {
-                        player.StandardOutput.ReadToEnd();
-                        player.WaitForExit();
-                    }
-                    cts.Cancel();
-                    http.Stop();
-                    gate.Stop();
-                }
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
+            string log;
+            LoginTests.RunPlayer(scenario, 180, out log);
 
-            string log = serverLog.ToString();
             Assert.Contains("anti_addiction.v2.client.aas.getConfig", log);
             Assert.Contains("anti_addiction.v2.client.aas.heartbeat", log);
             Assert.Contains("order.finishget.php?player_id=", log);
