@@ -1,5 +1,5 @@
-extern alias server;
-
+using System;
+using System.IO;
 using System.Reflection;
 using GameData;
 using GameModel;
@@ -110,13 +110,19 @@ namespace Game.Tests
         [Fact]
         public void LoginStartsAntiAddictionAndTheOrderCheck()
         {
-            server::GameServer.Scenario scenario = new server::GameServer.Scenario();
-            server::GameServer.Scenario.Reply login = new server::GameServer.Scenario.Reply();
-            login.method = "LoginGate";
-            login.json = "{\"is_child\": true, \"today_left_sec\": 3600}";
-            scenario.replies.Add(login);
-            string log;
-            LoginTests.RunPlayer(scenario, 180, out log);
+            // The server stand-in runs in this process and logs the HTTP calls it answers.
+            StringWriter serverLog = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(TextWriter.Synchronized(serverLog));
+            try
+            {
+                SessionTests.RunPlayer(180, "{\"reply\": \"LoginGate\", \"json\": {\"is_child\": true, \"today_left_sec\": 3600}}\n", "");
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            string log = serverLog.ToString();
 
             Assert.Contains("anti_addiction.v2.client.aas.getConfig", log);
             Assert.Contains("anti_addiction.v2.client.aas.heartbeat", log);

@@ -243,11 +243,14 @@ namespace GameModel
         }
 
         /// <summary>
-        /// Each frame: the anti-addiction model's heartbeat and online-time checks (they run only
-        /// once a login has started it).
+        /// Drives the after-login load each frame: LoginProtocolData sends its queue, resends what
+        /// stays unanswered and ends the load, whichever state the game is in by then. The
+        /// anti-addiction model runs its heartbeat and online-time checks (only once a login has
+        /// started it).
         /// </summary>
         public override void Update()
         {
+            loginProtocolData.OnUpdate();
             antiAddModel.Update();
         }
 
