@@ -244,11 +244,14 @@ namespace GameModel
 
         /// <summary>
         /// Drives the after-login load each frame: LoginProtocolData sends its queue, resends what
-        /// stays unanswered and ends the load, whichever state the game is in by then.
+        /// stays unanswered and ends the load, whichever state the game is in by then. The
+        /// anti-addiction model runs its heartbeat and online-time checks (only once a login has
+        /// started it).
         /// </summary>
         public override void Update()
         {
             loginProtocolData.OnUpdate();
+            antiAddModel.Update();
         }
 
         private T AddModel<T>(T model) where T : ModelData
