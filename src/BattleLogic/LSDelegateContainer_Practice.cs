@@ -35,6 +35,7 @@ namespace BattleLogic
             if (gameDelegate == null)
                 return;
 
+            gameDelegate.OnGameOver += OnGameOver;
             gameDelegate.OnBtnQuitGame += OnBtnQuitGame;
             gameDelegate.OnReqShowFightContrlUI += OnReqShowFightUI;
             (gameDelegate as LSDelegate_Practice).OnStopMonsterAi += OnStopMonsterAi;
@@ -48,6 +49,7 @@ namespace BattleLogic
             if (gameDelegate == null)
                 return;
 
+            gameDelegate.OnGameOver -= OnGameOver;
             gameDelegate.OnBtnQuitGame -= OnBtnQuitGame;
             gameDelegate.OnReqShowFightContrlUI -= OnReqShowFightUI;
             (gameDelegate as LSDelegate_Practice).OnStopMonsterAi -= OnStopMonsterAi;
@@ -70,6 +72,17 @@ namespace BattleLogic
             Messenger.Broadcast<int, object[]>(DgMsgID.OpenFunction, 376, new object[1] { true });
             GameUtility.ShowMonsterBlood();
             GameUtility.ShowLevelSmallMap();
+        }
+
+        /// <summary>
+        /// Practice reports nothing to the server: the AI stops, the result is kept and the fight
+        /// controls are hidden.
+        /// </summary>
+        private void OnGameOver(LSGame.GameOverResult result)
+        {
+            game.Main_EntityWorld.EntityCollection.SetAllEntityAIEnbale(false);
+            game.gameResult = result;
+            WorldManager.Instance().HideJoyAndKeySkillUI();
         }
 
         private void OnStopMonsterAi(bool pause)

@@ -59,7 +59,8 @@ namespace JalreRia
         /// <summary>
         /// The delegate kind of the battle, which picks its event handlers: the practice state
         /// gets the practice delegate; otherwise the seed's copy kind decides (team fights, free
-        /// fights, arenas, the peak tournament, world bosses, trials), and every other copy is PvE.
+        /// fights, arenas, the peak tournament, world bosses, trials, the stand-alone combat test),
+        /// and every other copy is PvE.
         /// </summary>
         protected virtual LSGameDelegate CreateDelegate(LSBattleSeedData seed)
         {
@@ -94,6 +95,8 @@ namespace JalreRia
                     return new LSDelegate_BossWar();
                 case CopyAndSceneType.Trial:
                     return new LSDelegate_Challenge();
+                case CopyAndSceneType.CPYSCE_COMBATTEST:
+                    return new LSDelegate_StandAlone();
             }
             if (m_frameworkType == FrameworkType.FT_Watch || m_frameworkType == FrameworkType.EFW_LookOn)
             {

@@ -67,6 +67,10 @@ namespace GameData
         public int fashionID;
         public int level;
         public long maxHp;
+        /// <summary>Skill ids in the order of the keys they are bound to (normal attack first).</summary>
+        public List<int> skills = new List<int>();
+        /// <summary>Battle attributes (AttrID -> value).</summary>
+        public Dictionary<int, long> props = new Dictionary<int, long>();
     }
 
     /// <summary>Which framework drives a battle (local, server-synced, watch, replay).</summary>
@@ -122,6 +126,14 @@ namespace BattleLogic
                     hero.fashionID = (int)buddy.fashion_id;
                     hero.level = (int)buddy.level;
                     hero.maxHp = (long)buddy.max_hp;
+                    for (int k = 0; k < buddy.skills.Count; k++)
+                    {
+                        hero.skills.Add(buddy.skills[k].id);
+                    }
+                    for (int k = 0; k < buddy.props.Count; k++)
+                    {
+                        hero.props[buddy.props[k].id] = buddy.props[k].value;
+                    }
                     playerSeed.lstHeros.Add(hero);
                 }
                 data.listPlayerSeeds.Add(playerSeed);

@@ -155,11 +155,16 @@ namespace BattleLogic
         }
     }
 
-    /// <summary>Fight clock counted in lockstep frames from the start of the fight.</summary>
+    /// <summary>
+    /// Fight clock counted in lockstep frames from the start of the fight. When the match the
+    /// seed names has a time limit, the battle ends undecided (Draw) once the limit is reached.
+    /// </summary>
     public class LSMatchFightTimer
     {
+        private LSGame m_game;
         private int m_nStartFrame;
         private int m_nCurFrame;
+        private int m_nLimitFrame;
         private bool m_bRunning;
 
         public bool IsRunning
@@ -169,8 +174,12 @@ namespace BattleLogic
 
         public void Start(LSGame game)
         {
+            m_game = game;
             m_nStartFrame = game.GetFrameIndex();
             m_nCurFrame = m_nStartFrame;
+            int limitSeconds = game.BattleSeedData != null && DataLayer.Instance != null && DataLayer.Instance.matchModuleData != null
+                ? DataLayer.Instance.matchModuleData.GetMatchLimitTime(game.BattleSeedData.matchmakingID) : 0;
+            m_nLimitFrame = limitSeconds * Math.Max(1, (int)libLockstep.Config.FRAME_RATE);
             m_bRunning = true;
         }
 
@@ -184,6 +193,11 @@ namespace BattleLogic
             if (m_bRunning)
             {
                 m_nCurFrame++;
+                if (m_nLimitFrame > 0 && GetPassingFrame() >= m_nLimitFrame)
+                {
+                    LSLog.Log("LSMatchFightTimer: the match time is up at frame " + m_nCurFrame);
+                    m_game.GameOver(LSGame.GameOverResult.Draw);
+                }
             }
         }
 

@@ -77,6 +77,8 @@ namespace BattleLogic
         public AbstractVisual.LSEffectVisual EffectVisual;
         public AbstractVisual.LSGhostingComp GhostingComp;
         public AbstractVisual.LSWarnEffComp WarnEffComp;
+        /// <summary>Loads the entity's assets; when done it sends eMT_DoClientAni, which makes the visual.</summary>
+        public AbstractVisual.LSPreload Preload;
         #endregion
 
         public LSEntity()
@@ -175,6 +177,12 @@ namespace BattleLogic
                 part.PostInit();
                 part.AttachToWorld();
             }
+            Preload = factory.CreateClass<AbstractVisual.LSPreload>();
+            if (Preload != null)
+            {
+                InitPart(Preload, curGame);
+                Preload.PreLoadByOther(TemplateID, null);
+            }
         }
 
         private void InitPart(AbstractVisual.LSVisualComponent part, LSGame curGame)
@@ -245,6 +253,11 @@ namespace BattleLogic
             {
                 Behavior.DoDead(DeadType.CommonDead);
             }
+            else if (msgID == eMsgType.eMT_DoClientAni && Visual != null)
+            {
+                // The preload finished: the visual makes its objects and plays the animation named.
+                Visual.OnPreLoadOK(args.Length > 0 ? args[0] as string : null);
+            }
         }
 
         /// <summary>One lockstep frame of this entity.</summary>
@@ -258,6 +271,39 @@ namespace BattleLogic
             Transform.UpdateLockstep();
             Behavior.UpdateLockstep();
             AISystem.UpdateLockstep();
+            UpdateSkillHit();
+            if (Visual != null)
+            {
+                // The visual lerps from the last logic position to this frame's.
+                Visual.SetPos(Transform.Pos);
+            }
+        }
+
+        /// <summary>Reach of a skill hit in logic units (centimetres on the ground).</summary>
+        public const long SKILL_REACH = 300;
+
+        /// <summary>
+        /// On the frame a key started a skill, the skill hits the nearest living enemy within
+        /// reach: the damage is the attacker's attack less the target's defence (at least 1); it is
+        /// recorded for the settlement and taken from the target's life.
+        /// </summary>
+        private void UpdateSkillHit()
+        {
+            LSSkillLogicComponent skill = GetEntityComponentData<LSSkillLogicComponent>(ComponentDataType.SkillLogic);
+            if (skill == null || skill.SkillId == 0 || EntityWorld == null || skill.StartFrame != EntityWorld.GetFrameIndex() || !Attribute.IsAlive)
+            {
+                return;
+            }
+            LSEntity target = EntityWorld.EntityCollection.FindNearestEnemy(this);
+            if (target == null || LSVector.DistanceXZ(Transform.Pos, target.Transform.Pos) > SKILL_REACH)
+            {
+                return;
+            }
+            long damage = Math.Max(1, Attribute.GetAttr(AttrID.Attr_NormalAttack) - target.Attribute.GetAttr(AttrID.Attr_NormalDefence));
+            Attribute.DamageData.nSkillID = skill.SkillId;
+            Attribute.DamageData.nDamage = damage;
+            EntityWorld.MatchFightRecord.AddDamage(this, damage);
+            target.Attribute.SetCurHp(target.Attribute.CurHp - damage);
         }
 
         public virtual void Destroy()
@@ -299,6 +345,11 @@ namespace BattleLogic
             {
                 WarnEffComp.Destroy();
                 WarnEffComp = null;
+            }
+            if (Preload != null)
+            {
+                Preload.Destroy();
+                Preload = null;
             }
             m_dictComponentData.Clear();
         }

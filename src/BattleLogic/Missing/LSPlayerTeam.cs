@@ -80,6 +80,11 @@ namespace BattleLogic
     /// <summary>The player teams of a battle, by seat.</summary>
     public class LSPlayerTeamManager
     {
+        private static readonly InputKeyDefine[] s_arrSkillKeys = new InputKeyDefine[]
+        {
+            InputKeyDefine.Key_Normal, InputKeyDefine.Key_SkillA, InputKeyDefine.Key_SkillB,
+            InputKeyDefine.Key_SkillC, InputKeyDefine.Key_SkillD, InputKeyDefine.Key_MagicSkill,
+        };
         private readonly LSEntityWorld m_world;
         private readonly List<LSPlayerTeam> m_lstTeams = new List<LSPlayerTeam>();
         private LSPlayerTeam m_myTeam;
@@ -140,6 +145,16 @@ namespace BattleLogic
                 hero.IsRobot = playerSeed.isRobot;
                 hero.Attribute.MaxHp = heroSeed.maxHp;
                 hero.Attribute.CurHp = heroSeed.maxHp;
+                foreach (KeyValuePair<int, long> prop in heroSeed.props)
+                {
+                    hero.Attribute.SetAttr((AttrID)prop.Key, prop.Value);
+                }
+                // The seed lists the skills in key order: normal attack, then skills A to D and
+                // the magic skill.
+                for (int k = 0; k < heroSeed.skills.Count && k < s_arrSkillKeys.Length; k++)
+                {
+                    hero.LsSkill.SetSkillByKey(s_arrSkillKeys[k], heroSeed.skills[k]);
+                }
                 m_world.AddEntity(hero);
                 team.AddMember(hero);
             }
