@@ -65,12 +65,39 @@ namespace UnityEngine.Rendering.Universal
 
     /// <summary>
     /// Draws a frame with its renderer features; the features are kept in the non-public
-    /// rendererFeatures list.
+    /// rendererFeatures list, made from the renderer data of the game's pipeline asset.
     /// </summary>
     public class ScriptableRenderer
     {
+        // The renderer data: each feature's name and the game's class of it (both ghosting passes).
+        private static readonly string[][] s_FeatureData =
+        {
+            new[] { "DrawGhostingFeature", "JalreRia.DrawGhostingFeature" },
+            new[] { "DrawAerationGhostingFeature", "JalreRia.DrawGhostingFeature" },
+        };
+
         private readonly List<ScriptableRendererFeature> m_RendererFeatures = new List<ScriptableRendererFeature>();
         private readonly List<ScriptableRenderPass> m_ActivePasses = new List<ScriptableRenderPass>();
+
+        public ScriptableRenderer()
+        {
+            foreach (string[] data in s_FeatureData)
+            {
+                Type type = null;
+                foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    type = type ?? assembly.GetType(data[1]);
+                }
+                if (type == null)
+                {
+                    continue;
+                }
+                ScriptableRendererFeature feature = (ScriptableRendererFeature)ScriptableObject.CreateInstance(type);
+                feature.name = data[0];
+                feature.Create();
+                m_RendererFeatures.Add(feature);
+            }
+        }
 
         protected List<ScriptableRendererFeature> rendererFeatures
         {
