@@ -55,6 +55,13 @@ namespace GameData
             {
                 m_dictEntity[broken.nTemplateID] = broken;
             }
+            // The skill groups of the templates (group 0 is the one the seeds and AttrComp read).
+            foreach (EntitySkillRow skill in CitySceneData.Rows<EntitySkillRow>("EntitySkill"))
+            {
+                EntityTplData tpl;
+                if (m_dictEntity.TryGetValue(skill.nTemplateID, out tpl))
+                    tpl.dicListSkill[skill.nGroup] = skill.listSkill;
+            }
             m_dictCommander.Clear();
             foreach (CommanderTplData commander in CitySceneData.Rows<CommanderTplData>("CommanderTpl"))
             {

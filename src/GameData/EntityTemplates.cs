@@ -294,6 +294,14 @@ namespace GameData
         }
     }
 
+    /// <summary>A row of EntitySkill: the skill ids of one skill group of an entity template.</summary>
+    public class EntitySkillRow
+    {
+        public int nTemplateID;
+        public int nGroup;
+        public List<int> listSkill = new List<int>();
+    }
+
     /// <summary>
     /// Recruit (JH) data of a buddy: how it is unlocked and what it adds.
     /// </summary>

@@ -521,7 +521,8 @@ public enum DgMsgID
     MSG_ShopNotify_Response = 0x200001ff,
     MSG_SocialReConnectFail = 0x20000200,
     MSG_StartGameBattleScene = 0x20000201,
-    MSG_StartReconnect = 0x20000202,
+    // The battle gate login's success (GateServerConnection) is what starts the enter request.
+    MSG_StartReconnect = DgMsgID_BattleServer_ConnectSucceed,
     MSG_TEAM_DEL_INVITE_VIEW = 0x20000203,
     MSG_TSpSelectAllConfirm = 0x20000204,
     MSG_UGUI_SafeBox_ForceClose = 0x20000205,

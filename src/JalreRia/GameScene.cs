@@ -35,6 +35,13 @@ namespace JalreRia
             AddSubState(GameStateFactory.CreateState(GameData.GameStateType.EnterScene, this));
 			AddSubState(GameStateFactory.CreateState(GameData.GameStateType.NewbieScene, this));
             AddSubState(GameStateFactory.CreateState(GameData.GameStateType.PVM, this));
+            // The battle states CopyEntryCtrl (and the match model's ids) and StandAloneManager go to.
+            foreach (GameData.GameStateType battle in new GameData.GameStateType[] { GameData.GameStateType.Cur_Game_State_Copy,
+                GameData.GameStateType.Cur_Game_State_Norlmal, GameData.GameStateType.Cur_Game_State_SMelee_PVM, GameData.GameStateType.Cur_Game_State_PVP,
+                GameData.GameStateType.Cur_Game_State_Active, GameData.GameStateType.Cur_Game_State_OfflinePk_Battle, GameData.GameStateType.Cur_Game_State_Dyanmic_Battle,
+                GameData.GameStateType.Cur_GameChild_State_WatchMidBattle, GameData.GameStateType.Cur_GameChild_State_Mid_Battle, GameData.GameStateType.DNLOADING,
+                GameData.GameStateType.DTLOADING, GameData.GameStateType.DTLOADING_PVM, GameData.GameStateType.GSTYPE_BATTLE })
+                AddSubState(GameStateFactory.CreateState(battle, this));
 			AddSubState(GameStateFactory.CreateState(GameData.GameStateType.CreateRole, this));
             AddSubState(GameStateFactory.CreateState(GameData.GameStateType.Update, this));
 			AddSubState(GameStateFactory.CreateState(GameData.GameStateType.CreatePlayer, this));

@@ -1082,9 +1082,12 @@ namespace JalreRia
         {
             if (m_dictLayer == null)
                 return;
-            foreach (KeyValuePair<System.Type, BaseLayer> pair in m_dictLayer)
+            // Layers made later use the earlier ones (the stage layer's entities read the data
+            // layer), so they are finalized first.
+            List<BaseLayer> listLayer = new List<BaseLayer>(m_dictLayer.Values);
+            for (int i = listLayer.Count - 1; i >= 0; --i)
             {
-                pair.Value.Finalized();
+                listLayer[i].Finalized();
             }
         }
 

@@ -81,6 +81,7 @@ namespace JalreRia
 
         private readonly List<PreLoadRes> m_listPreload = new List<PreLoadRes>();
         private bool m_bWaitPreload = false;
+        private int m_nSceneAssetWait = 0;
         private bool m_bNtfGetScore = false;
 
         public Copy(StageLayer layer)
@@ -151,10 +152,23 @@ namespace JalreRia
                 DestroyCurScene();
                 return false;
             }
-            scene.Create();
+            // The part's pick data and base scene load first; the scene is made once both are in.
+            PartInfo part = scene.GetCurPartInfo();
+            string[] assets = { part.strPickAssetID, part.strBaseAssetID };
+            m_nSceneAssetWait = assets.Length;
+            AssetManager manager = (AssetManager)WorldManager.Instance().GetLayer<AssetLayer>().GetManager();
+            for (int i = 0; i < assets.Length; ++i)
+                manager.LoadAssetObject(assets[i], delegate (string strAssetID, UnityEngine.Object obj) { OnSceneAssetLoaded(scene); });
+            return true;
+        }
+
+        private void OnSceneAssetLoaded(Scene scene)
+        {
+            if (scene != m_CurScene || --m_nSceneAssetWait > 0)
+                return;
+            scene.LoadAllFinished();
             scene.AddObject();
             m_bWaitPreload = true;
-            return true;
         }
 
         /// <summary>The scene class of this copy (none for the town copy).</summary>

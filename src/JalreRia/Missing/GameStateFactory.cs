@@ -42,12 +42,19 @@ namespace JalreRia
                 case GameStateType.GST_PVM_PLAY:
                 case GameStateType.Cur_Game_State_Copy:
                 case GameStateType.Cur_Game_State_Dyanmic_Battle:
+                case GameStateType.Cur_Game_State_Norlmal:
+                case GameStateType.DTLOADING:
+                case GameStateType.DTLOADING_PVM:
+                case GameStateType.GSTYPE_BATTLE:
                     return new GameState_PVM(id, parent);
+                case GameStateType.Cur_GameChild_State_Mid_Battle:
+                    return new GameState_MidBattle(id, parent);
                 case GameStateType.QuickRunGame:
                 case GameStateType.GST_QUICK_RUN_GAME:
                     return new GameState_QuickRunGame(id, parent);
                 case GameStateType.Cur_Game_State_PVP:
                 case GameStateType.GST_PVP_PLAY:
+                case GameStateType.DNLOADING:
                     return new GameState_PVP(id, parent);
                 case GameStateType.Cur_Game_State_Active:
                 case GameStateType.GST_ACTIVE_PLAY_ROOM:
@@ -77,6 +84,22 @@ namespace JalreRia
     public static class UIMsgCmd
     {
         public const int UIMSg_CmdLogin = (int)msg.MSG_GOTO_LOGIN;
+    }
+
+    /// <summary>
+    /// Between two battles: entering it ends the running battle state; it then goes on to the
+    /// target state it is handed (parameter[0], a GameStateType) with that state's parameters
+    /// (parameter[1]).
+    /// </summary>
+    class GameState_MidBattle : GameState
+    {
+        public GameState_MidBattle(int stateid, State parent) : base(stateid, parent) { }
+
+        protected override void OnStateBegin(object[] parameter)
+        {
+            base.OnStateBegin(parameter);
+            GotoBrotherState((int)(GameStateType)parameter[0], (object[])parameter[1]);
+        }
     }
 
     /// <summary>Main-state ids by the names the replay code uses.</summary>
