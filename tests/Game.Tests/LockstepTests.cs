@@ -17,37 +17,50 @@ namespace Game.Tests
             m_game = game;
         }
 
-        /// <summary>A PvE seed as the server sends it: copy 101, one player with hero 101.</summary>
-        private static LSBattleSeedData Seed()
+        /// <summary>
+        /// A seed as the server sends it: copy 101, one player per camp given (seat 0 is this
+        /// client), each with hero 101 (life 150, attack 100, a normal attack skill).
+        /// </summary>
+        private static LSBattleSeedData Seed(int copySceneType, params int[] camps)
         {
             protocol.BattleSeedData seed = new protocol.BattleSeedData();
             seed.copy_id = 101;
+            seed.copy_scene_type = copySceneType;
             seed.level_id = 1;
             seed.matchmaking_id = 1;
             seed.room_id = 7;
-            protocol.PlayerSeedData player = new protocol.PlayerSeedData();
-            player.seat_id = 0;
-            player.camp = 1;
-            player.guid = 77;
-            player.name = "p77";
-            protocol.BuddySeedData hero = new protocol.BuddySeedData();
-            hero.template_id = 101;
-            hero.max_hp = 1000;
-            hero.skills.Add(new protocol.SkillSeed { id = 10101 });
-            hero.props.Add(new protocol.BattlePropItem { id = (int)AttrID.Attr_NormalAttack, value = 100 });
-            player.buddys.Add(hero);
-            seed.players.Add(player);
+            for (int i = 0; i < camps.Length; i++)
+            {
+                protocol.PlayerSeedData player = new protocol.PlayerSeedData();
+                player.seat_id = i;
+                player.camp = camps[i];
+                player.guid = 77 + i;
+                player.name = "p" + (77 + i);
+                protocol.BuddySeedData hero = new protocol.BuddySeedData();
+                hero.template_id = 101;
+                hero.max_hp = 150;
+                hero.skills.Add(new protocol.SkillSeed { id = 10101 });
+                hero.props.Add(new protocol.BattlePropItem { id = (int)AttrID.Attr_NormalAttack, value = 100 });
+                player.buddys.Add(hero);
+                seed.players.Add(player);
+            }
             return LSBattleHelper.ConstructBattleSeed(seed);
+        }
+
+        /// <summary>Enters a battle state with the seed; the battle panels report loaded.</summary>
+        private static LSGame Enter(GameStateType state, params object[] parameter)
+        {
+            WorldManager.Instance().m_stateGameMain.GotoSubState((int)state, parameter);
+            Global.Messenger.Broadcast(DgMsgID.MSG_LS_ALL_UI_LOAD_OK);
+            Player.Program.Run(10, 1f / 30f);
+            return WorldManager.Instance().CurLSGame;
         }
 
         // J11: keys -> commands -> skill -> hit -> life -> death -> game over -> settlement request.
         [Fact]
         public void AttackKeyKillsAMonsterAndTheBattleEndsWithASettlementRequest()
         {
-            WorldManager.Instance().m_stateGameMain.GotoSubState((int)GameStateType.PVM, new object[] { Seed() });
-            Global.Messenger.Broadcast(DgMsgID.MSG_LS_ALL_UI_LOAD_OK);
-            Player.Program.Run(10, 1f / 30f);
-            LSGame game = WorldManager.Instance().CurLSGame;
+            LSGame game = Enter(GameStateType.PVM, Seed(0, 1));
             LSEntity hero = game.Main_EntityWorld.EntitySelf;
             LSEntity monster = new LSEntity();
             monster.TemplateID = 201;
@@ -78,6 +91,66 @@ namespace Game.Tests
             Assert.False(monster.Attribute.IsAlive);
             Assert.Equal(LSGame.GameOverResult.Win, game.gameResult);
             Assert.Contains("C2SBattleService.GetScore", log.ToString());
+        }
+
+        // J13: a battle's seed and frames saved as a replay, found by the video list, played back by
+        // the replay state on the watch framework to the recorded battle's end.
+        [Fact]
+        public void SavedReplayLoadsAndPlaysBackToTheRecordedResult()
+        {
+            // The recorded battle: seat 0 hits seat 1 twice with the normal attack and wins.
+            LSBattleSeedData seed = Seed((int)CopyAndSceneType.Battle1v1, 1, 2);
+            LSGame live = Enter(GameStateType.Cur_Game_State_PVP, seed);
+            Press(KeyCode.J, 2);
+            Press(KeyCode.J, 2);
+            Assert.Equal(LSGame.GameOverResult.Win, live.gameResult);
+
+            // Its frames as the relay sends them: the two attacks at frames 20 and 25.
+            string dir = Path.Combine(GameModel.VideoConfig.LocalVideoPersistentDataPath, GameModel.ModelLayer.Instance.playerModel.m_nPlayerID.ToString(), "1");
+            Directory.CreateDirectory(dir);
+            string framesFile = Path.Combine(dir, "frames.tmp");
+            byte[] buffer = new byte[4096];
+            tsf4g_tdr_csharp.TdrWriteBuf write = new tsf4g_tdr_csharp.TdrWriteBuf(ref buffer, buffer.Length);
+            for (uint f = 1; f <= 40; f++)
+            {
+                cs_relay.CSFrame frame = new cs_relay.CSFrame();
+                frame.frameIndex = f;
+                if (f == 20 || f == 25)
+                {
+                    frame.commands.Add(new cs_relay.CSFrameCommand { type = (byte)Command_Type.Keyboard_KeyUp, input = (ushort)Input_id.normal });
+                }
+                frame.pack(ref write, cs_relay.CSFrame.CURRVERSION);
+            }
+            using (BinaryWriter writer = new BinaryWriter(File.Create(framesFile)))
+            {
+                writer.Write((ulong)write.getUsedSize());
+                writer.Write(buffer, 0, write.getUsedSize());
+            }
+            GameData.VideoInfo.RankingMatchSettlementData settlement = new GameData.VideoInfo.RankingMatchSettlementData();
+            settlement.nWinCamp = 1;
+            try
+            {
+                Assert.True(VideoManager.Instance.SaveVideo(Path.Combine(dir, "frame_buffer.bin"), live.BattleSeedData, settlement, framesFile));
+                File.Delete(framesFile);
+                VideoManager.Instance.SaveVideoInfo(live, Path.Combine(dir, "video_info.bin"));
+
+                GameModel.GameVideoModule videos = GameModel.ModelLayer.Instance.gameVideoModule;
+                videos.LoadSavedVideos();
+                GameModel.LocalVideo video = Assert.IsType<GameModel.LocalVideo>(Assert.Single(videos.LocalVideos));
+                video.PlayBack();
+                Global.Messenger.Broadcast(DgMsgID.MSG_LS_ALL_UI_LOAD_OK);
+                Player.Program.Run(40, 1f / 30f);
+
+                LSGame replay = WorldManager.Instance().CurLSGame;
+                Assert.NotSame(live, replay);
+                Assert.Equal(FrameworkType.EFW_Video, replay.frameworkType);
+                Assert.Equal(live.gameResult, replay.gameResult);
+                Assert.Equal(settlement.nWinCamp, replay.Main_EntityWorld.EntitySelf.Camp);
+            }
+            finally
+            {
+                Directory.Delete(Path.GetDirectoryName(dir), true);
+            }
         }
 
         /// <summary>Holds a key for some frames, then lets it go for a frame.</summary>

@@ -98,8 +98,9 @@ namespace JalreRia
                 case CopyAndSceneType.CPYSCE_COMBATTEST:
                     return new LSDelegate_StandAlone();
             }
-            if (m_frameworkType == FrameworkType.FT_Watch || m_frameworkType == FrameworkType.EFW_LookOn)
+            if (m_frameworkType == FrameworkType.FT_Watch || m_frameworkType == FrameworkType.EFW_LookOn || m_frameworkType == FrameworkType.EFW_Video)
             {
+                // Watched and replayed copies report nothing: they get the team watch and video handlers.
                 return new LSDelegate_Team();
             }
             return new LSDelegate_Pvm();

@@ -109,7 +109,7 @@ namespace BattleLogic
 
         /// <summary>
         /// Records a death, tells the local listeners (LS_Msg_EntityDead) and ends the game when
-        /// the local team is wiped out or the last monster falls.
+        /// the local team or the other player's team is wiped out or the last monster falls.
         /// </summary>
         public void OnEntityDead(LSEntity dead, LSEntity attacker)
         {
@@ -125,6 +125,11 @@ namespace BattleLogic
             if (dead.IsCharacter && PlayerTeamManager.IsAllMyTeamMemberDead())
             {
                 game.GameOver(LSGame.GameOverResult.Lose);
+            }
+            else if (dead.IsCharacter && !PlayerTeamManager.IsInMyTeam(dead) && PlayerTeamManager.IsAllTeamMemberDead(dead))
+            {
+                // Player against player: the other team is wiped out.
+                game.GameOver(LSGame.GameOverResult.Win);
             }
             else if (dead.IsMonster && dead.Attribute.IsBoss && EntityCollection.IsAllMonsterDead())
             {
