@@ -520,7 +520,8 @@ public enum DgMsgID
     MSG_ServerBattleClose = 0x200001fe,
     MSG_ShopNotify_Response = 0x200001ff,
     MSG_SocialReConnectFail = 0x20000200,
-    MSG_StartGameBattleScene = 0x20000201,
+    // CopyEntryCtrl.CheckLoadingType picks the loading screen by scene type: LoadingUIManager shows it.
+    MSG_StartGameBattleScene = LOADINGUI_SHOWBYTYPE,
     // The battle gate login's success (GateServerConnection) is what starts the enter request.
     MSG_StartReconnect = DgMsgID_BattleServer_ConnectSucceed,
     MSG_TEAM_DEL_INVITE_VIEW = 0x20000203,

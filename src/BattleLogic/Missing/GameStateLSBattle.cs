@@ -14,6 +14,7 @@ namespace JalreRia
     {
         protected LSFramework lsFramework = null;
         protected LSGame lsGame = null;
+        private bool m_bUILoadOK = false;
 
         public GameStateLSBattle(int stateid, State parent, FrameworkType frameworkType)
             : base(stateid, parent, frameworkType)
@@ -35,6 +36,7 @@ namespace JalreRia
                 LSLog.LogError("GameStateLSBattle.OnStateBegin: no LSBattleSeedData given");
                 return;
             }
+            m_bUILoadOK = false;
             lsGame = new LSGame();
             lsGame.Init(seed, m_frameworkType, CreateDelegate(seed));
             lsFramework = CreateFramework(lsGame);
@@ -105,6 +107,13 @@ namespace JalreRia
         protected override void OnUpdate()
         {
             base.OnUpdate();
+            // The scene preload waits for the battle's UI: it is told once the panels opened
+            // so far have loaded.
+            if (!m_bUILoadOK && lsGame != null && UISystem.LoadUIOK())
+            {
+                m_bUILoadOK = true;
+                Global.Messenger.Broadcast(DgMsgID.MSG_LS_ALL_UI_LOAD_OK);
+            }
             if (lsFramework != null)
             {
                 lsFramework.Update();

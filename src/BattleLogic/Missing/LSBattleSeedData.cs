@@ -16,6 +16,8 @@ namespace GameData
         public long roomID;
         public int copyID;
         public int levelID;
+        /// <summary>The stage the battle starts in (its batches come from the stage data).</summary>
+        public int firstStageID;
         public int matchmakingID;
         public int randomSeed;
         public int selfSeatIndex;
@@ -99,6 +101,7 @@ namespace BattleLogic
             data.roomID = (long)seed.room_id;
             data.copyID = (int)seed.copy_id;
             data.levelID = (int)seed.level_id;
+            data.firstStageID = (int)seed.first_stage_id;
             data.matchmakingID = (int)seed.matchmaking_id;
             data.randomSeed = (int)seed.random_seed;
             data.selfSeatIndex = (int)seed.self_seat_id;

@@ -16,6 +16,10 @@ namespace BattleLogic
             m_game = game;
             CopyID = copyID;
             CurScene = new LSScene(game);
+            if (game.BattleSeedData != null)
+            {
+                CurScene.SceneID = game.BattleSeedData.firstStageID;
+            }
         }
 
         public CopyAndSceneType GetCopyType()
@@ -43,13 +47,20 @@ namespace BattleLogic
 
     /// <summary>
     /// One scene of a copy: the monster batch in progress, the scene visual the class factory
-    /// made for it, and its local message pipe.
+    /// made for it, and its local message pipe. Once the game has started it makes the monsters
+    /// of each batch of the stage data (the batches of a part in their order, then the next
+    /// part); when the last batch of the last part is cleared the battle is won.
     /// </summary>
     public class LSScene : IMsgPipe
     {
         private readonly LSGame m_game;
         public int SceneID;
+        /// <summary>The part (screen) of the stage in progress.</summary>
+        public int CurPartID = 1;
+        /// <summary>How many batches of the current part have come (1 for the first).</summary>
         public int CurBatchID = 1;
+        private readonly List<LSEntity> m_listBatchMonster = new List<LSEntity>();
+        private bool m_bBatchSpawned = false;
         public AbstractVisual.LSSceneVisual SceneVisual;
         public AbstractVisual.LSSceneAnimator SceneAnimator;
 
@@ -66,10 +77,112 @@ namespace BattleLogic
         public void NextBatch()
         {
             CurBatchID++;
+            m_bBatchSpawned = false;
+        }
+
+        /// <summary>The batches of the current part, in their order (none when the part has no data).</summary>
+        private List<StageBatch> GetPartBatches(int nPartID)
+        {
+            List<StageBatch> list = new List<StageBatch>();
+            PartInfo part = DataLayer.Instance.sceneConfigData.GetPartInfo(SceneID, nPartID);
+            if (part == null)
+            {
+                return list;
+            }
+            List<int> keys = new List<int>(part.dictStageBatch.Keys);
+            keys.Sort();
+            for (int i = 0; i < keys.Count; i++)
+            {
+                list.Add(part.dictStageBatch[keys[i]]);
+            }
+            return list;
+        }
+
+        /// <summary>Makes the monsters of the current batch in the logic world.</summary>
+        private void SpawnBatch(StageBatch batch)
+        {
+            m_bBatchSpawned = true;
+            m_listBatchMonster.Clear();
+            List<int> keys = new List<int>(batch.dictEntityInfo.Keys);
+            keys.Sort();
+            for (int i = 0; i < keys.Count; i++)
+            {
+                ObjInfo info = batch.dictEntityInfo[keys[i]];
+                LSEntity monster = new LSEntity();
+                monster.TemplateID = info.nTemplateID;
+                monster.Kind = (int)EntiBundleTypeTable.EntityType.EntityType_Monster;
+                monster.IsMonster = true;
+                monster.Camp = (int)info.eMyCamp;
+                monster.Transform.Pos = info.vecPos;
+                monster.Transform.FaceRight = info.bFaceRight;
+                HeroTplData tpl = DataLayer.Instance.entityTempData.GetEntityTempByID(info.nTemplateID) as HeroTplData;
+                monster.Attribute.MaxHp = tpl != null ? tpl.lMaxLife : 1;
+                monster.Attribute.CurHp = monster.Attribute.MaxHp;
+                m_game.Main_EntityWorld.AddEntity(monster);
+                if (info.bNeedKilled)
+                {
+                    m_listBatchMonster.Add(monster);
+                }
+            }
+            LSLog.Log("LSScene: stage " + SceneID + " part " + CurPartID + " batch " + CurBatchID + ": " + keys.Count + " monsters");
+        }
+
+        private bool IsBatchCleared()
+        {
+            for (int i = 0; i < m_listBatchMonster.Count; i++)
+            {
+                if (m_listBatchMonster[i].Attribute.IsAlive)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Spawns the batch in progress once the game runs; a cleared batch gives way to the next
+        /// one, the last batch of a part to the first of the next part, and the last of all ends
+        /// the battle with a win.
+        /// </summary>
+        private void UpdateBatch()
+        {
+            if (!m_game.IsStarted || m_game.gameResult != LSGame.GameOverResult.None || m_game.Main_EntityWorld == null)
+            {
+                return;
+            }
+            List<StageBatch> batches = GetPartBatches(CurPartID);
+            if (!m_bBatchSpawned)
+            {
+                if (CurBatchID - 1 < batches.Count)
+                {
+                    SpawnBatch(batches[CurBatchID - 1]);
+                }
+                return;
+            }
+            if (!IsBatchCleared())
+            {
+                return;
+            }
+            if (CurBatchID < batches.Count)
+            {
+                NextBatch();
+            }
+            else if (GetPartBatches(CurPartID + 1).Count > 0)
+            {
+                CurPartID++;
+                CurBatchID = 1;
+                m_bBatchSpawned = false;
+            }
+            else
+            {
+                LSLog.Log("LSScene: stage " + SceneID + " cleared");
+                m_game.GameOver(LSGame.GameOverResult.Win);
+            }
         }
 
         public void UpdateLockstep()
         {
+            UpdateBatch();
             if (SceneAnimator != null)
             {
                 SceneAnimator.UpdateLockstep();

@@ -109,7 +109,7 @@ namespace BattleLogic
 
         /// <summary>
         /// Records a death, tells the local listeners (LS_Msg_EntityDead) and ends the game when
-        /// the local team is wiped out or the last monster falls.
+        /// the local team is wiped out or the boss falls (the scene ends it when its batches are cleared).
         /// </summary>
         public void OnEntityDead(LSEntity dead, LSEntity attacker)
         {
@@ -126,7 +126,7 @@ namespace BattleLogic
             {
                 game.GameOver(LSGame.GameOverResult.Lose);
             }
-            else if (dead.IsMonster && dead.Attribute.IsBoss && EntityCollection.IsAllMonsterDead())
+            else if (dead.IsMonster && dead.Attribute.IsBoss)
             {
                 game.GameOver(LSGame.GameOverResult.Win);
             }
