@@ -18,7 +18,7 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// A seed as the server sends it: copy 101, one player per camp given (seat 0 is this
+        /// A seed as the server sends it: copy 101 (stage 10101), one player per camp given (seat 0 is this
         /// client), each with hero 101 (life 150, attack 100, a normal attack skill).
         /// </summary>
         private static LSBattleSeedData Seed(int copySceneType, params int[] camps)
@@ -27,6 +27,7 @@ namespace Game.Tests
             seed.copy_id = 101;
             seed.copy_scene_type = copySceneType;
             seed.level_id = 1;
+            seed.first_stage_id = 10101;
             seed.matchmaking_id = 1;
             seed.room_id = 7;
             for (int i = 0; i < camps.Length; i++)

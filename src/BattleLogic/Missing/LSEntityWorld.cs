@@ -109,7 +109,8 @@ namespace BattleLogic
 
         /// <summary>
         /// Records a death, tells the local listeners (LS_Msg_EntityDead) and ends the game when
-        /// the local team or the other player's team is wiped out or the last monster falls.
+        /// the local team or the other player's team is wiped out or the boss falls (the scene
+        /// ends it when its batches are cleared).
         /// </summary>
         public void OnEntityDead(LSEntity dead, LSEntity attacker)
         {
@@ -131,7 +132,7 @@ namespace BattleLogic
                 // Player against player: the other team is wiped out.
                 game.GameOver(LSGame.GameOverResult.Win);
             }
-            else if (dead.IsMonster && dead.Attribute.IsBoss && EntityCollection.IsAllMonsterDead())
+            else if (dead.IsMonster && dead.Attribute.IsBoss)
             {
                 game.GameOver(LSGame.GameOverResult.Win);
             }
