@@ -8,15 +8,23 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Starts the game once, as the Player does: the scene's start objects, then frames.</summary>
+    /// <summary>
+    /// Starts the game once per process, as the Player does: the scene's start objects, then
+    /// frames; every test class that uses it shares that game.
+    /// </summary>
     public class StartedGame
     {
+        private static GameObject s_Main;
         public readonly GameObject Main;
 
         public StartedGame()
         {
-            Main = Player.Program.CreateScene();
-            Player.Program.Run(300, 1f / 30f);
+            if (s_Main == null)
+            {
+                s_Main = Player.Program.CreateScene();
+                Player.Program.Run(300, 1f / 30f);
+            }
+            Main = s_Main;
         }
     }
 

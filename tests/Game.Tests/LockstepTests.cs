@@ -8,13 +8,16 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class LockstepTests : IClassFixture<StartedGame>
+    public class LockstepTests : IClassFixture<StartedGame>, IDisposable
     {
-        private readonly StartedGame m_game;
-
         public LockstepTests(StartedGame game)
         {
-            m_game = game;
+        }
+
+        /// <summary>Each test leaves its battle for the login state the started game was in.</summary>
+        public void Dispose()
+        {
+            WorldManager.Instance().m_stateGameMain.GotoSubState((int)GameStateType.Login, null);
         }
 
         /// <summary>
