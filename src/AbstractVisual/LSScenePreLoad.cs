@@ -33,13 +33,30 @@ namespace AbstractVisual
         }
 
         /// <summary>
-        /// Starts loading a scene: counts the instances it needs, prepares the scene load and
-        /// starts loading the collected assets.
+        /// Starts loading a scene: queues the assets of the seed's heroes and of the first
+        /// stage's monsters, counts the instances it needs, prepares the scene load and starts
+        /// loading the collected assets.
         /// </summary>
         public virtual void StartSceneLoad(int nSceneID)
         {
             m_nSceneID = nSceneID;
             m_bSceneLoaded = false;
+            if (game != null && game.BattleSeedData != null)
+            {
+                LSBattleSeedData seed = game.BattleSeedData;
+                for (int i = 0; i < seed.listPlayerSeeds.Count; i++)
+                {
+                    for (int j = 0; j < seed.listPlayerSeeds[i].lstHeros.Count; j++)
+                    {
+                        EntityTplData tpl = DataLayer.Instance.entityTempData.GetEntityTempByID(seed.listPlayerSeeds[i].lstHeros[j].templateID);
+                        if (tpl != null)
+                        {
+                            tpl.PreLoad(this, eUseEnvir.VisualBattle, game.GameModel.matchType);
+                        }
+                    }
+                }
+                DataLayer.Instance.sceneConfigData.PreLoad(seed.firstStageID, 1, this, eUseEnvir.VisualBattle, game.GameModel.matchType);
+            }
             GetPreloadInstanceNum(nSceneID);
             OnScenePreLoad(nSceneID);
             AcitvePreLoad();

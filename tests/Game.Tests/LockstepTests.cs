@@ -97,6 +97,21 @@ namespace Game.Tests
             Assert.Contains("C2SBattleService.GetScore", log.ToString());
         }
 
+        // J12: the hero's visual is made once its preload is done (model, HUD) and its model
+        // follows the logic position as the D key moves the hero.
+        [Fact]
+        public void HeroVisualIsMadeFromItsPreloadAndFollowsItsLogicPosition()
+        {
+            LSGame game = Enter(GameStateType.PVM, Seed(0, 1));
+            LSEntity hero = game.Main_EntityWorld.EntitySelf;
+            GameObject model = Assert.IsType<GameObject>(hero.Visual.MainObj);
+            Assert.True(model.activeSelf);
+
+            Press(KeyCode.D, 10);
+            Assert.True(hero.Transform.Pos.x > 100);
+            Assert.Equal(hero.Transform.Pos.x / 100f, model.transform.position.x, 1);
+        }
+
         // J13: a battle's seed and frames saved as a replay, found by the video list, played back by
         // the replay state on the watch framework to the recorded battle's end.
         [Fact]
