@@ -1,5 +1,8 @@
+extern alias server;
+
 using System;
 using System.IO;
+using System.Threading;
 using BattleLogic;
 using GameData;
 using JalreRia;
@@ -113,7 +116,8 @@ namespace Game.Tests
         }
 
         // J13: a battle's seed and frames saved as a replay, found by the video list, played back by
-        // the replay state on the watch framework to the recorded battle's end.
+        // the replay state on the watch framework to the recorded battle's end; uploaded to the
+        // video platform, played back from there alike.
         [Fact]
         public void SavedReplayLoadsAndPlaysBackToTheRecordedResult()
         {
@@ -165,6 +169,38 @@ namespace Game.Tests
                 Assert.Equal(FrameworkType.EFW_Video, replay.frameworkType);
                 Assert.Equal(live.gameResult, replay.gameResult);
                 Assert.Equal(settlement.nWinCamp, replay.Main_EntityWorld.EntitySelf.Camp);
+
+                // Uploaded to the video platform (the HTTP stand-in), it comes back in the player's
+                // platform list and plays from there the same way.
+                using (CancellationTokenSource cts = new CancellationTokenSource())
+                {
+                    server::GameServer.PlatformHttp http = new server::GameServer.PlatformHttp(new server::GameServer.ServerSettings());
+                    http.Start(cts.Token);
+                    try
+                    {
+                        video.Upload();
+                        for (int i = 0; i < 100 && !video.IsUpload; i++)
+                        {
+                            Player.Program.Run(3, 1f / 30f);
+                        }
+                        Assert.True(video.IsUpload);
+                        GameModel.PlatformVideo uploaded = Assert.IsType<GameModel.PlatformVideo>(Assert.Single(videos.MyPlatformVideos));
+                        uploaded.PlayBack();
+                        for (int i = 0; i < 100 && WorldManager.Instance().CurLSGame == replay; i++)
+                        {
+                            Player.Program.Run(3, 1f / 30f);
+                        }
+                    }
+                    finally
+                    {
+                        cts.Cancel();
+                        http.Stop();
+                    }
+                }
+                Global.Messenger.Broadcast(DgMsgID.MSG_LS_ALL_UI_LOAD_OK);
+                Player.Program.Run(40, 1f / 30f);
+                Assert.NotSame(replay, WorldManager.Instance().CurLSGame);
+                Assert.Equal(live.gameResult, WorldManager.Instance().CurLSGame.gameResult);
             }
             finally
             {
