@@ -69,8 +69,10 @@ namespace Game.Tests
         {
             LSGame game = Enter(GameStateType.PVM, Seed(0, 1));
             LSEntity hero = game.Main_EntityWorld.EntitySelf;
+            // A boss within a few steps (the stage's own monsters stand 50 m away).
             LSEntity monster = new LSEntity();
             monster.TemplateID = 201;
+            monster.Kind = (int)EntiBundleTypeTable.EntityType.EntityType_Monster;
             monster.IsMonster = true;
             monster.Camp = 2;
             monster.Attribute.IsBoss = true;
