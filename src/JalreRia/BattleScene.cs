@@ -1080,9 +1080,17 @@ namespace JalreRia
                 CheckRemainTri(m_configData.CurMonsterNum);
             }
         }
+        /// <summary>
+        /// A triggered batch: no server places this battle's monsters, so the batch is queued and
+        /// made on the next update (CheckPreAddData).
+        /// </summary>
         protected virtual void ReqCopyEntity(int nStageID, int nPartID, int nBatch)
         {
-            return;
+            sToBeAddBatchData data;
+            data.nSceneID = nStageID;
+            data.nPartID = nPartID;
+            data.nBatch = nBatch;
+            m_queAddBatchData.Enqueue(data);
         }
         private void CheckPreAddData()
         {
