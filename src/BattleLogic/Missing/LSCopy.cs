@@ -20,6 +20,11 @@ namespace BattleLogic
             {
                 CurScene.SceneID = game.BattleSeedData.firstStageID;
             }
+            if (CurScene.SceneVisual != null)
+            {
+                // The scene visual plays the music of the part in progress.
+                CurScene.SceneVisual.SetPartInfo(DataLayer.Instance.sceneConfigData.GetPartInfo(CurScene.SceneID, CurScene.CurPartID));
+            }
         }
 
         public CopyAndSceneType GetCopyType()
