@@ -105,12 +105,25 @@ namespace JalreRia
         public override void OnSceneLoadFinish()
         {
             CurScene.Active();
-            CurScene.LoadScenePlayerHero();
+            CurScene.LoadRoomCityPlayerHero(RoomType);
             CurScene.LoadJumpPointEntity();
             CurScene.LoadNpcEntity();
             CurScene.LoadSceneFinished();
             bSceneEntityOK = false;
             entityManager.CheckEntityLoadFinish = true;
+        }
+
+        /// <summary>
+        /// Once the room's entities are in, the room loading state learns it by its message 0x83.
+        /// </summary>
+        public override void Update()
+        {
+            base.Update();
+            if (bSceneEntityOK)
+            {
+                bSceneEntityOK = false;
+                WorldManager.Instance().ProMsgToState(0x83);
+            }
         }
     }
 
