@@ -107,7 +107,6 @@ namespace GameData
         Attr_IconName,
         Attr_AppellationName,
         Attr_AppellationColor,
-        Attr_NPCAI,
         Attr_LayProtectRes,
         Attr_GroundProtectRes,
         Attr_StandUpProtectRes,
@@ -183,6 +182,8 @@ namespace GameData
         attack,
         def,
         hp,
+        // The template's PVE AI kind, which the AI reads as its AI function.
+        Attr_NPCAI = AI_FUNCTION,
         INDEX_ATTR_BASE_BEGIN = ATTR_Base,
         INDEX_ATTR_BASE_END = Attr_FightAttrMax,
         AttrCount_Exchange = Attr_FightAttrMax,

@@ -1112,7 +1112,42 @@ namespace JalreRia
             if (m_trunk == null)
                 return false;
 
-            return false;
+            return RegisterBestEnemy(delegate (EntityBase e) { return -Vector3.SqrMagnitude(e.GetPos() - m_trunk.GetPos()); });
+        }
+
+        /// <summary>
+        /// Targets the present enemy (the scene's characters and the current hero) that scores
+        /// highest. While a forced lock runs, a living target is kept.
+        /// </summary>
+        bool RegisterBestEnemy(Func<EntityBase, double> score)
+        {
+            if (m_fForceLockTargetTime > 0.0f && m_curTarget != null && m_curTarget.IsAlive())
+                return true;
+
+            EntityManager kMgr = WorldManager.Instance().GetCurEntityMgr();
+            if (kMgr == null)
+                return false;
+            List<EntityBase> entityList = new List<EntityBase>(kMgr.GetCharacterList());
+            entityList.Add(kMgr.GetCurHero());
+
+            AnimatedEntity best = null;
+            double bestScore = 0;
+            for (int i = 0; i < entityList.Count; i++)
+            {
+                AnimatedEntity entity = entityList[i] as AnimatedEntity;
+                if (entity == null || entity == m_trunk || !IsPresentEnemy(entity))
+                    continue;
+                double value = score(entity);
+                if (best == null || value > bestScore)
+                {
+                    best = entity;
+                    bestScore = value;
+                }
+            }
+            if (best == null)
+                return false;
+            SetTargetAndReport(best, 0.0f, true);
+            return true;
         }
 
         /// <summary>
@@ -1127,19 +1162,25 @@ namespace JalreRia
         }
         bool PositionFarthest()
         {
-            return false;
+            return RegisterBestEnemy(delegate (EntityBase e) { return Vector3.SqrMagnitude(e.GetPos() - m_trunk.GetPos()); });
         }
         bool HpLowest()
         {
-            return false;
+            return RegisterBestEnemy(delegate (EntityBase e) { return -e.GetAttrDouble(GameData.AttrID.Attr_Life); });
         }
         bool HpHighest()
         {
-            return false;
+            return RegisterBestEnemy(delegate (EntityBase e) { return e.GetAttrDouble(GameData.AttrID.Attr_Life); });
         }
+        /// <summary>The last attacker while it is alive, else the closest enemy.</summary>
         bool FindLastAttacker()
         {
-            return false;
+            if (m_lastAttacker != null && m_lastAttacker.IsAlive() && m_lastAttacker != m_trunk)
+            {
+                SetTargetAndReport(m_lastAttacker, 0.0f, true);
+                return true;
+            }
+            return PositionClosest();
         }
         /// <summary>
         /// Sorts broken items by squared distance, which keeps the order of true distance without a

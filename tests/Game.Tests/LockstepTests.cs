@@ -24,7 +24,7 @@ namespace Game.Tests
         /// A seed as the server sends it: copy 101 (stage 10101), one player per camp given (seat 0 is this
         /// client), each with hero 101 (life 150, attack 100, a normal attack skill).
         /// </summary>
-        private static LSBattleSeedData Seed(int copySceneType, params int[] camps)
+        internal static LSBattleSeedData Seed(int copySceneType, params int[] camps)
         {
             protocol.BattleSeedData seed = new protocol.BattleSeedData();
             seed.copy_id = 101;
@@ -52,7 +52,7 @@ namespace Game.Tests
         }
 
         /// <summary>Enters a battle state with the seed; the battle panels report loaded.</summary>
-        private static LSGame Enter(GameStateType state, params object[] parameter)
+        internal static LSGame Enter(GameStateType state, params object[] parameter)
         {
             WorldManager.Instance().m_stateGameMain.GotoSubState((int)state, parameter);
             Global.Messenger.Broadcast(DgMsgID.MSG_LS_ALL_UI_LOAD_OK);

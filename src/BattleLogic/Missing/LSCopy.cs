@@ -123,6 +123,15 @@ namespace BattleLogic
                 HeroTplData tpl = DataLayer.Instance.entityTempData.GetEntityTempByID(info.nTemplateID) as HeroTplData;
                 monster.Attribute.MaxHp = tpl != null ? tpl.lMaxLife : 1;
                 monster.Attribute.CurHp = monster.Attribute.MaxHp;
+                // Attack, defence and normal attack of the template, with which its AI fights.
+                List<int> skills;
+                if (tpl != null)
+                {
+                    monster.Attribute.SetAttr(AttrID.Attr_NormalAttack, tpl.nNormalAttack);
+                    monster.Attribute.SetAttr(AttrID.Attr_NormalDefence, tpl.nNormalDefence);
+                    if (tpl.dicListSkill.TryGetValue(0, out skills) && skills.Count > 0)
+                        monster.LsSkill.SetSkillByKey(InputKeyDefine.Key_Normal, skills[0]);
+                }
                 m_game.Main_EntityWorld.AddEntity(monster);
                 if (info.bNeedKilled)
                 {

@@ -832,7 +832,15 @@ namespace BattleLogic
             SetEnableAI(droped);
         }
 
-        /// <summary>Picks the nearest living enemy as target when the current one is gone.</summary>
+        /// <summary>Frames between two attacks of the AI.</summary>
+        public const int ATTACK_INTERVAL = 20;
+
+        /// <summary>
+        /// Picks the nearest living enemy as target when the current one is gone. A monster (or a
+        /// player taken over after a drop) then walks to its target and, once in range, attacks it
+        /// with its normal attack as the key would (the skill of the normal-attack key, started this
+        /// frame, which hits within LSEntity.SKILL_REACH), at most once every ATTACK_INTERVAL frames.
+        /// </summary>
         public void UpdateLockstep()
         {
             if (!IsRunning || m_entity.EntityWorld == null)
@@ -843,6 +851,29 @@ namespace BattleLogic
             {
                 m_target = m_entity.EntityWorld.EntityCollection.FindNearestEnemy(m_entity);
             }
+            if (m_target == null || (!m_entity.IsMonster && !m_bDroped))
+            {
+                return;
+            }
+            LSVector targetPos = m_target.Transform.Pos;
+            if (LSVector.DistanceXZ(m_entity.Transform.Pos, targetPos) > LSEntity.SKILL_REACH)
+            {
+                m_entity.Behavior.TryFindPath(new LSVector(targetPos.x, m_entity.Transform.Pos.y, targetPos.z), PathWay.Walking, true, PathType.PathTypeNormal);
+                return;
+            }
+            m_entity.Behavior.bInPath = false;
+            if (targetPos.x != m_entity.Transform.Pos.x)
+            {
+                m_entity.Transform.FaceRight = targetPos.x > m_entity.Transform.Pos.x;
+            }
+            int frame = m_entity.EntityWorld.GetFrameIndex();
+            LSSkillLogicComponent last = m_entity.GetEntityComponentData<LSSkillLogicComponent>(ComponentDataType.SkillLogic);
+            if (last != null && last.SkillId != 0 && frame - last.StartFrame < ATTACK_INTERVAL)
+            {
+                return;
+            }
+            m_entity.LsSkill.UsingSkillID = m_entity.LsSkill.GetSkillIDByKeyDown(InputKeyDefine.Key_Normal);
+            m_entity.SetEntityComponentData(ComponentDataType.SkillLogic, new LSSkillLogicComponent { SkillId = m_entity.LsSkill.UsingSkillID, StartFrame = frame });
         }
     }
 

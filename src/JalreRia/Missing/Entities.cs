@@ -192,7 +192,8 @@ namespace JalreRia
 
         /// <summary>
         /// Builds an entity whose assets are loaded: attributes first (the entity reads them
-        /// while it is built), then its objects, then action and AI (or talk for NPCs).
+        /// while it is built), then its objects with their action and AI (a pit's own AI, talk
+        /// for NPCs).
         /// </summary>
         public static void BuildEntity(EntityBase entity, sEntityConstructionParam param)
         {
@@ -203,18 +204,13 @@ namespace JalreRia
                 LSLog.LogError("EntityFactory: entity " + param.nTempID + " not built");
                 return;
             }
-            if (kind == eKind.Hero || kind == eKind.Monster || kind == eKind.Pit || kind == eKind.Npc)
-                entity.AddComponent<ActionComp>(param);
-
+            // A character's action and AI come with CharacterEntity.CreateEntity: heroes and
+            // monsters run the table-driven AIPlayer (by their AI kind); a pit runs its own AI,
+            // which takes the AI key's place.
             switch (kind)
             {
-                case eKind.Hero:
-                    entity.AddComponent<AIPlayer, AI_System>(param);
-                    break;
-                case eKind.Monster:
-                    entity.AddComponent<AI_System>(param);
-                    break;
                 case eKind.Pit:
+                    entity.RemoveComponent<AI_System>();
                     entity.AddComponent<AIPit, AI_System>(param);
                     break;
                 case eKind.Npc:
