@@ -1403,8 +1403,12 @@ namespace JalreRia
 		}
 
 		//发送换人消息
+		// The hero that went out (now in the changed slot) starts its swap cooldown.
 		private void NtfSwopHero(EntityBase entity, int type)
 		{
+			EntityBase outHero = m_FightTeamMember[m_nChangeIndex];
+			if (outHero != null && outHero != entity)
+				outHero.ProcessMsg<bool>((int)DgMsgID.SwitchInSwopCD, true);
 		}
 
         public void OnKeyDown(InputKeyDefine input)
