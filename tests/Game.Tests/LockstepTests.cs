@@ -102,6 +102,41 @@ namespace Game.Tests
             Assert.Contains("C2SBattleService.GetScore", log.ToString());
         }
 
+        // J11: the match's time limit (Match table, 300 s for match 1) ends a battle nobody won as
+        // undecided; the PvE container reports it for settlement like a loss, and input stops.
+        [Fact]
+        public void MatchTimeLimitEndsTheBattleUndecided()
+        {
+            LSBattleSeedData seed = Seed(0, 1);
+            seed.listPlayerSeeds[0].lstHeros[0].maxHp = 1000000;
+            LSGame game = Enter(GameStateType.PVM, seed);
+            StringWriter log = new StringWriter();
+            TextWriter console = Console.Error;
+            Console.SetError(log);
+            try
+            {
+                // Engine frames of Unity's longest step (1/3 s), unpaced: the framework runs the
+                // ten lockstep frames each covers, up to 299 s and then past 300 s.
+                while (game.MatchFightTimer.GetPassingTimeToSecond() < 299)
+                {
+                    PlayerLoop.RunFrame(Time.maximumDeltaTime);
+                }
+                Assert.Equal(LSGame.GameOverResult.None, game.gameResult);
+                for (int i = 0; i < 9; i++)
+                {
+                    PlayerLoop.RunFrame(Time.maximumDeltaTime);
+                }
+            }
+            finally
+            {
+                Console.SetError(console);
+            }
+            Assert.Equal(LSGame.GameOverResult.Draw, game.gameResult);
+            Assert.True(game.Main_EntityWorld.EntitySelf.Attribute.IsAlive);
+            Assert.False(game.IsCanInputCommand);
+            Assert.Contains("C2SBattleService.GetScore", log.ToString());
+        }
+
         // J12: the hero's visual is made once its preload is done (model, HUD) and its model
         // follows the logic position as the D key moves the hero.
         [Fact]
