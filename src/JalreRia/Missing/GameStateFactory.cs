@@ -63,6 +63,8 @@ namespace JalreRia
                     return new GameState_Watch(id, parent);
                 case GameStateType.Replay:
                     return new GameState_Replay(id, parent);
+                case GameStateType.EditorMode:
+                    return new GameState_Practice(id, parent);
                 case GameStateType.Cur_Game_State_SMelee_PVM:
                 case GameStateType.GST_CHALLENGE:
                     return new GameState_Challenge(id, parent);
