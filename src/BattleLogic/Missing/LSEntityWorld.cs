@@ -109,7 +109,8 @@ namespace BattleLogic
 
         /// <summary>
         /// Records a death, tells the local listeners (LS_Msg_EntityDead) and ends the game when
-        /// the local team is wiped out or the last monster falls.
+        /// the local team or the other player's team is wiped out or the boss falls (the scene
+        /// ends it when its batches are cleared).
         /// </summary>
         public void OnEntityDead(LSEntity dead, LSEntity attacker)
         {
@@ -126,7 +127,12 @@ namespace BattleLogic
             {
                 game.GameOver(LSGame.GameOverResult.Lose);
             }
-            else if (dead.IsMonster && dead.Attribute.IsBoss && EntityCollection.IsAllMonsterDead())
+            else if (dead.IsCharacter && !PlayerTeamManager.IsInMyTeam(dead) && PlayerTeamManager.IsAllTeamMemberDead(dead))
+            {
+                // Player against player: the other team is wiped out.
+                game.GameOver(LSGame.GameOverResult.Win);
+            }
+            else if (dead.IsMonster && dead.Attribute.IsBoss)
             {
                 game.GameOver(LSGame.GameOverResult.Win);
             }
