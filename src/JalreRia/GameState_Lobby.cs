@@ -60,6 +60,7 @@ namespace JalreRia
             {
                 WorldManager.Instance().unityCompManager.InitNetAnalysisSDK();
             }
+            VoiceManager.Instance().Login();
             // A fresh CityGame is built on every entry; OnStateEnd destroys it and clears the
             // reference.
             WorldManager.Instance().m_CityGame = new CityGame();

@@ -80,6 +80,7 @@ namespace JalreRia
             geoLocation = AddComponentToMain<GEOLocation>();
 
             SDKCallBack.Instance.Init();
+            InitPlatform();
 
             return true;
         }
@@ -113,8 +114,51 @@ namespace JalreRia
             }
 
         }
+        /// <summary>SDK channels on which the game gives the platform SDK its commands (name, argument).</summary>
+        private static readonly GMsgID[] s_arrSdkChannel =
+        {
+            GMsgID.Audio, GMsgID.Driver_UnityMessage, GMsgID.GMsgID_GameStatus_State, GMsgID.GMsg_SDK_Call,
+            GMsgID.NetAnalysis, GMsgID.PLATFORM_REFRESH_ROLE, GMsgID.PerfSight_SetQuality, GMsgID.SDK_JUSDKQUERY,
+            GMsgID.SdkOpen, GMsgID.Voice_Command, GMsgID.commandinvoke, GMsgID.loginPap,
+        };
+
+        /// <summary>
+        /// Joins the platform SDK: the game's commands on the SDK channels go to the SDK bridge, and the
+        /// SDK's events come back as the GMsgID broadcast of the same name (with its text argument, if any).
+        /// </summary>
         public void InitPlatform()
         {
+            for (int i = 0; i < s_arrSdkChannel.Length; ++i)
+                Messenger.AddListener<string, object>(s_arrSdkChannel[i], GetSdkChannelHandler(s_arrSdkChannel[i]));
+            SDKCallBack.Instance.OnSdkEvent = OnSdkEvent;
+        }
+
+        private System.Collections.Generic.Dictionary<GMsgID, Callback<string, object>> m_dictSdkHandler = new System.Collections.Generic.Dictionary<GMsgID, Callback<string, object>>();
+
+        private Callback<string, object> GetSdkChannelHandler(GMsgID channel)
+        {
+            Callback<string, object> handler;
+            if (!m_dictSdkHandler.TryGetValue(channel, out handler))
+            {
+                string strChannel = channel.ToString();
+                handler = (command, arg) => SDKBridge.Call(strChannel, command, arg);
+                m_dictSdkHandler.Add(channel, handler);
+            }
+            return handler;
+        }
+
+        private void OnSdkEvent(string eventName, string arg)
+        {
+            GMsgID id;
+            if (!Enum.TryParse(eventName, out id))
+            {
+                LSLog.LogWarning("UnityCompManager: unknown SDK event " + eventName);
+                return;
+            }
+            if (arg == null)
+                Messenger.Broadcast(id);
+            else
+                Messenger.Broadcast<string>(id, arg);
         }
         public void InitUIRoot()
         {
@@ -187,6 +231,9 @@ namespace JalreRia
         {
             // Tells the net analysis listener to stop diagnostics started by NetAnalysis_Regist.
             Messenger.Broadcast<string, object>(GMsgID.NetAnalysis, "NetAnalysis_Stop", null);
+            for (int i = 0; i < s_arrSdkChannel.Length; ++i)
+                Messenger.RemoveListener<string, object>(s_arrSdkChannel[i], GetSdkChannelHandler(s_arrSdkChannel[i]));
+            SDKCallBack.Instance.OnSdkEvent = null;
         }
 
         /// <summary>

@@ -830,6 +830,8 @@ namespace JalreRia
             if (GMManager.CreateInstance() != null)
                 GMManager.Instance().Initialization();
 
+            VoiceManager.Instance().Init();
+
             if (AbstractVisual.EffectManager.CreateInstance() != null)
                 AbstractVisual.EffectManager.Instance().Initialized();
 
@@ -1103,6 +1105,8 @@ namespace JalreRia
 
             if (GMManager.Instance() != null)
                 GMManager.Instance().Destroy();
+
+            VoiceManager.Instance().Destroy();
 
             if (UnityCompManager.Instance() != null)
                 UnityCompManager.Instance().Destroy();

@@ -134,7 +134,7 @@ namespace JalreRia
             (uint)DgMsgID.uguiOpen, (uint)DgMsgID.eUI_ShowPanel, (uint)DgMsgID.DmiShowUIWithParam,
             (uint)DgMsgID.MSG_UI_OPEN, (uint)MsgType.MSG_OpenView, (uint)MsgType.MSG_ShowView,
             (uint)DgMsgID.ADD_TIPS, (uint)DgMsgID.LAYER_ATL_GLOBAL_TIPS, (uint)DgMsgID.UIMessageShow,
-            (uint)DgMsgID.CLIENT_MSG_UI_SHOW_TIPS, (uint)DgMsgID.UGUI_Prompt_TipsCtrl,
+            (uint)DgMsgID.CLIENT_MSG_UI_SHOW_TIPS, (uint)DgMsgID.UGUI_Prompt_TipsCtrl, (uint)DgMsgID.ShowTipCtrl_ShowTipWidget,
         };
 
         /// <summary>Messages that hide a panel by name.</summary>
