@@ -114,7 +114,8 @@ namespace JalreRia
         #endregion
 
         #region 相机与目标
-        /// <summary>The scene's camera object; its Camera component becomes the main camera.</summary>
+        /// <summary>The scene's camera object; its Camera component becomes the main camera and
+        /// hears the sound (the Wwise default listener).</summary>
         public void SetMainCamera(GameObject objCamera)
         {
             m_objCamera = objCamera;
@@ -122,6 +123,15 @@ namespace JalreRia
             if (m_mainCamera == null && objCamera != null)
             {
                 m_mainCamera = objCamera.GetComponentInChildren<Camera>();
+            }
+            if (m_mainCamera != null)
+            {
+                WwiseAudioListener listener = m_mainCamera.GetComponent<WwiseAudioListener>();
+                if (listener == null)
+                {
+                    listener = m_mainCamera.gameObject.AddComponent<WwiseAudioListener>();
+                }
+                listener.Init(m_mainCamera.gameObject);
             }
             m_videoPlayer = objCamera != null ? objCamera.GetComponent<VideoPlayer>() : null;
         }

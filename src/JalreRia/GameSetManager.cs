@@ -479,9 +479,9 @@ namespace JalreRia
                 bFirst = true;
             }
 
-            //* 系统检测设备参数
+            //* 系统检测设备参数; the player's saved choice (setlevel) wins
 
-            CurLevel = GetDeviceLevel();
+            CurLevel = PlayerPrefs.HasKey("setlevel") ? (eSetLevel)PlayerPrefs.GetInt("setlevel") : GetDeviceLevel();
 
             DoSetGameLevel( CurLevel , bInit);
 
@@ -718,6 +718,9 @@ namespace JalreRia
             
             int num = PlayerPrefs.GetInt("setFriendEffectShow", 1);
             showFriendEffect = num == 1 ? true : false;
+            autoRecord = PlayerPrefs.GetInt("autorecord", 0) == 1;
+            allowObservers = PlayerPrefs.GetInt("allowOb", 0) == 1;
+            allowOBChat = PlayerPrefs.GetInt("allowObChat", 0) == 1;
         }
 
         //是否真新手阶段

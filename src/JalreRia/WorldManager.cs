@@ -830,6 +830,11 @@ namespace JalreRia
             if (GMManager.CreateInstance() != null)
                 GMManager.Instance().Initialization();
 
+            LSSingleton<DataReloadManager>.Instance.Initialize();
+
+            if (StandAloneManager.CreateInstance() != null)
+                StandAloneManager.Instance().Initialized();
+
             VoiceManager.Instance().Init();
 
             if (AbstractVisual.EffectManager.CreateInstance() != null)
@@ -1105,6 +1110,8 @@ namespace JalreRia
 
             if (GMManager.Instance() != null)
                 GMManager.Instance().Destroy();
+
+            LSSingleton<DataReloadManager>.Instance.Destroy();
 
             VoiceManager.Instance().Destroy();
 

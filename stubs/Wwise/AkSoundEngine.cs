@@ -97,7 +97,8 @@ public static class AkCallbackManager
 }
 
 /// <summary>
-/// Keeps the playing events (id, event, game object) and the switch state of each game object.
+/// Keeps the playing events (id, event, game object), the switch state of each game object and the
+/// global game parameters (RTPC).
 /// Every call answers AK_Success; no sound is made.
 /// </summary>
 public static class AkSoundEngine
@@ -113,8 +114,9 @@ public static class AkSoundEngine
     private static uint s_NextPlayingId;
     private static readonly Dictionary<uint, Playing> s_Playing = new Dictionary<uint, Playing>();
     private static readonly Dictionary<GameObject, Dictionary<string, string>> s_Switches = new Dictionary<GameObject, Dictionary<string, string>>();
+    private static readonly Dictionary<string, float> s_Rtpc = new Dictionary<string, float>();
 
-    internal static uint GetIDFromString(string in_pszString)
+    public static uint GetIDFromString(string in_pszString)
     {
         // FNV-1 32-bit hash of the lower-case name, as Wwise derives ids from names.
         uint hash = 2166136261;
@@ -151,6 +153,35 @@ public static class AkSoundEngine
             AkCallbackManager.Queue(null, null, id, in_eventID);
         }
         return id;
+    }
+
+    /// <summary>The event of a playing id, 0 when nothing plays under it.</summary>
+    public static uint GetEventIDFromPlayingID(uint in_playingID)
+    {
+        Playing p;
+        return s_Playing.TryGetValue(in_playingID, out p) ? p.EventId : 0;
+    }
+
+    /// <summary>Sets a global game parameter.</summary>
+    public static AKRESULT SetRTPCValue(string in_pszRtpcName, float in_value)
+    {
+        if (string.IsNullOrEmpty(in_pszRtpcName))
+        {
+            return AKRESULT.AK_InvalidParameter;
+        }
+        s_Rtpc[in_pszRtpcName] = in_value;
+        return AKRESULT.AK_Success;
+    }
+
+    /// <summary>Reads a global game parameter; AK_Fail when it was never set.</summary>
+    public static AKRESULT GetRTPCValue(string in_pszRtpcName, GameObject in_gameObjectID, uint in_playingID, out float out_rValue, ref int io_rValueType)
+    {
+        if (in_pszRtpcName != null && s_Rtpc.TryGetValue(in_pszRtpcName, out out_rValue))
+        {
+            return AKRESULT.AK_Success;
+        }
+        out_rValue = 0f;
+        return AKRESULT.AK_Fail;
     }
 
     internal static void EndPlaying(uint playingId)

@@ -8,15 +8,21 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Starts the game once, as the Player does: the scene's start objects, then frames.</summary>
+    /// <summary>Starts the game once per test run, as the Player does: the scene's start objects, then
+    /// frames; every test class that takes this fixture shares that one game.</summary>
     public class StartedGame
     {
+        private static GameObject s_main;
         public readonly GameObject Main;
 
         public StartedGame()
         {
-            Main = Player.Program.CreateScene();
-            Player.Program.Run(300, 1f / 30f);
+            if (s_main == null)
+            {
+                s_main = Player.Program.CreateScene();
+                Player.Program.Run(300, 1f / 30f);
+            }
+            Main = s_main;
         }
     }
 

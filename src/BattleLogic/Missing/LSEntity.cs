@@ -452,8 +452,13 @@ namespace BattleLogic
             get { return DeathORAliveFlag == JalreRia.eDeathORAlive.Alive; }
         }
 
+        /// <summary>An attribute; maxHP is the entity's MaxHp.</summary>
         public long GetAttr(AttrID id)
         {
+            if (id == AttrID.maxHP)
+            {
+                return MaxHp;
+            }
             long value;
             return m_dictAttr.TryGetValue((int)id, out value) ? value : 0;
         }

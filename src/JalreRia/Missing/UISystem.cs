@@ -135,6 +135,7 @@ namespace JalreRia
             (uint)DgMsgID.MSG_UI_OPEN, (uint)MsgType.MSG_OpenView, (uint)MsgType.MSG_ShowView,
             (uint)DgMsgID.ADD_TIPS, (uint)DgMsgID.LAYER_ATL_GLOBAL_TIPS, (uint)DgMsgID.UIMessageShow,
             (uint)DgMsgID.CLIENT_MSG_UI_SHOW_TIPS, (uint)DgMsgID.UGUI_Prompt_TipsCtrl, (uint)DgMsgID.ShowTipCtrl_ShowTipWidget,
+            (uint)DgMsgID.DgMsgID_GameStatus_State,
         };
 
         /// <summary>Messages that hide a panel by name.</summary>
@@ -184,6 +185,10 @@ namespace JalreRia
                 else
                     Global.Messenger.RemoveListener<string>(s_arrDestroy[i], DestroyPanel);
             }
+            if (bAdd)
+                Global.Messenger.AddListener<bool>(DgMsgID.DgMsgID_GameStatus_Circle, OnWaitCircle);
+            else
+                Global.Messenger.RemoveListener<bool>(DgMsgID.DgMsgID_GameStatus_Circle, OnWaitCircle);
         }
         #endregion
 
@@ -327,6 +332,18 @@ namespace JalreRia
         private void OnClose(string strCtrl)
         {
             Close(strCtrl);
+        }
+
+        /// <summary>
+        /// The network waiting circle: shown while the connection is being made again (the
+        /// reconnect state opens it with its time limit first), hidden once connected.
+        /// </summary>
+        private void OnWaitCircle(bool bShow)
+        {
+            if (!bShow)
+                Close(UIPanelName.UICircleCtrl);
+            else if (!IsOpen(UIPanelName.UICircleCtrl))
+                Open(UIPanelName.UICircleCtrl, null);
         }
 
         /// <summary>

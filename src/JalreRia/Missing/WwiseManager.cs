@@ -173,6 +173,7 @@ namespace JalreRia
             if (string.IsNullOrEmpty(name))
                 return;
             m_dictRTPC[name] = value;
+            AkSoundEngine.SetRTPCValue(name, value);
         }
 
         public float GetRTPCValue(string name)
