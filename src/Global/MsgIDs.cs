@@ -304,7 +304,8 @@ public enum DgMsgID
     LOBBY_ENTER_ROOM = 0x20000126,
     LOBBY_GET_HEAT_SUCCES = 0x20000127,
     LOBBY_LOAD_FINED = 0x20000128,
-    LOBBY_LOAD_SCENE = LOADINGUI_SHOWBYTYPE, // the same message: LoadingUIManager shows the loading screen
+    // The lobby loads its scene behind the loading screen: LoadingUIManager shows it.
+    LOBBY_LOAD_SCENE = LOADINGUI_SHOWBYTYPE,
     LOBBY_REQUEST_EXIT = 0x2000012a,
     LOBBY_REQUEST_HEAT = 0x2000012b,
     LOBBY_ROOM_INFO_NTF = 0x2000012c,
@@ -464,7 +465,8 @@ public enum DgMsgID
     MSG_LOBBY_START_FIGHT_NTF = 0x200001c6,
     MSG_LS_ALL_UI_LOAD_OK = 0x200001c7,
     MSG_LS_BEFORE_CREATE_LOAD = 0x200001c8,
-    MSG_LS_LOAD_FINISH = LOADINGUI_HIDEBYTYPE, // the same message: LoadingUIManager hides the loading screen
+    // The battle scene preload has finished: LoadingUIManager hides the loading screen.
+    MSG_LS_LOAD_FINISH = LOADINGUI_HIDEBYTYPE,
     MSG_LeaveAsync = 0x200001ca,
     MSG_LeaveBattle = 0x200001cb,
     MSG_Lobby_BuddySelectAllConfirmNtf = 0x200001cc,
@@ -520,7 +522,8 @@ public enum DgMsgID
     MSG_ServerBattleClose = 0x200001fe,
     MSG_ShopNotify_Response = 0x200001ff,
     MSG_SocialReConnectFail = 0x20000200,
-    MSG_StartGameBattleScene = LOADINGUI_SHOWBYTYPE, // the same message: LoadingUIManager shows the loading screen
+    // CopyEntryCtrl.CheckLoadingType picks the loading screen by scene type: LoadingUIManager shows it.
+    MSG_StartGameBattleScene = LOADINGUI_SHOWBYTYPE,
     MSG_StartReconnect = 0x20000202,
     MSG_TEAM_DEL_INVITE_VIEW = 0x20000203,
     MSG_TSpSelectAllConfirm = 0x20000204,
@@ -545,7 +548,8 @@ public enum DgMsgID
     MSG_Video_DisconnectWatch = 0x20000217,
     MSG_Video_ReqLeaveVideoRoom = 0x20000218,
     MSG_Video_StartWatch = 0x20000219,
-    MSG_WatchLoadSceneShow = LOADINGUI_SHOWBYTYPEWITHPARAM, // the same message: LoadingUIManager shows the loading screen
+    // CopyEntryCtrl.CheckLoadingTypeWithParam: LoadingUIManager shows the loading screen with its argument.
+    MSG_WatchLoadSceneShow = LOADINGUI_SHOWBYTYPEWITHPARAM,
     MainCityUITopPlayerLevel = 0x2000021b,
     MakeRedWhite = 0x2000021c,
     MasterArriLearn = 1369,
@@ -662,7 +666,8 @@ public enum DgMsgID
     ResponseBlackList = 0x20000288,
     RoleAttrChange = 0x20000289,
     SCENE_BEGINTOLOAD = 0x2000028a,
-    SCENE_ENDTOLOAD = LOADINGUI_HIDEBYTYPE, // the same message: LoadingUIManager hides the loading screen
+    // The town scene preload has finished: LoadingUIManager hides the loading screen.
+    SCENE_ENDTOLOAD = LOADINGUI_HIDEBYTYPE,
     SCENE_ENVIROMENT = 0x2000028c,
     SCENE_ENVIROMENT_PARTNER = 0x2000028d,
     SCENE_ENVIROMENT_RESET = 0x2000028e,
