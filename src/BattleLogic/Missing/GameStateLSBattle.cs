@@ -14,6 +14,7 @@ namespace JalreRia
     {
         protected LSFramework lsFramework = null;
         protected LSGame lsGame = null;
+        private bool m_bUILoadOK = false;
 
         public GameStateLSBattle(int stateid, State parent, FrameworkType frameworkType)
             : base(stateid, parent, frameworkType)
@@ -35,6 +36,7 @@ namespace JalreRia
                 LSLog.LogError("GameStateLSBattle.OnStateBegin: no LSBattleSeedData given");
                 return;
             }
+            m_bUILoadOK = false;
             lsGame = new LSGame();
             lsGame.Init(seed, m_frameworkType, CreateDelegate(seed));
             lsFramework = CreateFramework(lsGame);
@@ -59,7 +61,8 @@ namespace JalreRia
         /// <summary>
         /// The delegate kind of the battle, which picks its event handlers: the practice state
         /// gets the practice delegate; otherwise the seed's copy kind decides (team fights, free
-        /// fights, arenas, the peak tournament, world bosses, trials), and every other copy is PvE.
+        /// fights, arenas, the peak tournament, world bosses, trials, the stand-alone combat test),
+        /// and every other copy is PvE.
         /// </summary>
         protected virtual LSGameDelegate CreateDelegate(LSBattleSeedData seed)
         {
@@ -94,9 +97,12 @@ namespace JalreRia
                     return new LSDelegate_BossWar();
                 case CopyAndSceneType.Trial:
                     return new LSDelegate_Challenge();
+                case CopyAndSceneType.CPYSCE_COMBATTEST:
+                    return new LSDelegate_StandAlone();
             }
-            if (m_frameworkType == FrameworkType.FT_Watch || m_frameworkType == FrameworkType.EFW_LookOn)
+            if (m_frameworkType == FrameworkType.FT_Watch || m_frameworkType == FrameworkType.EFW_LookOn || m_frameworkType == FrameworkType.EFW_Video)
             {
+                // Watched and replayed copies report nothing: they get the team watch and video handlers.
                 return new LSDelegate_Team();
             }
             return new LSDelegate_Pvm();
@@ -105,6 +111,13 @@ namespace JalreRia
         protected override void OnUpdate()
         {
             base.OnUpdate();
+            // The scene preload waits for the battle's UI: it is told once the panels opened
+            // so far have loaded.
+            if (!m_bUILoadOK && lsGame != null && UISystem.LoadUIOK())
+            {
+                m_bUILoadOK = true;
+                Global.Messenger.Broadcast(DgMsgID.MSG_LS_ALL_UI_LOAD_OK);
+            }
             if (lsFramework != null)
             {
                 lsFramework.Update();
