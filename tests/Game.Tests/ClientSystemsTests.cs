@@ -110,6 +110,41 @@ namespace Game.Tests
             }
         }
 
+        // J19: the GM message FullMyHP refills the damaged hero of a running battle (a PvE seed as the
+        // server sends it, entered through the battle state as CopyEntryCtrl does).
+        [Fact]
+        public void FullMyHPRefillsTheDamagedHeroInTheBattle()
+        {
+            protocol.BattleSeedData seed = new protocol.BattleSeedData();
+            seed.copy_id = 101;
+            seed.level_id = 1;
+            seed.first_stage_id = 10101;
+            protocol.PlayerSeedData player = new protocol.PlayerSeedData();
+            player.guid = 77;
+            protocol.BuddySeedData buddy = new protocol.BuddySeedData();
+            buddy.template_id = 101;
+            buddy.max_hp = 150;
+            player.buddys.Add(buddy);
+            seed.players.Add(player);
+            WorldManager.Instance().m_stateGameMain.GotoSubState((int)GameStateType.PVM, new object[] { LSBattleHelper.ConstructBattleSeed(seed) });
+            try
+            {
+                Global.Messenger.Broadcast(DgMsgID.MSG_LS_ALL_UI_LOAD_OK);
+                Player.Program.Run(10, 1f / 30f);
+
+                LSEntity hero = WorldManager.Instance().CurLSGame.Main_EntityWorld.EntitySelf;
+                hero.Attribute.SetCurHp(40);
+                Global.Messenger.Broadcast(DgMsgID.FullMyHP);
+
+                Assert.Equal(150L, hero.Attribute.CurHp);
+                Assert.True(hero.Attribute.IsAlive);
+            }
+            finally
+            {
+                WorldManager.Instance().m_stateGameMain.GotoSubState((int)GameStateType.Login, null);
+            }
+        }
+
         // J20: the lobby's voice login goes to the platform SDK on its channel; the SDK's answer
         // (unsupported) comes back as SDKEvent_VoiceInitializedFail and VoiceManager shows the
         // microphone prompt in the tips panel.
