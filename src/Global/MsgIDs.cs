@@ -307,7 +307,8 @@ public enum DgMsgID
     LOBBY_ENTER_ROOM = 0x20000126,
     LOBBY_GET_HEAT_SUCCES = 0x20000127,
     LOBBY_LOAD_FINED = 0x20000128,
-    LOBBY_LOAD_SCENE = 0x20000129,
+    // The lobby loads its scene behind the loading screen: LoadingUIManager shows it.
+    LOBBY_LOAD_SCENE = LOADINGUI_SHOWBYTYPE,
     LOBBY_REQUEST_EXIT = 0x2000012a,
     LOBBY_REQUEST_HEAT = 0x2000012b,
     LOBBY_ROOM_INFO_NTF = 0x2000012c,
@@ -467,7 +468,8 @@ public enum DgMsgID
     MSG_LOBBY_START_FIGHT_NTF = 0x200001c6,
     MSG_LS_ALL_UI_LOAD_OK = 0x200001c7,
     MSG_LS_BEFORE_CREATE_LOAD = 0x200001c8,
-    MSG_LS_LOAD_FINISH = 0x200001c9,
+    // The battle scene preload has finished: LoadingUIManager hides the loading screen.
+    MSG_LS_LOAD_FINISH = LOADINGUI_HIDEBYTYPE,
     MSG_LeaveAsync = 0x200001ca,
     MSG_LeaveBattle = 0x200001cb,
     MSG_Lobby_BuddySelectAllConfirmNtf = 0x200001cc,
@@ -550,7 +552,8 @@ public enum DgMsgID
     MSG_Video_DisconnectWatch = 0x20000217,
     MSG_Video_ReqLeaveVideoRoom = 0x20000218,
     MSG_Video_StartWatch = 0x20000219,
-    MSG_WatchLoadSceneShow = 0x2000021a,
+    // CopyEntryCtrl.CheckLoadingTypeWithParam: LoadingUIManager shows the loading screen with its argument.
+    MSG_WatchLoadSceneShow = LOADINGUI_SHOWBYTYPEWITHPARAM,
     MainCityUITopPlayerLevel = 0x2000021b,
     MakeRedWhite = 0x2000021c,
     MasterArriLearn = 1369,
@@ -667,7 +670,8 @@ public enum DgMsgID
     ResponseBlackList = 0x20000288,
     RoleAttrChange = 0x20000289,
     SCENE_BEGINTOLOAD = 0x2000028a,
-    SCENE_ENDTOLOAD = 0x2000028b,
+    // The town scene preload has finished: LoadingUIManager hides the loading screen.
+    SCENE_ENDTOLOAD = LOADINGUI_HIDEBYTYPE,
     SCENE_ENVIROMENT = 0x2000028c,
     SCENE_ENVIROMENT_PARTNER = 0x2000028d,
     SCENE_ENVIROMENT_RESET = 0x2000028e,

@@ -830,6 +830,13 @@ namespace JalreRia
             if (GMManager.CreateInstance() != null)
                 GMManager.Instance().Initialization();
 
+            LSSingleton<DataReloadManager>.Instance.Initialize();
+
+            if (StandAloneManager.CreateInstance() != null)
+                StandAloneManager.Instance().Initialized();
+
+            VoiceManager.Instance().Init();
+
             if (AbstractVisual.EffectManager.CreateInstance() != null)
                 AbstractVisual.EffectManager.Instance().Initialized();
 
@@ -1106,6 +1113,10 @@ namespace JalreRia
 
             if (GMManager.Instance() != null)
                 GMManager.Instance().Destroy();
+
+            LSSingleton<DataReloadManager>.Instance.Destroy();
+
+            VoiceManager.Instance().Destroy();
 
             if (UnityCompManager.Instance() != null)
                 UnityCompManager.Instance().Destroy();
