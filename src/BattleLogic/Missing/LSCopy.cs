@@ -154,13 +154,13 @@ namespace BattleLogic
         }
 
         /// <summary>
-        /// Spawns the batch in progress once the game runs; a cleared batch gives way to the next
+        /// Spawns the batch in progress once the game runs and the scene is loaded; a cleared batch gives way to the next
         /// one, the last batch of a part to the first of the next part, and the last of all ends
         /// the battle with a win.
         /// </summary>
         private void UpdateBatch()
         {
-            if (!m_game.IsStarted || m_game.gameResult != LSGame.GameOverResult.None || m_game.Main_EntityWorld == null)
+            if (!m_game.IsStarted || !m_game.IsLoadFinished || m_game.gameResult != LSGame.GameOverResult.None || m_game.Main_EntityWorld == null)
             {
                 return;
             }

@@ -1,0 +1,112 @@
+extern alias server;
+
+using System;
+using System.IO;
+using System.Threading;
+using BattleLogic;
+using GameData;
+using GameModel;
+using JalreRia;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game server stand-in with its default scenario, for the tests of a class; at the end the
+    /// game goes back to the login screen (where the other tests find it).
+    /// </summary>
+    public class DefaultServer : IDisposable
+    {
+        private readonly CancellationTokenSource m_cts = new CancellationTokenSource();
+        private readonly server::GameServer.PlatformHttp m_http;
+        private readonly server::GameServer.GateServer m_gate;
+
+        public DefaultServer()
+        {
+            string root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "run-game.sh")))
+                root = Path.GetDirectoryName(root.TrimEnd('/'));
+            server::GameServer.ServerSettings settings = new server::GameServer.ServerSettings();
+            m_http = new server::GameServer.PlatformHttp(settings);
+            m_gate = new server::GameServer.GateServer(settings, server::GameServer.Scenario.Load(Path.Combine(root, "stubs/GameServer/default-scenario.txt")));
+            m_http.Start(m_cts.Token);
+            m_gate.Start(m_cts.Token);
+        }
+
+        public void Dispose()
+        {
+            WorldManager.Instance().ProMsgToState((int)msg.MSG_GOTO_LOGIN);
+            Player.Program.Run(2, 1f / 30f);
+            m_cts.Cancel();
+            m_http.Stop();
+            m_gate.Stop();
+        }
+    }
+
+    /// <summary>
+    /// Battles entered from the town, as the copy list and the mini-game panels (not in this
+    /// commit) ask for them: the game is started as the Player does and logs in to the server
+    /// stand-in's default scenario (copy 101: stage 10101, one batch of two monsters 201).
+    /// </summary>
+    public class BattleEntryTests : IClassFixture<StartedGame>, IClassFixture<DefaultServer>
+    {
+        private readonly WorldManager m_world;
+
+        public BattleEntryTests(StartedGame game, DefaultServer server)
+        {
+            m_world = WorldManager.Instance();
+            if (CurState != GameStateType.Hall)
+                m_world.ProMsgToState((int)msg.MSG_GOTO_LOGIN);
+            Assert.True(RunUntil(() => CurState == GameStateType.Hall && m_world.GetLayer<StageLayer>().GetCurCopy() != null && m_world.GetLayer<StageLayer>().GetCurCopy().GetType().Name == "LobbyStage", 900), "no town: " + CurState);
+        }
+
+        private GameStateType CurState
+        {
+            get { return m_world.m_stateGameMain.GetCurrentChildStateID(); }
+        }
+
+        private static bool RunUntil(Func<bool> done, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames && !done(); i++)
+            {
+                Player.Program.Run(1, 1f / 30f);
+            }
+            return done();
+        }
+
+        // J7, J8: MSG_Copy_ReqEnterBattle -> CopyBattle -> battle gate login -> EnterBattle ->
+        // the copy state with the seed's hero -> the stage's batch -> cleared -> won -> GetScore;
+        // leaving -> CopyScore -> the town.
+        [Fact]
+        public void CopyEnteredFromTownIsPlayedClearedSettledAndLeft()
+        {
+            sCopyUnit unit = new sCopyUnit();
+            unit.nGroupID = 1;
+            unit.nCopyID = 101;
+            unit.type = GameStateType.Cur_Game_State_Copy;
+            Global.Messenger.Broadcast<sCopyUnit>(DgMsgID.MSG_Copy_ReqEnterBattle, unit);
+
+            Assert.True(RunUntil(() => m_world.CurLSGame != null && m_world.CurLSGame.IsLoadFinished, 300));
+            LSGame game = m_world.CurLSGame;
+            Assert.Equal(GameStateType.Cur_Game_State_Copy, CurState);
+            Assert.Equal(101, game.BattleSeedData.copyID);
+            Assert.Equal(101, game.Main_EntityWorld.EntitySelf.TemplateID);
+
+            Assert.True(RunUntil(() => game.Main_EntityWorld.EntityCollection.Monsters.Count == 2, 30));
+            foreach (LSEntity monster in game.Main_EntityWorld.EntityCollection.Monsters.ToArray())
+            {
+                Assert.Equal(201, monster.TemplateID);
+                monster.Behavior.DoDead(DeadType.CommonDead);
+            }
+            Assert.True(RunUntil(() => game.gameResult != LSGame.GameOverResult.None, 30));
+            Assert.Equal(LSGame.GameOverResult.Win, game.gameResult);
+
+            // The settlement panel's leave button.
+            RunUntil(() => false, 30);
+            Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeaveBattle);
+            Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
+            Assert.Null(m_world.CurLSGame);
+        }
+    }
+}
