@@ -108,5 +108,35 @@ namespace Game.Tests
             Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
             Assert.Null(m_world.CurLSGame);
         }
+
+        // J8, the stage-layer path: MSG_GOTO_QUICKRUNGAME with the copy's parameters ->
+        // GameState_QuickRunGame -> StageLayer.SwitchScene -> CopyFactory -> NormalBattleCopy,
+        // whose scene is made once its part's assets are in, with the player's hero.
+        [Fact]
+        public void QuickRunGameReachesItsSceneWithTheHero()
+        {
+            // The player's hero 101 in the first slot, as the hero pushes after login give it.
+            protocol.BuddyAttribute buddy = new protocol.BuddyAttribute();
+            buddy.guid = 20011001100101;
+            buddy.attrs.Add(new protocol.BuddyAttrItem { id = 2, value = 101 });
+            ModelLayer.Instance.heroModel.UpdateData(buddy);
+            protocol.MatrixInfo matrix = new protocol.MatrixInfo();
+            matrix.matrix_main = new protocol.MatrixPosInfo { buddy_guid = buddy.guid, buddy_template_id = 101 };
+            ModelLayer.Instance.heroModel.UpdateData(matrix, 0);
+            ModelLayer.Instance.heroModel.UpdateData(matrix, 1);
+
+            sPVMParamInfo info = new sPVMParamInfo();
+            info.nGroupTempID = 1;
+            info.nCopyTempID = 101;
+            info.nStageTempID = 10101;
+            m_world.ProMsgToState<object[]>((int)msg.MSG_GOTO_QUICKRUNGAME, new object[] { info });
+
+            StageLayer layer = m_world.GetLayer<StageLayer>();
+            Assert.True(RunUntil(() => m_world.GetCurHero() != null && layer.GetCurCopy().GetCurSceneID() == 10101, 150));
+            Assert.Equal(GameStateType.QuickRunGame, CurState);
+            Assert.Equal("NormalBattleCopy", layer.GetCurCopy().GetType().Name);
+            Assert.Equal("NormalBattleScene", layer.GetCurCopy().GetCurScene().GetType().Name);
+            Assert.Equal(101, m_world.GetCurHero().TemplateID);
+        }
     }
 }
