@@ -1,6 +1,7 @@
 extern alias server;
 
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using BattleLogic;
@@ -107,6 +108,59 @@ namespace Game.Tests
             Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeaveBattle);
             Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
             Assert.Null(m_world.CurLSGame);
+        }
+
+        /// <summary>A PvE seed of copy 102 (stage 10102: part 1 with batches 1 and 2, part 2 with batch 1).</summary>
+        private static LSBattleSeedData Stage10102Seed()
+        {
+            protocol.BattleSeedData seed = new protocol.BattleSeedData();
+            seed.copy_id = 102;
+            seed.group_id = 1;
+            seed.first_stage_id = 10102;
+            protocol.PlayerSeedData player = new protocol.PlayerSeedData();
+            player.guid = 10001;
+            protocol.BuddySeedData hero = new protocol.BuddySeedData();
+            hero.template_id = 101;
+            hero.max_hp = 1000;
+            player.buddys.Add(hero);
+            seed.players.Add(player);
+            return LSBattleHelper.ConstructBattleSeed(seed);
+        }
+
+        private LSGame StartCopy102()
+        {
+            m_world.m_stateGameMain.GotoSubState((int)GameStateType.Cur_Game_State_Copy, new object[] { Stage10102Seed() });
+            Assert.True(RunUntil(() => m_world.CurLSGame != null && m_world.CurLSGame.IsLoadFinished, 300));
+            return m_world.CurLSGame;
+        }
+
+        private static List<LSEntity> LivingMonsters(LSGame game)
+        {
+            return game.Main_EntityWorld.EntityCollection.Monsters.FindAll(m => m.Attribute.IsAlive);
+        }
+
+        // J8 rules: each batch comes when the one before is cleared, then the next part's; the last
+        // one cleared wins; the heroes' death loses.
+        [Fact]
+        public void BatchesAndPartsComeInTurnAndDecideTheBattle()
+        {
+            LSGame game = StartCopy102();
+            int[,] expected = { { 1, 1 }, { 1, 2 }, { 2, 1 } };
+            for (int i = 0; i < expected.GetLength(0); i++)
+            {
+                Assert.True(RunUntil(() => LivingMonsters(game).Count == 1, 10), "batch " + i);
+                Assert.Equal(expected[i, 0], game.CurScene.CurPartID);
+                Assert.Equal(expected[i, 1], game.CurScene.CurBatchID);
+                Assert.Equal(LSGame.GameOverResult.None, game.gameResult);
+                LivingMonsters(game)[0].Behavior.DoDead(DeadType.CommonDead);
+            }
+            Assert.True(RunUntil(() => game.gameResult != LSGame.GameOverResult.None, 10));
+            Assert.Equal(LSGame.GameOverResult.Win, game.gameResult);
+
+            game = StartCopy102();
+            Assert.True(RunUntil(() => LivingMonsters(game).Count == 1, 10));
+            game.Main_EntityWorld.EntitySelf.Behavior.DoDead(DeadType.CommonDead);
+            Assert.Equal(LSGame.GameOverResult.Lose, game.gameResult);
         }
 
         // J8, the stage-layer path: MSG_GOTO_QUICKRUNGAME with the copy's parameters ->
