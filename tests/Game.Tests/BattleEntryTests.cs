@@ -78,7 +78,7 @@ namespace Game.Tests
 
         // J7, J8: MSG_Copy_ReqEnterBattle -> CopyBattle -> battle gate login -> EnterBattle ->
         // the copy state with the seed's hero -> the stage's batch -> cleared -> won -> GetScore;
-        // leaving -> CopyScore -> the town.
+        // the grade panel; leaving -> CopyScore -> the town.
         [Fact]
         public void CopyEnteredFromTownIsPlayedClearedSettledAndLeft()
         {
@@ -103,8 +103,8 @@ namespace Game.Tests
             Assert.True(RunUntil(() => game.gameResult != LSGame.GameOverResult.None, 30));
             Assert.Equal(LSGame.GameOverResult.Win, game.gameResult);
 
-            // The settlement panel's leave button.
-            RunUntil(() => false, 30);
+            // GetScore's reply opens the grade panel; its leave button asks to leave.
+            Assert.True(RunUntil(() => UISystem.m_sys.IsOpen("UGUI_PvmWinCtrl"), 60));
             Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeaveBattle);
             Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
             Assert.Null(m_world.CurLSGame);
@@ -191,6 +191,19 @@ namespace Game.Tests
             Assert.Equal("NormalBattleCopy", layer.GetCurCopy().GetType().Name);
             Assert.Equal("NormalBattleScene", layer.GetCurCopy().GetCurScene().GetType().Name);
             Assert.Equal(101, m_world.GetCurHero().TemplateID);
+        }
+        // J7, the newbie prologue: MSG_Copy_ReqEnterNewbieBattle builds its seed on the client from
+        // Misc row 1 ("group;copy;stage") and hero template 2, with no server round trip.
+        [Fact]
+        public void NewbiePrologueStartsOnTheMiscStageWithHeroTwo()
+        {
+            Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqEnterNewbieBattle);
+            Assert.True(RunUntil(() => m_world.CurLSGame != null && m_world.CurLSGame.IsLoadFinished, 300));
+            LSGame game = m_world.CurLSGame;
+            Assert.Equal(GameStateType.Cur_Game_State_Norlmal, CurState);
+            Assert.Equal(101, game.BattleSeedData.copyID);
+            Assert.Equal(10101, game.CurScene.SceneID);
+            Assert.Equal(2, game.Main_EntityWorld.EntitySelf.TemplateID);
         }
     }
 }
