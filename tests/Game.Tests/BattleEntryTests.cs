@@ -59,7 +59,8 @@ namespace Game.Tests
             m_world = WorldManager.Instance();
             if (CurState != GameStateType.Hall)
                 m_world.ProMsgToState((int)msg.MSG_GOTO_LOGIN);
-            Assert.True(RunUntil(() => CurState == GameStateType.Hall && m_world.GetLayer<StageLayer>().GetCurCopy() != null && m_world.GetLayer<StageLayer>().GetCurCopy().GetType().Name == "LobbyStage", 900), "no town: " + CurState);
+            Assert.True(RunUntil(() => CurState == GameStateType.Hall && m_world.m_CityGame != null && m_world.m_CityGame.city != null
+                && m_world.m_CityGame.city.CurScene != null, 900), "no town: " + CurState);
         }
 
         private GameStateType CurState
@@ -204,6 +205,23 @@ namespace Game.Tests
             Assert.Equal(101, game.BattleSeedData.copyID);
             Assert.Equal(10101, game.CurScene.SceneID);
             Assert.Equal(2, game.Main_EntityWorld.EntitySelf.TemplateID);
+        }
+        // J7, matchmaking: MSG_Player_StartMatch -> StartMatch -> the match-found notice -> battle
+        // login -> EnterDynamicBattle -> the duel's state (the match's loading id runs GameState_PVP)
+        // -> the rival's team wiped out wins -> leaving -> the town.
+        [Fact]
+        public void MatchFoundGoesIntoTheDuelAndBack()
+        {
+            Global.Messenger.Broadcast<bool>(DgMsgID.MSG_Player_StartMatch, true);
+            Assert.True(RunUntil(() => m_world.CurLSGame != null && m_world.CurLSGame.IsLoadFinished, 300));
+            LSGame game = m_world.CurLSGame;
+            Assert.Equal("GameState_PVP", m_world.m_stateGameMain.CurSubState.GetType().Name);
+            Assert.Equal(2, game.Main_EntityWorld.PlayerTeamManager.GetAllTeams().Count);
+
+            game.Main_EntityWorld.PlayerTeamManager.GetTeamBySeatIndex(1).CurEntity.Behavior.DoDead(DeadType.CommonDead);
+            Assert.Equal(LSGame.GameOverResult.Win, game.gameResult);
+            Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeavePVR);
+            Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
         }
     }
 }
