@@ -194,9 +194,10 @@ namespace Game.Tests
             Assert.Equal(101, m_world.GetCurHero().TemplateID);
         }
         // J7, the newbie prologue: MSG_Copy_ReqEnterNewbieBattle builds its seed on the client from
-        // Misc row 1 ("group;copy;stage") and hero template 2, with no server round trip.
+        // Misc row 1 ("group;copy;stage") and hero template 2, with no server round trip; then the
+        // first copy is entered from it.
         [Fact]
-        public void NewbiePrologueStartsOnTheMiscStageWithHeroTwo()
+        public void NewbiePrologueStartsOnTheMiscStageAndLeadsToTheFirstCopy()
         {
             Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqEnterNewbieBattle);
             Assert.True(RunUntil(() => m_world.CurLSGame != null && m_world.CurLSGame.IsLoadFinished, 300));
@@ -205,6 +206,17 @@ namespace Game.Tests
             Assert.Equal(101, game.BattleSeedData.copyID);
             Assert.Equal(10101, game.CurScene.SceneID);
             Assert.Equal(2, game.Main_EntityWorld.EntitySelf.TemplateID);
+
+            // From the running prologue to the first copy: EnterBattle's seed comes while a game
+            // runs, so it goes through the mid-battle state, which ends the prologue first.
+            Global.Messenger.Broadcast(DgMsgID.MSG_Copy_EnterFirstCopy);
+            Assert.True(RunUntil(() => m_world.CurLSGame != game && m_world.CurLSGame != null && m_world.CurLSGame.IsLoadFinished, 300));
+            Assert.Equal(GameStateType.Cur_Game_State_Copy, CurState);
+            Assert.Equal(GameStateType.Cur_GameChild_State_Mid_Battle, m_world.m_stateGameMain.GetLastChildStateID());
+            Assert.Null(game.Main_EntityWorld);
+            Assert.Equal(101, m_world.CurLSGame.Main_EntityWorld.EntitySelf.TemplateID);
+            Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeaveBattle);
+            Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
         }
         // J7, matchmaking: MSG_Player_StartMatch -> StartMatch -> the match-found notice -> battle
         // login -> EnterDynamicBattle -> the duel's state (the match's loading id runs GameState_PVP)
