@@ -130,6 +130,7 @@ namespace Game.Tests
 
         private LSGame StartCopy102()
         {
+            ModelLayer.Instance.pvmModel.m_curCopyId = 102;
             m_world.m_stateGameMain.GotoSubState((int)GameStateType.Cur_Game_State_Copy, new object[] { Stage10102Seed() });
             Assert.True(RunUntil(() => m_world.CurLSGame != null && m_world.CurLSGame.IsLoadFinished, 300));
             return m_world.CurLSGame;
@@ -233,6 +234,28 @@ namespace Game.Tests
             game.Main_EntityWorld.PlayerTeamManager.GetTeamBySeatIndex(1).CurEntity.Behavior.DoDead(DeadType.CommonDead);
             Assert.Equal(LSGame.GameOverResult.Win, game.gameResult);
             Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeavePVR);
+            Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
+        }
+        // J7, offline PK: MSG_Copy_ReqEnterSocialOfflinePk -> AsyncBattle -> battle login ->
+        // EnterAsyncBattle -> its loading panel, which (once up) sends MSG_Copy_OfflinePkLoading ->
+        // GameState_AsyncPVP -> the rival falls -> MSG_LeaveAsync -> the town.
+        [Fact]
+        public void OfflinePkStartsOnceItsLoadingPanelIsUpAndLeavesToTheTown()
+        {
+            sCopyUnit unit = new sCopyUnit();
+            unit.nCopyID = 101;
+            unit.type = GameStateType.Cur_Game_State_OfflinePk_Battle;
+            Global.Messenger.Broadcast<sCopyUnit, int, long>(DgMsgID.MSG_Copy_ReqEnterSocialOfflinePk, unit, 1, 10002);
+            Assert.True(RunUntil(() => UISystem.m_sys.IsOpen("UGUI_Fight3v3LoadingCtrl"), 300));
+            Assert.Null(m_world.CurLSGame);
+
+            Global.Messenger.Broadcast(DgMsgID.MSG_Copy_OfflinePkLoading);
+            Assert.True(RunUntil(() => m_world.CurLSGame != null && m_world.CurLSGame.IsLoadFinished, 300));
+            Assert.Equal("GameState_AsyncPVP", m_world.m_stateGameMain.CurSubState.GetType().Name);
+            m_world.CurLSGame.Main_EntityWorld.PlayerTeamManager.GetTeamBySeatIndex(1).CurEntity.Behavior.DoDead(DeadType.CommonDead);
+            Assert.Equal(LSGame.GameOverResult.Win, m_world.CurLSGame.gameResult);
+
+            Global.Messenger.Broadcast(DgMsgID.MSG_LeaveAsync);
             Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
         }
     }
