@@ -68,5 +68,34 @@ namespace Game.Tests
             Assert.Equal(hp - 80, hero.Attribute.CurHp);
             Assert.Equal(LSAISystem.ATTACK_INTERVAL, second - first);
         }
+
+        // J9 (lockstep): the swap key (1) puts the team's other hero on the field where the current
+        // one stands; the monsters' AI then targets it, no longer the hero that left.
+        [Fact]
+        public void SwapKeyPutsTheOtherHeroOnTheFieldAndTheMonstersTargetIt()
+        {
+            LSBattleSeedData seed = LockstepTests.Seed(0, 1);
+            seed.listPlayerSeeds[0].lstHeros.Add(new LSHeroSeedData { templateID = 2, maxHp = 150 });
+            LSGame game = LockstepTests.Enter(GameStateType.PVM, seed);
+            LSEntity first = game.Main_EntityWorld.EntitySelf;
+            List<LSEntity> monsters = game.Main_EntityWorld.EntityCollection.Monsters;
+            for (int i = 0; i < 60 && monsters.Count == 0; i++)
+            {
+                Player.Program.Run(1, 1f / 30f);
+            }
+            Assert.NotEmpty(monsters);
+            first.Transform.Pos = new LSVector(1000, 0, 0);
+            Player.Program.Run(2, 1f / 30f);
+            Assert.Same(first, monsters[0].AISystem.GetTarget());
+
+            InputState.SetKey(KeyCode.Alpha1, true);
+            Player.Program.Run(2, 1f / 30f);
+            InputState.SetKey(KeyCode.Alpha1, false);
+            Player.Program.Run(2, 1f / 30f);
+            LSEntity second = game.Main_EntityWorld.EntitySelf;
+            Assert.Equal(2, second.TemplateID);
+            Assert.Equal(first.Transform.Pos, second.Transform.Pos);
+            Assert.Same(second, monsters[0].AISystem.GetTarget());
+        }
     }
 }

@@ -836,10 +836,11 @@ namespace BattleLogic
         public const int ATTACK_INTERVAL = 20;
 
         /// <summary>
-        /// Picks the nearest living enemy as target when the current one is gone. A monster (or a
-        /// player taken over after a drop) then walks to its target and, once in range, attacks it
-        /// with its normal attack as the key would (the skill of the normal-attack key, started this
-        /// frame, which hits within LSEntity.SKILL_REACH), at most once every ATTACK_INTERVAL frames.
+        /// Picks the nearest living enemy as target when the current one is gone (dead, or a hero
+        /// swapped off the field). A monster (or a player taken over after a drop) then walks to its
+        /// target and, once in range, attacks it with its normal attack as the key would (the skill
+        /// of the normal-attack key, started this frame, which hits within LSEntity.SKILL_REACH), at
+        /// most once every ATTACK_INTERVAL frames.
         /// </summary>
         public void UpdateLockstep()
         {
@@ -847,7 +848,7 @@ namespace BattleLogic
             {
                 return;
             }
-            if (GetTarget() == null)
+            if (GetTarget() == null || !LSEntityCollection.IsOnField(m_target))
             {
                 m_target = m_entity.EntityWorld.EntityCollection.FindNearestEnemy(m_entity);
             }

@@ -221,7 +221,18 @@ namespace BattleLogic
             return true;
         }
 
-        /// <summary>Nearest living entity of another camp, by ground distance.</summary>
+        /// <summary>False for a hero of a team that is not the one its team has on the field.</summary>
+        public static bool IsOnField(LSEntity entity)
+        {
+            if (!entity.IsCharacter || entity.EntityWorld == null || entity.EntityWorld.PlayerTeamManager == null)
+            {
+                return true;
+            }
+            LSPlayerTeam team = entity.EntityWorld.PlayerTeamManager.GetPlayerTeam(entity);
+            return team == null || team.CurEntity == entity;
+        }
+
+        /// <summary>Nearest living entity of another camp on the field, by ground distance.</summary>
         public LSEntity FindNearestEnemy(LSEntity self)
         {
             LSEntity best = null;
@@ -233,7 +244,7 @@ namespace BattleLogic
                 {
                     continue;
                 }
-                if (!other.IsCharacter && !other.IsMonster)
+                if (!other.IsCharacter && !other.IsMonster || !IsOnField(other))
                 {
                     continue;
                 }
