@@ -1,5 +1,8 @@
+extern alias server;
+
 using System;
 using System.IO;
+using System.Threading;
 using BattleLogic;
 using GameData;
 using JalreRia;
@@ -66,8 +69,10 @@ namespace Game.Tests
         {
             LSGame game = Enter(GameStateType.PVM, Seed(0, 1));
             LSEntity hero = game.Main_EntityWorld.EntitySelf;
+            // A boss within a few steps (the stage's own monsters stand 50 m away).
             LSEntity monster = new LSEntity();
             monster.TemplateID = 201;
+            monster.Kind = (int)EntiBundleTypeTable.EntityType.EntityType_Monster;
             monster.IsMonster = true;
             monster.Camp = 2;
             monster.Attribute.IsBoss = true;
@@ -97,8 +102,24 @@ namespace Game.Tests
             Assert.Contains("C2SBattleService.GetScore", log.ToString());
         }
 
+        // J12: the hero's visual is made once its preload is done (model, HUD) and its model
+        // follows the logic position as the D key moves the hero.
+        [Fact]
+        public void HeroVisualIsMadeFromItsPreloadAndFollowsItsLogicPosition()
+        {
+            LSGame game = Enter(GameStateType.PVM, Seed(0, 1));
+            LSEntity hero = game.Main_EntityWorld.EntitySelf;
+            GameObject model = Assert.IsType<GameObject>(hero.Visual.MainObj);
+            Assert.True(model.activeSelf);
+
+            Press(KeyCode.D, 10);
+            Assert.True(hero.Transform.Pos.x > 100);
+            Assert.Equal(hero.Transform.Pos.x / 100f, model.transform.position.x, 1);
+        }
+
         // J13: a battle's seed and frames saved as a replay, found by the video list, played back by
-        // the replay state on the watch framework to the recorded battle's end.
+        // the replay state on the watch framework to the recorded battle's end; uploaded to the
+        // video platform, played back from there alike.
         [Fact]
         public void SavedReplayLoadsAndPlaysBackToTheRecordedResult()
         {
@@ -150,6 +171,38 @@ namespace Game.Tests
                 Assert.Equal(FrameworkType.EFW_Video, replay.frameworkType);
                 Assert.Equal(live.gameResult, replay.gameResult);
                 Assert.Equal(settlement.nWinCamp, replay.Main_EntityWorld.EntitySelf.Camp);
+
+                // Uploaded to the video platform (the HTTP stand-in), it comes back in the player's
+                // platform list and plays from there the same way.
+                using (CancellationTokenSource cts = new CancellationTokenSource())
+                {
+                    server::GameServer.PlatformHttp http = new server::GameServer.PlatformHttp(new server::GameServer.ServerSettings());
+                    http.Start(cts.Token);
+                    try
+                    {
+                        video.Upload();
+                        for (int i = 0; i < 100 && !video.IsUpload; i++)
+                        {
+                            Player.Program.Run(3, 1f / 30f);
+                        }
+                        Assert.True(video.IsUpload);
+                        GameModel.PlatformVideo uploaded = Assert.IsType<GameModel.PlatformVideo>(Assert.Single(videos.MyPlatformVideos));
+                        uploaded.PlayBack();
+                        for (int i = 0; i < 100 && WorldManager.Instance().CurLSGame == replay; i++)
+                        {
+                            Player.Program.Run(3, 1f / 30f);
+                        }
+                    }
+                    finally
+                    {
+                        cts.Cancel();
+                        http.Stop();
+                    }
+                }
+                Global.Messenger.Broadcast(DgMsgID.MSG_LS_ALL_UI_LOAD_OK);
+                Player.Program.Run(40, 1f / 30f);
+                Assert.NotSame(replay, WorldManager.Instance().CurLSGame);
+                Assert.Equal(live.gameResult, WorldManager.Instance().CurLSGame.gameResult);
             }
             finally
             {
