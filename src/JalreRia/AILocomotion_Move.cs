@@ -234,8 +234,12 @@ namespace JalreRia
             return true;
         }
 
+        /// <summary>Queues the move's point as the next waypoint (run when its pace is Run).</summary>
         public void AddWayPointPath(ref AI_Move MoveEvent)
         {
+            SetDestination(ref MoveEvent);
+            _wayPoint.bRunFlag = MoveEvent.pace == Pace.Run;
+            m_path.Add(_wayPoint);
         }
 
         public void SetDestination(ref AI_Move MoveEvent)

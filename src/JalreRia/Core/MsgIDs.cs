@@ -268,7 +268,8 @@ namespace JalreRia
         // int constants: the locomotion's AddEvent/AddWalkEvent take the event id as an int.
         public const int AttackSuc = 0x10000005;
         public const int LocationStand = 0x20230001;
-        public const int PathMove = 0x20230002;
+        // A path move is a walk to the point: the move state listens for MSG_WALK2POINT.
+        public const int PathMove = (int)MsgID.MSG_WALK2POINT;
     }
 
     /// <summary>
@@ -300,9 +301,10 @@ namespace JalreRia
     /// </summary>
     public enum OperationID
     {
-        OID_MOVE_TO_POS = 0x20270001,
-        OID_RUN = 0x20270002,
-        OID_SKILLSTRIKE = 0x20270003,
+        // The AI's operations are the locomotion events its move and attack states listen for.
+        OID_MOVE_TO_POS = MsgID.MSG_WALK2POINT,
+        OID_RUN = MsgID.MSG_RUN2POINT,
+        OID_SKILLSTRIKE = MsgID.MSG_USESKILL,
     }
 
     /// <summary>
