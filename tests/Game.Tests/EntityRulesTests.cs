@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using BattleLogic;
 using GameData;
+using GameModel;
 using JalreRia;
+using protocol;
 using UnityEngine;
 using Xunit;
 
@@ -17,11 +19,63 @@ namespace Game.Tests
             m_game = game;
         }
 
-        /// <summary>The shared game goes back to the login state it started in.</summary>
+        /// <summary>
+        /// The shared game goes back to the login state it started in, without the stage-layer
+        /// copy, team and heroes a test made.
+        /// </summary>
         public void Dispose()
         {
+            WorldManager.ms_TeamMgr.Clear();
+            ModelLayer.Instance.heroModel.Clear();
+            Global.Messenger.Broadcast(DgMsgID.DM_RELEASE_COPY);
             WorldManager.Instance().m_stateGameMain.GotoSubState((int)GameStateType.GST_LOGIN);
             Player.Program.Run(2, 1f / 30f);
+        }
+
+        /// <summary>A hero the server lists: its template and its place in the main formation.</summary>
+        private static BuddyAttribute Buddy(long guid, int templateID, int matrixPos)
+        {
+            BuddyAttribute buddy = new BuddyAttribute();
+            buddy.guid = guid;
+            buddy.attrs.Add(new BuddyAttrItem { id = 2, value = templateID });
+            buddy.attrs.Add(new BuddyAttrItem { id = (int)AttrID.MatrixPos, value = matrixPos });
+            return buddy;
+        }
+
+        // J9 (stage layer): the player's two heroes of the formation are built in a battle copy
+        // (its template's life full); a swap request (the swap button's message) puts the second
+        // on the field where the first stood and the first into its swap cooldown, during which
+        // it cannot be swapped back in; without energy no swap is made.
+        [Fact]
+        public void StageLayerSwapPutsTheOtherHeroOnTheFieldAndTheOneThatLeftCoolsDown()
+        {
+            HeroModel heroes = ModelLayer.Instance.heroModel;
+            heroes.UpdateData(Buddy(1001, 101, (int)MatrixPosDef.MTPos_1));
+            heroes.UpdateData(Buddy(1002, 2, (int)MatrixPosDef.MTPos_2));
+            MatrixInfo matrix = new MatrixInfo();
+            matrix.matrix_main = new MatrixPosInfo { buddy_guid = 1001, buddy_template_id = 101 };
+            matrix.matrix_left = new MatrixPosInfo { buddy_guid = 1002, buddy_template_id = 2 };
+            heroes.UpdateData(matrix, 1);
+            Assert.True(WorldManager.Instance().GetLayer<StageLayer>().SwitchScene(1, 101, 10101, "NormalBattleCopy", 0));
+            Player.Program.Run(60, 1f / 30f);
+            TeamManager team = WorldManager.ms_TeamMgr;
+            CharacterEntity first = team.GetCurHero();
+            Assert.Equal(101, first.TemplateID);
+            Assert.Equal(1000, first.GetAttrDouble(AttrID.Attr_Life));
+
+            Global.Messenger.Broadcast<int>(DgMsgID.RequestSwopHero, 1);
+            Assert.Same(first, team.GetCurHero());
+
+            team.TeamCurEnergy = DataLayer.Instance.gameConfigData.m_nSwopCostEnergy;
+            Global.Messenger.Broadcast<int>(DgMsgID.RequestSwopHero, 1);
+            CharacterEntity second = team.GetCurHero();
+            Assert.Equal(2, second.TemplateID);
+            Assert.Equal(first.GetPos(), second.GetPos());
+            Assert.True(first.IsSwopInCD());
+
+            team.TeamCurEnergy = DataLayer.Instance.gameConfigData.m_nSwopCostEnergy;
+            Global.Messenger.Broadcast<int>(DgMsgID.RequestSwopHero, 1);
+            Assert.Same(second, team.GetCurHero());
         }
 
         /// <summary>Runs frames until the hero's life changes (at most a few seconds); the frame index then.</summary>
