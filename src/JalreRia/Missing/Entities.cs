@@ -204,6 +204,8 @@ namespace JalreRia
                 LSLog.LogError("EntityFactory: entity " + param.nTempID + " not built");
                 return;
             }
+            // The built entity stands in its construction camp (a character is built neutral).
+            entity.SetKindOfCamp(param.eCamp);
             // A character's action and AI come with CharacterEntity.CreateEntity: heroes and
             // monsters run the table-driven AIPlayer (by their AI kind); a pit runs its own AI,
             // which takes the AI key's place.
