@@ -34,6 +34,7 @@ namespace GameData
         public LanguageXmlData languageXmlData;
         public EquipTemplateData equipTplData;
         public AttrExchangeData attrExchangeData;
+        public BattleLogic.BuffData buffData;
         public SkillTemplateData skillTplata;
         public SkillLevelTempData skillLevelTplata;
         public MiscData miscData;
@@ -87,6 +88,7 @@ namespace GameData
             languageXmlData = Add(new LanguageXmlData());
             equipTplData = Add(new EquipTemplateData());
             attrExchangeData = Add(new AttrExchangeData());
+            buffData = Add(new BattleLogic.BuffData());
             skillTplata = Add(new SkillTemplateData());
             skillLevelTplata = Add(new SkillLevelTempData());
             miscData = Add(new MiscData());

@@ -66,6 +66,7 @@ namespace JalreRia
                 AddComponent<SteadyManager>(param);
                 AddComponent<GodManager>(param);
                 AddComponent<BreakthroughComp>(param);
+                AddComponent<BuffComp>(param);
                 // The attribute component is fetched rather than added, so it must already exist
                 // after base creation.
                 m_attr = GetComponent<AttributeComp>();

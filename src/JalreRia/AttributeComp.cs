@@ -163,7 +163,7 @@ namespace JalreRia
 
         private void InitMsg()
         {
-            base.RegisterMsg<object>(0x10002, new MsgCallback<object>(this.OnParseBuffAttr));
+            base.RegisterMsg<object>((int)DgMsgID.AttrParse, new MsgCallback<object>(this.OnParseBuffAttr));
         }
 
         // 更新一下当前实体战力值
@@ -978,18 +978,18 @@ namespace JalreRia
         // 更新一下物攻统计 精巧打击(冲刺,飞腿攻击) 轻击(快速移动攻击)　、重击(跳跃、浮空、起身攻击) 、1技能、2技能、3技能
         protected double FreshGongji()
         {
-            return 0;
+            return FreshSkillUseAttr(AttrID.Attr_NormalAttack);
         }
 
         //更新一下物防统计
         protected double FreshFangyu()
         {
-            return 0;
+            return FreshSkillUseAttr(AttrID.Attr_NormalDefence);
         }
 
         protected double FreshMaxLife()
         {
-            return 0;
+            return FreshSkillUseAttr(AttrID.Attr_MaxLife);
         }
 
         private double FreshMaxTired()
@@ -1135,7 +1135,7 @@ namespace JalreRia
 
         private double FreshStandardAttr(AttrID attrID)
         {
-            return 0;
+            return FreshSkillUseAttr(attrID);
         }
         private double GetSjAttr(AttrID attrid)
         {
@@ -1297,8 +1297,27 @@ namespace JalreRia
             get { return (float)GetAttrDouble(AttrID.Attr_SwopCoolDown); }
         }
 
+        /// <summary>
+        /// A buff's attribute changes: each attribute's handler sees it (added on start, cleared on
+        /// removal, changed otherwise), then the totals are refreshed with the buff's values.
+        /// </summary>
         public void OnParseBuffAttr(object obj)
         {
+            SAttrParseContext parse = (SAttrParseContext)obj;
+            for (int i = 0; parse.listAttr != null && i < parse.listAttr.Count; ++i)
+            {
+                AttributeBuffRefresh func;
+                if (m_dictAttrFunc.TryGetValue(parse.listAttr[i].nAttrID, out func))
+                {
+                    SAttrContext context;
+                    context.type = parse.type == eAttrParType.Start || parse.type == eAttrParType.Recover ? eAttrParType.Add
+                        : parse.type == eAttrParType.Remove ? eAttrParType.Clear : eAttrParType.OnChange;
+                    context.attr = parse.listAttr[i];
+                    context.nBuffID = parse.nBuffID;
+                    func(m_trunk, ref context);
+                }
+            }
+            OnUpdateAttr();
         }
         private void OnBuffAddAbility(EntityBase entity, ref SAttrContext context)
         {

@@ -32,6 +32,7 @@ namespace JalreRia
             RegisterMsg<EntityBase>(DgMsgID.AttackHitAddBuffToEntity, OnAttackHitAddBuffToEntity);
             RegisterMsg<int>(DgMsgID.NotifyBuffReduceAddCount, OnBuffReduceAddCount);
             m_entity = (EntityBase)m_Parent;
+            m_dataBuff = DataLayer.Instance.buffData;
             m_dictInstanceBuff = new Dictionary<int, BuffInstance>();
             m_listReduceAddCountList = new List<BuffInstance>();
             m_listRemove = new List<BuffInstance>();
@@ -432,9 +433,37 @@ namespace JalreRia
             return false;
         }
 
+        /// <summary>
+        /// A new instance of the template: its attributes, (base + ratio×level + add×level)×overlay
+        /// each, are added to the totals before they are parsed, and its time starts now.
+        /// </summary>
         private void DoAddBuff(BuffTemp buffTemp, ref SBuffAddContext context)
         {
-            return;
+            BuffInstance instance = new BuffInstance();
+            instance.buffTempData = buffTemp;
+            instance.triggerNetID = context.triggerNetID;
+            instance.overlayCount = context.defaultOverlayCount;
+            instance.nStartFrame = Time.time;
+            instance.nMaxFrame = buffTemp.nMaxFrame;
+            instance.nIntervalFrame = buffTemp.nIntervalFrame;
+            instance.nIntervalStartFrame = Time.time;
+            instance.nBuffDamage = context.nBufferDamage;
+            instance.nOrgAllDamage = context.nOrgAllDamage;
+            instance.bNotTime = buffTemp.nMaxFrame <= 0;
+            AddToInsDict(buffTemp.nBuffID, ref instance);
+            int nLevel = instance.nLevel_Attr;
+            for (int i = 0; i < buffTemp.listAttr.Count; ++i)
+            {
+                AttrCube attr = buffTemp.listAttr[i];
+                AddBuffAttr(buffTemp.nBuffID, attr.nAttrID, (attr.nAttrValue + attr.nRatio * nLevel + buffTemp.listAttrAdd[i].nAttrValue * nLevel) * instance.overlayCount);
+            }
+            ParseBuffAttr(instance, buffTemp.nBuffID, nLevel, buffTemp.listAttr, buffTemp.listAttrAdd, eAttrParType.Start);
+            if (GetEnable())
+            {
+                DoStarteEffect(buffTemp);
+            }
+            DoAttachEffect(buffTemp);
+            NfyUIToAddBuff(instance);
         }
 
         private void DoStarteEffect(BuffTemp buffTemp)
@@ -611,8 +640,21 @@ namespace JalreRia
             return true;
         }
 
+        /// <summary>The buffs queued for removal take back their attributes and leave.</summary>
         private void CheckRemoveBuff(bool alive = true)
         {
+            for (int i = 0; i < m_listRemove.Count; ++i)
+            {
+                BuffInstance buff = m_listRemove[i];
+                if (buff == null || buff.buffTempData == null) continue;
+                SBuffRemoveContext context;
+                context.nBuffID = buff.buffTempData.nBuffID;
+                context.triggerNetID = buff.triggerNetID;
+                if (!CanRemoveBuff(ref context)) continue;
+                OnRemoveBuffByServer(ref context, alive);
+                RemoveToInsDict(context.nBuffID);
+                m_dictAllBuffAttr.Remove(context.nBuffID);
+            }
             m_listRemove.Clear();
         }
 

@@ -78,6 +78,37 @@ namespace Game.Tests
             Assert.Same(second, team.GetCurHero());
         }
 
+        // J9 (stage layer): a buff added to a built hero (the entity's AddBuff message; Buff row 1:
+        // attack +50 for 5 s) raises its attack total by the attribute rules (template 100 + buff)
+        // and ends after its time, the total back to the template's; an id the table lacks adds nothing.
+        [Fact]
+        public void StageLayerBuffChangesTheAttackTotalAndEnds()
+        {
+            HeroModel heroes = ModelLayer.Instance.heroModel;
+            heroes.UpdateData(Buddy(1001, 101, (int)MatrixPosDef.MTPos_1));
+            MatrixInfo matrix = new MatrixInfo();
+            matrix.matrix_main = new MatrixPosInfo { buddy_guid = 1001, buddy_template_id = 101 };
+            heroes.UpdateData(matrix, 1);
+            Assert.True(WorldManager.Instance().GetLayer<StageLayer>().SwitchScene(1, 101, 10101, "NormalBattleCopy", 0));
+            Player.Program.Run(60, 1f / 30f);
+            CharacterEntity hero = WorldManager.ms_TeamMgr.GetCurHero();
+            AttrID attack = AttrID.Attr_NormalAttack + 2000;
+            Assert.Equal(100, hero.GetAttrDouble(attack));
+            Assert.Equal(50, hero.GetAttrDouble(AttrID.Attr_NormalDefence + 2000));
+
+            SBuffAddContext context = SBuffAddContext.New();
+            context.nBuffID = 99;
+            hero.ProcessMsg<object>((int)DgMsgID.AddBuff, context, MsgDispatchDir.Down);
+            Assert.Equal(100, hero.GetAttrDouble(attack));
+            context.nBuffID = 1;
+            hero.ProcessMsg<object>((int)DgMsgID.AddBuff, context, MsgDispatchDir.Down);
+            Assert.Equal(150, hero.GetAttrDouble(attack));
+            Player.Program.Run(120, 1f / 30f);
+            Assert.Equal(150, hero.GetAttrDouble(attack));
+            Player.Program.Run(60, 1f / 30f);
+            Assert.Equal(100, hero.GetAttrDouble(attack));
+        }
+
         /// <summary>Runs frames until the hero's life changes (at most a few seconds); the frame index then.</summary>
         private static int RunUntilHit(LSGame game, LSEntity hero)
         {

@@ -247,10 +247,38 @@ namespace BattleLogic
         }
     }
 
-    /// <summary>The buff templates, by buff id.</summary>
-    public class BuffData
+    /// <summary>A row of the Buff table: a buff's duration (seconds) and the one attribute it changes.</summary>
+    public class BuffRow
+    {
+        public int nBuffID;
+        public int nBuffType;
+        public eBuffKind ebuffKind;
+        public int nMaxFrame;
+        public AttrID nAttrID;
+        public int nAttrValue;
+        public int nRatio;
+    }
+
+    /// <summary>The buff templates, by buff id (the Buff table).</summary>
+    public class BuffData : DataBase
     {
         private readonly Dictionary<int, BuffTemp> m_dictBuff = new Dictionary<int, BuffTemp>();
+
+        public override void LoadGameData()
+        {
+            m_dictBuff.Clear();
+            foreach (BuffRow row in CitySceneData.Rows<BuffRow>("Buff"))
+            {
+                BuffTemp temp = new BuffTemp();
+                temp.nBuffID = row.nBuffID;
+                temp.nBuffType = row.nBuffType;
+                temp.ebuffKind = row.ebuffKind;
+                temp.nMaxFrame = row.nMaxFrame;
+                temp.listAttr.Add(new AttrCube { nAttrID = row.nAttrID, nAttrValue = row.nAttrValue, nRatio = row.nRatio });
+                temp.listAttrAdd.Add(new AttrCube { nAttrID = row.nAttrID });
+                AddBuffTemp(temp);
+            }
+        }
 
         public void AddBuffTemp(BuffTemp temp)
         {
