@@ -243,6 +243,19 @@ namespace JalreRia
 			{
 				QuitGame();
 			}
+			// In a copy the joystick's axis (reversed, as the town reads it) or the move keys'
+			// steer the hero.
+			if (m_CurCopy == null || !_m_bEnableInput)
+				return;
+			Vector3 axisValue = Vector3.zero;
+			if (m_joyStick != null)
+			{
+				float fAngle;
+				bool isRun;
+				axisValue = -m_joyStick.GetAxis(out fAngle, out isRun);
+			}
+			bIsKeyBoardMove = m_keyInput.HasAxis(ref axisValue);
+			ProcessInput_Move(axisValue);
 		}
         //平台退出
         public void OnPlatFormExit()
@@ -515,6 +528,7 @@ namespace JalreRia
 		private void OnJoyStick_DiffOK(UGUIJoystick_City joy)
 		{
 			m_joyStick_diff = joy;
+			m_joyStick = joy;
 			m_keyInput.SetJoyStick_Diff(joy);
 			
 			if (m_joyStick_diff != null)

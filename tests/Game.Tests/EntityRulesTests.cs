@@ -84,14 +84,7 @@ namespace Game.Tests
         [Fact]
         public void StageLayerBuffChangesTheAttackTotalAndEnds()
         {
-            HeroModel heroes = ModelLayer.Instance.heroModel;
-            heroes.UpdateData(Buddy(1001, 101, (int)MatrixPosDef.MTPos_1));
-            MatrixInfo matrix = new MatrixInfo();
-            matrix.matrix_main = new MatrixPosInfo { buddy_guid = 1001, buddy_template_id = 101 };
-            heroes.UpdateData(matrix, 1);
-            Assert.True(WorldManager.Instance().GetLayer<StageLayer>().SwitchScene(1, 101, 10101, "NormalBattleCopy", 0));
-            Player.Program.Run(60, 1f / 30f);
-            CharacterEntity hero = WorldManager.ms_TeamMgr.GetCurHero();
+            CharacterEntity hero = EnterStageWithHero();
             AttrID attack = AttrID.Attr_NormalAttack + 2000;
             Assert.Equal(100, hero.GetAttrDouble(attack));
             Assert.Equal(50, hero.GetAttrDouble(AttrID.Attr_NormalDefence + 2000));
@@ -107,6 +100,39 @@ namespace Game.Tests
             Assert.Equal(150, hero.GetAttrDouble(attack));
             Player.Program.Run(60, 1f / 30f);
             Assert.Equal(100, hero.GetAttrDouble(attack));
+        }
+
+        /// <summary>A stage-layer battle copy (stage 10101) with the player's hero 101.</summary>
+        private static CharacterEntity EnterStageWithHero()
+        {
+            HeroModel heroes = ModelLayer.Instance.heroModel;
+            heroes.UpdateData(Buddy(1001, 101, (int)MatrixPosDef.MTPos_1));
+            MatrixInfo matrix = new MatrixInfo();
+            matrix.matrix_main = new MatrixPosInfo { buddy_guid = 1001, buddy_template_id = 101 };
+            heroes.UpdateData(matrix, 1);
+            Assert.True(WorldManager.Instance().GetLayer<StageLayer>().SwitchScene(1, 101, 10101, "NormalBattleCopy", 0));
+            Player.Program.Run(60, 1f / 30f);
+            return WorldManager.ms_TeamMgr.GetCurHero();
+        }
+
+        // J9 input (stage layer): with the joystick panel up, a held move key (D) steers the hero
+        // right; released, the hero stops.
+        [Fact]
+        public void StageLayerMoveKeySteersTheHeroAndItStopsOnRelease()
+        {
+            CharacterEntity hero = EnterStageWithHero();
+            Global.Messenger.Broadcast<string>(DgMsgID.MSG_UI_SHOW, "UIJoystickCity_Ctrl");
+            Player.Program.Run(5, 1f / 30f);
+            Vector3 start = hero.GetPos();
+            InputState.SetKey(KeyCode.D, true);
+            Player.Program.Run(15, 1f / 30f);
+            InputState.SetKey(KeyCode.D, false);
+            Assert.True(hero.GetPos().x > start.x, "hero at " + hero.GetPos());
+            Player.Program.Run(5, 1f / 30f);
+            Vector3 stopped = hero.GetPos();
+            Player.Program.Run(10, 1f / 30f);
+            Assert.Equal(stopped, hero.GetPos());
+            Global.Messenger.Broadcast<string>(DgMsgID.MSG_UI_DESTROY, "UIJoystickCity_Ctrl");
         }
 
         /// <summary>Runs frames until the hero's life changes (at most a few seconds); the frame index then.</summary>
