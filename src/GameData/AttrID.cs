@@ -48,9 +48,10 @@ namespace GameData
         ATT_IN_AIR,
         ATT_HP,
         RushHitDir,
-        CHAR_HP,
-        CHAR_MAX_HP,
-        CannotDead,
+        // A character's hurt path takes life from the attribute life and its maximum.
+        CHAR_HP = Attr_Life,
+        CHAR_MAX_HP = Attr_MaxLife,
+        CannotDead = RushHitDir + 3,
         CHAR_ID,
         AttrID_blockr,
         AttrID_blockz,

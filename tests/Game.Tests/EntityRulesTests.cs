@@ -102,6 +102,21 @@ namespace Game.Tests
             Assert.Equal(100, hero.GetAttrDouble(attack));
         }
 
+        // J9 (stage layer): a hurt the battle reports takes the damage from the hero's attribute
+        // life (template 1000); a hurt beyond what is left kills it at 0.
+        [Fact]
+        public void StageLayerHurtTakesLifeAndAKillLeavesZero()
+        {
+            CharacterEntity hero = EnterStageWithHero();
+            Assert.True(hero.DoAttackHurt(300, null));
+            Assert.Equal(700, hero.GetAttrDouble(AttrID.Attr_Life));
+            Assert.True(hero.IsAlive());
+            hero.DoAttackHurt(800, null);
+            Assert.Equal(0, hero.GetAttrDouble(AttrID.Attr_Life));
+            Assert.False(hero.IsAlive());
+            Assert.False(hero.DoAttackHurt(100, null));
+        }
+
         /// <summary>A stage-layer battle copy (stage 10101) with the player's hero 101.</summary>
         private static CharacterEntity EnterStageWithHero()
         {
