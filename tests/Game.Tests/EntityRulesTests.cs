@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using BattleLogic;
 using GameData;
+using GameModel;
 using JalreRia;
+using protocol;
 using UnityEngine;
 using Xunit;
 
@@ -17,11 +19,135 @@ namespace Game.Tests
             m_game = game;
         }
 
-        /// <summary>The shared game goes back to the login state it started in.</summary>
+        /// <summary>
+        /// The shared game goes back to the login state it started in, without the stage-layer
+        /// copy, team and heroes a test made.
+        /// </summary>
         public void Dispose()
         {
+            WorldManager.ms_TeamMgr.Clear();
+            ModelLayer.Instance.heroModel.Clear();
+            Global.Messenger.Broadcast(DgMsgID.DM_RELEASE_COPY);
             WorldManager.Instance().m_stateGameMain.GotoSubState((int)GameStateType.GST_LOGIN);
             Player.Program.Run(2, 1f / 30f);
+        }
+
+        /// <summary>A hero the server lists: its template and its place in the main formation.</summary>
+        private static BuddyAttribute Buddy(long guid, int templateID, int matrixPos)
+        {
+            BuddyAttribute buddy = new BuddyAttribute();
+            buddy.guid = guid;
+            buddy.attrs.Add(new BuddyAttrItem { id = 2, value = templateID });
+            buddy.attrs.Add(new BuddyAttrItem { id = (int)AttrID.MatrixPos, value = matrixPos });
+            return buddy;
+        }
+
+        // J9 (stage layer): the player's two heroes of the formation are built in a battle copy
+        // (its template's life full); a swap request (the swap button's message) puts the second
+        // on the field where the first stood and the first into its swap cooldown, during which
+        // it cannot be swapped back in; without energy no swap is made.
+        [Fact]
+        public void StageLayerSwapPutsTheOtherHeroOnTheFieldAndTheOneThatLeftCoolsDown()
+        {
+            HeroModel heroes = ModelLayer.Instance.heroModel;
+            heroes.UpdateData(Buddy(1001, 101, (int)MatrixPosDef.MTPos_1));
+            heroes.UpdateData(Buddy(1002, 2, (int)MatrixPosDef.MTPos_2));
+            MatrixInfo matrix = new MatrixInfo();
+            matrix.matrix_main = new MatrixPosInfo { buddy_guid = 1001, buddy_template_id = 101 };
+            matrix.matrix_left = new MatrixPosInfo { buddy_guid = 1002, buddy_template_id = 2 };
+            heroes.UpdateData(matrix, 1);
+            Assert.True(WorldManager.Instance().GetLayer<StageLayer>().SwitchScene(1, 101, 10101, "NormalBattleCopy", 0));
+            Player.Program.Run(60, 1f / 30f);
+            TeamManager team = WorldManager.ms_TeamMgr;
+            CharacterEntity first = team.GetCurHero();
+            Assert.Equal(101, first.TemplateID);
+            Assert.Equal(1000, first.GetAttrDouble(AttrID.Attr_Life));
+
+            Global.Messenger.Broadcast<int>(DgMsgID.RequestSwopHero, 1);
+            Assert.Same(first, team.GetCurHero());
+
+            team.TeamCurEnergy = DataLayer.Instance.gameConfigData.m_nSwopCostEnergy;
+            Global.Messenger.Broadcast<int>(DgMsgID.RequestSwopHero, 1);
+            CharacterEntity second = team.GetCurHero();
+            Assert.Equal(2, second.TemplateID);
+            Assert.Equal(first.GetPos(), second.GetPos());
+            Assert.True(first.IsSwopInCD());
+
+            team.TeamCurEnergy = DataLayer.Instance.gameConfigData.m_nSwopCostEnergy;
+            Global.Messenger.Broadcast<int>(DgMsgID.RequestSwopHero, 1);
+            Assert.Same(second, team.GetCurHero());
+        }
+
+        // J9 (stage layer): a buff added to a built hero (the entity's AddBuff message; Buff row 1:
+        // attack +50 for 5 s) raises its attack total by the attribute rules (template 100 + buff)
+        // and ends after its time, the total back to the template's; an id the table lacks adds nothing.
+        [Fact]
+        public void StageLayerBuffChangesTheAttackTotalAndEnds()
+        {
+            CharacterEntity hero = EnterStageWithHero();
+            AttrID attack = AttrID.Attr_NormalAttack + 2000;
+            Assert.Equal(100, hero.GetAttrDouble(attack));
+            Assert.Equal(50, hero.GetAttrDouble(AttrID.Attr_NormalDefence + 2000));
+
+            SBuffAddContext context = SBuffAddContext.New();
+            context.nBuffID = 99;
+            hero.ProcessMsg<object>((int)DgMsgID.AddBuff, context, MsgDispatchDir.Down);
+            Assert.Equal(100, hero.GetAttrDouble(attack));
+            context.nBuffID = 1;
+            hero.ProcessMsg<object>((int)DgMsgID.AddBuff, context, MsgDispatchDir.Down);
+            Assert.Equal(150, hero.GetAttrDouble(attack));
+            Player.Program.Run(120, 1f / 30f);
+            Assert.Equal(150, hero.GetAttrDouble(attack));
+            Player.Program.Run(60, 1f / 30f);
+            Assert.Equal(100, hero.GetAttrDouble(attack));
+        }
+
+        // J9 (stage layer): a hurt the battle reports takes the damage from the hero's attribute
+        // life (template 1000); a hurt beyond what is left kills it at 0.
+        [Fact]
+        public void StageLayerHurtTakesLifeAndAKillLeavesZero()
+        {
+            CharacterEntity hero = EnterStageWithHero();
+            Assert.True(hero.DoAttackHurt(300, null));
+            Assert.Equal(700, hero.GetAttrDouble(AttrID.Attr_Life));
+            Assert.True(hero.IsAlive());
+            hero.DoAttackHurt(800, null);
+            Assert.Equal(0, hero.GetAttrDouble(AttrID.Attr_Life));
+            Assert.False(hero.IsAlive());
+            Assert.False(hero.DoAttackHurt(100, null));
+        }
+
+        /// <summary>A stage-layer battle copy (stage 10101) with the player's hero 101.</summary>
+        private static CharacterEntity EnterStageWithHero()
+        {
+            HeroModel heroes = ModelLayer.Instance.heroModel;
+            heroes.UpdateData(Buddy(1001, 101, (int)MatrixPosDef.MTPos_1));
+            MatrixInfo matrix = new MatrixInfo();
+            matrix.matrix_main = new MatrixPosInfo { buddy_guid = 1001, buddy_template_id = 101 };
+            heroes.UpdateData(matrix, 1);
+            Assert.True(WorldManager.Instance().GetLayer<StageLayer>().SwitchScene(1, 101, 10101, "NormalBattleCopy", 0));
+            Player.Program.Run(60, 1f / 30f);
+            return WorldManager.ms_TeamMgr.GetCurHero();
+        }
+
+        // J9 input (stage layer): with the joystick panel up, a held move key (D) steers the hero
+        // right; released, the hero stops.
+        [Fact]
+        public void StageLayerMoveKeySteersTheHeroAndItStopsOnRelease()
+        {
+            CharacterEntity hero = EnterStageWithHero();
+            Global.Messenger.Broadcast<string>(DgMsgID.MSG_UI_SHOW, "UIJoystickCity_Ctrl");
+            Player.Program.Run(5, 1f / 30f);
+            Vector3 start = hero.GetPos();
+            InputState.SetKey(KeyCode.D, true);
+            Player.Program.Run(15, 1f / 30f);
+            InputState.SetKey(KeyCode.D, false);
+            Assert.True(hero.GetPos().x > start.x, "hero at " + hero.GetPos());
+            Player.Program.Run(5, 1f / 30f);
+            Vector3 stopped = hero.GetPos();
+            Player.Program.Run(10, 1f / 30f);
+            Assert.Equal(stopped, hero.GetPos());
+            Global.Messenger.Broadcast<string>(DgMsgID.MSG_UI_DESTROY, "UIJoystickCity_Ctrl");
         }
 
         /// <summary>Runs frames until the hero's life changes (at most a few seconds); the frame index then.</summary>
@@ -67,6 +193,35 @@ namespace Game.Tests
             int second = RunUntilHit(game, hero);
             Assert.Equal(hp - 80, hero.Attribute.CurHp);
             Assert.Equal(LSAISystem.ATTACK_INTERVAL, second - first);
+        }
+
+        // J9 (lockstep): the swap key (1) puts the team's other hero on the field where the current
+        // one stands; the monsters' AI then targets it, no longer the hero that left.
+        [Fact]
+        public void SwapKeyPutsTheOtherHeroOnTheFieldAndTheMonstersTargetIt()
+        {
+            LSBattleSeedData seed = LockstepTests.Seed(0, 1);
+            seed.listPlayerSeeds[0].lstHeros.Add(new LSHeroSeedData { templateID = 2, maxHp = 150 });
+            LSGame game = LockstepTests.Enter(GameStateType.PVM, seed);
+            LSEntity first = game.Main_EntityWorld.EntitySelf;
+            List<LSEntity> monsters = game.Main_EntityWorld.EntityCollection.Monsters;
+            for (int i = 0; i < 60 && monsters.Count == 0; i++)
+            {
+                Player.Program.Run(1, 1f / 30f);
+            }
+            Assert.NotEmpty(monsters);
+            first.Transform.Pos = new LSVector(1000, 0, 0);
+            Player.Program.Run(2, 1f / 30f);
+            Assert.Same(first, monsters[0].AISystem.GetTarget());
+
+            InputState.SetKey(KeyCode.Alpha1, true);
+            Player.Program.Run(2, 1f / 30f);
+            InputState.SetKey(KeyCode.Alpha1, false);
+            Player.Program.Run(2, 1f / 30f);
+            LSEntity second = game.Main_EntityWorld.EntitySelf;
+            Assert.Equal(2, second.TemplateID);
+            Assert.Equal(first.Transform.Pos, second.Transform.Pos);
+            Assert.Same(second, monsters[0].AISystem.GetTarget());
         }
     }
 }
