@@ -40,7 +40,8 @@ namespace JalreRia
         EK_Npc = EntityKind.NPC,
         EK_JumpPoint = EntityKind.JUMPPOINT,
         EK_Monster = EntityKind.MONSTER,
-        EK_Pet = EntityKind.PET,
+        /// <summary>The town's NPCs: a model with an animator on the ground, as the transform treats them.</summary>
+        EK_Pet = EntityKind.NPC,
         EK_Item = EntityKind.ITEM,
     }
 
