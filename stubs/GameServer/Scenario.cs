@@ -28,6 +28,7 @@ namespace GameServer
     /// {"reply": "GetTownInfo", "json": {"stageId": 1001}}
     /// {"reply": "CheckRoom", "error": 1, "info": "no room"}
     /// </code>
+    /// Several reply lines for one method answer its requests in turn; the last answers the rest.
     /// </summary>
     public class Scenario
     {
@@ -53,20 +54,35 @@ namespace GameServer
             public string errorInfo = "";
             public bool isError;
             public int line;
+            /// <summary>Set once the line has answered a request.</summary>
+            public bool used;
         }
 
         public List<Entry> entries = new List<Entry>();
         public List<Reply> replies = new List<Reply>();
 
-        /// <summary>The reply line for a request, or null for the empty reply.</summary>
+        /// <summary>
+        /// The reply line for a request, or null for the empty reply. Several lines for one method
+        /// answer its requests in turn, the last of them every later one.
+        /// </summary>
         public Reply FindReply(string service, string method)
         {
-            foreach (Reply reply in replies)
+            lock (replies)
             {
-                if (reply.method == method && (reply.service.Length == 0 || reply.service == service))
-                    return reply;
+                Reply found = null;
+                foreach (Reply reply in replies)
+                {
+                    if (reply.method == method && (reply.service.Length == 0 || reply.service == service))
+                    {
+                        found = reply;
+                        if (!reply.used)
+                            break;
+                    }
+                }
+                if (found != null)
+                    found.used = true;
+                return found;
             }
-            return null;
         }
 
         public int Count
