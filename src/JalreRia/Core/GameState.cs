@@ -1,4 +1,5 @@
 using GameData;
+using UnityEngine;
 
 namespace JalreRia
 {
@@ -16,6 +17,17 @@ namespace JalreRia
         public GameState(int stateid, State parent, FrameworkType frameworkType) : base(stateid, parent)
         {
             m_frameworkType = frameworkType;
+        }
+
+        /// <summary>
+        /// Switches the sub-state; the log tells which game state the game enters.
+        /// </summary>
+        protected override bool SetSubState(int stateid, object[] parameter = null)
+        {
+            State next = GetSubState(stateid);
+            if (next != null)
+                Debug.Log("GameState: " + GetType().Name + " -> " + next.GetType().Name);
+            return base.SetSubState(stateid, parameter);
         }
 
         /// <summary>
