@@ -16,7 +16,8 @@ namespace GameData
         public long z;
 
         public static readonly LSVector Zero = new LSVector(0, 0, 0);
-        public static readonly LSVector One = new LSVector(1, 1, 1);
+        /// <summary>One engine unit on each axis (the town's entity scale, 100 = 1).</summary>
+        public static readonly LSVector One = new LSVector(100, 100, 100);
         /// <summary>Length of a normalized vector.</summary>
         public const long NORMALIZED_LENGTH = 10000;
 

@@ -275,9 +275,11 @@ namespace JalreRia
                 Behavior.PlayAct(acting);
         }
 
+        /// <summary>The tap goes on to the NPC's function too, which sends the hero to it.</summary>
         private void OnClick()
         {
             GotoBrotherState((int)EntityStateType.EST_NPCTalk);
+            SetDoEventReturnFlag(false);
         }
     }
 
