@@ -406,7 +406,7 @@ namespace JalreRia
 
     /// <summary>
     /// Function of a town NPC: a tap sends the own hero to it and makes it talk; when the hero
-    /// arrives the NPC's function (talk / task panel) opens.
+    /// arrives the NPC talks to it.
     /// </summary>
     public class CityNpcFunctionComp : CityEntityComponent
     {
@@ -432,11 +432,16 @@ namespace JalreRia
             game.city.entityManager.curEntity.Behavior.TryFindPath(m_npcInfo.vecPos);
         }
 
+        /// <summary>
+        /// The hero is in the NPC's area: the NPC talks to it. (DM_UI_TASK_NPC_TALK_SHOW is the
+        /// talk panel's own notice that it shows or hides, a bool, not this NPC.)
+        /// </summary>
         public void OnHeroArrive()
         {
             if (m_npcInfo == null)
                 return;
-            Global.Messenger.Broadcast<System.Object>(DgMsgID.DM_UI_TASK_NPC_TALK_SHOW, m_npcInfo);
+            Debug.Log("CityNpc " + m_npcInfo.nId + ": the hero has arrived");
+            Parent.Behavior.StateMain.GotoSubState((int)EntityStateType.EST_NPCTalk);
         }
     }
     #endregion
