@@ -1,8 +1,5 @@
 extern alias server;
 
-using System;
-using System.Diagnostics;
-using System.Threading;
 using Xunit;
 
 namespace Game.Tests
@@ -15,26 +12,7 @@ namespace Game.Tests
         [Fact]
         public void StartLogsInThroughTheGateAndSendsTheAfterLoginRequests()
         {
-            server::GameServer.ServerSettings settings = new server::GameServer.ServerSettings();
-            server::GameServer.PlatformHttp http = new server::GameServer.PlatformHttp(settings);
-            server::GameServer.GateServer gate = new server::GameServer.GateServer(settings, new server::GameServer.Scenario());
-            string log;
-            using (CancellationTokenSource cts = new CancellationTokenSource())
-            {
-                http.Start(cts.Token);
-                gate.Start(cts.Token);
-                ProcessStartInfo start = new ProcessStartInfo("dotnet", "Player.dll --frames 150");
-                start.WorkingDirectory = AppContext.BaseDirectory;
-                start.RedirectStandardOutput = true;
-                using (Process player = Process.Start(start))
-                {
-                    log = player.StandardOutput.ReadToEnd();
-                    player.WaitForExit();
-                }
-                cts.Cancel();
-                http.Stop();
-                gate.Stop();
-            }
+            string log = TownTests.Run(new server::GameServer.Scenario(), 150, "");
 
             Assert.Contains("GameState_Login: connecting gate 127.0.0.1:8001", log);
             Assert.Contains("step=Login_Finish", log);
