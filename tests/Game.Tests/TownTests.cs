@@ -66,7 +66,7 @@ namespace Game.Tests
         public void StartReachesTheTownWhereTheHeroWalksTapsTheNpcReportsAndTakesADoor()
         {
             string log = Run(server::GameServer.Scenario.Load(Path.Combine(ServerDir, "default-scenario.txt")), 640,
-                "300 touch 0 began 1119 216\n302 touch 0 ended 1119 216\n540 key_down D\n552 key_up D\n");
+                "300 touch 0 began 1119 216\n302 touch 0 ended 1119 216\n520 key_down D\n590 key_up D\n");
 
             Assert.Contains("GameState: GameState_Lobby -> GameState_City", log);
             Assert.Contains("C2TService.GetTownPlayerList -> protocol.C2TGetTownPlayerListResponse (scenario line 13)", log);
