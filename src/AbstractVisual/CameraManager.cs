@@ -156,10 +156,12 @@ namespace JalreRia
             return m_target;
         }
 
-        /// <summary>Looks at a fixed point (engine units) instead of a target.</summary>
+        /// <summary>
+        /// The point (engine units) the camera looks at, as where the followed entity now stands;
+        /// a target set before is still followed.
+        /// </summary>
         public void SetTargetPos(LVector3 pos)
         {
-            m_target = null;
             m_targetPos = pos.ToVector3();
             m_bHasTargetPos = true;
         }
