@@ -47,6 +47,8 @@ namespace GameServer
         public class Reply
         {
             public string method;
+            /// <summary>Set once the line has answered a request.</summary>
+            public bool used;
             public string service = "";
             /// <summary>The reply's content as JSON text; null for an error reply.</summary>
             public string json;
@@ -54,8 +56,6 @@ namespace GameServer
             public string errorInfo = "";
             public bool isError;
             public int line;
-            /// <summary>Set once the line has answered a request.</summary>
-            public bool used;
         }
 
         public List<Entry> entries = new List<Entry>();
