@@ -29,6 +29,11 @@ namespace GameServer
     /// {"reply": "CheckRoom", "error": 1, "info": "no room"}
     /// </code>
     /// Several reply lines for one method answer its requests in turn; the last answers the rest.
+    /// "drop": N on a reply line leaves the first N requests of that method unanswered (a lost
+    /// reply); later ones get the line's reply, or the empty one:
+    /// <code>
+    /// {"reply": "AllHonorInfo", "drop": 1}
+    /// </code>
     /// </summary>
     public class Scenario
     {
@@ -55,6 +60,8 @@ namespace GameServer
             public int errorCode;
             public string errorInfo = "";
             public bool isError;
+            /// <summary>Requests still to leave unanswered.</summary>
+            public int drop;
             public int line;
         }
 
@@ -110,6 +117,8 @@ namespace GameServer
                         reply.method = v.GetString();
                         if (root.TryGetProperty("service", out v))
                             reply.service = v.GetString();
+                        if (root.TryGetProperty("drop", out v))
+                            reply.drop = v.GetInt32();
                         if (root.TryGetProperty("error", out v))
                         {
                             reply.isError = true;

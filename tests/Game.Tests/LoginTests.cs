@@ -1,5 +1,3 @@
-extern alias server;
-
 using Xunit;
 
 namespace Game.Tests
@@ -12,7 +10,7 @@ namespace Game.Tests
         [Fact]
         public void StartLogsInThroughTheGateAndSendsTheAfterLoginRequests()
         {
-            string log = TownTests.Run(new server::GameServer.Scenario(), 150, "");
+            string log = SessionTests.RunPlayer(150, "", "");
 
             Assert.Contains("GameState_Login: connecting gate 127.0.0.1:8001", log);
             Assert.Contains("step=Login_Finish", log);

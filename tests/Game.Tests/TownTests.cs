@@ -1,60 +1,30 @@
-extern alias server;
-
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Threading;
 using Xunit;
 
 namespace Game.Tests
 {
     public class TownTests
     {
-        private static string ServerDir
+        private static string DefaultScenario
         {
-            get { return Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/GameServer")); }
+            get { return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/GameServer/default-scenario.txt")); }
         }
 
-        /// <summary>
-        /// Starts the server stand-in here with the scenario and the game in the Player, in its own process, for the
-        /// frames with the input lines; returns the game's log followed by the server's.
-        /// </summary>
-        internal static string Run(server::GameServer.Scenario scenario, int frames, string input)
+        /// <summary>The game run by SessionTests.RunPlayer; returns its log followed by what the server stand-in logged.</summary>
+        private static string Run(int frames, string scenario, string input)
         {
-            string inputFile = Path.GetTempFileName();
-            File.WriteAllText(inputFile, input);
-            server::GameServer.ServerSettings settings = new server::GameServer.ServerSettings();
-            server::GameServer.PlatformHttp http = new server::GameServer.PlatformHttp(settings);
-            server::GameServer.GateServer gate = new server::GameServer.GateServer(settings, scenario);
             StringWriter serverLog = new StringWriter();
             TextWriter console = Console.Out;
-            string log;
             Console.SetOut(serverLog);
             try
             {
-                using (CancellationTokenSource cts = new CancellationTokenSource())
-                {
-                    http.Start(cts.Token);
-                    gate.Start(cts.Token);
-                    ProcessStartInfo start = new ProcessStartInfo("dotnet", "Player.dll --frames " + frames + " --input " + inputFile);
-                    start.WorkingDirectory = AppContext.BaseDirectory;
-                    start.RedirectStandardOutput = true;
-                    using (Process player = Process.Start(start))
-                    {
-                        log = player.StandardOutput.ReadToEnd();
-                        player.WaitForExit();
-                    }
-                    cts.Cancel();
-                    http.Stop();
-                    gate.Stop();
-                }
+                return SessionTests.RunPlayer(frames, scenario, input) + serverLog;
             }
             finally
             {
                 Console.SetOut(console);
-                File.Delete(inputFile);
             }
-            return log + serverLog;
         }
 
         // J5 and J6, the default scenario: the lobby enters the town (CheckRoom: no room), GetTownInfo, EnterTown,
@@ -65,8 +35,7 @@ namespace Game.Tests
         [Fact]
         public void StartReachesTheTownWhereTheHeroWalksTapsTheNpcReportsAndTakesADoor()
         {
-            string log = Run(server::GameServer.Scenario.Load(Path.Combine(ServerDir, "default-scenario.txt")), 640,
-                "300 touch 0 began 1119 216\n302 touch 0 ended 1119 216\n520 key_down D\n590 key_up D\n");
+            string log = Run(640, DefaultScenario, "300 touch 0 began 1119 216\n302 touch 0 ended 1119 216\n520 key_down D\n590 key_up D\n");
 
             Assert.Contains("GameState: GameState_Lobby -> GameState_City", log);
             Assert.Contains("C2TService.GetTownPlayerList -> protocol.C2TGetTownPlayerListResponse (scenario line 13)", log);
@@ -81,13 +50,11 @@ namespace Game.Tests
         [Fact]
         public void ARoomReplyTakesTheLobbyToTheRoom()
         {
-            server::GameServer.Scenario scenario = server::GameServer.Scenario.Load(Path.Combine(ServerDir, "default-scenario.txt"));
-            server::GameServer.Scenario.Reply checkRoom = scenario.replies.Find(r => r.method == "CheckRoom");
-            checkRoom.isError = false;
-            checkRoom.json = "{\"info\": {\"room_id\": 7, \"match_id\": 3, \"leader_id\": 10001, \"members_info\": "
-                + "[{\"user_id\": 10001, \"camp\": 1, \"nickname\": \"player\", \"buddy_up\": 101, \"cur_entity\": 101}]}}";
+            string scenario = DefaultScenario.Replace("{\"reply\": \"CheckRoom\", \"error\": 1, \"info\": \"no room\"}",
+                "{\"reply\": \"CheckRoom\", \"json\": {\"info\": {\"room_id\": 7, \"match_id\": 3, \"leader_id\": 10001, \"members_info\": "
+                + "[{\"user_id\": 10001, \"camp\": 1, \"nickname\": \"player\", \"buddy_up\": 101, \"cur_entity\": 101}]}}}");
 
-            string log = Run(scenario, 260, "");
+            string log = Run(260, scenario, "");
 
             Assert.Contains("GameState: GameState_Lobby -> GameState_Room", log);
             Assert.Contains("GameState: GameState_Room -> GameState_RoomNormal", log);
