@@ -106,6 +106,9 @@ namespace Game.Tests
             Callback onRefresh = () => refreshes++;
             Global.Messenger.AddListener(DgMsgID.DayRefesh, onRefresh);
             DayTimeManager days = DayTimeManager.Instance();
+            // A settlement retry a battle test of the same game left behind goes first (removed on the next update).
+            days.RemoveTryRequest(TryRequeatType.TryRequeatType_Pvm);
+            UnityEngine.PlayerLoop.RunFrame(0.1f);
             days.AddTryRequest(TryRequeatType.TryRequeatType_Pvm, param => tries++, null, 3);
             try
             {

@@ -1,0 +1,239 @@
+extern alias server;
+
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using BattleLogic;
+using GameData;
+using GameModel;
+using JalreRia;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The game server stand-in with its default scenario, for the tests of a class; at the end the
+    /// game goes back to the login screen (where the other tests find it).
+    /// </summary>
+    public class DefaultServer : IDisposable
+    {
+        private readonly CancellationTokenSource m_cts = new CancellationTokenSource();
+        private readonly server::GameServer.PlatformHttp m_http;
+        private readonly server::GameServer.GateServer m_gate;
+
+        public DefaultServer()
+        {
+            string root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "run-game.sh")))
+                root = Path.GetDirectoryName(root.TrimEnd('/'));
+            server::GameServer.ServerSettings settings = new server::GameServer.ServerSettings();
+            m_http = new server::GameServer.PlatformHttp(settings);
+            m_gate = new server::GameServer.GateServer(settings, server::GameServer.Scenario.Load(Path.Combine(root, "stubs/GameServer/default-scenario.txt")));
+            m_http.Start(m_cts.Token);
+            m_gate.Start(m_cts.Token);
+        }
+
+        public void Dispose()
+        {
+            WorldManager.Instance().ProMsgToState((int)msg.MSG_GOTO_LOGIN);
+            Player.Program.Run(2, 1f / 30f);
+            m_cts.Cancel();
+            m_http.Stop();
+            m_gate.Stop();
+        }
+    }
+
+    /// <summary>
+    /// Battles entered from the town, as the copy list and the mini-game panels (not in this
+    /// commit) ask for them: the game is started as the Player does and logs in to the server
+    /// stand-in's default scenario (copy 101: stage 10101, one batch of two monsters 201).
+    /// </summary>
+    public class BattleEntryTests : IClassFixture<StartedGame>, IClassFixture<DefaultServer>
+    {
+        private readonly WorldManager m_world;
+
+        public BattleEntryTests(StartedGame game, DefaultServer server)
+        {
+            m_world = WorldManager.Instance();
+            if (CurState != GameStateType.Hall)
+                m_world.ProMsgToState((int)msg.MSG_GOTO_LOGIN);
+            Assert.True(RunUntil(() => CurState == GameStateType.Hall && m_world.m_CityGame != null && m_world.m_CityGame.city != null
+                && m_world.m_CityGame.city.CurScene != null, 900), "no town: " + CurState);
+        }
+
+        private GameStateType CurState
+        {
+            get { return m_world.m_stateGameMain.GetCurrentChildStateID(); }
+        }
+
+        private static bool RunUntil(Func<bool> done, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames && !done(); i++)
+            {
+                Player.Program.Run(1, 1f / 30f);
+            }
+            return done();
+        }
+
+        // J7, J8: MSG_Copy_ReqEnterBattle -> CopyBattle -> battle gate login -> EnterBattle ->
+        // the copy state with the seed's hero -> the stage's batch -> cleared -> won -> GetScore;
+        // the grade panel; leaving -> CopyScore -> the town.
+        [Fact]
+        public void CopyEnteredFromTownIsPlayedClearedSettledAndLeft()
+        {
+            sCopyUnit unit = new sCopyUnit();
+            unit.nGroupID = 1;
+            unit.nCopyID = 101;
+            unit.type = GameStateType.Cur_Game_State_Copy;
+            Global.Messenger.Broadcast<sCopyUnit>(DgMsgID.MSG_Copy_ReqEnterBattle, unit);
+
+            Assert.True(RunUntil(() => m_world.CurLSGame != null && m_world.CurLSGame.IsLoadFinished, 300));
+            LSGame game = m_world.CurLSGame;
+            Assert.Equal(GameStateType.Cur_Game_State_Copy, CurState);
+            Assert.Equal(101, game.BattleSeedData.copyID);
+            Assert.Equal(101, game.Main_EntityWorld.EntitySelf.TemplateID);
+
+            Assert.True(RunUntil(() => game.Main_EntityWorld.EntityCollection.Monsters.Count == 2, 30));
+            foreach (LSEntity monster in game.Main_EntityWorld.EntityCollection.Monsters.ToArray())
+            {
+                Assert.Equal(201, monster.TemplateID);
+                monster.Behavior.DoDead(DeadType.CommonDead);
+            }
+            Assert.True(RunUntil(() => game.gameResult != LSGame.GameOverResult.None, 30));
+            Assert.Equal(LSGame.GameOverResult.Win, game.gameResult);
+
+            // GetScore's reply opens the grade panel; its leave button asks to leave.
+            Assert.True(RunUntil(() => UISystem.m_sys.IsOpen("UGUI_PvmWinCtrl"), 60));
+            Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeaveBattle);
+            Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
+            Assert.Null(m_world.CurLSGame);
+        }
+
+        /// <summary>A PvE seed of copy 102 (stage 10102: part 1 with batches 1 and 2, part 2 with batch 1).</summary>
+        private static LSBattleSeedData Stage10102Seed()
+        {
+            protocol.BattleSeedData seed = new protocol.BattleSeedData();
+            seed.copy_id = 102;
+            seed.group_id = 1;
+            seed.first_stage_id = 10102;
+            protocol.PlayerSeedData player = new protocol.PlayerSeedData();
+            player.guid = 10001;
+            protocol.BuddySeedData hero = new protocol.BuddySeedData();
+            hero.template_id = 101;
+            hero.max_hp = 1000;
+            player.buddys.Add(hero);
+            seed.players.Add(player);
+            return LSBattleHelper.ConstructBattleSeed(seed);
+        }
+
+        private LSGame StartCopy102()
+        {
+            m_world.m_stateGameMain.GotoSubState((int)GameStateType.Cur_Game_State_Copy, new object[] { Stage10102Seed() });
+            Assert.True(RunUntil(() => m_world.CurLSGame != null && m_world.CurLSGame.IsLoadFinished, 300));
+            return m_world.CurLSGame;
+        }
+
+        private static List<LSEntity> LivingMonsters(LSGame game)
+        {
+            return game.Main_EntityWorld.EntityCollection.Monsters.FindAll(m => m.Attribute.IsAlive);
+        }
+
+        // J8 rules: each batch comes when the one before is cleared, then the next part's; the last
+        // one cleared wins; the heroes' death loses.
+        [Fact]
+        public void BatchesAndPartsComeInTurnAndDecideTheBattle()
+        {
+            LSGame game = StartCopy102();
+            int[,] expected = { { 1, 1 }, { 1, 2 }, { 2, 1 } };
+            for (int i = 0; i < expected.GetLength(0); i++)
+            {
+                Assert.True(RunUntil(() => LivingMonsters(game).Count == 1, 10), "batch " + i);
+                Assert.Equal(expected[i, 0], game.CurScene.CurPartID);
+                Assert.Equal(expected[i, 1], game.CurScene.CurBatchID);
+                Assert.Equal(LSGame.GameOverResult.None, game.gameResult);
+                LivingMonsters(game)[0].Behavior.DoDead(DeadType.CommonDead);
+            }
+            Assert.True(RunUntil(() => game.gameResult != LSGame.GameOverResult.None, 10));
+            Assert.Equal(LSGame.GameOverResult.Win, game.gameResult);
+
+            game = StartCopy102();
+            Assert.True(RunUntil(() => LivingMonsters(game).Count == 1, 10));
+            game.Main_EntityWorld.EntitySelf.Behavior.DoDead(DeadType.CommonDead);
+            Assert.Equal(LSGame.GameOverResult.Lose, game.gameResult);
+        }
+
+        // J8, the stage-layer path: MSG_GOTO_QUICKRUNGAME with the copy's parameters ->
+        // GameState_QuickRunGame -> StageLayer.SwitchScene -> CopyFactory -> NormalBattleCopy,
+        // whose scene is made once its part's assets are in, with the player's hero.
+        [Fact]
+        public void QuickRunGameReachesItsSceneWithTheHero()
+        {
+            // The player's hero 101 in the first slot, as the hero pushes after login give it.
+            protocol.BuddyAttribute buddy = new protocol.BuddyAttribute();
+            buddy.guid = 20011001100101;
+            buddy.attrs.Add(new protocol.BuddyAttrItem { id = 2, value = 101 });
+            ModelLayer.Instance.heroModel.UpdateData(buddy);
+            protocol.MatrixInfo matrix = new protocol.MatrixInfo();
+            matrix.matrix_main = new protocol.MatrixPosInfo { buddy_guid = buddy.guid, buddy_template_id = 101 };
+            ModelLayer.Instance.heroModel.UpdateData(matrix, 0);
+            ModelLayer.Instance.heroModel.UpdateData(matrix, 1);
+
+            sPVMParamInfo info = new sPVMParamInfo();
+            info.nGroupTempID = 1;
+            info.nCopyTempID = 101;
+            info.nStageTempID = 10101;
+            m_world.ProMsgToState<object[]>((int)msg.MSG_GOTO_QUICKRUNGAME, new object[] { info });
+
+            StageLayer layer = m_world.GetLayer<StageLayer>();
+            Assert.True(RunUntil(() => m_world.GetCurHero() != null && layer.GetCurCopy().GetCurSceneID() == 10101, 150));
+            Assert.Equal(GameStateType.QuickRunGame, CurState);
+            Assert.Equal("NormalBattleCopy", layer.GetCurCopy().GetType().Name);
+            Assert.Equal("NormalBattleScene", layer.GetCurCopy().GetCurScene().GetType().Name);
+            Assert.Equal(101, m_world.GetCurHero().TemplateID);
+        }
+        // J7, the newbie prologue: MSG_Copy_ReqEnterNewbieBattle builds its seed on the client from
+        // Misc row 1 ("group;copy;stage") and hero template 2, with no server round trip; then the
+        // first copy is entered from it.
+        [Fact]
+        public void NewbiePrologueStartsOnTheMiscStageAndLeadsToTheFirstCopy()
+        {
+            Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqEnterNewbieBattle);
+            Assert.True(RunUntil(() => m_world.CurLSGame != null && m_world.CurLSGame.IsLoadFinished, 300));
+            LSGame game = m_world.CurLSGame;
+            Assert.Equal(GameStateType.Cur_Game_State_Norlmal, CurState);
+            Assert.Equal(101, game.BattleSeedData.copyID);
+            Assert.Equal(10101, game.CurScene.SceneID);
+            Assert.Equal(2, game.Main_EntityWorld.EntitySelf.TemplateID);
+
+            // From the running prologue to the first copy: EnterBattle's seed comes while a game
+            // runs, so it goes through the mid-battle state, which ends the prologue first.
+            Global.Messenger.Broadcast(DgMsgID.MSG_Copy_EnterFirstCopy);
+            Assert.True(RunUntil(() => m_world.CurLSGame != game && m_world.CurLSGame != null && m_world.CurLSGame.IsLoadFinished, 300));
+            Assert.Equal(GameStateType.Cur_Game_State_Copy, CurState);
+            Assert.Equal(GameStateType.Cur_GameChild_State_Mid_Battle, m_world.m_stateGameMain.GetLastChildStateID());
+            Assert.Null(game.Main_EntityWorld);
+            Assert.Equal(101, m_world.CurLSGame.Main_EntityWorld.EntitySelf.TemplateID);
+            Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeaveBattle);
+            Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
+        }
+        // J7, matchmaking: MSG_Player_StartMatch -> StartMatch -> the match-found notice -> battle
+        // login -> EnterDynamicBattle -> the duel's state (the match's loading id runs GameState_PVP)
+        // -> the rival's team wiped out wins -> leaving -> the town.
+        [Fact]
+        public void MatchFoundGoesIntoTheDuelAndBack()
+        {
+            Global.Messenger.Broadcast<bool>(DgMsgID.MSG_Player_StartMatch, true);
+            Assert.True(RunUntil(() => m_world.CurLSGame != null && m_world.CurLSGame.IsLoadFinished, 300));
+            LSGame game = m_world.CurLSGame;
+            Assert.Equal("GameState_PVP", m_world.m_stateGameMain.CurSubState.GetType().Name);
+            Assert.Equal(2, game.Main_EntityWorld.PlayerTeamManager.GetAllTeams().Count);
+
+            game.Main_EntityWorld.PlayerTeamManager.GetTeamBySeatIndex(1).CurEntity.Behavior.DoDead(DeadType.CommonDead);
+            Assert.Equal(LSGame.GameOverResult.Win, game.gameResult);
+            Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeavePVR);
+            Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
+        }
+    }
+}
