@@ -61,7 +61,8 @@ namespace Game.Tests
         [Fact]
         public void LogoutCallbackGoesBackToLoginAndLogsInAgain()
         {
-            string log = RunPlayer(330, "", "200 sdk DM_PLATFORM_LOGIN_OUT\n");
+            // The player has no room, so the lobby goes to the town, where the logout comes.
+            string log = RunPlayer(330, "{\"reply\": \"CheckRoom\", \"error\": 1, \"info\": \"no room\"}\n", "200 sdk DM_PLATFORM_LOGIN_OUT\n");
 
             int logout = log.IndexOf("SDKCallBack: DM_PLATFORM_LOGIN_OUT");
             Assert.True(logout > log.IndexOf("step=Login_Finish"), "logged in before the logout");
@@ -105,6 +106,9 @@ namespace Game.Tests
             Callback onRefresh = () => refreshes++;
             Global.Messenger.AddListener(DgMsgID.DayRefesh, onRefresh);
             DayTimeManager days = DayTimeManager.Instance();
+            // A settlement retry a battle test of the same game left behind goes first (removed on the next update).
+            days.RemoveTryRequest(TryRequeatType.TryRequeatType_Pvm);
+            UnityEngine.PlayerLoop.RunFrame(0.1f);
             days.AddTryRequest(TryRequeatType.TryRequeatType_Pvm, param => tries++, null, 3);
             try
             {

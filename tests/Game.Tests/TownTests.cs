@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class TownTests
+    {
+        private static string DefaultScenario
+        {
+            get { return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/GameServer/default-scenario.txt")); }
+        }
+
+        /// <summary>The game run by SessionTests.RunPlayer; returns its log followed by what the server stand-in logged.</summary>
+        private static string Run(int frames, string scenario, string input)
+        {
+            StringWriter serverLog = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(serverLog);
+            try
+            {
+                return SessionTests.RunPlayer(frames, scenario, input) + serverLog;
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+        }
+
+        // J5 and J6, the default scenario: the lobby enters the town (CheckRoom: no room), GetTownInfo, EnterTown,
+        // GetTownPlayerList, then the town map with the hero, the NPC and the doors of the tables. A tap on the NPC
+        // sends the hero on its path to it (the NPC learns it arrived); ten seconds in the town, the hero having
+        // moved, its position goes out (MovingReq); a held key walks it over the pick grid into door 1, and the
+        // map switches to town 1002 (EnterTown, then the player list of 1002, scenario line 15).
+        [Fact]
+        public void StartReachesTheTownWhereTheHeroWalksTapsTheNpcReportsAndTakesADoor()
+        {
+            string log = Run(640, DefaultScenario, "300 touch 0 began 1119 216\n302 touch 0 ended 1119 216\n520 key_down D\n590 key_up D\n");
+
+            Assert.Contains("GameState: GameState_Lobby -> GameState_City", log);
+            Assert.Contains("C2TService.GetTownPlayerList -> protocol.C2TGetTownPlayerListResponse (scenario line 13)", log);
+            Assert.Contains("CityNpc 1: the hero has arrived", log);
+            Assert.Contains("C2TService.MovingReq", log);
+            Assert.True(log.IndexOf("C2TService.MovingReq") < log.IndexOf("(scenario line 15)"));
+            Assert.DoesNotContain("GameState_Room", log);
+        }
+
+        // J5, the own-room path: CheckRoom answers with a room of the player (a free-fight match), so the lobby
+        // goes to the room state, which loads the room's map with its members and reaches the normal room state.
+        [Fact]
+        public void ARoomReplyTakesTheLobbyToTheRoom()
+        {
+            string scenario = DefaultScenario.Replace("{\"reply\": \"CheckRoom\", \"error\": 1, \"info\": \"no room\"}",
+                "{\"reply\": \"CheckRoom\", \"json\": {\"info\": {\"room_id\": 7, \"match_id\": 3, \"leader_id\": 10001, \"members_info\": "
+                + "[{\"user_id\": 10001, \"camp\": 1, \"nickname\": \"player\", \"buddy_up\": 101, \"cur_entity\": 101}]}}}");
+
+            string log = Run(260, scenario, "");
+
+            Assert.Contains("GameState: GameState_Lobby -> GameState_Room", log);
+            Assert.Contains("GameState: GameState_Room -> GameState_RoomNormal", log);
+            Assert.DoesNotContain("GameState_City", log);
+        }
+    }
+}
