@@ -1020,6 +1020,26 @@ namespace GameData
     }
 
     /// <summary>
+    /// A row of the GuideSerial table: one step of a guide serial (rows of a serial in step
+    /// order; its mode, count and start condition "Type;Param..." on each row).
+    /// </summary>
+    public class GuideSerialRow
+    {
+        public int nSerialID;
+        public int Guide_Mode;
+        public int Count;
+        public List<string> triggerCheck = new List<string>();
+        public int EventId;
+        public int FinishEvent;
+        public int PreStepSerialIdx;
+        public int waitTime;
+        public int HandleType;
+        public List<string> HandleParam = new List<string>();
+        public List<int> canUseKeyList = new List<int>();
+        public List<int> disAppearList = new List<int>();
+    }
+
+    /// <summary>
     /// Guide (tutorial) progress checks.
     /// </summary>
     public class GuideNewData : DataBase
@@ -1028,6 +1048,43 @@ namespace GameData
         private List<SkillFinishTriggerData> m_listSkillFinishTrigger = new List<SkillFinishTriggerData>();
         private Dictionary<string, List<UITriggerData>> m_dictUITrigger = new Dictionary<string, List<UITriggerData>>();
         private Dictionary<long, List<EntityTriggerData>> m_dictEntityTrigger = new Dictionary<long, List<EntityTriggerData>>();
+
+        /// <summary>The guide serials and their steps from the GuideSerial table.</summary>
+        public override void LoadGameData()
+        {
+            m_listSerial.Clear();
+            Dictionary<int, GuideSerialData> serials = new Dictionary<int, GuideSerialData>();
+            foreach (GuideSerialRow row in CitySceneData.Rows<GuideSerialRow>("GuideSerial"))
+            {
+                GuideSerialData serial;
+                if (!serials.TryGetValue(row.nSerialID, out serial))
+                {
+                    serial = new GuideSerialData();
+                    serial.Guide_Mode = row.Guide_Mode;
+                    serial.Count = row.Count;
+                    if (row.triggerCheck.Count > 0)
+                    {
+                        GuideTriCheckData check = new GuideTriCheckData();
+                        check.Type = row.triggerCheck[0];
+                        check.Param = row.triggerCheck.GetRange(1, row.triggerCheck.Count - 1);
+                        serial.triggerCheckList.Add(check);
+                    }
+                    serials[row.nSerialID] = serial;
+                    m_listSerial.Add(serial);
+                }
+                GuideOneStepData step = new GuideOneStepData();
+                step.EventId = row.EventId;
+                step.FinishEvent = row.FinishEvent;
+                step.PreStepSerialIdx = row.PreStepSerialIdx;
+                step.waitTime = row.waitTime;
+                step.HandleType = row.HandleType;
+                step.HandleParam = row.HandleParam;
+                step.canUseKeyList = row.canUseKeyList;
+                step.disAppearList = row.disAppearList;
+                step.mySerialData = serial;
+                serial.stepList.Add(step);
+            }
+        }
 
         /// <summary>
         /// Guide triggers fired when a skill finishes.

@@ -245,6 +245,26 @@ namespace Game.Tests
             }
         }
 
+        // Issue 20: the tutorial of copy 101 (GuideSerial table). The battle panels (not in this
+        // commit) raise its guide events: shown, the first step leaves the hero only the normal
+        // attack key; their click ends it, the next step follows and the guide ends.
+        [Fact]
+        public void TutorialStepsAdvanceAndEndInTheCopyThatHasThem()
+        {
+            LSGame game = Enter(GameStateType.PVM, Seed(0, 1));
+            LSGuideManager guide = WorldManager.Instance().GuideManager;
+            LSPlayerOperationLimitComp limit = game.Main_EntityWorld.EntitySelf.OperationLimitComp;
+            Assert.True(guide.IsShowNewBie);
+            guide.BroadCastGuidEvent(1001);
+            Player.Program.Run(2, 1f / 30f);
+            Assert.True(limit.CanUseKey((int)Input_id.normal));
+            Assert.False(limit.CanUseKey((int)Input_id.skillA));
+            guide.BroadCastGuidEvent(1002);
+            Player.Program.Run(2, 1f / 30f);
+            Assert.False(limit.IsLimited);
+            Assert.False(guide.IsShowNewBie);
+        }
+
         /// <summary>Holds a key for some frames, then lets it go for a frame.</summary>
         private static void Press(KeyCode key, int frames)
         {

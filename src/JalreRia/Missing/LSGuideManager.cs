@@ -86,7 +86,8 @@ namespace JalreRia
         }
 
         /// <summary>
-        /// Marks a guide step done for the account and raises its finish event.
+        /// Marks a guide step done for the account; the step's finish event is the player's or
+        /// the battle's to raise.
         /// </summary>
         public void FinishGuideStep(GuideOneStepData step)
         {
@@ -95,7 +96,6 @@ namespace JalreRia
             step.isBegin = false;
             if (m_setFinishedEvents.Add(step.EventId))
                 SaveFinished();
-            BroadCastGuidEvent(step.FinishEvent);
         }
 
         public bool IsStepFinished(GuideOneStepData step)
