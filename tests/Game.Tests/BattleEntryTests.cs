@@ -258,5 +258,34 @@ namespace Game.Tests
             Global.Messenger.Broadcast(DgMsgID.MSG_LeaveAsync);
             Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
         }
+        // J7, spectating: MSG_Video_StartWatch with a running duel's seed -> the watch center
+        // (through the gate) gives the watch gate -> its battle login -> GameState_Watch with both
+        // seats -> leaving the watch room -> the town.
+        [Fact]
+        public void WatchedDuelIsShownAndLeftToTheTown()
+        {
+            protocol.BattleSeedData seed = new protocol.BattleSeedData();
+            seed.copy_id = 101;
+            seed.group_id = 1;
+            seed.first_stage_id = 10103;
+            seed.matchmaking_id = 4;
+            seed.room_id = 7;
+            for (int seat = 0; seat < 2; seat++)
+            {
+                protocol.PlayerSeedData player = new protocol.PlayerSeedData();
+                player.seat_id = seat;
+                player.camp = seat + 1;
+                player.guid = 20001 + seat;
+                player.buddys.Add(new protocol.BuddySeedData { template_id = 101, max_hp = 1000 });
+                seed.players.Add(player);
+            }
+            Global.Messenger.Broadcast<protocol.BattleSeedData>(DgMsgID.MSG_Video_StartWatch, seed);
+            Assert.True(RunUntil(() => m_world.CurLSGame != null && m_world.CurLSGame.IsLoadFinished, 300));
+            Assert.Equal("GameState_Watch", m_world.m_stateGameMain.CurSubState.GetType().Name);
+            Assert.Equal(2, m_world.CurLSGame.Main_EntityWorld.PlayerTeamManager.GetAllTeams().Count);
+
+            Global.Messenger.Broadcast(DgMsgID.MSG_Video_ReqLeaveVideoRoom);
+            Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
+        }
     }
 }
