@@ -287,5 +287,29 @@ namespace Game.Tests
             Global.Messenger.Broadcast(DgMsgID.MSG_Video_ReqLeaveVideoRoom);
             Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
         }
+        // J7, rejoin after a drop: MSG_Copy_ReqBattleAddr -> the player's battle address -> the
+        // rejoin dialog, accepted -> battle login -> EnterDynamicBattle -> the duel again -> the town.
+        [Fact]
+        public void RejoinAcceptedGoesBackIntoTheDuelAndLeaves()
+        {
+            TipsDialogUIData dialog = null;
+            Callback<string, object> open = (name, data) =>
+            {
+                if (name == "UE_Common_tipsDialogCtrl")
+                    dialog = (TipsDialogUIData)((object[])data)[1];
+            };
+            Global.Messenger.AddListener<string, object>((DgMsgID)MsgType.MSG_OpenView, open);
+            Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqBattleAddr);
+            bool asked = RunUntil(() => dialog != null, 60);
+            Global.Messenger.RemoveListener<string, object>((DgMsgID)MsgType.MSG_OpenView, open);
+            Assert.True(asked);
+
+            dialog.ComfirmEventWithParam(dialog.m_objComfirmParam);
+            Assert.True(RunUntil(() => m_world.CurLSGame != null && m_world.CurLSGame.IsLoadFinished, 300));
+            Assert.Equal("GameState_PVP", m_world.m_stateGameMain.CurSubState.GetType().Name);
+            Assert.True(CopyEntryCtrl.bIsReconnet);
+            Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeavePVR);
+            Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
+        }
     }
 }
