@@ -22,6 +22,7 @@ namespace JalreRia
         {
             CurScene.Active();
             CurScene.LoadScenePlayerHero();
+            CurScene.LoadTownPlayerHero();
             CurScene.LoadJumpPointEntity();
             CurScene.LoadNpcEntity();
             CurScene.LoadSceneFinished();

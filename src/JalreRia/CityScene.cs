@@ -80,6 +80,7 @@ namespace JalreRia
             Global.Messenger.AddListener<MatchMemberInfo, LobbyRoomType>(DgMsgID.SOMEONE_CHANGEBUDDY, OnSomeOneChangeBuddy);
             Global.Messenger.AddListener<long>(DgMsgID.REMOVE_SOMEONE, OnRemoveSomeOne);
             Global.Messenger.AddListener(DgMsgID.CHANGE_PLAYER_BUDDY, OnExChangeHero);
+            Global.Messenger.AddListener<List<protocol.TownPlayerItem>>(DgMsgID.TCore2UGUI_NtfOtherPlayers, OnTownPlayers);
         }
 
         public void Init(int _sceneID, int _enterDoorID)
@@ -630,6 +631,36 @@ namespace JalreRia
             CityEntity entity = CityEntityFactory.CreatePlayerEntity(playerData, true);
             cityManager.entityManager.SetCurEntity(entity, true);
         }
+        /// <summary>The other players of the town's player list, kept until the scene has loaded.</summary>
+        private List<protocol.TownPlayerItem> m_listTownPlayers;
+
+        private void OnTownPlayers(List<protocol.TownPlayerItem> items)
+        {
+            m_listTownPlayers = items;
+        }
+
+        /// <summary>The other players of the player list stand where the server saw them (its y is the ground's z).</summary>
+        public void LoadTownPlayerHero()
+        {
+            if (m_listTownPlayers == null)
+                return;
+            for (int i = 0; i < m_listTownPlayers.Count; i++)
+            {
+                protocol.TownPlayerItem item = m_listTownPlayers[i];
+                if (item.user_id == ModelLayer.Instance.playerModel.GetPlayerAttrInt64(PlayerAttrID.roleId))
+                    continue;
+                CityPlayerData playerData = new CityPlayerData();
+                playerData.playerId = item.user_id;
+                playerData.templateId = item.buddy_up;
+                playerData.nickName = item.nickname;
+                playerData.fashionId = item.fashion_id;
+                playerData.bornPos = new LSVector(item.x * City.POSRATIO, 0, item.y * City.POSRATIO);
+                playerData.bornDir = RightDir;
+                cityManager.entityManager.AddPlayerEntity(CityEntityFactory.CreatePlayerEntity(playerData, false), true);
+                Debug.Log("CityScene " + SceneID + ": town player " + item.user_id + " " + item.nickname);
+            }
+        }
+
         /// <summary>
         /// 计算相应传送门位置一定范围内的随机坐标点
         /// </summary>
@@ -1026,6 +1057,7 @@ namespace JalreRia
             Global.Messenger.RemoveListener<MatchMemberInfo, LobbyRoomType>(DgMsgID.SOMEONE_CHANGEBUDDY, OnSomeOneChangeBuddy);
             Global.Messenger.RemoveListener<long>(DgMsgID.REMOVE_SOMEONE, OnRemoveSomeOne);
             Global.Messenger.RemoveListener(DgMsgID.CHANGE_PLAYER_BUDDY, OnExChangeHero);
+            Global.Messenger.RemoveListener<List<protocol.TownPlayerItem>>(DgMsgID.TCore2UGUI_NtfOtherPlayers, OnTownPlayers);
         }
 
         private CitySceneData SceneData { get { return DataLayer.Instance.citySceneData; } }

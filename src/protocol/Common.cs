@@ -1064,6 +1064,18 @@ namespace protocol
     [ProtoContract]
     public class TownPlayerItem : Extensible
     {
+        [ProtoMember(1)]
+        public long user_id { get; set; }
+        [ProtoMember(2)]
+        public string nickname { get; set; }
+        [ProtoMember(3)]
+        public int buddy_up { get; set; }
+        [ProtoMember(4)]
+        public int fashion_id { get; set; }
+        [ProtoMember(5)]
+        public int x { get; set; }
+        [ProtoMember(6)]
+        public int y { get; set; }
     }
 
     [ProtoContract]

@@ -28,7 +28,7 @@ namespace Game.Tests
         }
 
         // J5 and J6, the default scenario: the lobby enters the town (CheckRoom: no room), GetTownInfo, EnterTown,
-        // GetTownPlayerList, then the town map with the hero, the NPC and the doors of the tables. A tap on the NPC
+        // GetTownPlayerList, then the town map with the hero, the other player of the list, the NPC and the doors of the tables. A tap on the NPC
         // sends the hero on its path to it (the NPC learns it arrived); ten seconds in the town, the hero having
         // moved, its position goes out (MovingReq); a held key walks it over the pick grid into door 1, and the
         // map switches to town 1002 (EnterTown, then the player list of 1002, scenario line 15).
@@ -39,6 +39,7 @@ namespace Game.Tests
 
             Assert.Contains("GameState: GameState_Lobby -> GameState_City", log);
             Assert.Contains("C2TService.GetTownPlayerList -> protocol.C2TGetTownPlayerListResponse (scenario line 13)", log);
+            Assert.Contains("CityScene 1001: town player 10002 rival", log);
             Assert.Contains("CityNpc 1: the hero has arrived", log);
             Assert.Contains("C2TService.MovingReq", log);
             Assert.True(log.IndexOf("C2TService.MovingReq") < log.IndexOf("(scenario line 15)"));
