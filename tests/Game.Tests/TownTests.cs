@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using GameData;
+using GameModel;
+using JalreRia;
 using Xunit;
 
 namespace Game.Tests
@@ -60,6 +63,83 @@ namespace Game.Tests
             Assert.Contains("GameState: GameState_Lobby -> GameState_Room", log);
             Assert.Contains("GameState: GameState_Room -> GameState_RoomNormal", log);
             Assert.DoesNotContain("GameState_City", log);
+        }
+    }
+
+    /// <summary>
+    /// Path navigation in the started town (the game of the test process, logged in to the default scenario), as
+    /// the world-map and NPC panels (not in this commit) start it.
+    /// </summary>
+    public class TownPathTests : IClassFixture<StartedGame>, IClassFixture<DefaultServer>
+    {
+        private static bool RunUntil(Func<bool> done, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames && !done(); i++)
+            {
+                Player.Program.Run(1, 1f / 30f);
+            }
+            return done();
+        }
+
+        private static bool InTown()
+        {
+            WorldManager world = WorldManager.Instance();
+            return world.m_stateGameMain.GetCurrentChildStateID() == GameStateType.Hall && world.m_CityGame != null
+                && world.m_CityGame.city != null && world.m_CityGame.city.CurScene != null
+                && !world.m_CityGame.IsSwitchingScene && world.m_CityGame.city.entityManager.curEntity != null;
+        }
+
+        private static int SceneId
+        {
+            get { return WorldManager.Instance().m_CityGame.city.CurScene.SceneID; }
+        }
+
+        // J6: TryStartPath to a spot of the other town (1002 from 1001) switches the map (EnterTown, the player list
+        // of that town) and there walks the hero on its path to the spot, whose end completes the navigation.
+        // TryNpcTransmit's dialog, confirmed, switches the map again. (A town switch left over from an earlier test
+        // class may have used the scenario's list of 1002: then the path goes to 1001, the town its later replies give.)
+        [Fact]
+        public void APathToAnotherTownSwitchesTheMapAndWalksTheHeroThereAndAnNpcTransmitTakesItBack()
+        {
+            WorldManager world = WorldManager.Instance();
+            if (world.m_stateGameMain.GetCurrentChildStateID() != GameStateType.Hall)
+                world.ProMsgToState((int)msg.MSG_GOTO_LOGIN);
+            // The town of an earlier class stays until the login enters it anew.
+            Assert.True(RunUntil(() => world.m_CityGame != null && world.m_CityGame.IsSwitchingScene, 900), "no town entry");
+            Assert.True(RunUntil(InTown, 900), "no town");
+            Player.Program.Run(30, 1f / 30f);
+            Assert.True(RunUntil(InTown, 900), "no town");
+            int from = SceneId;
+            int to = from == 1001 ? 1002 : 1001;
+
+            bool arrived = false;
+            MapNavData nav = new MapNavData();
+            nav.navType = eNavType.CityPos;
+            nav.value = to;
+            nav.destPos = new LSVector(to == 1002 ? -3000 : 3000, 0, 0);
+            nav.onSuccess = delegate { arrived = true; };
+            world.m_CityGame.m_NavMgr.TryStartPath(nav);
+
+            Assert.True(RunUntil(() => arrived, 900), "not arrived");
+            Assert.Equal(to, SceneId);
+            Assert.True(LSVector.Distance(world.m_CityGame.city.entityManager.curEntity.Transform.Pos, nav.destPos) < 1000);
+
+            Callback<string, object> confirm = delegate (string view, object data)
+            {
+                TipsDialogUIData dialog = (TipsDialogUIData)((object[])data)[1];
+                dialog.ComfirmEventWithParam(dialog.m_objComfirmParam);
+            };
+            Global.Messenger.AddListener<string, object>(DgMsgID.SHOW_UI, confirm);
+            try
+            {
+                world.m_CityGame.m_NavMgr.TryNpcTransmit(from);
+                Assert.True(world.m_CityGame.IsSwitchingScene);
+                Assert.True(RunUntil(InTown, 900), "not back");
+            }
+            finally
+            {
+                Global.Messenger.RemoveListener<string, object>(DgMsgID.SHOW_UI, confirm);
+            }
         }
     }
 }
