@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using GameData;
+using GameModel;
+using JalreRia;
 using Xunit;
 
 namespace Game.Tests
@@ -28,7 +31,7 @@ namespace Game.Tests
         }
 
         // J5 and J6, the default scenario: the lobby enters the town (CheckRoom: no room), GetTownInfo, EnterTown,
-        // GetTownPlayerList, then the town map with the hero, the NPC and the doors of the tables. A tap on the NPC
+        // GetTownPlayerList, then the town map with the hero, the other player of the list, the NPC and the doors of the tables. A tap on the NPC
         // sends the hero on its path to it (the NPC learns it arrived); ten seconds in the town, the hero having
         // moved, its position goes out (MovingReq); a held key walks it over the pick grid into door 1, and the
         // map switches to town 1002 (EnterTown, then the player list of 1002, scenario line 15).
@@ -39,6 +42,7 @@ namespace Game.Tests
 
             Assert.Contains("GameState: GameState_Lobby -> GameState_City", log);
             Assert.Contains("C2TService.GetTownPlayerList -> protocol.C2TGetTownPlayerListResponse (scenario line 13)", log);
+            Assert.Contains("CityScene 1001: town player 10002 rival", log);
             Assert.Contains("CityNpc 1: the hero has arrived", log);
             Assert.Contains("C2TService.MovingReq", log);
             Assert.True(log.IndexOf("C2TService.MovingReq") < log.IndexOf("(scenario line 15)"));
@@ -59,6 +63,83 @@ namespace Game.Tests
             Assert.Contains("GameState: GameState_Lobby -> GameState_Room", log);
             Assert.Contains("GameState: GameState_Room -> GameState_RoomNormal", log);
             Assert.DoesNotContain("GameState_City", log);
+        }
+    }
+
+    /// <summary>
+    /// Path navigation in the started town (the game of the test process, logged in to the default scenario), as
+    /// the world-map and NPC panels (not in this commit) start it.
+    /// </summary>
+    public class TownPathTests : IClassFixture<StartedGame>, IClassFixture<DefaultServer>
+    {
+        private static bool RunUntil(Func<bool> done, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames && !done(); i++)
+            {
+                Player.Program.Run(1, 1f / 30f);
+            }
+            return done();
+        }
+
+        private static bool InTown()
+        {
+            WorldManager world = WorldManager.Instance();
+            return world.m_stateGameMain.GetCurrentChildStateID() == GameStateType.Hall && world.m_CityGame != null
+                && world.m_CityGame.city != null && world.m_CityGame.city.CurScene != null
+                && !world.m_CityGame.IsSwitchingScene && world.m_CityGame.city.entityManager.curEntity != null;
+        }
+
+        private static int SceneId
+        {
+            get { return WorldManager.Instance().m_CityGame.city.CurScene.SceneID; }
+        }
+
+        // J6: TryStartPath to a spot of the other town (1002 from 1001) switches the map (EnterTown, the player list
+        // of that town) and there walks the hero on its path to the spot, whose end completes the navigation.
+        // TryNpcTransmit's dialog, confirmed, switches the map again. (A town switch left over from an earlier test
+        // class may have used the scenario's list of 1002: then the path goes to 1001, the town its later replies give.)
+        [Fact]
+        public void APathToAnotherTownSwitchesTheMapAndWalksTheHeroThereAndAnNpcTransmitTakesItBack()
+        {
+            WorldManager world = WorldManager.Instance();
+            if (world.m_stateGameMain.GetCurrentChildStateID() != GameStateType.Hall)
+                world.ProMsgToState((int)msg.MSG_GOTO_LOGIN);
+            // The town of an earlier class stays until the login enters it anew.
+            Assert.True(RunUntil(() => world.m_CityGame != null && world.m_CityGame.IsSwitchingScene, 900), "no town entry");
+            Assert.True(RunUntil(InTown, 900), "no town");
+            Player.Program.Run(30, 1f / 30f);
+            Assert.True(RunUntil(InTown, 900), "no town");
+            int from = SceneId;
+            int to = from == 1001 ? 1002 : 1001;
+
+            bool arrived = false;
+            MapNavData nav = new MapNavData();
+            nav.navType = eNavType.CityPos;
+            nav.value = to;
+            nav.destPos = new LSVector(to == 1002 ? -3000 : 3000, 0, 0);
+            nav.onSuccess = delegate { arrived = true; };
+            world.m_CityGame.m_NavMgr.TryStartPath(nav);
+
+            Assert.True(RunUntil(() => arrived, 900), "not arrived");
+            Assert.Equal(to, SceneId);
+            Assert.True(LSVector.Distance(world.m_CityGame.city.entityManager.curEntity.Transform.Pos, nav.destPos) < 1000);
+
+            Callback<string, object> confirm = delegate (string view, object data)
+            {
+                TipsDialogUIData dialog = (TipsDialogUIData)((object[])data)[1];
+                dialog.ComfirmEventWithParam(dialog.m_objComfirmParam);
+            };
+            Global.Messenger.AddListener<string, object>(DgMsgID.SHOW_UI, confirm);
+            try
+            {
+                world.m_CityGame.m_NavMgr.TryNpcTransmit(from);
+                Assert.True(world.m_CityGame.IsSwitchingScene);
+                Assert.True(RunUntil(InTown, 900), "not back");
+            }
+            finally
+            {
+                Global.Messenger.RemoveListener<string, object>(DgMsgID.SHOW_UI, confirm);
+            }
         }
     }
 }
