@@ -329,6 +329,8 @@ namespace GameData
                         part.dictStageBatch.Add(obj.nBatch, batch);
                     }
                     batch.dictEntityInfo[obj.nObjID] = obj;
+                    if (obj.bNeedKilled)
+                        batch.bNeedKill = true;
                 }
                 else if (obj.nKind == ObjBroken)
                 {

@@ -23,8 +23,14 @@ namespace JalreRia
 		}
 
 
+        /// <summary>
+        /// No server places the stage-layer battle: its ready is answered at once, and the scene
+        /// hears that entering is OK.
+        /// </summary>
         protected override void ReqBattleReady()
         {
+            if (m_CurScene != null)
+                m_CurScene.ProcessMsg((int)GameMsg.MSG_NTF_ENTERING_OK, MsgDispatchDir.FromParentToChild, null, 0);
         }
 
         public override void InitComponent()

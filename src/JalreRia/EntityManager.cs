@@ -52,6 +52,7 @@ namespace JalreRia
             RegisterMsg<bool>(MsgID.MSG_SET_MIRROR_ON_OFF_OPTION, OnMirror);
             RegisterMsg(MsgID.MSG_SET_MIRROR_SHADER, OnSetShader);
             RegisterMsg(MsgID.MSG_HERO_MONSTERS_ITEMS_FLY, OnAllDropItemIconFly);
+            RegisterMsg((int)GameMsg.CHECK_STAGE_LOADING, CheckMonsterCleared);
             m_entityFactory = new EntityFactory();
             m_entityFactory.Initialize();
             m_dictOtherHero = new Dictionary<long, EntityBase>();
@@ -628,8 +629,22 @@ namespace JalreRia
             }
         }
 
+        /// <summary>
+        /// No living enemy of the hero is left on the map: the scene hears that the monsters are
+        /// cleared (message 32) and triggers its next batch.
+        /// </summary>
         private void CheckMonsterCleared()
         {
+            EntityBase hero = GetCurHero();
+            if (hero == null)
+                return;
+            foreach (var itor in m_dictAllEntity)
+            {
+                EntityBase entity = itor.Value;
+                if (entity is CharacterEntity && entity != hero && !entity.IsDelete() && IsEnemy(entity, hero))
+                    return;
+            }
+            ThrowMsg_Up(32);
         }
         public void OnMirror(bool obj)
         {

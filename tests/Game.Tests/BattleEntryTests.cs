@@ -193,6 +193,23 @@ namespace Game.Tests
             Assert.Equal("NormalBattleCopy", layer.GetCurCopy().GetType().Name);
             Assert.Equal("NormalBattleScene", layer.GetCurCopy().GetCurScene().GetType().Name);
             Assert.Equal(101, m_world.GetCurHero().TemplateID);
+
+            // The scene's enter state gets its ready, goes to the normal state and the stage's
+            // first batch (two monsters of template 201) is made; AI is then allowed.
+            Scene scene = layer.GetCurCopy().GetCurScene();
+            Assert.True(RunUntil(() => CountMonsters(201) == 2, 150), "state " + scene.GetComponent<SceneStateCtrl>()._sceneState.GetCurrentChildStateID());
+            Assert.True(layer.GetCurCopy().IsInPvmNormal());
+            Assert.True(scene.IsSceneAllowAI());
+        }
+        int CountMonsters(int nTemplateID)
+        {
+            int n = 0;
+            foreach (EntityBase entity in m_world.GetCurEntityMgr().GetAllEntity().Values)
+            {
+                if (entity.TemplateID == nTemplateID && entity.IsAlive())
+                    n++;
+            }
+            return n;
         }
         // J7, the newbie prologue: MSG_Copy_ReqEnterNewbieBattle builds its seed on the client from
         // Misc row 1 ("group;copy;stage") and hero template 2, with no server round trip; then the

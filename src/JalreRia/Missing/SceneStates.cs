@@ -27,8 +27,29 @@ namespace JalreRia
                     return new SceneState_Leave(id, parent);
                 case SceneStateType.SST_PVM_PUSHMAP:
                     return new SceneState_PushMap(id, parent);
+                case SceneStateType.SST_PVM_SUB_WAITENTERSTAGE:
+                    return new SceneState_WaitEnterStage(id, parent);
             }
             return null;
+        }
+    }
+
+    /// <summary>
+    /// Sub state of the enter state once loading, entities and the server are ready: it waits
+    /// while a stage scenario plays, then tells the scene it is ready (the enter state goes on
+    /// to the normal state).
+    /// </summary>
+    class SceneState_WaitEnterStage : SceneState
+    {
+        public SceneState_WaitEnterStage(int stateid, State parent) : base(stateid, parent, null)
+        {
+        }
+
+        protected override void OnUpdate()
+        {
+            if (WorldManager.Instance().GetLayer<StageLayer>()._bIsInScenario)
+                return;
+            GetScene().ProcessMsg((int)GameMsg.MSG_SCENE_READY, MsgDispatchDir.FromParentToChild, null, 0);
         }
     }
 
