@@ -52,6 +52,7 @@ namespace JalreRia
 
         protected override void OnStateBegin(object[] parameter)
         {
+            GotoSubState(AI_State.AI_Intention_Standby);
         }
 
         /// <summary>

@@ -49,6 +49,7 @@ namespace JalreRia
             // 初始化意图状态
             PlugInMsgPipe(m_intention);
             m_intention.Init();
+            m_intention.Begin(null);
 
             // 换人状态 
             if (param.bIsFromPvp)

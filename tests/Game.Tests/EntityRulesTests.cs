@@ -117,6 +117,30 @@ namespace Game.Tests
             Assert.False(hero.DoAttackHurt(100, null));
         }
 
+        // J10 (stage layer): once the scene is ready, the monsters of the stage's first batch are
+        // built, wake (their stage trigger) and their AI (AIPlayer) picks the closest enemy, the hero.
+        [Fact]
+        public void StageLayerMonsterWakesAndPicksTheHero()
+        {
+            CharacterEntity hero = EnterStageWithHero();
+            EntityBase monster = null;
+            for (int i = 0; i < 60 && monster == null; i++)
+            {
+                Player.Program.Run(1, 1f / 30f);
+                foreach (EntityBase entity in WorldManager.Instance().GetCurEntityMgr().GetAllEntity().Values)
+                {
+                    if (entity.TemplateID == 201)
+                        monster = entity;
+                }
+            }
+            Assert.NotNull(monster);
+            Player.Program.Run(2, 1f / 30f);
+            AI_System ai = monster.GetComponent<AI_System>();
+            Assert.True(ai.GetEnableAI());
+            Assert.False(hero.GetEnableAI());
+            Assert.Same(hero, ai.GetTarget());
+        }
+
         /// <summary>A stage-layer battle copy (stage 10101) with the player's hero 101.</summary>
         private static CharacterEntity EnterStageWithHero()
         {

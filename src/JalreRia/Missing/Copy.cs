@@ -291,6 +291,9 @@ namespace JalreRia
                     continue;
                 m_listPreload.RemoveAt(i);
                 res.Build();
+                // Built, the entity is no longer pending (a monster's wake trigger starts).
+                if (res.mEntity != null)
+                    res.mEntity.ProcessMsg((int)MsgID.MSG_PENDING_END, MsgDispatchDir.FromParentToChild, null, 0);
             }
 
             if (m_bWaitPreload && m_listPreload.Count == 0 && m_CurScene != null)

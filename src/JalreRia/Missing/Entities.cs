@@ -209,6 +209,10 @@ namespace JalreRia
             // A character's action and AI come with CharacterEntity.CreateEntity: heroes and
             // monsters run the table-driven AIPlayer (by their AI kind); a pit runs its own AI,
             // which takes the AI key's place.
+            // A stage's monster (on a hero template too, in the stage's camp) wakes its AI by its
+            // stage trigger once it is built.
+            if (kind == eKind.Monster || (kind == eKind.Hero && param.eCamp != eCampKind.CampSof))
+                entity.AddComponent<AwakeTri>(param);
             switch (kind)
             {
                 case eKind.Pit:
