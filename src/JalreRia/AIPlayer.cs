@@ -158,8 +158,12 @@ namespace JalreRia
             base.OnStateInit();
         }
 
+        /// <summary>
+        /// An assault starts by priming: the attack is chosen, then struck in range or walked to.
+        /// </summary>
         protected override void OnStateBegin(object[] parameter)
         {
+            GotoSubState((int)AI_State.AI_Intention_Prime, parameter);
         }
 
         protected override void OnUpdate()

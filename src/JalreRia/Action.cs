@@ -25,6 +25,11 @@ namespace JalreRia
 
         protected EntityState m_stateMain = null;
 
+        // A path move in progress: its point and pace (TryFindPathToPoint).
+        protected bool m_bPathMove = false;
+        protected Vector3 m_vecPathDest;
+        protected bool m_bPathRun = false;
+
         protected Transform m_mainTrans = null;
 
         protected AudioSource m_audio = null;
@@ -267,6 +272,7 @@ namespace JalreRia
             if (m_stateMain != null)
             {
                 m_stateMain.Update();
+                UpdatePathMove();
             }
 
             // The flag is cleared before the work is done, so the data is processed only once per
@@ -1339,7 +1345,44 @@ namespace JalreRia
             if (m_stateMain == null)
                 return false;
 
-            return false;
+            // The stage's ground is a flat walk grid: the path is the straight line, walked (or
+            // run) by direct input until the point is reached (see UpdatePathMove).
+            CharacterEntity entity = m_trunk as CharacterEntity;
+            if (entity == null)
+                return false;
+            Vector3 vecDir = vecPos - m_trunk.GetPos();
+            vecDir.y = 0f;
+            m_bPathMove = true;
+            m_vecPathDest = vecPos;
+            m_bPathRun = pathWay == PathWay.Running;
+            entity.DirectInput(vecDir.normalized, m_bPathRun);
+            return true;
+        }
+
+        /// <summary>
+        /// A path move stops at its point (or when the entity no longer walks or runs) and tells
+        /// the entity's AI the move's end.
+        /// </summary>
+        private void UpdatePathMove()
+        {
+            if (!m_bPathMove)
+                return;
+            Vector3 vecDir = m_vecPathDest - m_trunk.GetPos();
+            vecDir.y = 0f;
+            FindPathResult result = FindPathResult.Success;
+            if (vecDir.magnitude > 0.3f)
+            {
+                EntityStateType nState = m_stateMain.GetCurrentChildStateID();
+                if (nState == EntityStateType.EST_Walk || nState == EntityStateType.EST_Run)
+                {
+                    ((CharacterEntity)m_trunk).DirectInput(vecDir.normalized, m_bPathRun);
+                    return;
+                }
+                result = FindPathResult.Break;
+            }
+            m_bPathMove = false;
+            ((CharacterEntity)m_trunk).DirectInput(Vector3.zero, false);
+            m_trunk.ProcessMsg<FindPathResult>((int)MsgID.MSG_MOVEEND, result, MsgDispatchDir.MSGDD_DOWN);
         }
 
         public void PlayHurtedVoc()

@@ -118,9 +118,10 @@ namespace Game.Tests
         }
 
         // J10 (stage layer): once the scene is ready, the monsters of the stage's first batch are
-        // built, wake (their stage trigger) and their AI (AIPlayer) picks the closest enemy, the hero.
+        // built, wake (their stage trigger) and their AI (AIPlayer) picks the closest enemy, the
+        // hero, engages it (not the follow a friendly assist takes) and walks toward it.
         [Fact]
-        public void StageLayerMonsterWakesAndPicksTheHero()
+        public void StageLayerMonsterPicksTheHeroAndWalksToIt()
         {
             CharacterEntity hero = EnterStageWithHero();
             EntityBase monster = null;
@@ -139,6 +140,10 @@ namespace Game.Tests
             Assert.True(ai.GetEnableAI());
             Assert.False(hero.GetEnableAI());
             Assert.Same(hero, ai.GetTarget());
+            float distance = Vector3.Distance(monster.GetPos(), hero.GetPos());
+            Player.Program.Run(30, 1f / 30f);
+            Assert.Equal("Engage", AI_Test.GetTestInState(ai._intention).Split(' ')[0]);
+            Assert.True(Vector3.Distance(monster.GetPos(), hero.GetPos()) < distance, "monster at " + monster.GetPos());
         }
 
         /// <summary>A stage-layer battle copy (stage 10101) with the player's hero 101.</summary>

@@ -211,7 +211,8 @@ namespace JalreRia
             // which takes the AI key's place.
             // A stage's monster (on a hero template too, in the stage's camp) wakes its AI by its
             // stage trigger once it is built.
-            if (kind == eKind.Monster || (kind == eKind.Hero && param.eCamp != eCampKind.CampSof))
+            bool bStageMonster = kind == eKind.Monster || (kind == eKind.Hero && param.eCamp != eCampKind.CampSof);
+            if (bStageMonster)
                 entity.AddComponent<AwakeTri>(param);
             switch (kind)
             {
@@ -224,6 +225,12 @@ namespace JalreRia
                     break;
             }
             entity.CreateLater(param);
+            // A stage's monster stands in the scene once built (the team shows its heroes).
+            if (bStageMonster)
+            {
+                entity.SetEnable(true);
+                entity.SetRender(true);
+            }
         }
 
         private static eKind GetKind(sEntityConstructionParam param)

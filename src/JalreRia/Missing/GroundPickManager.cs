@@ -216,7 +216,9 @@ namespace JalreRia
         /// </summary>
         public void TestCanGo(ref Vector3 cur, ref Vector3 next, out bool bCanX, out bool bCanZ)
         {
-            if (!PointBeBlocked(ref next))
+            // One standing off the bounds (a stage's monster placed outside the view) walks in
+            // freely.
+            if (!PointBeBlocked(ref next) || !PointInBoundH(cur.x, cur.z))
             {
                 bCanX = true;
                 bCanZ = true;
