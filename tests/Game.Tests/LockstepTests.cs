@@ -251,8 +251,11 @@ namespace Game.Tests
         [Fact]
         public void TutorialStepsAdvanceAndEndInTheCopyThatHasThem()
         {
-            LSGame game = Enter(GameStateType.PVM, Seed(0, 1));
             LSGuideManager guide = WorldManager.Instance().GuideManager;
+            // Earlier tests in this process may have marked its steps done (the guide keeps them for the account).
+            ((System.Collections.Generic.HashSet<int>)typeof(LSGuideManager).GetField("m_setFinishedEvents",
+                System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(guide)).Clear();
+            LSGame game = Enter(GameStateType.PVM, Seed(0, 1));
             LSPlayerOperationLimitComp limit = game.Main_EntityWorld.EntitySelf.OperationLimitComp;
             Assert.True(guide.IsShowNewBie);
             guide.BroadCastGuidEvent(1001);
