@@ -829,6 +829,11 @@ namespace JalreRia
             {
                 WorldManager.Instance().GetCurEntityMgr().DispatchDoorMsg(25, m_trunk);
             }
+            // An enemy of the hero killed: the kill notice goes up through the entity manager to the scene.
+            EntityManager mgr = WorldManager.Instance().GetCurEntityMgr();
+            EntityBase hero = mgr.GetCurHero();
+            if (hero != null && BattleInfoDefine.GetCampRelationShip(hero.GetKindOfCamp(), m_trunk.GetKindOfCamp()) == eCampRelationship.ATTACK)
+                mgr.ProcessMsg<EntityBase>(25, m_trunk, MsgDispatchDir.DISPATCH_TO_PARENT);
 
             m_trunk.ProcessMsg(65547, MsgDispatchDir.DispatchToChild);
             m_trunk.ProcessMsg(146, MsgDispatchDir.DispatchToChild);

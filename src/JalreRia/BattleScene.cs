@@ -885,7 +885,7 @@ namespace JalreRia
         /// <param name="nEntityPID"></param>
         private void ReqKillEntity(int nPID, Vector3 vecPos, BeHitData biHitData, bool isKillSelf = false)
         {
-            return;
+            GetEntityManager().RemoveEntity((long)nPID);
         }
 
         /// <summary>

@@ -146,6 +146,35 @@ namespace Game.Tests
             Assert.True(Vector3.Distance(monster.GetPos(), hero.GetPos()) < distance, "monster at " + monster.GetPos());
         }
 
+        // J10 (stage layer): the first batch's monsters killed (a hurt beyond their life) leave the
+        // entity manager; the batch cleared, the scene goes on.
+        [Fact]
+        public void StageLayerKilledBatchIsRemovedAndTheSceneGoesOn()
+        {
+            EnterStageWithHero();
+            EntityManager mgr = WorldManager.Instance().GetCurEntityMgr();
+            List<EntityBase> batch = new List<EntityBase>();
+            for (int i = 0; i < 60 && batch.Count == 0; i++)
+            {
+                Player.Program.Run(1, 1f / 30f);
+                foreach (EntityBase entity in mgr.GetAllEntity().Values)
+                {
+                    if (entity.TemplateID == 201)
+                        batch.Add(entity);
+                }
+            }
+            Assert.Equal(2, batch.Count);
+            foreach (EntityBase monster in batch)
+            {
+                monster.DoAttackHurt(100000, null);
+            }
+            Player.Program.Run(5, 1f / 30f);
+            foreach (EntityBase monster in batch)
+            {
+                Assert.DoesNotContain(monster, mgr.GetAllEntity().Values);
+            }
+        }
+
         /// <summary>A stage-layer battle copy (stage 10101) with the player's hero 101.</summary>
         private static CharacterEntity EnterStageWithHero()
         {
