@@ -315,6 +315,8 @@ namespace GameData
                     m_dictObj.Add(obj.nStageID, list);
                 }
                 list.Add(obj);
+                // A stage object's net id is its pid (the id its batch, need-kill and kill lists use).
+                obj.nNetID = obj.nObjID;
                 PartInfo part = GetPartInfo(obj.nStageID, obj.nPartID);
                 if (part == null)
                 {

@@ -147,7 +147,7 @@ namespace Game.Tests
         }
 
         // J10 (stage layer): the first batch's monsters killed (a hurt beyond their life) leave the
-        // entity manager; the batch cleared, the scene goes on.
+        // entity manager; stage 10101 has no further batch or part, so the stage is done.
         [Fact]
         public void StageLayerKilledBatchIsRemovedAndTheSceneGoesOn()
         {
@@ -173,6 +173,8 @@ namespace Game.Tests
             {
                 Assert.DoesNotContain(monster, mgr.GetAllEntity().Values);
             }
+            Scene scene = WorldManager.Instance().GetLayer<StageLayer>().GetCurCopy().GetCurScene();
+            Assert.True(scene.IsCurStageOk());
         }
 
         /// <summary>A stage-layer battle copy (stage 10101) with the player's hero 101.</summary>
