@@ -115,22 +115,9 @@ namespace Game.Tests
         [Fact]
         public void FullMyHPRefillsTheDamagedHeroInTheBattle()
         {
-            protocol.BattleSeedData seed = new protocol.BattleSeedData();
-            seed.copy_id = 101;
-            seed.level_id = 1;
-            seed.first_stage_id = 10101;
-            protocol.PlayerSeedData player = new protocol.PlayerSeedData();
-            player.guid = 77;
-            protocol.BuddySeedData buddy = new protocol.BuddySeedData();
-            buddy.template_id = 101;
-            buddy.max_hp = 150;
-            player.buddys.Add(buddy);
-            seed.players.Add(player);
-            WorldManager.Instance().m_stateGameMain.GotoSubState((int)GameStateType.PVM, new object[] { LSBattleHelper.ConstructBattleSeed(seed) });
             try
             {
-                Global.Messenger.Broadcast(DgMsgID.MSG_LS_ALL_UI_LOAD_OK);
-                Player.Program.Run(10, 1f / 30f);
+                LockstepTests.Enter(GameStateType.PVM, LockstepTests.Seed(0, 1));
 
                 LSEntity hero = WorldManager.Instance().CurLSGame.Main_EntityWorld.EntitySelf;
                 hero.Attribute.SetCurHp(40);
