@@ -90,6 +90,8 @@ namespace JalreRia
             // SkillsID is read here.
             AIActionEvent _event = (AIActionEvent)obj;
             nSkillID = _event.SkillsID;
+            // The entity strikes with the skill in its attack state.
+            m_bSuccess = GetEntity().stateMain.GotoSubState((int)EntityStateType.EST_Attack, new object[] { nSkillID });
             if (m_bSuccess == true)
             {
                 m_AISystem.IncreaseSkillHitCounts();

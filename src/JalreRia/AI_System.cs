@@ -529,9 +529,21 @@ namespace JalreRia
             return false;
         }
 
+        /// <summary>
+        /// The first usable skill of the kind's list (the behaviour's, else the entity's own skills
+        /// in order); with bAttackImm only one whose range reaches the target now.
+        /// </summary>
         public int ChooseSkill(bool bAttackImm, GameData.BehaviorActionType type = GameData.BehaviorActionType.AT_PRIME)
         {
             int ret = GameData.GlobleDefine.SKL_INVALID;
+            List<int> listSkill = m_director != null ? m_director.GetActionsSkillListByType(type) : null;
+            int nCount = listSkill != null ? listSkill.Count : m_attr.GetSkillCount();
+            for (int i = 0; i < nCount && ret == GameData.GlobleDefine.SKL_INVALID; i++)
+            {
+                int nSkillID = listSkill != null ? listSkill[i] : m_attr.GetSkillIDByIndex(i);
+                if (CanSkillUse(nSkillID) && (!bAttackImm || CanSkillShot(nSkillID)))
+                    ret = nSkillID;
+            }
             return ret;
         }
 
@@ -828,9 +840,11 @@ namespace JalreRia
             RegisterTarget();
         }
 
+        /// <summary>The normal attack is the entity's first skill.</summary>
         public bool PrepareNormalAttack()
         {
-            return false;
+            m_NormalAttackID = m_attr.GetSkillIDByIndex(0);
+            return m_NormalAttackID != GameData.GlobleDefine.SKL_INVALID;
         }
 
         /// <summary>

@@ -1395,14 +1395,31 @@ namespace JalreRia
             PlayAudio(m_trunk.GetAttrComp().GetAttrStr(AttrID.FS_HurtVoice));
         }
 
+        /// <summary>
+        /// A skill key starts its skill; other keys go to the running entity state.
+        /// </summary>
         public void OnKeyDown(InputKeyDefine input)
         {
-
+            if (m_stateMain == null || RequestUseSkill(input))
+                return;
+            if (m_stateMain.GetCurrentChildState() != null)
+                m_stateMain.GetCurrentChildState().OnKeyDown(input);
         }
 
+        /// <summary>
+        /// The normal attack key strikes with the entity's first skill (its attack state), from
+        /// standing, walking or running only.
+        /// </summary>
         public bool RequestUseSkill(InputKeyDefine Input)
         {
-            return true;
+            if (Input != InputKeyDefine.Key_Normal && Input != InputKeyDefine.Attack)
+                return false;
+            int nSkillID = m_trunk.GetAttrComp().GetSkillIDByIndex(0);
+            EntityStateType nState = m_stateMain.GetCurrentChildStateID();
+            if (nSkillID == GlobleDefine.SKL_INVALID || (nState != EntityStateType.EST_Idle
+                && nState != EntityStateType.EST_Walk && nState != EntityStateType.EST_Run))
+                return false;
+            return m_stateMain.GotoSubState((int)EntityStateType.EST_Attack, new object[] { nSkillID });
         }
 
         // 设置该动作下所有效果的朝向

@@ -25,6 +25,10 @@ namespace JalreRia {
 					state = new EntityState_Jump((int)EntityStateType.EST_Jump, parent);
 					break;
 
+				case EntityStateType.EST_Attack:
+					state = new EntityState_Attack((int)EntityStateType.EST_Attack, parent);
+					break;
+
 				case EntityStateType.EST_Run:
 					state = new EntityState_Run((int)EntityStateType.EST_Run, parent);
 					break;

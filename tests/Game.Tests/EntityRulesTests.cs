@@ -177,6 +177,57 @@ namespace Game.Tests
             Assert.True(scene.IsCurStageOk());
         }
 
+        // J9/J10 (stage layer): a monster standing in its skill's range (SkillTpl 20101, 2 m
+        // across), its AI started afresh, primes and strikes the hero for its attack total less the
+        // hero's defence, at least 1 (40 - 50: 1); the hero's normal attack key (skill 10101, 3 m
+        // across) strikes the monster in range for 100 - 10 = 90, not the one out of range, and
+        // starts no second strike while the first lasts.
+        [Fact]
+        public void StageLayerStrikesTakeLifeByAttackLessDefence()
+        {
+            CharacterEntity hero = EnterStageWithHero();
+            List<EntityBase> monsters = new List<EntityBase>();
+            for (int i = 0; i < 60 && monsters.Count == 0; i++)
+            {
+                Player.Program.Run(1, 1f / 30f);
+                foreach (EntityBase entity in WorldManager.Instance().GetCurEntityMgr().GetAllEntity().Values)
+                {
+                    if (entity.TemplateID == 201)
+                        monsters.Add(entity);
+                }
+            }
+            Assert.Equal(2, monsters.Count);
+            EntityBase near = monsters[0], far = monsters[1];
+            AI_System ai = near.GetComponent<AI_System>();
+            ai._approachDistMin = ai._approachDistMax = 1.5f;
+            near.SetPos(hero.GetPos() + new Vector3(1.5f, 0f, 0f));
+            ai.ResetAI();
+            ai._intention.GotoSubState(AI_State.AI_Intention_Standby);
+            for (int i = 0; i < 30 && hero.GetAttrDouble(AttrID.Attr_Life) == 1000; i++)
+            {
+                Player.Program.Run(1, 1f / 30f);
+            }
+            Assert.Equal(999, hero.GetAttrDouble(AttrID.Attr_Life));
+            Assert.Equal(20101, ai.m_PrimeSkillID);
+
+            Player.Program.Run(30, 1f / 30f);
+            near.SetEnableAI(false);
+            far.SetEnableAI(false);
+            double heroLife = hero.GetAttrDouble(AttrID.Attr_Life);
+            near.SetPos(hero.GetPos() + new Vector3(2f, 0f, 0.5f));
+            far.SetPos(hero.GetPos() + new Vector3(-4f, 0f, 0f));
+            double nearLife = near.GetAttrDouble(AttrID.Attr_Life), farLife = far.GetAttrDouble(AttrID.Attr_Life);
+            Global.Messenger.Broadcast<int>(DgMsgID.DM_INPUT_KEY_DOWN, (int)InputKeyDefine.Key_Normal);
+            Assert.Equal(nearLife - 90, near.GetAttrDouble(AttrID.Attr_Life));
+            Assert.Equal(farLife, far.GetAttrDouble(AttrID.Attr_Life));
+            Global.Messenger.Broadcast<int>(DgMsgID.DM_INPUT_KEY_DOWN, (int)InputKeyDefine.Key_Normal);
+            Assert.Equal(nearLife - 90, near.GetAttrDouble(AttrID.Attr_Life));
+            Player.Program.Run(20, 1f / 30f);
+            Global.Messenger.Broadcast<int>(DgMsgID.DM_INPUT_KEY_DOWN, (int)InputKeyDefine.Key_Normal);
+            Assert.Equal(nearLife - 180, near.GetAttrDouble(AttrID.Attr_Life));
+            Assert.Equal(heroLife, hero.GetAttrDouble(AttrID.Attr_Life));
+        }
+
         /// <summary>A stage-layer battle copy (stage 10101) with the player's hero 101.</summary>
         private static CharacterEntity EnterStageWithHero()
         {

@@ -17,6 +17,7 @@ namespace JalreRia
             EntityStateType.EST_Walk,
             EntityStateType.EST_Run,
             EntityStateType.EST_Jump,
+            EntityStateType.EST_Attack,
             EntityStateType.EST_RunToTarget,
             EntityStateType.EST_ActShow,
             EntityStateType.EST_QuickRunGame,
@@ -165,6 +166,62 @@ namespace JalreRia
             base.OnUpdate();
             if (m_action != null && !m_action.InTheAir())
                 GotoBrotherState((int)EntityStateType.EST_Idle);
+        }
+    }
+
+    /// <summary>
+    /// Striking with a skill (parameter 0: its id; the run mini-game's key gives none, then the
+    /// entity's first skill): the skill hits every enemy its range (SkillTpl, level 1: x and z
+    /// distance) reaches for the attacker's attack total less the target's defence total, at
+    /// least 1. After ATTACK_TIME the entity idles and its AI hears the skill's end.
+    /// </summary>
+    class EntityState_Attack : EntityState
+    {
+        public const float ATTACK_TIME = 0.5f;
+        private float m_fTime;
+
+        public EntityState_Attack(int stateid, State parent) : base(stateid, parent)
+        {
+        }
+
+        protected override void OnStateBegin(object[] parameter)
+        {
+            m_action = GetEntity().GetComponent<Action>();
+            base.OnStateBegin(parameter);
+            m_fTime = 0f;
+            m_action.SetVel(Vector3.zero);
+            m_action.DoAct("Attack");
+            AnimatedEntity attacker = (AnimatedEntity)GetEntity();
+            int nSkillID = parameter != null && parameter.Length > 0 && parameter[0] is int ? (int)parameter[0] : attacker.GetAttrComp().GetSkillIDByIndex(0);
+            XplSkillTemplateNew.StructSkillTemplateNew skill = null;
+            EntityManager mgr = WorldManager.Instance().GetCurEntityMgr();
+            if (mgr == null || !DataLayer.Instance.skillTplata.GetSkillData(nSkillID, 1, ref skill))
+                return;
+            List<EntityBase> targets = new List<EntityBase>(mgr.GetCharacterList());
+            targets.Add(mgr.GetCurHero());
+            foreach (EntityBase target in targets)
+            {
+                if (target == null || target == attacker || !mgr.IsEnemy(target, attacker))
+                    continue;
+                float fX = Mathf.Abs(target.GetPos().x - attacker.GetPos().x);
+                float fZ = Mathf.Abs(target.GetPos().z - attacker.GetPos().z);
+                if (fX < skill.m_nRangeMinX || fX > skill.m_nRangeMaxX || fZ < skill.m_nRangeMinY || fZ > skill.m_nRangeMaxY)
+                    continue;
+                int nDamage = Mathf.Max(1, (int)(attacker.GetAttrDouble(AttrID.Attr_NormalAttack + 2000) - target.GetAttrDouble(AttrID.Attr_NormalDefence + 2000)));
+                LSLog.Log("skill " + nSkillID + " of " + attacker.TemplateID + " hits " + target.TemplateID + " for " + nDamage);
+                target.DoAttackHurt(nDamage, attacker);
+            }
+        }
+
+        protected override void OnUpdate()
+        {
+            base.OnUpdate();
+            m_fTime += Time.deltaTime;
+            if (m_fTime >= ATTACK_TIME)
+            {
+                GotoBrotherState((int)EntityStateType.EST_Idle);
+                GetEntity().ProcessMsg((int)MsgID.MSG_SKILLEND, MsgDispatchDir.MSGDD_DOWN);
+            }
         }
     }
 
