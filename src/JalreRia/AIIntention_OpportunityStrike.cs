@@ -6,7 +6,7 @@ namespace JalreRia
 {
 	/// <summary>
 	/// After the opportunity skill ends, the target and the last attacker are dropped. It then
-	/// follows a newly found target, or stands by.
+	/// engages a newly found target (a friendly assist follows the hero), or stands by.
 	/// </summary>
 	internal class AIIntention_OpportunityStrike : AIIntention_BaseStrike
     {
@@ -46,7 +46,7 @@ namespace JalreRia
 
                 if (m_AISystem.RegisterTarget())
                 {
-                    GotoBrotherState(AI_State.AI_Intention_Follow);
+                    GotoBrotherState(GetEntity()._bIsFrinedAssist ? AI_State.AI_Intention_Follow : AI_State.AI_Intention_Engage);
                 }
                 else
                 {

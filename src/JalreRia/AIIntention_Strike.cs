@@ -5,8 +5,8 @@ using Skill;
 namespace JalreRia
 {
 	/// <summary>
-	/// Casts the chosen skill. Afterwards it clears the target and the last attacker, then follows
-	/// a newly found target or stands by.
+	/// Casts the chosen skill. Afterwards it clears the target and the last attacker, then engages
+	/// a newly found target (a friendly assist follows the hero) or stands by.
 	/// </summary>
 	internal class AIIntention_Strike : AIIntention_BaseStrike
     {
@@ -66,7 +66,7 @@ namespace JalreRia
                 {
                     if (m_AISystem.RegisterTarget())
                     {
-                        m_AISystem._intention.GotoSubState(AI_State.AI_Intention_Follow);
+                        m_AISystem._intention.GotoSubState(GetEntity()._bIsFrinedAssist ? AI_State.AI_Intention_Follow : AI_State.AI_Intention_Engage);
                     }
                     else
                     {

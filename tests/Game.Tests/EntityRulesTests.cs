@@ -179,7 +179,8 @@ namespace Game.Tests
 
         // J9/J10 (stage layer): a monster standing in its skill's range (SkillTpl 20101, 2 m
         // across), its AI started afresh, primes and strikes the hero for its attack total less the
-        // hero's defence, at least 1 (40 - 50: 1); the hero's normal attack key (skill 10101, 3 m
+        // hero's defence, at least 1 (40 - 50: 1), and, the strike over, engages and strikes
+        // again; the hero's normal attack key (skill 10101, 3 m
         // across) strikes the monster in range for 100 - 10 = 90, not the one out of range, and
         // starts no second strike while the first lasts.
         [Fact]
@@ -210,7 +211,11 @@ namespace Game.Tests
             Assert.Equal(999, hero.GetAttrDouble(AttrID.Attr_Life));
             Assert.Equal(20101, ai.m_PrimeSkillID);
 
-            Player.Program.Run(30, 1f / 30f);
+            for (int i = 0; i < 60 && hero.GetAttrDouble(AttrID.Attr_Life) == 999; i++)
+            {
+                Player.Program.Run(1, 1f / 30f);
+            }
+            Assert.Equal(998, hero.GetAttrDouble(AttrID.Attr_Life));
             near.SetEnableAI(false);
             far.SetEnableAI(false);
             double heroLife = hero.GetAttrDouble(AttrID.Attr_Life);
