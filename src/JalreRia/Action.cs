@@ -815,6 +815,8 @@ namespace JalreRia
             // sync.
             if (m_trunk.IsRemote)  return;
             m_trunk.SetAliveFlag(eDeathORAlive.Dying);
+            if (m_stateMain != null)
+                m_stateMain.GotoSubState((int)EntityStateType.EST_Dead);
 
             if (entiy != null)
             {
@@ -837,6 +839,8 @@ namespace JalreRia
 
             m_trunk.ProcessMsg(65547, MsgDispatchDir.DispatchToChild);
             m_trunk.ProcessMsg(146, MsgDispatchDir.DispatchToChild);
+            // The team hears of the death (a dead hero of the player is swapped out).
+            Global.Messenger.Broadcast<object>(DgMsgID.SomeoneDie, m_trunk);
         }
         /// <summary>
         /// 英雄死亡回血

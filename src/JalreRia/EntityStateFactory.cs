@@ -51,6 +51,9 @@ namespace JalreRia {
 				case EntityStateType.EST_PoseActing:
 					state = new EntityState_PoseActing((int)EntityStateType.EST_PoseActing, parent);
 					break;
+				case EntityStateType.EST_Dead:
+					state = new EntityState_Dead((int)EntityStateType.EST_Dead, parent);
+					break;
 			}
 			return state;
 		}

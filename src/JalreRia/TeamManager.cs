@@ -1225,9 +1225,10 @@ namespace JalreRia
 
         private void OnDeadSwopHero(EntityBase entity)
         {
-            if (entity != null && entity.IsCurPlayerUse)
+            // With no living hero left to swap in, the black screen ends the copy (as a failed delayed swap does).
+            if (entity != null && entity.IsCurPlayerUse && !DoDeadSwopHero())
             {
-                DoDeadSwopHero();
+                WorldManager.Instance().GetLayer<StageLayer>().ProcessMsg((uint)MSG_CORE.BLACK_SCREEN_END, MsgDispatchDir.toChildren);
             }
         }
 
@@ -1783,6 +1784,7 @@ namespace JalreRia
             {
                 OnDelFriendAssistMem();
             }
+            OnDeadSwopHero(entity);
         }
 
         #region 插入换人阵容

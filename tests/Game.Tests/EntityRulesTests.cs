@@ -49,17 +49,8 @@ namespace Game.Tests
         [Fact]
         public void StageLayerSwapPutsTheOtherHeroOnTheFieldAndTheOneThatLeftCoolsDown()
         {
-            HeroModel heroes = ModelLayer.Instance.heroModel;
-            heroes.UpdateData(Buddy(1001, 101, (int)MatrixPosDef.MTPos_1));
-            heroes.UpdateData(Buddy(1002, 2, (int)MatrixPosDef.MTPos_2));
-            MatrixInfo matrix = new MatrixInfo();
-            matrix.matrix_main = new MatrixPosInfo { buddy_guid = 1001, buddy_template_id = 101 };
-            matrix.matrix_left = new MatrixPosInfo { buddy_guid = 1002, buddy_template_id = 2 };
-            heroes.UpdateData(matrix, 1);
-            Assert.True(WorldManager.Instance().GetLayer<StageLayer>().SwitchScene(1, 101, 10101, "NormalBattleCopy", 0));
-            Player.Program.Run(60, 1f / 30f);
+            CharacterEntity first = EnterStageWithHero(true);
             TeamManager team = WorldManager.ms_TeamMgr;
-            CharacterEntity first = team.GetCurHero();
             Assert.Equal(101, first.TemplateID);
             Assert.Equal(1000, first.GetAttrDouble(AttrID.Attr_Life));
 
@@ -177,13 +168,45 @@ namespace Game.Tests
             Assert.True(scene.IsCurStageOk());
         }
 
-        /// <summary>A stage-layer battle copy (stage 10101) with the player's hero 101.</summary>
-        private static CharacterEntity EnterStageWithHero()
+        // J9 (stage layer): a hero hurt to 0 goes to its dead state and, after the dead-swap delay,
+        // the team's other hero comes in where it fell; the last hero dead, the copy is over (lost).
+        [Fact]
+        public void StageLayerDeadHeroIsSwappedOutAndTheLastDeathLosesTheCopy()
+        {
+            CharacterEntity first = EnterStageWithHero(true);
+            StageLayer layer = WorldManager.Instance().GetLayer<StageLayer>();
+            TeamManager team = WorldManager.ms_TeamMgr;
+
+            first.DoAttackHurt(5000, null);
+            Assert.True(first.HasDead());
+            Assert.Equal(EntityStateType.EST_Dead, first.stateMain.GetCurrentChildStateID());
+            Assert.Same(first, team.GetCurHero());
+            Player.Program.Run(40, 1f / 30f);
+            CharacterEntity second = team.GetCurHero();
+            Assert.Equal(2, second.TemplateID);
+            Assert.Equal(first.GetPos(), second.GetPos());
+            Assert.True(layer.GetCurCopy().Fight_start);
+
+            second.DoAttackHurt(5000, null);
+            Assert.False(layer.GetCurCopy().Fight_start);
+            Assert.True(layer.GetCurCopy().GetCurScene().IsPvmOver());
+        }
+
+        /// <summary>
+        /// A stage-layer battle copy (stage 10101) with the player's hero 101 on the field (and
+        /// hero 2 beside it in the formation when asked).
+        /// </summary>
+        private static CharacterEntity EnterStageWithHero(bool bSecondHero = false)
         {
             HeroModel heroes = ModelLayer.Instance.heroModel;
             heroes.UpdateData(Buddy(1001, 101, (int)MatrixPosDef.MTPos_1));
             MatrixInfo matrix = new MatrixInfo();
             matrix.matrix_main = new MatrixPosInfo { buddy_guid = 1001, buddy_template_id = 101 };
+            if (bSecondHero)
+            {
+                heroes.UpdateData(Buddy(1002, 2, (int)MatrixPosDef.MTPos_2));
+                matrix.matrix_left = new MatrixPosInfo { buddy_guid = 1002, buddy_template_id = 2 };
+            }
             heroes.UpdateData(matrix, 1);
             Assert.True(WorldManager.Instance().GetLayer<StageLayer>().SwitchScene(1, 101, 10101, "NormalBattleCopy", 0));
             Player.Program.Run(60, 1f / 30f);

@@ -112,6 +112,8 @@ namespace JalreRia
 
         public virtual bool Init()
         {
+            // The team's last hero dead (no one left to swap in): the copy is over, lost.
+            RegisterMsg((uint)MSG_CORE.BLACK_SCREEN_END, OnCopyOver);
             cAvatarLoad = AddComponent<AvatarLoad>();
             InitComponent();
             return true;

@@ -22,6 +22,7 @@ namespace JalreRia
             EntityStateType.EST_QuickRunGame,
             EntityStateType.EST_PoseIdle,
             EntityStateType.EST_PoseActing,
+            EntityStateType.EST_Dead,
         };
 
         public HeroEntityState(int stateid, State parent, Action baseAction) : base(stateid, parent, baseAction)
@@ -270,6 +271,34 @@ namespace JalreRia
         public override void OnAnimateEnd(string strName)
         {
             GotoBrotherState((int)EntityStateType.EST_PoseIdle);
+        }
+
+        public override void DirectInput(Vector3 dir, bool bIsRun)
+        {
+        }
+
+        public override void OnKeyDown(object obj)
+        {
+        }
+    }
+
+    /// <summary>Dead: the entity stops, plays its death and takes no input; it is dead from then on.</summary>
+    class EntityState_Dead : EntityState
+    {
+        public EntityState_Dead(int stateid, State parent) : base(stateid, parent)
+        {
+        }
+
+        protected override void OnStateBegin(object[] parameter)
+        {
+            m_action = GetEntity().GetComponent<Action>();
+            base.OnStateBegin(parameter);
+            GetEntity().SetAliveFlag(eDeathORAlive.Dead);
+            if (m_action != null)
+            {
+                m_action.SetVel(Vector3.zero);
+                m_action.DoAct("Dead");
+            }
         }
 
         public override void DirectInput(Vector3 dir, bool bIsRun)
