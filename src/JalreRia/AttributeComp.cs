@@ -1009,17 +1009,17 @@ namespace JalreRia
 
         protected double FreshMingZhong()
         {
-            return 0;
+            return FreshSkillUseAttr(AttrID.Attr_Hit);
         }
 
         protected double FreshHuiBi()
         {
-            return 0;
+            return FreshSkillUseAttr(AttrID.Attr_Dodge);
         }
 
         protected double FreshBaoJi()
         {
-            return 0;
+            return FreshSkillUseAttr(AttrID.Attr_Crit);
         }
 
         protected double FreshBaoJiHurt()
@@ -1049,13 +1049,13 @@ namespace JalreRia
 
         private double FreshMoveSpeed()
         {
-            return 0;
+            return FreshSkillUseAttr(AttrID.Attr_MoveSpeed);
         }
 
         // 普通攻击速度
         private double FreshNomalAttackSpeed()
         {
-            return 0;
+            return FreshSkillUseAttr(AttrID.Attr_NormalAttackSpeed);
         }
 
         // 技能速度

@@ -70,15 +70,18 @@ namespace Game.Tests
         }
 
         // J9 (stage layer): a buff added to a built hero (the entity's AddBuff message; Buff row 1:
-        // attack +50 for 5 s) raises its attack total by the attribute rules (template 100 + buff)
-        // and ends after its time, the total back to the template's; an id the table lacks adds nothing.
+        // attack +50 for 5 s, row 3: crit +20) raises its attack total by the attribute rules
+        // (template 100 + buff) and its crit total (none of its own) and ends after its time, the
+        // totals back to the template's; an id the table lacks adds nothing.
         [Fact]
         public void StageLayerBuffChangesTheAttackTotalAndEnds()
         {
             CharacterEntity hero = EnterStageWithHero();
             AttrID attack = AttrID.Attr_NormalAttack + 2000;
+            AttrID crit = AttrID.Attr_Crit + 2000;
             Assert.Equal(100, hero.GetAttrDouble(attack));
             Assert.Equal(50, hero.GetAttrDouble(AttrID.Attr_NormalDefence + 2000));
+            Assert.Equal(0, hero.GetAttrDouble(crit));
 
             SBuffAddContext context = SBuffAddContext.New();
             context.nBuffID = 99;
@@ -86,11 +89,15 @@ namespace Game.Tests
             Assert.Equal(100, hero.GetAttrDouble(attack));
             context.nBuffID = 1;
             hero.ProcessMsg<object>((int)DgMsgID.AddBuff, context, MsgDispatchDir.Down);
+            context.nBuffID = 3;
+            hero.ProcessMsg<object>((int)DgMsgID.AddBuff, context, MsgDispatchDir.Down);
             Assert.Equal(150, hero.GetAttrDouble(attack));
+            Assert.Equal(20, hero.GetAttrDouble(crit));
             Player.Program.Run(120, 1f / 30f);
             Assert.Equal(150, hero.GetAttrDouble(attack));
             Player.Program.Run(60, 1f / 30f);
             Assert.Equal(100, hero.GetAttrDouble(attack));
+            Assert.Equal(0, hero.GetAttrDouble(crit));
         }
 
         // J9 (stage layer): a hurt the battle reports takes the damage from the hero's attribute
