@@ -1228,6 +1228,7 @@ namespace JalreRia
             // With no living hero left to swap in, the black screen ends the copy (as a failed delayed swap does).
             if (entity != null && entity.IsCurPlayerUse && !DoDeadSwopHero())
             {
+                LSLog.Log("TeamManager: hero " + entity.TemplateID + " dead and no hero left to swap in, the copy is lost");
                 WorldManager.Instance().GetLayer<StageLayer>().ProcessMsg((uint)MSG_CORE.BLACK_SCREEN_END, MsgDispatchDir.toChildren);
             }
         }
@@ -1247,6 +1248,7 @@ namespace JalreRia
 				EntityBase entity = m_FightTeamMember[i];
 				if (entity != null && entity.IsAlive())
 				{
+					LSLog.Log("TeamManager: hero " + m_curHero.TemplateID + " dead, hero " + entity.TemplateID + " comes in after " + DataLayer.Instance.gameConfigData.m_fDeadSwopHeroDelayTime + " s");
 					//延迟后换人
 					m_fLastDeadSwopHeroTime = DataLayer.Instance.gameConfigData.m_fDeadSwopHeroDelayTime;
 					return true;
