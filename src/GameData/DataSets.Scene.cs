@@ -703,6 +703,26 @@ namespace GameData
             }
             return false;
         }
+
+        /// <summary>
+        /// The entry of the stage that follows nSceneTempID in its copy (same group and copy, the
+        /// next stage index); false when nSceneTempID is the copy's last stage.
+        /// </summary>
+        public bool GetNextPVMParamInfo(int nSceneTempID, ref sPVMParamInfo info)
+        {
+            sPVMParamInfo cur;
+            if (!m_dictParam.TryGetValue(nSceneTempID, out cur))
+                return false;
+            foreach (sPVMParamInfo next in m_dictParam.Values)
+            {
+                if (next.nGroupTempID == cur.nGroupTempID && next.nCopyTempID == cur.nCopyTempID && next.nStageIndex == cur.nStageIndex + 1)
+                {
+                    info = next;
+                    return true;
+                }
+            }
+            return false;
+        }
     }
 
     public partial class sPVMParamInfo

@@ -3429,8 +3429,10 @@ namespace JalreRia
                 // reached here, because lsGame is already non-null.
                 request.monster_groups = WorldManager.Instance().CurLSGame == null ? 1 : WorldManager.Instance().CurLSGame.CurScene.CurBatchID;
                 request.time = (int)lsGame.MatchFightTimer.GetPassingTimeToSecond();
-                RpcNet.stubCopyS.CopyScore(RpcNet.Instance.SetCallBack(OnResGetScore), request);          
             }
+            // Without a lockstep game (a stage-layer copy, or a failed enter) the score is asked
+            // for too: its reply leaves the battle.
+            RpcNet.stubCopyS.CopyScore(RpcNet.Instance.SetCallBack(OnResGetScore), request);
             bIsNeedReqBattleAddr = false;
         }
 

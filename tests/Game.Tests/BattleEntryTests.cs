@@ -171,6 +171,59 @@ namespace Game.Tests
         [Fact]
         public void QuickRunGameReachesItsSceneWithTheHero()
         {
+            StageLayer layer = EnterQuickRunGame();
+            Assert.Equal(GameStateType.QuickRunGame, CurState);
+            Assert.Equal("NormalBattleCopy", layer.GetCurCopy().GetType().Name);
+            Assert.Equal("NormalBattleScene", layer.GetCurCopy().GetCurScene().GetType().Name);
+            Assert.Equal(101, m_world.GetCurHero().TemplateID);
+
+            // The scene's enter state gets its ready, goes to the normal state and the stage's
+            // first batch (two monsters of template 201) is made; AI is then allowed.
+            Scene scene = layer.GetCurCopy().GetCurScene();
+            Assert.True(RunUntil(() => CountMonsters(201) == 2, 150), "state " + scene.GetComponent<SceneStateCtrl>()._sceneState.GetCurrentChildStateID());
+            Assert.True(layer.GetCurCopy().IsInPvmNormal());
+            Assert.True(scene.IsSceneAllowAI());
+        }
+
+        // J8, the stage-layer copy's end: its only stage (10101, the last of copy 101 in PVMParam)
+        // cleared -> the copy is over -> GetScore -> the win screen with the reply's score; its
+        // leave -> CopyScore -> the town.
+        [Fact]
+        public void QuickRunGameClearedEndsSettlesAndLeavesToTheTown()
+        {
+            StageLayer layer = EnterQuickRunGame();
+            List<EntityBase> batch = new List<EntityBase>();
+            Assert.True(RunUntil(() =>
+            {
+                batch = new List<EntityBase>(m_world.GetCurEntityMgr().GetAllEntity().Values).FindAll(e => e.TemplateID == 201 && e.GetComponent<AttributeComp>() != null);
+                return batch.Count == 2;
+            }, 150));
+            Scene scene = layer.GetCurCopy().GetCurScene();
+            BattleScoreData score = null;
+            Callback<string, object> open = (name, data) =>
+            {
+                if (name == "UGUI_PvmWinCtrl")
+                    score = (BattleScoreData)data;
+            };
+            Global.Messenger.AddListener<string, object>(DgMsgID.DgMsgID_UICtrlOpenWithParam, open);
+            foreach (EntityBase monster in batch)
+            {
+                monster.DoAttackHurt(100000, null);
+            }
+            bool settled = RunUntil(() => score != null, 60);
+            Global.Messenger.RemoveListener<string, object>(DgMsgID.DgMsgID_UICtrlOpenWithParam, open);
+            Assert.True(settled);
+            Assert.True(scene._bIsCopyOk);
+            Assert.Equal(101, score.copyId);
+            Assert.Equal(1000, score.score);
+
+            Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeaveBattle);
+            Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
+        }
+
+        /// <summary>Sends MSG_GOTO_QUICKRUNGAME for copy 101 and runs until its scene has the hero.</summary>
+        private StageLayer EnterQuickRunGame()
+        {
             // The player's hero 101 in the first slot, as the hero pushes after login give it.
             protocol.BuddyAttribute buddy = new protocol.BuddyAttribute();
             buddy.guid = 20011001100101;
@@ -189,17 +242,7 @@ namespace Game.Tests
 
             StageLayer layer = m_world.GetLayer<StageLayer>();
             Assert.True(RunUntil(() => m_world.GetCurHero() != null && layer.GetCurCopy().GetCurSceneID() == 10101, 150));
-            Assert.Equal(GameStateType.QuickRunGame, CurState);
-            Assert.Equal("NormalBattleCopy", layer.GetCurCopy().GetType().Name);
-            Assert.Equal("NormalBattleScene", layer.GetCurCopy().GetCurScene().GetType().Name);
-            Assert.Equal(101, m_world.GetCurHero().TemplateID);
-
-            // The scene's enter state gets its ready, goes to the normal state and the stage's
-            // first batch (two monsters of template 201) is made; AI is then allowed.
-            Scene scene = layer.GetCurCopy().GetCurScene();
-            Assert.True(RunUntil(() => CountMonsters(201) == 2, 150), "state " + scene.GetComponent<SceneStateCtrl>()._sceneState.GetCurrentChildStateID());
-            Assert.True(layer.GetCurCopy().IsInPvmNormal());
-            Assert.True(scene.IsSceneAllowAI());
+            return layer;
         }
         int CountMonsters(int nTemplateID)
         {

@@ -87,6 +87,8 @@ namespace JalreRia
         public Copy(StageLayer layer)
         {
             m_layer = layer;
+            // The current scene's last part is cleared: the battle scene throws 592 up to its copy.
+            RegisterMsg(592, OnCurStageOK);
         }
 
         public ForceSyncReferee g_ForceSyncReferee
