@@ -48,7 +48,8 @@ namespace Game.Tests
     /// <summary>
     /// Battles entered from the town, as the copy list and the mini-game panels (not in this
     /// commit) ask for them: the game is started as the Player does and logs in to the server
-    /// stand-in's default scenario (copy 101: stage 10101, one batch of two monsters 201).
+    /// stand-in's default scenario (copy 101: stage 10101, one batch of two monsters 201; on the
+    /// stage layer its stage 10104 with one monster 201 follows).
     /// </summary>
     public class BattleEntryTests : IClassFixture<StartedGame>, IClassFixture<DefaultServer>
     {
@@ -185,20 +186,13 @@ namespace Game.Tests
             Assert.True(scene.IsSceneAllowAI());
         }
 
-        // J8, the stage-layer copy's end: its only stage (10101, the last of copy 101 in PVMParam)
-        // cleared -> the copy is over -> GetScore -> the win screen with the reply's score; its
-        // leave -> CopyScore -> the town.
+        // J8, the stage-layer copy's stages and end: stage 10101 cleared -> the copy's next stage in
+        // PVMParam (10104, one monster) -> cleared, the copy's last -> the copy is over -> GetScore
+        // -> the win screen with the reply's score; its leave -> CopyScore -> the town.
         [Fact]
-        public void QuickRunGameClearedEndsSettlesAndLeavesToTheTown()
+        public void QuickRunGameStagesAreClearedThenItEndsSettlesAndLeavesToTheTown()
         {
             StageLayer layer = EnterQuickRunGame();
-            List<EntityBase> batch = new List<EntityBase>();
-            Assert.True(RunUntil(() =>
-            {
-                batch = new List<EntityBase>(m_world.GetCurEntityMgr().GetAllEntity().Values).FindAll(e => e.TemplateID == 201 && e.GetComponent<AttributeComp>() != null);
-                return batch.Count == 2;
-            }, 150));
-            Scene scene = layer.GetCurCopy().GetCurScene();
             BattleScoreData score = null;
             Callback<string, object> open = (name, data) =>
             {
@@ -206,10 +200,10 @@ namespace Game.Tests
                     score = (BattleScoreData)data;
             };
             Global.Messenger.AddListener<string, object>(DgMsgID.DgMsgID_UICtrlOpenWithParam, open);
-            foreach (EntityBase monster in batch)
-            {
-                monster.DoAttackHurt(100000, null);
-            }
+            KillBuiltMonsters(10101, 2);
+            KillBuiltMonsters(10104, 1);
+            Assert.Null(score);
+            Scene scene = layer.GetCurCopy().GetCurScene();
             bool settled = RunUntil(() => score != null, 60);
             Global.Messenger.RemoveListener<string, object>(DgMsgID.DgMsgID_UICtrlOpenWithParam, open);
             Assert.True(settled);
@@ -218,7 +212,23 @@ namespace Game.Tests
             Assert.Equal(1000, score.score);
 
             Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeaveBattle);
-            Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
+            // In the town the lobby's copy takes the battle copy's place.
+            Assert.True(RunUntil(() => CurState == GameStateType.Hall && layer.GetCurCopy().GetType().Name == "LobbyStage", 300), "not back in town: " + CurState);
+        }
+
+        /// <summary>Runs until the stage's scene has nCount built monsters 201, then kills them.</summary>
+        private void KillBuiltMonsters(int nStageID, int nCount)
+        {
+            List<EntityBase> batch = new List<EntityBase>();
+            Assert.True(RunUntil(() =>
+            {
+                batch = new List<EntityBase>(m_world.GetCurEntityMgr().GetAllEntity().Values).FindAll(e => e.TemplateID == 201 && e.GetComponent<AttributeComp>() != null);
+                return m_world.GetLayer<StageLayer>().GetCurCopy().GetCurSceneID() == nStageID && batch.Count == nCount;
+            }, 150), "stage " + nStageID);
+            foreach (EntityBase monster in batch)
+            {
+                monster.DoAttackHurt(100000, null);
+            }
         }
 
         /// <summary>Sends MSG_GOTO_QUICKRUNGAME for copy 101 and runs until its scene has the hero.</summary>

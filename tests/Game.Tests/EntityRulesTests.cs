@@ -164,6 +164,7 @@ namespace Game.Tests
                 }
             }
             Assert.Equal(2, batch.Count);
+            Scene scene = WorldManager.Instance().GetLayer<StageLayer>().GetCurCopy().GetCurScene();
             foreach (EntityBase monster in batch)
             {
                 monster.DoAttackHurt(100000, null);
@@ -173,7 +174,6 @@ namespace Game.Tests
             {
                 Assert.DoesNotContain(monster, mgr.GetAllEntity().Values);
             }
-            Scene scene = WorldManager.Instance().GetLayer<StageLayer>().GetCurCopy().GetCurScene();
             Assert.True(scene.IsCurStageOk());
         }
 
