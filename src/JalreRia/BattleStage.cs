@@ -33,6 +33,7 @@ namespace JalreRia
 				return;
 			}
 			OnCopyOver();
+			Global.Messenger.Broadcast(DgMsgID.Battle_End);
 			ReqGetScore();
 		}
 
@@ -42,7 +43,6 @@ namespace JalreRia
 			C2SBattleGetScoreRequest request = new C2SBattleGetScoreRequest();
 			request.is_winner = 1;
 			request.allcopy = 1;
-			request.killed_unit_cnt = score.nAllKillCount;
 			request.time = (long)score.fCurCostTime;
 			request.signature = GameUtility.GetSign(request);
 			RpcNet.stubBattleSevice.GetScore(RpcNet.Instance.SetCallBack(ResGetScore), request, null);
@@ -84,6 +84,13 @@ namespace JalreRia
         {
             if (m_CurScene != null)
                 m_CurScene.ProcessMsg((int)GameMsg.MSG_NTF_ENTERING_OK, MsgDispatchDir.FromParentToChild, null, 0);
+        }
+
+        /// <summary>The stage is made: the stage layer's fight score counts the fight from here (a later stage's start keeps it running).</summary>
+        public override void CreateFinished()
+        {
+            base.CreateFinished();
+            m_layer.ProcessMsg((int)MsgIDEnum.FIGHT_START);
         }
 
         public override void InitComponent()
