@@ -63,9 +63,10 @@ namespace GameData
         GST_PVP_PLAY,
         GST_WORLD_BOSS,
         GST_ASYNC_PVP,
-        GST_QUICK_RUN_GAME,
         GST_CHESS_GAME,
         /// <summary>The login state under the name WorldManager.IsInLogin asks for.</summary>
         GST_LOGIN = Login,
+        /// <summary>The quick-run state under the name WorldManager.IsInQuickRunGame asks for.</summary>
+        GST_QUICK_RUN_GAME = QuickRunGame,
     }
 }

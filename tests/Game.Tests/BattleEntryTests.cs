@@ -216,7 +216,10 @@ namespace Game.Tests
             Assert.True(RunUntil(() => CurState == GameStateType.Hall && layer.GetCurCopy().GetType().Name == "LobbyStage", 300), "not back in town: " + CurState);
         }
 
-        /// <summary>Runs until the stage's scene has nCount built monsters 201, then kills them.</summary>
+        /// <summary>
+        /// Runs until the stage's scene has nCount built monsters 201, then kills them: in the
+        /// quick-run game each hit takes a tenth of the max life, however strong it is.
+        /// </summary>
         private void KillBuiltMonsters(int nStageID, int nCount)
         {
             List<EntityBase> batch = new List<EntityBase>();
@@ -227,7 +230,12 @@ namespace Game.Tests
             }, 150), "stage " + nStageID);
             foreach (EntityBase monster in batch)
             {
-                monster.DoAttackHurt(100000, null);
+                int nHits = 0;
+                for (; monster.IsAlive() && nHits < 20; nHits++)
+                {
+                    monster.DoAttackHurt(100000, null);
+                }
+                Assert.Equal(10, nHits);
             }
         }
 

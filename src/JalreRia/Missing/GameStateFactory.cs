@@ -50,7 +50,6 @@ namespace JalreRia
                 case GameStateType.Cur_GameChild_State_Mid_Battle:
                     return new GameState_MidBattle(id, parent);
                 case GameStateType.QuickRunGame:
-                case GameStateType.GST_QUICK_RUN_GAME:
                     return new GameState_QuickRunGame(id, parent);
                 case GameStateType.Cur_Game_State_PVP:
                 case GameStateType.GST_PVP_PLAY:
