@@ -4,8 +4,8 @@ using JalreRia;
 namespace GameData
 {
     /// <summary>
-    /// A number from a template table: the table keeps an integer (SRC_Value) that is read as a
-    /// value scaled down by 1000 (Value, Divided).
+    /// A number from a template table: the table keeps an integer (SRC_Value), read as it stands
+    /// (Value: speeds, frames) or scaled down by 1000 (Divided).
     /// </summary>
     public class TplNumber
     {
@@ -24,7 +24,7 @@ namespace GameData
 
         public float Value
         {
-            get { return SRC_Value / (float)Scale; }
+            get { return SRC_Value; }
         }
 
         public float Divided
