@@ -216,6 +216,29 @@ namespace Game.Tests
             Assert.True(RunUntil(() => CurState == GameStateType.Hall && layer.GetCurCopy().GetType().Name == "LobbyStage", 300), "not back in town: " + CurState);
         }
 
+        // J10, the stage layer's monster AI in a plain quick-run game (nothing placed by hand): both
+        // of the stage's monsters wake, engage the hero, walk to it and strike it; its life drops.
+        [Fact]
+        public void QuickRunGameMonstersWalkToTheHeroAndStrikeIt()
+        {
+            EnterQuickRunGame();
+            Assert.True(RunUntil(() => CountMonsters(201) == 2, 150));
+            EntityBase hero = m_world.GetCurHero();
+            double fLife = hero.GetAttrDouble(AttrID.Attr_Life);
+            Assert.True(fLife > 0);
+            HashSet<EntityBase> struck = new HashSet<EntityBase>();
+            Assert.True(RunUntil(() =>
+            {
+                foreach (EntityBase e in m_world.GetCurEntityMgr().GetAllEntity().Values)
+                {
+                    if (e.TemplateID == 201 && e.stateMain != null && e.stateMain.GetCurrentChildStateID() == EntityStateType.EST_Attack
+                        && Vector3.Distance(e.GetPos(), hero.GetPos()) <= 3f)
+                        struck.Add(e);
+                }
+                return struck.Count == 2 && hero.GetAttrDouble(AttrID.Attr_Life) < fLife;
+            }, 450), struck.Count + " monsters struck, life " + hero.GetAttrDouble(AttrID.Attr_Life));
+        }
+
         /// <summary>
         /// Runs until the stage's scene has nCount built monsters 201, then kills them: in the
         /// quick-run game each hit takes a tenth of the max life, however strong it is.

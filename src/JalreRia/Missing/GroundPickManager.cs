@@ -239,7 +239,7 @@ namespace JalreRia
 
         /// <summary>
         /// Adds (or removes) the cells around an entity as blocked: nBlockX / nBlockZ cells on each
-        /// side of the cell it stands on.
+        /// side of the cell it stands on; one without a block size (a character) blocks nothing.
         /// </summary>
         public void AddBlocker(EntityBase entity, int nBlockX, int nBlockZ, bool bAdd)
         {
@@ -252,7 +252,7 @@ namespace JalreRia
                     cells[i].bBlocked = false;
                 m_dictBlocker.Remove(entity);
             }
-            if (!bAdd || m_arrPoint == null)
+            if (!bAdd || m_arrPoint == null || (nBlockX <= 0 && nBlockZ <= 0))
                 return;
             int cx, cy;
             PointToIndex(entity.GetPos(), out cx, out cy);
