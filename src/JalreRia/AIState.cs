@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace JalreRia
@@ -42,6 +43,48 @@ namespace JalreRia
         public bool GotoSubState(int stateid, object[] command)
         {
             return SetSubState(stateid, command);
+        }
+
+        /// <summary>
+        /// Callers also name a state further down (the intention's strike, under engage and
+        /// assault): the sub-state that holds it, the running one first, runs (begun unless it
+        /// runs already) and goes on to it.
+        /// </summary>
+        protected override bool SetSubState(int stateid, object[] parameter = null)
+        {
+            if (GetSubState(stateid) == null && m_listSubState != null)
+            {
+                List<State> listSub = new List<State>(m_listSubState);
+                if (m_curSubState != null)
+                    listSub.Insert(0, m_curSubState);
+                foreach (State sub in listSub)
+                {
+                    AIState holder = sub as AIState;
+                    if (holder == null || !holder.HoldsState(stateid))
+                        continue;
+                    if (m_curSubState != holder && !base.SetSubState(holder.StateID, null))
+                        return false;
+                    return holder.SetSubState(stateid, parameter);
+                }
+            }
+            return base.SetSubState(stateid, parameter);
+        }
+
+        /// <summary>True when stateid is a sub-state of this state or deeper (each set up to see its own).</summary>
+        private bool HoldsState(int stateid)
+        {
+            Init();
+            if (GetSubState(stateid) != null)
+                return true;
+            if (m_listSubState != null)
+            {
+                foreach (State sub in m_listSubState)
+                {
+                    if (sub is AIState && ((AIState)sub).HoldsState(stateid))
+                        return true;
+                }
+            }
+            return false;
         }
 
         /// <summary>

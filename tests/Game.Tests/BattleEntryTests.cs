@@ -218,6 +218,7 @@ namespace Game.Tests
 
         // J10, the stage layer's monster AI in a plain quick-run game (nothing placed by hand): both
         // of the stage's monsters wake, engage the hero, walk to it and strike it; its life drops.
+        // The farther one (80 m at 15 m/s) outlasts the 5 s approach: its escape strikes on arrival.
         [Fact]
         public void QuickRunGameMonstersWalkToTheHeroAndStrikeIt()
         {
