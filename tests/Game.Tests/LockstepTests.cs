@@ -54,12 +54,25 @@ namespace Game.Tests
             return LSBattleHelper.ConstructBattleSeed(seed);
         }
 
-        /// <summary>Enters a battle state with the seed; the battle panels report loaded.</summary>
+        /// <summary>
+        /// Enters a battle state with the seed; the battle panels report loaded. A login the started
+        /// game had under way (while another test's server was up) may take it on to the town
+        /// meanwhile: the battle is then entered again.
+        /// </summary>
         internal static LSGame Enter(GameStateType state, params object[] parameter)
         {
-            WorldManager.Instance().m_stateGameMain.GotoSubState((int)state, parameter);
-            Global.Messenger.Broadcast(DgMsgID.MSG_LS_ALL_UI_LOAD_OK);
-            Player.Program.Run(10, 1f / 30f);
+            for (int i = 0; i < 3; i++)
+            {
+                WorldManager.Instance().m_stateGameMain.GotoSubState((int)state, parameter);
+                Global.Messenger.Broadcast(DgMsgID.MSG_LS_ALL_UI_LOAD_OK);
+                for (int f = 0; f < 10; f++)
+                {
+                    Player.Program.Run(1, 1f / 30f);
+                    Thread.Sleep(2);
+                }
+                if (WorldManager.Instance().m_stateGameMain.GetCurrentChildStateID() == state)
+                    break;
+            }
             return WorldManager.Instance().CurLSGame;
         }
 
