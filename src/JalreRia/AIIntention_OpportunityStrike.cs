@@ -46,7 +46,7 @@ namespace JalreRia
 
                 if (m_AISystem.RegisterTarget())
                 {
-                    GotoBrotherState(GetEntity()._bIsFrinedAssist ? AI_State.AI_Intention_Follow : AI_State.AI_Intention_Engage);
+                    GotoBrotherState(m_AISystem.GetTargetIntention());
                 }
                 else
                 {

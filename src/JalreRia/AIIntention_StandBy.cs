@@ -85,11 +85,11 @@ namespace JalreRia
                 m_AISystem.StartTargetLastAttacker();
                 m_AISystem.SetTarget(m_AISystem.m_lastAttacker, 0.0f);
                 m_AISystem._hasLastAttacker = true;
-                GotoBrotherState(GetTargetIntention());
+                GotoBrotherState(m_AISystem.GetTargetIntention());
             }
             else if (m_AISystem.RegisterTarget())
             {
-                GotoBrotherState(GetTargetIntention());
+                GotoBrotherState(m_AISystem.GetTargetIntention());
             }
             else if(GetEntity()._bIsFrinedAssist || GetEntity().GetAttrBool(AttrID.LOCAL_PLAYER_ASSIST))
             {
@@ -115,22 +115,13 @@ namespace JalreRia
                 _standByUpdateCounter.Reset(1.0f);
                 if (m_AISystem.RegisterTarget())
                 {
-                    GotoBrotherState(GetTargetIntention());
+                    GotoBrotherState(m_AISystem.GetTargetIntention());
                 }
                 else if (GetEntity()._bIsFrinedAssist || GetEntity().GetAttrBool(AttrID.LOCAL_PLAYER_ASSIST))
                 {
                     m_AISystem._intention.GotoSubState(AI_State.AI_Intention_AssitIdle);
                 }
             }
-        }
-
-        /// <summary>
-        /// With a target, a friendly assist follows the hero; any other entity (a monster)
-        /// engages it.
-        /// </summary>
-        private AI_State GetTargetIntention()
-        {
-            return GetEntity()._bIsFrinedAssist ? AI_State.AI_Intention_Follow : AI_State.AI_Intention_Engage;
         }
 
         /// <summary>

@@ -66,7 +66,7 @@ namespace JalreRia
                 {
                     if (m_AISystem.RegisterTarget())
                     {
-                        m_AISystem._intention.GotoSubState(GetEntity()._bIsFrinedAssist ? AI_State.AI_Intention_Follow : AI_State.AI_Intention_Engage);
+                        m_AISystem._intention.GotoSubState(m_AISystem.GetTargetIntention());
                     }
                     else
                     {

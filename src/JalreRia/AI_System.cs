@@ -840,6 +840,15 @@ namespace JalreRia
             RegisterTarget();
         }
 
+        /// <summary>
+        /// What an entity with a target does: a friendly assist follows the hero; any other entity
+        /// (a monster) engages it.
+        /// </summary>
+        public AI_State GetTargetIntention()
+        {
+            return m_trunk._bIsFrinedAssist ? AI_State.AI_Intention_Follow : AI_State.AI_Intention_Engage;
+        }
+
         /// <summary>The normal attack is the entity's first skill.</summary>
         public bool PrepareNormalAttack()
         {
