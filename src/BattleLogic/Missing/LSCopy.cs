@@ -164,6 +164,12 @@ namespace BattleLogic
             {
                 return;
             }
+            // The batch in progress is checked each frame; the part's batches are read only when
+            // one is to be spawned or has been cleared.
+            if (m_bBatchSpawned && !IsBatchCleared())
+            {
+                return;
+            }
             List<StageBatch> batches = GetPartBatches(CurPartID);
             if (!m_bBatchSpawned)
             {
@@ -171,10 +177,6 @@ namespace BattleLogic
                 {
                     SpawnBatch(batches[CurBatchID - 1]);
                 }
-                return;
-            }
-            if (!IsBatchCleared())
-            {
                 return;
             }
             if (CurBatchID < batches.Count)
