@@ -543,7 +543,7 @@ public enum DgMsgID
     MSG_UPDATE_TURNPLATE_INFO = 0x2000020e,
     MSG_UPDATE_TURNPLATE_UI_TOGGLETAB = 0x2000020f,
     MSG_UpdateDetailSkillList = eBroadCast_NotifySkillInfo,
-    MSG_UpdateDynamicScoreResponse = 0x20000211,
+    MSG_UpdateDynamicScoreResponse = DYNAMIC_SET_SINGLESCORE,
     MSG_UpdatePkInfo = eBroadCast_NotifyPkInfo,
     MSG_UpdateTeamInfo = eBroadCast_NotifyTeamCopyInfo,
     MSG_UpdateTeamStatus = 0x20000214,

@@ -52,6 +52,13 @@ namespace Game.Tests
             Push("JalreRia.C2SDynamicServiceImp", new S2CTeamCopyCountNtf { level_team_count = 4, profile = new PlayerProfile() });
             Assert.Equal(4, models.teamCopyModel.m_nUnifyBattleTimes);
 
+            // n: the pushed PvP score reaches CopyEntryCtrl, which hands its PK info and profile on.
+            PlayerProfile scored = new PlayerProfile();
+            scored.profile_items.Add(new ProfileItem { ID = (int)PlayerAttrID.ID_LEVEL, int_value = 44 });
+            Push("JalreRia.C2SDynamicServiceImp", new C2SGetDynamicScoreResponse { pkinfo = new PKInfo { today_pk_times = 8 }, profile = scored });
+            Assert.Equal(8, models.pkModuleModel.GetPkInfo().ntodayPlayTimes);
+            Assert.Equal(44, models.playerModel.GetPlayerAttrInt(PlayerAttrID.ID_LEVEL));
+
             // g: each blacklist push adds one entry and keeps the others.
             new C2SFriendService_Imp().BlackInfoNtf(null, new BlackInfo { user_id = 555 }, null);
             new C2SFriendService_Imp().BlackInfoNtf(null, new BlackInfo { user_id = 556 }, null);
@@ -67,6 +74,24 @@ namespace Game.Tests
             S2CBattlePassInfoNtf pass = new S2CBattlePassInfoNtf { player_info = new BattlePassInfo { id = 3, level = 6 } };
             new BattlePassServiceImp().BattlePassInfoNtf(null, pass, null);
             Assert.Equal(6, models.battlePassData.GetBattlePassInfo(3).level);
+        }
+
+        // J4m and l: with the shipped hot settings a child's payment over the pushed VIP single limit is refused, one under it allowed.
+        [Fact]
+        public void AChildsPaymentOverTheSingleLimitIsRefused()
+        {
+            AntiAddictionModel anti = AntiAddictionModel.Get();
+            anti.OnC2SLoginResponse(new C2SLoginResponse { is_child = true, today_left_sec = 3600 });
+            try
+            {
+                Push("JalreRia.VIPPayServiceImp", new VipInfo { max_single_pay = 50, max_total_pay = 400 });
+                Assert.False(anti.CheckPay(60));
+                Assert.True(anti.CheckPay(40));
+            }
+            finally
+            {
+                anti.OnC2SLoginResponse(new C2SLoginResponse());
+            }
         }
 
         /// <summary>Hands a push to the notice method of the Imp that takes its type, as TcpProtocol.OnNotice does.</summary>
