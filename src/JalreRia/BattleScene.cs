@@ -562,7 +562,7 @@ namespace JalreRia
             //set cameraoffset
             LSSingleton<CameraManager>.Instance.SetCameraBoundOffset(m_curPartInfo.nCameraLeftOffset, m_curPartInfo.nCameraRightOffset);
             // camera bound
-            LSSingleton<CameraManager>.Instance.CalculateCameraBound(m_curPartInfo, WorldManager.Instance().CurLSGame.seedType);
+            LSSingleton<CameraManager>.Instance.CalculateCameraBound(m_curPartInfo, WorldManager.Instance().CurLSGame != null ? WorldManager.Instance().CurLSGame.seedType : CopyAndSceneType.None);
             //补动态地图副本数据
             WorldManager.Instance().pickManager.SetBoundMode(oldLeftX, m_curPartInfo.nWalkBoundRight, true);
 
@@ -578,6 +578,7 @@ namespace JalreRia
                 OnPushMapBegin();
             ResetStageInfo(false);
             GetEntityManager().OnCheckEntityWhileSwitchPart(m_nCurPartID);
+            OnStageCuteOK();
         }
         /// <summary>
         /// 判断当前Part是否为最后一个

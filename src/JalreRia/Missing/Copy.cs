@@ -147,6 +147,7 @@ namespace JalreRia
 
             DestroyCurScene();
             scene.SetStageID(nSceneTempID);
+            scene.ParseSceneData();
             scene.SetType(GetSceneType());
             PlugInMsgPipe(scene);
             m_CurScene = scene;
