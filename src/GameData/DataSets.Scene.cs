@@ -343,6 +343,19 @@ namespace GameData
                     part.DictPit[obj.nObjID] = obj;
                 }
             }
+            // A part's batches come in their order: each after the first waits for the one before.
+            foreach (Dictionary<int, PartInfo> parts in m_dictPart.Values)
+            {
+                foreach (PartInfo part in parts.Values)
+                {
+                    List<int> batches = new List<int>(part.dictStageBatch.Keys);
+                    batches.Sort();
+                    for (int i = 1; i < batches.Count; i++)
+                    {
+                        part.dictStageBatch[batches[i]].paramBat.nPreIndex = batches[i - 1];
+                    }
+                }
+            }
         }
 
         public SceneInfo GetStageInfo(int nStageID)

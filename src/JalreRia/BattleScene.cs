@@ -674,6 +674,10 @@ namespace JalreRia
         /// </summary>
         public void OnMonsterCleared()
         {
+            // Batch 1 has no trigger (no server makes it here): the first clear, the stage check,
+            // asks for it.
+            if (m_curPartInfo.dictStageBatch.ContainsKey(m_nCurBatch))
+                ReqCopyEntity(m_nSceneID, m_nCurPartID, m_nCurBatch);
             CheckNorTri();
             SetDoEventReturnFlag(false);
         }

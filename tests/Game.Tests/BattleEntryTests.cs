@@ -216,6 +216,30 @@ namespace Game.Tests
             Assert.True(RunUntil(() => CurState == GameStateType.Hall && layer.GetCurCopy().GetType().Name == "LobbyStage", 300), "not back in town: " + CurState);
         }
 
+        // J8, a stage-layer stage of two parts (copy 103's 10105: batches 1 and 2 in part 1, batch 3
+        // in part 2, one monster each): each batch comes once the one before is cleared, part 2
+        // after part 1, and the last one cleared ends the copy.
+        [Fact]
+        public void QuickRunGameStagePlaysItsBatchesAndPartsInTurnThenEnds()
+        {
+            Scene scene = EnterQuickRunGame(103, 10105).GetCurCopy().GetCurScene();
+            for (int nPid = 1; nPid <= 3; nPid++)
+            {
+                List<EntityBase> batch = new List<EntityBase>();
+                Assert.True(RunUntil(() =>
+                {
+                    batch = new List<EntityBase>(m_world.GetCurEntityMgr().GetAllEntity().Values).FindAll(e => e.TemplateID == 201 && e.IsAlive() && e.GetComponent<AttributeComp>() != null);
+                    return batch.Count == 1 && CountMonsters(201) == 1;
+                }, 150), "batch " + nPid + ": " + batch.Count + " monsters");
+                Assert.Equal(nPid, batch[0].NetID);
+                Assert.Equal(nPid < 3 ? 1 : 2, scene.GetCurPartInfo().nPartID);
+                Assert.False(scene._bIsCopyOk);
+                while (batch[0].IsAlive())
+                    batch[0].DoAttackHurt(100000, null);
+            }
+            Assert.True(RunUntil(() => scene._bIsCopyOk, 60));
+        }
+
         // J10, the stage layer's monster AI in a plain quick-run game (nothing placed by hand): both
         // of the stage's monsters wake, engage the hero, walk to it and strike it; its life drops.
         // The farther one (80 m at 15 m/s) outlasts the 5 s approach: its escape strikes on arrival.
@@ -263,8 +287,8 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Sends MSG_GOTO_QUICKRUNGAME for copy 101 and runs until its scene has the hero.</summary>
-        private StageLayer EnterQuickRunGame()
+        /// <summary>Sends MSG_GOTO_QUICKRUNGAME for a copy (101) and runs until its scene has the hero.</summary>
+        private StageLayer EnterQuickRunGame(int nCopyID = 101, int nStageID = 10101)
         {
             // The player's hero 101 in the first slot, as the hero pushes after login give it.
             protocol.BuddyAttribute buddy = new protocol.BuddyAttribute();
@@ -278,12 +302,12 @@ namespace Game.Tests
 
             sPVMParamInfo info = new sPVMParamInfo();
             info.nGroupTempID = 1;
-            info.nCopyTempID = 101;
-            info.nStageTempID = 10101;
+            info.nCopyTempID = nCopyID;
+            info.nStageTempID = nStageID;
             m_world.ProMsgToState<object[]>((int)msg.MSG_GOTO_QUICKRUNGAME, new object[] { info });
 
             StageLayer layer = m_world.GetLayer<StageLayer>();
-            Assert.True(RunUntil(() => m_world.GetCurHero() != null && layer.GetCurCopy().GetCurSceneID() == 10101, 150));
+            Assert.True(RunUntil(() => m_world.GetCurHero() != null && layer.GetCurCopy().GetCurSceneID() == nStageID, 150));
             return layer;
         }
         int CountMonsters(int nTemplateID)
