@@ -490,9 +490,31 @@ namespace GameData
         public int nSkillID;
     }
 
+    /// <summary>A SkillLevel row: the config of a skill (cooldown, ...) and the skill it is for.</summary>
+    public class SkillLevelRow : SkillConfigData
+    {
+        public int nSkillID;
+    }
+
+    /// <summary>
+    /// The level data of the skills (SkillLevel table), which the seeds made on the client (the
+    /// newbie prologue, practice) take their skills and cooldowns from.
+    /// </summary>
     public class SkillLevelTempData : DataBase
     {
         private Dictionary<int, SkillLevelBaseData> m_dictLevel = new Dictionary<int, SkillLevelBaseData>();
+
+        public override void LoadGameData()
+        {
+            m_dictLevel.Clear();
+            foreach (SkillLevelRow row in CitySceneData.Rows<SkillLevelRow>("SkillLevel"))
+            {
+                SkillLevelBaseData data = new SkillLevelBaseData();
+                data.nSkillID = row.nSkillID;
+                data.configData = row;
+                m_dictLevel[row.nSkillID] = data;
+            }
+        }
 
         public SkillLevelBaseData GetSkillLevelData(int nSkillID)
         {

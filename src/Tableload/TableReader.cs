@@ -12,12 +12,14 @@ namespace Tableload
     /// UTF-8 text, one row a line, cells separated by tabs. The first line that is not empty and
     /// does not start with '#' names the columns; each name is a field of the row type
     /// (m_nID, m_strName, ...). Unknown columns are skipped, missing cells keep the field default.
-    /// The first column is the row key. List cells hold their items separated by ';'.
+    /// The first column is the row key. List cells hold their items separated by ';', or by '|'
+    /// when each item takes several values ("key;value|key;value").
     /// </summary>
     public static class TableReader
     {
         public const char CellSeparator = '\t';
         public const char ListSeparator = ';';
+        public const char ItemSeparator = '|';
 
         /// <summary>
         /// Rows in file order; null when there is no data.
@@ -143,7 +145,7 @@ namespace Tableload
             if (type.IsArray)
             {
                 Type item = type.GetElementType();
-                string[] parts = SplitList(cell);
+                string[] parts = SplitList(cell, item);
                 Array arr = Array.CreateInstance(item, parts.Length);
                 for (int i = 0; i < parts.Length; i++)
                 {
@@ -155,7 +157,7 @@ namespace Tableload
             {
                 Type item = type.GetGenericArguments()[0];
                 IList list = (IList)Activator.CreateInstance(type);
-                string[] parts = SplitList(cell);
+                string[] parts = SplitList(cell, item);
                 for (int i = 0; i < parts.Length; i++)
                 {
                     list.Add(ParseValue(item, parts[i]));
@@ -213,13 +215,15 @@ namespace Tableload
             throw new FormatException(string.Format("cannot read \"{0}\" as {1}", cell, type.Name));
         }
 
-        static string[] SplitList(string cell)
+        static string[] SplitList(string cell, Type item)
         {
             if (cell.Length == 0)
             {
                 return new string[0];
             }
-            return cell.Split(ListSeparator);
+            // Items read by their constructor ("key;value" pairs) hold ';' themselves.
+            bool bByConstructor = !item.IsPrimitive && !item.IsEnum && item != typeof(string) && item != typeof(decimal);
+            return cell.Split(bByConstructor ? ItemSeparator : ListSeparator);
         }
     }
 }

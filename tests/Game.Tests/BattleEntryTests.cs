@@ -321,6 +321,27 @@ namespace Game.Tests
             Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeaveBattle);
             Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
         }
+        // J7, J11: the prologue's hero takes its life from its seed (BuddyJH's life attribute of
+        // template 2, hp_percent) and its normal attack (EntitySkill); the monsters come to it and
+        // the attack key clears the first batch: won.
+        [Fact]
+        public void NewbiePrologueHeroClearsTheFirstBatch()
+        {
+            Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqEnterNewbieBattle);
+            Assert.True(RunUntil(() => m_world.CurLSGame != null && m_world.CurLSGame.IsLoadFinished, 300));
+            LSGame game = m_world.CurLSGame;
+            LSEntity hero = game.Main_EntityWorld.EntitySelf;
+            Assert.Equal(1000, hero.Attribute.CurHp);
+            int nFrame = 0;
+            bool won = RunUntil(() =>
+            {
+                InputState.SetKey(KeyCode.J, ++nFrame % 2 == 0);
+                return game.gameResult != LSGame.GameOverResult.None;
+            }, 1200);
+            InputState.SetKey(KeyCode.J, false);
+            Assert.True(won, "hero life " + hero.Attribute.CurHp);
+            Assert.Equal(LSGame.GameOverResult.Win, game.gameResult);
+        }
         // J7, matchmaking: MSG_Player_StartMatch -> StartMatch -> the match-found notice -> battle
         // login -> EnterDynamicBattle -> the duel's state (the match's loading id runs GameState_PVP)
         // -> the rival's team wiped out wins -> leaving -> the town.

@@ -69,6 +69,8 @@ namespace GameData
         public int fashionID;
         public int level;
         public long maxHp;
+        /// <summary>Per mille of its life the hero starts with (hp_percent).</summary>
+        public int hpPercent;
         /// <summary>Skill ids in the order of the keys they are bound to (normal attack first).</summary>
         public List<int> skills = new List<int>();
         /// <summary>Battle attributes (AttrID -> value).</summary>
@@ -129,6 +131,7 @@ namespace BattleLogic
                     hero.fashionID = (int)buddy.fashion_id;
                     hero.level = (int)buddy.level;
                     hero.maxHp = (long)buddy.max_hp;
+                    hero.hpPercent = buddy.hp_percent;
                     for (int k = 0; k < buddy.skills.Count; k++)
                     {
                         hero.skills.Add(buddy.skills[k].id);

@@ -143,8 +143,16 @@ namespace BattleLogic
                     hero.OperationLimitComp = new LSPlayerOperationLimitComp();
                 }
                 hero.IsRobot = playerSeed.isRobot;
-                hero.Attribute.MaxHp = heroSeed.maxHp;
-                hero.Attribute.CurHp = heroSeed.maxHp;
+                long maxHp = heroSeed.maxHp;
+                long curHp = maxHp;
+                // A seed made on the client (the newbie prologue) has no max_hp: the hero's life
+                // is its life attribute among the props, hp_percent per mille of it to start with.
+                if (maxHp == 0 && heroSeed.props.TryGetValue((int)AttrID.Attr_MaxLife, out maxHp))
+                {
+                    curHp = maxHp * heroSeed.hpPercent / 1000;
+                }
+                hero.Attribute.MaxHp = maxHp;
+                hero.Attribute.CurHp = curHp;
                 foreach (KeyValuePair<int, long> prop in heroSeed.props)
                 {
                     hero.Attribute.SetAttr((AttrID)prop.Key, prop.Value);
