@@ -271,7 +271,8 @@ namespace GameData
 
     /// <summary>
     /// Stages of battle scenes: the Stage table, their parts (StagePart) and the objects placed on
-    /// them (StageObj: kind 0 monster of batch nBatch, 1 jump point, 2 NPC, 3 breakable, 4 pit).
+    /// them (StageObj: kind 0 monster of batch nBatch, 1 jump point, 2 NPC, 3 breakable, 4 pit,
+    /// 5 boss of batch nBatch).
     /// </summary>
     public class SceneConfigData : DataBase
     {
@@ -284,6 +285,7 @@ namespace GameData
         public const int ObjNpc = 2;
         public const int ObjBroken = 3;
         public const int ObjPit = 4;
+        public const int ObjBoss = 5;
 
         public int CurMonsterNum = 0;
 
@@ -322,7 +324,7 @@ namespace GameData
                 {
                     continue;
                 }
-                if (obj.nKind == ObjMonster)
+                if (obj.nKind == ObjMonster || obj.nKind == ObjBoss)
                 {
                     StageBatch batch;
                     if (!part.dictStageBatch.TryGetValue(obj.nBatch, out batch))
