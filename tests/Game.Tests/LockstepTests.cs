@@ -80,19 +80,15 @@ namespace Game.Tests
         [Fact]
         public void AttackKeyKillsAMonsterAndTheBattleEndsWithASettlementRequest()
         {
-            LSGame game = Enter(GameStateType.PVM, Seed(0, 1));
+            // Stage 10106: its batch has a boss row (StageObj kind 5) within a few steps and a
+            // monster 50 m away; the boss's fall ends the battle.
+            LSBattleSeedData seed = Seed(0, 1);
+            seed.firstStageID = 10106;
+            LSGame game = Enter(GameStateType.PVM, seed);
             LSEntity hero = game.Main_EntityWorld.EntitySelf;
-            // A boss within a few steps (the stage's own monsters stand 50 m away).
-            LSEntity monster = new LSEntity();
-            monster.TemplateID = 201;
-            monster.Kind = (int)EntiBundleTypeTable.EntityType.EntityType_Monster;
-            monster.IsMonster = true;
-            monster.Camp = 2;
-            monster.Attribute.IsBoss = true;
-            monster.Attribute.MaxHp = 150;
-            monster.Attribute.CurHp = 150;
-            monster.Transform.Pos = new LSVector(400, 0, 0);
-            game.Main_EntityWorld.AddEntity(monster);
+            Assert.Equal(2, game.Main_EntityWorld.EntityCollection.Monsters.Count);
+            LSEntity monster = Assert.Single(game.Main_EntityWorld.EntityCollection.Monsters, m => m.Attribute.IsBoss);
+            Assert.Equal((int)EntiBundleTypeTable.EntityType.EntityType_Boss, monster.Kind);
 
             // Without a gate connection the settlement request is logged as dropped.
             StringWriter log = new StringWriter();
@@ -103,8 +99,11 @@ namespace Game.Tests
                 Press(KeyCode.D, 6);
                 Assert.True(hero.Transform.Pos.x > 0);
                 Press(KeyCode.J, 2);
-                Assert.Equal(50, monster.Attribute.CurHp);
-                Press(KeyCode.J, 2);
+                Assert.Equal(410, monster.Attribute.CurHp);
+                for (int i = 0; i < 5; i++)
+                {
+                    Press(KeyCode.J, 2);
+                }
             }
             finally
             {

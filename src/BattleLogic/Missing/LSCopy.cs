@@ -115,7 +115,10 @@ namespace BattleLogic
                 ObjInfo info = batch.dictEntityInfo[keys[i]];
                 LSEntity monster = new LSEntity();
                 monster.TemplateID = info.nTemplateID;
-                monster.Kind = (int)EntiBundleTypeTable.EntityType.EntityType_Monster;
+                // The StageObj row's kind: a boss row makes the boss, whose fall ends the battle.
+                StageObjRow row = info as StageObjRow;
+                monster.Attribute.IsBoss = row != null && row.nKind == SceneConfigData.ObjBoss;
+                monster.Kind = (int)(monster.Attribute.IsBoss ? EntiBundleTypeTable.EntityType.EntityType_Boss : EntiBundleTypeTable.EntityType.EntityType_Monster);
                 monster.IsMonster = true;
                 monster.Camp = (int)info.eMyCamp;
                 monster.Transform.Pos = info.vecPos;
