@@ -352,6 +352,10 @@ namespace JalreRia
                     {
                         if (partItem.Value.paramBat.trigType == BatTriType.TRI_NULL)
                         {
+                            // No server makes a part's first batch here: it waits for no other.
+                            sNorTrigger norTri = new sNorTrigger();
+                            norTri.nBatchIndex = partItem.Key;
+                            m_listNorTri.Add(norTri);
                         }
                         else if (partItem.Value.paramBat.trigType == BatTriType.TRI_POS)
                         {
@@ -578,6 +582,8 @@ namespace JalreRia
                 OnPushMapBegin();
             ResetStageInfo(false);
             GetEntityManager().OnCheckEntityWhileSwitchPart(m_nCurPartID);
+            // StageObj numbers a part's batches from 1 again: the new part has made none yet.
+            m_listExistBatch.Clear();
             OnStageCuteOK();
         }
         /// <summary>
@@ -674,10 +680,6 @@ namespace JalreRia
         /// </summary>
         public void OnMonsterCleared()
         {
-            // Batch 1 has no trigger (no server makes it here): the first clear, the stage check,
-            // asks for it.
-            if (m_curPartInfo.dictStageBatch.ContainsKey(m_nCurBatch))
-                ReqCopyEntity(m_nSceneID, m_nCurPartID, m_nCurBatch);
             CheckNorTri();
             SetDoEventReturnFlag(false);
         }

@@ -216,7 +216,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => CurState == GameStateType.Hall && layer.GetCurCopy().GetType().Name == "LobbyStage", 300), "not back in town: " + CurState);
         }
 
-        // J8, a stage-layer stage of two parts (copy 103's 10105: batches 1 and 2 in part 1, batch 3
+        // J8, a stage-layer stage of two parts (copy 103's 10105: batches 1 and 2 in part 1, batch 1
         // in part 2, one monster each): each batch comes once the one before is cleared, part 2
         // after part 1, and the last one cleared ends the copy.
         [Fact]
