@@ -81,6 +81,8 @@ namespace JalreRia
             Global.Messenger.AddListener<long>(DgMsgID.REMOVE_SOMEONE, OnRemoveSomeOne);
             Global.Messenger.AddListener(DgMsgID.CHANGE_PLAYER_BUDDY, OnExChangeHero);
             Global.Messenger.AddListener<List<protocol.TownPlayerItem>>(DgMsgID.TCore2UGUI_NtfOtherPlayers, OnTownPlayers);
+            // A map switch hands the new town's list over this message (CityGame), while the old scene still stands.
+            Global.Messenger.AddListener<List<protocol.TownPlayerItem>>(DgMsgID.MSG_CHAT_UPDATE_MINIMAP_PLAYERLIST, OnTownPlayers);
         }
 
         public void Init(int _sceneID, int _enterDoorID)
@@ -631,8 +633,11 @@ namespace JalreRia
             CityEntity entity = CityEntityFactory.CreatePlayerEntity(playerData, true);
             cityManager.entityManager.SetCurEntity(entity, true);
         }
-        /// <summary>The other players of the town's player list, kept until the scene has loaded.</summary>
-        private List<protocol.TownPlayerItem> m_listTownPlayers;
+        /// <summary>
+        /// The other players of the town's player list, kept until the scene has loaded (static: on a map switch
+        /// the list comes before the new scene is made).
+        /// </summary>
+        private static List<protocol.TownPlayerItem> m_listTownPlayers;
 
         private void OnTownPlayers(List<protocol.TownPlayerItem> items)
         {
@@ -659,6 +664,7 @@ namespace JalreRia
                 cityManager.entityManager.AddPlayerEntity(CityEntityFactory.CreatePlayerEntity(playerData, false), true);
                 Debug.Log("CityScene " + SceneID + ": town player " + item.user_id + " " + item.nickname);
             }
+            m_listTownPlayers = null;
         }
 
         /// <summary>
@@ -1058,6 +1064,7 @@ namespace JalreRia
             Global.Messenger.RemoveListener<long>(DgMsgID.REMOVE_SOMEONE, OnRemoveSomeOne);
             Global.Messenger.RemoveListener(DgMsgID.CHANGE_PLAYER_BUDDY, OnExChangeHero);
             Global.Messenger.RemoveListener<List<protocol.TownPlayerItem>>(DgMsgID.TCore2UGUI_NtfOtherPlayers, OnTownPlayers);
+            Global.Messenger.RemoveListener<List<protocol.TownPlayerItem>>(DgMsgID.MSG_CHAT_UPDATE_MINIMAP_PLAYERLIST, OnTownPlayers);
         }
 
         private CitySceneData SceneData { get { return DataLayer.Instance.citySceneData; } }
