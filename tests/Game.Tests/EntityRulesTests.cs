@@ -278,7 +278,7 @@ namespace Game.Tests
         }
 
         // J9 input (stage layer): with the joystick panel up, a held move key (D) steers the hero
-        // right; released, the hero stops.
+        // right (-x, as the joystick's reversed axis gives it); released, the hero stops.
         [Fact]
         public void StageLayerMoveKeySteersTheHeroAndItStopsOnRelease()
         {
@@ -289,7 +289,7 @@ namespace Game.Tests
             InputState.SetKey(KeyCode.D, true);
             Player.Program.Run(15, 1f / 30f);
             InputState.SetKey(KeyCode.D, false);
-            Assert.True(hero.GetPos().x > start.x, "hero at " + hero.GetPos());
+            Assert.True(hero.GetPos().x < start.x, "hero at " + hero.GetPos());
             Player.Program.Run(5, 1f / 30f);
             Vector3 stopped = hero.GetPos();
             Player.Program.Run(10, 1f / 30f);

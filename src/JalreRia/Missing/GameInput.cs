@@ -42,8 +42,9 @@ namespace JalreRia
         }
 
         /// <summary>
-        /// The keyboard's move axis (x right, z up) written into axis when a move key is held;
-        /// false, leaving axis as it is, when none is.
+        /// The keyboard's move axis written into axis when a move key is held, as the joystick's
+        /// (reversed) axis gives it for the same direction: right is -x, up is -z; false, leaving
+        /// axis as it is, when none is.
         /// </summary>
         public bool HasAxis(ref Vector3 axis)
         {
@@ -60,7 +61,7 @@ namespace JalreRia
             if (x == 0f && z == 0f)
                 return false;
             Vector3 dir = new Vector3(x, 0f, z).normalized;
-            axis = dir;
+            axis = -dir;
             return true;
         }
 
