@@ -221,6 +221,11 @@ namespace JalreRia
             {
                 m_offset = m_objCamera.transform.position - m_target.position;
             }
+            else
+            {
+                // No target yet: the camera will stand behind and above what it follows, as it is turned.
+                m_offset = m_objCamera.transform.rotation * new Vector3(0f, 3f, -10f);
+            }
             m_recordOffset = m_offset;
             m_recordEuler = m_objCamera.transform.eulerAngles;
         }

@@ -83,12 +83,13 @@ namespace UnityEngine
         /// A prefab from its plain layout: one line per object, its path below the root ("." is
         /// the root itself; missing parents are made on the way), a colon, and the types of its
         /// components (full names, or names in UnityEngine, UnityEngine.UI, UnityEngine.EventSystems
-        /// or TMPro), or tag=TAG for the object's tag; blank lines and lines starting with # are skipped:
+        /// or TMPro), tag=TAG for the object's tag, or euler=X,Y,Z for its local rotation (degrees); blank
+        /// lines and lines starting with # are skipped:
         /// <code>
         /// .: RectTransform
         /// bottomleft: RectTransform EventTrigger
         /// hero_1/Dummy_01/Bip001/Bip001 Head:
-        /// .: Camera tag=MainCamera
+        /// .: Camera tag=MainCamera euler=0,180,0
         /// </code>
         /// </summary>
         internal static GameObject CreateFromLayout(string name, string file)
@@ -126,6 +127,13 @@ namespace UnityEngine
                     if (words[c].StartsWith("tag="))
                     {
                         go.tag = words[c].Substring(4);
+                        continue;
+                    }
+                    if (words[c].StartsWith("euler="))
+                    {
+                        string[] e = words[c].Substring(6).Split(',');
+                        go.transform.localEulerAngles = new Vector3(float.Parse(e[0], System.Globalization.CultureInfo.InvariantCulture),
+                            float.Parse(e[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(e[2], System.Globalization.CultureInfo.InvariantCulture));
                         continue;
                     }
                     Type type = FindComponentType(words[c]);
