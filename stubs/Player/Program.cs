@@ -65,6 +65,8 @@ namespace Player
             uiCamera.AddComponent<Camera>();
             Canvas canvas = Child(uiLayer, "Canvas").AddComponent<Canvas>();
             canvas.worldCamera = uiCamera.GetComponent<Camera>();
+            // A camera-space canvas stands in front of its camera, at its plane distance (100).
+            canvas.transform.localPosition = new Vector3(0f, 0f, 100f);
             Child(Child(uiLayer, "ModuleRoot"), "Camera").AddComponent<Camera>();
             new GameObject("ModelCamera").AddComponent<Camera>();
             new GameObject("ui_download");
