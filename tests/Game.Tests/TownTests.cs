@@ -32,13 +32,19 @@ namespace Game.Tests
 
         // J5 and J6, the default scenario: the lobby enters the town (CheckRoom: no room), GetTownInfo, EnterTown,
         // GetTownPlayerList, then the town map with the hero, the other player of the list, the NPC and the doors of the tables. A tap on the NPC
+        // (on screen once A has walked the hero a little to the left, +x: the town camera looks toward -z)
         // sends the hero on its path to it (the NPC learns it arrived); ten seconds in the town, the hero having
-        // moved, its position goes out (MovingReq); a held key walks it over the pick grid into door 1, and the
-        // map switches to town 1002 (EnterTown, then the player list of 1002, scenario line 15).
+        // moved, its position goes out (MovingReq); a held A walks it over the pick grid into door 1, and the
+        // map switches to town 1002 (EnterTown, then the player list of 1002, scenario line 15), whose player on
+        // hero 2 stands there; the town loaded, a held D (right, -x) walks the hero into door 2 (scenario line 16).
         [Fact]
         public void StartReachesTheTownWhereTheHeroWalksTapsTheNpcReportsAndTakesADoor()
         {
-            string log = Run(640, DefaultScenario, "300 touch 0 began 1119 216\n302 touch 0 ended 1119 216\n520 key_down D\n590 key_up D\n");
+            string scenario = DefaultScenario.Replace("{\"stageId\": 1002, \"items\": []}",
+                "{\"stageId\": 1002, \"items\": [{\"user_id\": 40013, \"nickname\": \"fern\", \"buddy_up\": 2, \"x\": -20, \"y\": 0}]}");
+
+            string log = Run(740, scenario, "280 key_down A\n284 key_up A\n300 touch 0 began 344 100\n302 touch 0 ended 344 100\n"
+                + "520 key_down A\n590 key_up A\n610 key_down D\n690 key_up D\n");
 
             Assert.Contains("GameState: GameState_Lobby -> GameState_City", log);
             Assert.Contains("C2TService.GetTownPlayerList -> protocol.C2TGetTownPlayerListResponse (scenario line 13)", log);
@@ -46,6 +52,8 @@ namespace Game.Tests
             Assert.Contains("CityNpc 1: the hero has arrived", log);
             Assert.Contains("C2TService.MovingReq", log);
             Assert.True(log.IndexOf("C2TService.MovingReq") < log.IndexOf("(scenario line 15)"));
+            Assert.Contains("CityScene 1002: town player 40013 fern", log);
+            Assert.Contains("C2TService.GetTownPlayerList -> protocol.C2TGetTownPlayerListResponse (scenario line 16)", log);
             Assert.DoesNotContain("GameState_Room", log);
         }
 
@@ -94,6 +102,21 @@ namespace Game.Tests
             get { return WorldManager.Instance().m_CityGame.city.CurScene.SceneID; }
         }
 
+        /// <summary>Logs in anew unless the game is in the town, then runs until the town stands.</summary>
+        private static void EnterTown()
+        {
+            WorldManager world = WorldManager.Instance();
+            if (world.m_stateGameMain.GetCurrentChildStateID() != GameStateType.Hall)
+            {
+                world.ProMsgToState((int)msg.MSG_GOTO_LOGIN);
+                // The town of an earlier class stays until the login enters it anew.
+                Assert.True(RunUntil(() => world.m_CityGame != null && world.m_CityGame.IsSwitchingScene, 900), "no town entry");
+            }
+            Assert.True(RunUntil(InTown, 900), "no town");
+            Player.Program.Run(30, 1f / 30f);
+            Assert.True(RunUntil(InTown, 900), "no town");
+        }
+
         // J6: TryStartPath to a spot of the other town (1002 from 1001) switches the map (EnterTown, the player list
         // of that town) and there walks the hero on its path to the spot, whose end completes the navigation.
         // TryNpcTransmit's dialog, confirmed, switches the map again. (A town switch left over from an earlier test
@@ -102,13 +125,7 @@ namespace Game.Tests
         public void APathToAnotherTownSwitchesTheMapAndWalksTheHeroThereAndAnNpcTransmitTakesItBack()
         {
             WorldManager world = WorldManager.Instance();
-            if (world.m_stateGameMain.GetCurrentChildStateID() != GameStateType.Hall)
-                world.ProMsgToState((int)msg.MSG_GOTO_LOGIN);
-            // The town of an earlier class stays until the login enters it anew.
-            Assert.True(RunUntil(() => world.m_CityGame != null && world.m_CityGame.IsSwitchingScene, 900), "no town entry");
-            Assert.True(RunUntil(InTown, 900), "no town");
-            Player.Program.Run(30, 1f / 30f);
-            Assert.True(RunUntil(InTown, 900), "no town");
+            EnterTown();
             int from = SceneId;
             int to = from == 1001 ? 1002 : 1001;
 
@@ -140,6 +157,36 @@ namespace Game.Tests
             {
                 Global.Messenger.RemoveListener<string, object>(DgMsgID.SHOW_UI, confirm);
             }
+        }
+
+        // J6: TryStartPath to NPC 1 (as the NPC panel starts it) walks the hero to the NPC where it stands (1000, 0, 300:
+        // the town's walk bounds lie the path's 10000 beyond it); there the NPC's HUD sits, through the UI camera,
+        // on the screen point 2 m above the NPC (its HeroTpl fHudHigh).
+        [Fact]
+        public void APathToTheNpcEndsAtTheNpcWithItsHudOverIt()
+        {
+            EnterTown();
+            CityGame game = WorldManager.Instance().m_CityGame;
+            bool arrived = false;
+            MapNavData nav = new MapNavData();
+            nav.navType = eNavType.NPC;
+            nav.value = 1;
+            nav.onSuccess = delegate { arrived = true; };
+            game.m_NavMgr.TryStartPath(nav);
+
+            Assert.True(RunUntil(() => arrived, 900), "not arrived");
+            LSVector hero = game.city.entityManager.curEntity.Transform.Pos;
+            Assert.True(LSVector.Distance(hero, new LSVector(1000, 0, 300)) < 100, "hero at " + hero);
+            Player.Program.Run(2, 1f / 30f);
+            UnityEngine.Transform hud = null;
+            foreach (UnityEngine.Transform child in UISystem.UguiHudContainer)
+            {
+                if (child.name == "npc_1" && child.gameObject.activeInHierarchy)
+                    hud = child;
+            }
+            UnityEngine.Vector3 shown = UISystem.m_sys.RootCanvas.worldCamera.WorldToScreenPoint(hud.position);
+            UnityEngine.Vector3 head = ((CCameraManager)CameraManager.Instance).MainCamera.WorldToScreenPoint(new UnityEngine.Vector3(10f, 2f, 3f));
+            Assert.True(UnityEngine.Vector2.Distance(shown, head) < 2f, "HUD at " + shown + ", above the NPC " + head);
         }
     }
 }
