@@ -277,8 +277,8 @@ namespace Game.Tests
             return WorldManager.ms_TeamMgr.GetCurHero();
         }
 
-        // J9 input (stage layer): with the joystick panel up, a held move key (D) steers the hero
-        // right (-x, as the joystick's reversed axis gives it); released, the hero stops.
+        // J9 input (stage layer): with the joystick panel up, a held move key (A) steers the hero
+        // left (+x, as the joystick's reversed axis gives it); released, the hero stops.
         [Fact]
         public void StageLayerMoveKeySteersTheHeroAndItStopsOnRelease()
         {
@@ -286,10 +286,10 @@ namespace Game.Tests
             Global.Messenger.Broadcast<string>(DgMsgID.MSG_UI_SHOW, "UIJoystickCity_Ctrl");
             Player.Program.Run(5, 1f / 30f);
             Vector3 start = hero.GetPos();
-            InputState.SetKey(KeyCode.D, true);
+            InputState.SetKey(KeyCode.A, true);
             Player.Program.Run(15, 1f / 30f);
-            InputState.SetKey(KeyCode.D, false);
-            Assert.True(hero.GetPos().x < start.x, "hero at " + hero.GetPos());
+            InputState.SetKey(KeyCode.A, false);
+            Assert.True(hero.GetPos().x > start.x, "hero at " + hero.GetPos());
             Player.Program.Run(5, 1f / 30f);
             Vector3 stopped = hero.GetPos();
             Player.Program.Run(10, 1f / 30f);
