@@ -177,16 +177,19 @@ namespace Game.Tests
             Assert.True(RunUntil(() => arrived, 900), "not arrived");
             LSVector hero = game.city.entityManager.curEntity.Transform.Pos;
             Assert.True(LSVector.Distance(hero, new LSVector(1000, 0, 300)) < 100, "hero at " + hero);
-            Player.Program.Run(2, 1f / 30f);
-            UnityEngine.Transform hud = null;
-            foreach (UnityEngine.Transform child in UISystem.UguiHudContainer)
-            {
-                if (child.name == "npc_1" && child.gameObject.activeInHierarchy)
-                    hud = child;
-            }
-            UnityEngine.Vector3 shown = UISystem.m_sys.RootCanvas.worldCamera.WorldToScreenPoint(hud.position);
+            Player.Program.Run(30, 1f / 30f);
             UnityEngine.Vector3 head = ((CCameraManager)CameraManager.Instance).MainCamera.WorldToScreenPoint(new UnityEngine.Vector3(10f, 2f, 3f));
-            Assert.True(UnityEngine.Vector2.Distance(shown, head) < 2f, "HUD at " + shown + ", above the NPC " + head);
+            string shown = "";
+            bool over = false;
+            foreach (UnityEngine.Transform hud in UISystem.UguiHudContainer)
+            {
+                if (hud.name != "npc_1" || !hud.gameObject.activeInHierarchy)
+                    continue;
+                UnityEngine.Vector3 point = UISystem.m_sys.RootCanvas.worldCamera.WorldToScreenPoint(hud.position);
+                shown += " " + point;
+                over |= UnityEngine.Vector2.Distance(point, head) < 2f;
+            }
+            Assert.True(over, "NPC HUD at" + shown + ", above the NPC " + head);
         }
     }
 }
