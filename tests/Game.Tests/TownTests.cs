@@ -80,7 +80,7 @@ namespace Game.Tests
     /// </summary>
     public class TownPathTests : IClassFixture<StartedGame>, IClassFixture<DefaultServer>
     {
-        private static bool RunUntil(Func<bool> done, int maxFrames)
+        internal static bool RunUntil(Func<bool> done, int maxFrames)
         {
             for (int i = 0; i < maxFrames && !done(); i++)
             {
@@ -102,16 +102,14 @@ namespace Game.Tests
             get { return WorldManager.Instance().m_CityGame.city.CurScene.SceneID; }
         }
 
-        /// <summary>Logs in anew unless the game is in the town, then runs until the town stands.</summary>
-        private static void EnterTown()
+        /// <summary>The class's first test: the login (anew unless in the town) enters the town of this class's server.</summary>
+        internal static void EnterTown()
         {
             WorldManager world = WorldManager.Instance();
             if (world.m_stateGameMain.GetCurrentChildStateID() != GameStateType.Hall)
-            {
                 world.ProMsgToState((int)msg.MSG_GOTO_LOGIN);
-                // The town of an earlier class stays until the login enters it anew.
-                Assert.True(RunUntil(() => world.m_CityGame != null && world.m_CityGame.IsSwitchingScene, 900), "no town entry");
-            }
+            // The town of an earlier class stays until the login enters it anew.
+            Assert.True(RunUntil(() => world.m_CityGame != null && world.m_CityGame.IsSwitchingScene, 900), "no town entry");
             Assert.True(RunUntil(InTown, 900), "no town");
             Player.Program.Run(30, 1f / 30f);
             Assert.True(RunUntil(InTown, 900), "no town");
@@ -158,14 +156,21 @@ namespace Game.Tests
                 Global.Messenger.RemoveListener<string, object>(DgMsgID.SHOW_UI, confirm);
             }
         }
+    }
 
+    /// <summary>
+    /// NPC navigation in the started town, with a server of its own (its player lists come in turn, and the path
+    /// test above spends them on its switches).
+    /// </summary>
+    public class TownNpcPathTests : IClassFixture<StartedGame>, IClassFixture<DefaultServer>
+    {
         // J6: TryStartPath to NPC 1 (as the NPC panel starts it) walks the hero to the NPC where it stands (1000, 0, 300:
         // the town's walk bounds lie the path's 10000 beyond it); there the NPC's HUD sits, through the UI camera,
         // on the screen point 2 m above the NPC (its HeroTpl fHudHigh).
         [Fact]
         public void APathToTheNpcEndsAtTheNpcWithItsHudOverIt()
         {
-            EnterTown();
+            TownPathTests.EnterTown();
             CityGame game = WorldManager.Instance().m_CityGame;
             bool arrived = false;
             MapNavData nav = new MapNavData();
@@ -174,7 +179,7 @@ namespace Game.Tests
             nav.onSuccess = delegate { arrived = true; };
             game.m_NavMgr.TryStartPath(nav);
 
-            Assert.True(RunUntil(() => arrived, 900), "not arrived");
+            Assert.True(TownPathTests.RunUntil(() => arrived, 900), "not arrived");
             LSVector hero = game.city.entityManager.curEntity.Transform.Pos;
             Assert.True(LSVector.Distance(hero, new LSVector(1000, 0, 300)) < 100, "hero at " + hero);
             Player.Program.Run(30, 1f / 30f);
