@@ -81,8 +81,6 @@ namespace JalreRia
             Global.Messenger.AddListener<long>(DgMsgID.REMOVE_SOMEONE, OnRemoveSomeOne);
             Global.Messenger.AddListener(DgMsgID.CHANGE_PLAYER_BUDDY, OnExChangeHero);
             Global.Messenger.AddListener<List<protocol.TownPlayerItem>>(DgMsgID.TCore2UGUI_NtfOtherPlayers, OnTownPlayers);
-            // A map switch hands the new town's list over this message (CityGame), while the old scene still stands.
-            Global.Messenger.AddListener<List<protocol.TownPlayerItem>>(DgMsgID.MSG_CHAT_UPDATE_MINIMAP_PLAYERLIST, OnTownPlayers);
         }
 
         public void Init(int _sceneID, int _enterDoorID)
@@ -1064,7 +1062,6 @@ namespace JalreRia
             Global.Messenger.RemoveListener<long>(DgMsgID.REMOVE_SOMEONE, OnRemoveSomeOne);
             Global.Messenger.RemoveListener(DgMsgID.CHANGE_PLAYER_BUDDY, OnExChangeHero);
             Global.Messenger.RemoveListener<List<protocol.TownPlayerItem>>(DgMsgID.TCore2UGUI_NtfOtherPlayers, OnTownPlayers);
-            Global.Messenger.RemoveListener<List<protocol.TownPlayerItem>>(DgMsgID.MSG_CHAT_UPDATE_MINIMAP_PLAYERLIST, OnTownPlayers);
         }
 
         private CitySceneData SceneData { get { return DataLayer.Instance.citySceneData; } }
