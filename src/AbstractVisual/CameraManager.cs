@@ -11,7 +11,7 @@ namespace JalreRia
     /// <summary>
     /// Camera work of town and battle: the scene's main camera follows a target keeping the
     /// recorded offset (eased by the follow speed), stays inside the horizontal bounds of the
-    /// scene part (logic units, 100 = 1 m) and the front/back bounds, and adds shakes, the
+    /// scene part (logic units, LSDataHelper.UNIT_RATE = 1 m) and the front/back bounds, and adds shakes, the
     /// swirl effect and the dark effect. CameraManager is the one instance:
     /// LSSingleton&lt;CameraManager&gt;.Instance and CameraManager.Instance are the same object.
     /// </summary>
@@ -260,16 +260,16 @@ namespace JalreRia
         /// <summary>Camera stays between left and right (logic units); pushMap lets it scroll with the hero.</summary>
         public void SetBoundMode(int nBoundLeft, int nBoundRight, bool bPushMap)
         {
-            m_fBoundLeft = nBoundLeft / 100f + m_fOffsetLeft;
-            m_fBoundRight = nBoundRight / 100f + m_fOffsetRight;
+            m_fBoundLeft = nBoundLeft / LSDataHelper.UNIT_RATE + m_fOffsetLeft;
+            m_fBoundRight = nBoundRight / LSDataHelper.UNIT_RATE + m_fOffsetRight;
             m_bPushMap = bPushMap;
         }
 
         /// <summary>Extra shift of the left and right bounds (logic units).</summary>
         public void SetCameraBoundOffset(int nLeftOffset, int nRightOffset)
         {
-            m_fOffsetLeft = nLeftOffset / 100f;
-            m_fOffsetRight = nRightOffset / 100f;
+            m_fOffsetLeft = nLeftOffset / LSDataHelper.UNIT_RATE;
+            m_fOffsetRight = nRightOffset / LSDataHelper.UNIT_RATE;
         }
 
         /// <summary>Front and back limits of the camera's z (engine units).</summary>
@@ -326,7 +326,7 @@ namespace JalreRia
             {
                 return;
             }
-            float dis = shake.m_nShakeDis / 100f;
+            float dis = shake.m_nShakeDis / LSDataHelper.UNIT_RATE;
             ShakeCamera(shake.m_nShakeTime / 1000f, new Vector3(dis, dis, 0f), shake.m_nShakeFreq / 1000f);
         }
 

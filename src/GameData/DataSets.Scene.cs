@@ -22,7 +22,7 @@ namespace GameData
         }
 
         /// <summary>
-        /// The box entities appear in when they come through a door (town units, centimetres).
+        /// The box entities appear in when they come through a door (logic units).
         /// </summary>
         public EnterBornPos(float minX, float minY, float minZ, float maxX, float maxY, float maxZ)
         {

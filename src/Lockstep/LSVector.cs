@@ -4,8 +4,8 @@ namespace GameData
 {
     /// <summary>
     /// Logic-side vector of the lockstep battle and the town. Components are whole numbers
-    /// (longs) so every client computes the same result; positions are in centimetres
-    /// (100 = one metre), directions and ratios are scaled by LSDefine.LS_THOUSAND_RATE or 10000
+    /// (longs) so every client computes the same result; positions are in ten-thousandths of a
+    /// metre (10000 = one metre, LSDataHelper.UNIT_RATE), directions and ratios are scaled by LSDefine.LS_THOUSAND_RATE or 10000
     /// as each caller says.
     /// </summary>
     [Serializable]
@@ -16,8 +16,8 @@ namespace GameData
         public long z;
 
         public static readonly LSVector Zero = new LSVector(0, 0, 0);
-        /// <summary>One engine unit on each axis (the town's entity scale, 100 = 1).</summary>
-        public static readonly LSVector One = new LSVector(100, 100, 100);
+        /// <summary>One engine unit on each axis (the town's entity scale, 10000 = 1).</summary>
+        public static readonly LSVector One = new LSVector(10000, 10000, 10000);
         /// <summary>Length of a normalized vector.</summary>
         public const long NORMALIZED_LENGTH = 10000;
 

@@ -26,7 +26,7 @@ public static class VisualExtension
         return new LColor(color.r, color.g, color.b, color.a);
     }
 
-    /// <summary>Logic vector (whole centimetres) to an engine vector (metres).</summary>
+    /// <summary>Logic vector (whole ten-thousandths of a metre) to an engine vector (metres).</summary>
     public static UnityEngine.Vector3 ToVector3(this LSVector vec)
     {
         return LSDataHelper.LSVector2U3DVector(vec).ToVector3();

@@ -3,13 +3,13 @@ using System;
 namespace GameData
 {
     /// <summary>
-    /// Conversions between logic vectors (whole centimetres) and engine vectors (metres), and
+    /// Conversions between logic vectors (whole ten-thousandths of a metre) and engine vectors (metres), and
     /// parsing of vectors written in table text.
     /// </summary>
     public static class LSDataHelper
     {
         /// <summary>Logic units per engine unit.</summary>
-        public const float UNIT_RATE = 100f;
+        public const float UNIT_RATE = 10000f;
 
         public static LVector3 LSVector2U3DVector(LSVector vec)
         {

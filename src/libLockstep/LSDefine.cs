@@ -5,8 +5,8 @@ public static class LSDefine
     public const int LS_FRAME_RATE = 30;
     /// <summary>Ratio base of most logic values (1000 = 1.0).</summary>
     public const int LS_THOUSAND_RATE = 1000;
-    /// <summary>Gravity in logic units (cm/s^2, scaled by 10000 ratios at use).</summary>
-    public const int PhysicsGravity = 980;
+    /// <summary>Gravity in logic units per second squared (9.8 m/s^2, scaled by 10000 ratios at use).</summary>
+    public const int PhysicsGravity = 98000;
     /// <summary>Default gravity ratio (10000 = normal gravity).</summary>
     public const int GravityDef = 10000;
 

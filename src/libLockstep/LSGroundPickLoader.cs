@@ -17,8 +17,8 @@ namespace GameData
     /// </summary>
     public class LSPickDataHolder
     {
-        public static int PickX = 50;
-        public static int PickY = 50;
+        public static int PickX = 5000;
+        public static int PickY = 5000;
 
         public int uiXCount;
         public int uiYCount;

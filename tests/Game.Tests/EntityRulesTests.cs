@@ -332,7 +332,7 @@ namespace Game.Tests
             Assert.True(LSVector.DistanceXZ(monster.Transform.Pos, heroPos) < dist);
             Assert.Equal(heroPos, hero.Transform.Pos);
 
-            monster.Transform.Pos = heroPos + new LSVector(100, 0, 0);
+            monster.Transform.Pos = heroPos + new LSVector(10000, 0, 0);
             long hp = hero.Attribute.CurHp;
             int first = RunUntilHit(game, hero);
             Assert.Equal(hp - 40, hero.Attribute.CurHp);
@@ -357,7 +357,7 @@ namespace Game.Tests
                 Player.Program.Run(1, 1f / 30f);
             }
             Assert.NotEmpty(monsters);
-            first.Transform.Pos = new LSVector(1000, 0, 0);
+            first.Transform.Pos = new LSVector(100000, 0, 0);
             Player.Program.Run(2, 1f / 30f);
             Assert.Same(first, monsters[0].AISystem.GetTarget());
 

@@ -160,8 +160,8 @@ namespace Game.Tests
             Assert.True(model.activeSelf);
 
             Press(KeyCode.D, 10);
-            Assert.True(hero.Transform.Pos.x > 100);
-            Assert.Equal(hero.Transform.Pos.x / 100f, model.transform.position.x, 1);
+            Assert.True(hero.Transform.Pos.x > 10000);
+            Assert.Equal(hero.Transform.Pos.x / 10000f, model.transform.position.x, 1);
         }
 
         // J13: a battle's seed and frames saved as a replay, found by the video list, played back by

@@ -41,7 +41,7 @@ namespace Game.Tests
         public void StartReachesTheTownWhereTheHeroWalksTapsTheNpcReportsAndTakesADoor()
         {
             string scenario = DefaultScenario.Replace("{\"stageId\": 1002, \"items\": []}",
-                "{\"stageId\": 1002, \"items\": [{\"user_id\": 40013, \"nickname\": \"fern\", \"buddy_up\": 2, \"x\": -20, \"y\": 0}]}");
+                "{\"stageId\": 1002, \"items\": [{\"user_id\": 40013, \"nickname\": \"fern\", \"buddy_up\": 2, \"x\": -2000, \"y\": 0}]}");
 
             string log = Run(740, scenario, "280 key_down A\n284 key_up A\n300 touch 0 began 344 100\n302 touch 0 ended 344 100\n"
                 + "520 key_down A\n590 key_up A\n610 key_down D\n690 key_up D\n");
@@ -131,13 +131,13 @@ namespace Game.Tests
             MapNavData nav = new MapNavData();
             nav.navType = eNavType.CityPos;
             nav.value = to;
-            nav.destPos = new LSVector(to == 1002 ? -3000 : 3000, 0, 0);
+            nav.destPos = new LSVector(to == 1002 ? -300000 : 300000, 0, 0);
             nav.onSuccess = delegate { arrived = true; };
             world.m_CityGame.m_NavMgr.TryStartPath(nav);
 
             Assert.True(RunUntil(() => arrived, 900), "not arrived");
             Assert.Equal(to, SceneId);
-            Assert.True(LSVector.Distance(world.m_CityGame.city.entityManager.curEntity.Transform.Pos, nav.destPos) < 1000);
+            Assert.True(LSVector.Distance(world.m_CityGame.city.entityManager.curEntity.Transform.Pos, nav.destPos) < 100000);
 
             Callback<string, object> confirm = delegate (string view, object data)
             {
@@ -164,9 +164,9 @@ namespace Game.Tests
     /// </summary>
     public class TownNpcPathTests : IClassFixture<StartedGame>, IClassFixture<DefaultServer>
     {
-        // J6: TryStartPath to NPC 1 (as the NPC panel starts it) walks the hero to the NPC where it stands (1000, 0, 300:
-        // the town's walk bounds lie the path's 10000 beyond it); there the NPC's HUD sits, through the UI camera,
-        // on the screen point 2 m above the NPC (its HeroTpl fHudHigh).
+        // J6: TryStartPath to NPC 1 (as the NPC panel starts it) walks the hero to the NPC where it stands (100000, 0,
+        // 30000: 10 m, 3 m, inside the path's 1 m margin from the walk bounds); there the NPC's HUD sits, through the UI
+        // camera, on the screen point 2 m above the NPC (its HeroTpl fHudHigh).
         [Fact]
         public void APathToTheNpcEndsAtTheNpcWithItsHudOverIt()
         {
@@ -181,7 +181,7 @@ namespace Game.Tests
 
             Assert.True(TownPathTests.RunUntil(() => arrived, 900), "not arrived");
             LSVector hero = game.city.entityManager.curEntity.Transform.Pos;
-            Assert.True(LSVector.Distance(hero, new LSVector(1000, 0, 300)) < 100, "hero at " + hero);
+            Assert.True(LSVector.Distance(hero, new LSVector(100000, 0, 30000)) < 10000, "hero at " + hero);
             Player.Program.Run(30, 1f / 30f);
             UnityEngine.Vector3 head = ((CCameraManager)CameraManager.Instance).MainCamera.WorldToScreenPoint(new UnityEngine.Vector3(10f, 2f, 3f));
             string shown = "";

@@ -148,7 +148,7 @@ namespace BattleLogic
                 else
                 {
                     double rad = cmd.moveAngle * Math.PI / 180.0;
-                    long speed = 20;
+                    long speed = 2000;
                     hero.Transform.Vel = new LSVector((long)Math.Round(Math.Cos(rad) * speed), 0, (long)Math.Round(Math.Sin(rad) * speed));
                 }
             }

@@ -279,8 +279,8 @@ namespace BattleLogic
             }
         }
 
-        /// <summary>Reach of a skill hit in logic units (centimetres on the ground).</summary>
-        public const long SKILL_REACH = 300;
+        /// <summary>Reach of a skill hit in logic units on the ground (3 m).</summary>
+        public const long SKILL_REACH = 30000;
 
         /// <summary>
         /// On the frame a key started a skill, the skill hits the nearest living enemy within
@@ -446,7 +446,7 @@ namespace BattleLogic
         public LSVector Pos = LSVector.Zero;
         public LSVector Vel = LSVector.Zero;
         public LSVector Scale = new LSVector(10000, 10000, 10000);
-        /// <summary>Euler rotation in logic units (degrees x 1000).</summary>
+        /// <summary>Euler rotation in logic units (degrees x LSDataHelper.UNIT_RATE).</summary>
         public LSVector Rotation = LSVector.Zero;
         public bool FaceRight = true;
         public bool FaceFront = true;
@@ -617,7 +617,7 @@ namespace BattleLogic
             {
                 return;
             }
-            long speed = CurPathWay == PathWay.Walking ? 10 : 20;
+            long speed = CurPathWay == PathWay.Walking ? 1000 : 2000;
             LSVector delta = PathTarget - m_entity.Transform.Pos;
             if (delta.magnitude <= speed)
             {

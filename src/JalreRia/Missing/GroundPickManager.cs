@@ -10,7 +10,7 @@ namespace JalreRia
     /// Walkable ground of a battle scene part (WorldManager.pickManager): the pick grid of the
     /// part's pick asset (blocked cells, cell positions), the walk bounds (the part's left and
     /// right bounds, the grid's up and down ones), blockers added by entities, and which cell
-    /// each entity stands on. Positions are engine units (logic units / 100).
+    /// each entity stands on. Positions are engine units (logic units / LSDataHelper.UNIT_RATE).
     /// </summary>
     public class GroundPickManager : IMsgPipe
     {
