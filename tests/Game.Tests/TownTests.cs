@@ -166,35 +166,51 @@ namespace Game.Tests
     {
         // J6: TryStartPath to NPC 1 (as the NPC panel starts it) walks the hero to the NPC where it stands (100000, 0,
         // 30000: 10 m, 3 m, inside the path's 1 m margin from the walk bounds); there the NPC's HUD sits, through the UI
-        // camera, on the screen point 2 m above the NPC (its HeroTpl fHudHigh).
+        // camera, on the screen point 2 m above the NPC (its HeroTpl fHudHigh). A path to a spot 5 m short of door 1
+        // (100 m) brings the door on screen, with its HUD 2 m above it.
         [Fact]
         public void APathToTheNpcEndsAtTheNpcWithItsHudOverIt()
         {
             TownPathTests.EnterTown();
             CityGame game = WorldManager.Instance().m_CityGame;
-            bool arrived = false;
-            MapNavData nav = new MapNavData();
-            nav.navType = eNavType.NPC;
-            nav.value = 1;
-            nav.onSuccess = delegate { arrived = true; };
-            game.m_NavMgr.TryStartPath(nav);
-
-            Assert.True(TownPathTests.RunUntil(() => arrived, 900), "not arrived");
+            Assert.True(WalkTo(game, eNavType.NPC, 1, LSVector.Zero), "not arrived");
             LSVector hero = game.city.entityManager.curEntity.Transform.Pos;
             Assert.True(LSVector.Distance(hero, new LSVector(100000, 0, 30000)) < 10000, "hero at " + hero);
+            AssertHudOver("npc_1", new UnityEngine.Vector3(10f, 2f, 3f));
+
+            Assert.True(WalkTo(game, eNavType.CityPos, 1001, new LSVector(950000, 0, 0)), "not at the door");
+            CityEntity door = game.city.entityManager.GetJumppointCityEntityByUid(1);
+            AssertHudOver("door", door.Transform.MainTrans.position + new UnityEngine.Vector3(0f, 2f, 0f));
+        }
+
+        private static bool WalkTo(CityGame game, eNavType type, int value, LSVector pos)
+        {
+            bool arrived = false;
+            MapNavData nav = new MapNavData();
+            nav.navType = type;
+            nav.value = value;
+            nav.destPos = pos;
+            nav.onSuccess = delegate { arrived = true; };
+            game.m_NavMgr.TryStartPath(nav);
+            return TownPathTests.RunUntil(() => arrived, 900);
+        }
+
+        /// <summary>Once the camera has settled, a live HUD of that name sits on the screen point of the world point.</summary>
+        private static void AssertHudOver(string name, UnityEngine.Vector3 world)
+        {
             Player.Program.Run(30, 1f / 30f);
-            UnityEngine.Vector3 head = ((CCameraManager)CameraManager.Instance).MainCamera.WorldToScreenPoint(new UnityEngine.Vector3(10f, 2f, 3f));
+            UnityEngine.Vector3 head = ((CCameraManager)CameraManager.Instance).MainCamera.WorldToScreenPoint(world);
             string shown = "";
             bool over = false;
             foreach (UnityEngine.Transform hud in UISystem.UguiHudContainer)
             {
-                if (hud.name != "npc_1" || !hud.gameObject.activeInHierarchy)
+                if (hud.name != name || !hud.gameObject.activeInHierarchy)
                     continue;
                 UnityEngine.Vector3 point = UISystem.m_sys.RootCanvas.worldCamera.WorldToScreenPoint(hud.position);
                 shown += " " + point;
                 over |= UnityEngine.Vector2.Distance(point, head) < 2f;
             }
-            Assert.True(over, "NPC HUD at" + shown + ", above the NPC " + head);
+            Assert.True(over, name + " HUD at" + shown + ", above it " + head);
         }
     }
 }
