@@ -49,6 +49,7 @@ namespace AbstractVisual
             init.bFollow = param.bFollow;
             init.strFollowObj = param.strFollowObj;
             init.vecPos = LSDataHelper.LSVector2U3DVector(param.RelatePos);
+            init.vecDeltaPos = param.RelatePos;
             EffectPlayer player = EffectManager.Instance().ActiveEffect(param.strEffectID, Parent, ref init);
             if (player != null)
             {
