@@ -184,6 +184,8 @@ namespace Game.Tests
             Assert.True(RunUntil(() => CountMonsters(201) == 2, 150), "state " + scene.GetComponent<SceneStateCtrl>()._sceneState.GetCurrentChildStateID());
             Assert.True(layer.GetCurCopy().IsInPvmNormal());
             Assert.True(scene.IsSceneAllowAI());
+            // The normal state opens the stage layer's battle panel (a blank asset).
+            Assert.True(UISystem.m_sys.Find("UIPvmController").viewer.IsShow);
         }
 
         // J8, the stage-layer copy's stages and end: stage 10101 cleared -> the copy's next stage in
