@@ -242,6 +242,33 @@ namespace Game.Tests
             Assert.True(RunUntil(() => scene._bIsCopyOk, 60));
         }
 
+        // J8, a lost stage-layer copy: the only hero falls with no hero left to swap in -> the fail
+        // screen (as the lockstep copy's loss shows it); its leave -> CopyScore -> the town.
+        [Fact]
+        public void QuickRunGameLostOpensTheFailScreenAndLeavesToTheTown()
+        {
+            StageLayer layer = EnterQuickRunGame();
+            object result = null;
+            Callback<string, object> open = (name, data) =>
+            {
+                if (name == "UIPvmWinAndFailCtrl")
+                    result = data;
+            };
+            Global.Messenger.AddListener<string, object>(DgMsgID.SHOW_UI_SECOND, open);
+            Assert.True(RunUntil(() => CountMonsters(201) == 2, 150));
+            EntityBase hero = m_world.GetCurHero();
+            while (hero.IsAlive())
+                hero.DoAttackHurt(100000, null);
+            bool failed = RunUntil(() => result != null, 60);
+            Global.Messenger.RemoveListener<string, object>(DgMsgID.SHOW_UI_SECOND, open);
+            Assert.True(failed);
+            Assert.Equal(LSGame.GameOverResult.RESULT_FAILED, result);
+            Assert.True(UISystem.m_sys.IsOpen("UIPvmWinAndFailCtrl"));
+
+            Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeaveBattle);
+            Assert.True(RunUntil(() => CurState == GameStateType.Hall && layer.GetCurCopy().GetType().Name == "LobbyStage", 300), "not back in town: " + CurState);
+        }
+
         // J10, the stage layer's monster AI in a plain quick-run game (nothing placed by hand): both
         // of the stage's monsters wake, engage the hero, walk to it and strike it; its life drops.
         // The farther one (80 m at 15 m/s) outlasts the 5 s approach: its escape strikes on arrival.

@@ -115,7 +115,7 @@ namespace JalreRia
         public virtual bool Init()
         {
             // The team's last hero dead (no one left to swap in): the copy is over, lost.
-            RegisterMsg((uint)MSG_CORE.BLACK_SCREEN_END, OnCopyOver);
+            RegisterMsg((uint)MSG_CORE.BLACK_SCREEN_END, OnCopyLost);
             cAvatarLoad = AddComponent<AvatarLoad>();
             InitComponent();
             return true;
@@ -238,6 +238,13 @@ namespace JalreRia
         {
             Fight_start = false;
             m_bNtfGetScore = true;
+        }
+
+        /// <summary>The copy is over, lost: the fail screen opens, as for a lost lockstep battle.</summary>
+        private void OnCopyLost()
+        {
+            OnCopyOver();
+            Global.Messenger.Broadcast<string, object>(DgMsgID.SHOW_UI_SECOND, "UIPvmWinAndFailCtrl", BattleLogic.LSGame.GameOverResult.RESULT_FAILED);
         }
         #endregion
 
