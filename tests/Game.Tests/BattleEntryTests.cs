@@ -269,6 +269,31 @@ namespace Game.Tests
             Assert.True(RunUntil(() => CurState == GameStateType.Hall && layer.GetCurCopy().GetType().Name == "LobbyStage", 300), "not back in town: " + CurState);
         }
 
+        // J8, a stage no table has (10199): the copy's scene check logs it and destroys the scene;
+        // nothing throws.
+        [Fact]
+        public void QuickRunGameOfAnUnknownStageIsLoggedWithoutAnException()
+        {
+            StringWriter log = new StringWriter();
+            TextWriter console = Console.Error;
+            Console.SetError(log);
+            try
+            {
+                SendQuickRunGame(101, 10199);
+                Player.Program.Run(30, 1f / 30f);
+            }
+            finally
+            {
+                Console.SetError(console);
+            }
+            Assert.Contains("Copy.ActiveScene: scene 10199 has no part info", log.ToString());
+            Assert.DoesNotContain("[Exception]", log.ToString());
+            Copy copy = m_world.GetLayer<StageLayer>().GetCurCopy();
+            Assert.Null(copy.GetCurScene());
+            // The run game's end clears the scene's summons: a known stage is made so the next test can leave it.
+            Assert.True(m_world.GetLayer<StageLayer>().SwitchScene(1, 101, 10101, copy.GetCopyName(), 0));
+        }
+
         // J10, the stage layer's monster AI in a plain quick-run game (nothing placed by hand): both
         // of the stage's monsters wake, engage the hero, walk to it and strike it; its life drops.
         // The farther one (80 m at 15 m/s) outlasts the 5 s approach: its escape strikes on arrival.
@@ -319,6 +344,14 @@ namespace Game.Tests
         /// <summary>Sends MSG_GOTO_QUICKRUNGAME for a copy (101) and runs until its scene has the hero.</summary>
         private StageLayer EnterQuickRunGame(int nCopyID = 101, int nStageID = 10101)
         {
+            SendQuickRunGame(nCopyID, nStageID);
+            StageLayer layer = m_world.GetLayer<StageLayer>();
+            Assert.True(RunUntil(() => m_world.GetCurHero() != null && layer.GetCurCopy().GetCurSceneID() == nStageID, 150));
+            return layer;
+        }
+
+        private void SendQuickRunGame(int nCopyID, int nStageID)
+        {
             // The player's hero 101 in the first slot, as the hero pushes after login give it.
             protocol.BuddyAttribute buddy = new protocol.BuddyAttribute();
             buddy.guid = 20011001100101;
@@ -334,10 +367,6 @@ namespace Game.Tests
             info.nCopyTempID = nCopyID;
             info.nStageTempID = nStageID;
             m_world.ProMsgToState<object[]>((int)msg.MSG_GOTO_QUICKRUNGAME, new object[] { info });
-
-            StageLayer layer = m_world.GetLayer<StageLayer>();
-            Assert.True(RunUntil(() => m_world.GetCurHero() != null && layer.GetCurCopy().GetCurSceneID() == nStageID, 150));
-            return layer;
         }
         int CountMonsters(int nTemplateID)
         {

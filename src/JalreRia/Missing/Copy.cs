@@ -151,7 +151,8 @@ namespace JalreRia
             scene.SetType(GetSceneType());
             PlugInMsgPipe(scene);
             m_CurScene = scene;
-            if (!scene.Init())
+            // NormalBattleScene.Init answers true whatever its base finds, so the part info is checked too.
+            if (!scene.Init() || scene.GetCurPartInfo() == null)
             {
                 LSLog.LogError("Copy.ActiveScene: scene " + nSceneTempID + " has no part info");
                 DestroyCurScene();
