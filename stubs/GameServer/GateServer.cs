@@ -140,6 +140,7 @@ namespace GameServer
                 return;
             }
 
+            Program.Log("gate #" + conn.id + " " + frame.service + "." + frame.method + " asks " + RequestJson(frame));
             Frame reply = new Frame();
             reply.kind = FrameKind.Response;
             reply.seq = frame.seq;
@@ -247,6 +248,18 @@ namespace GameServer
                 }
             }
             return message;
+        }
+
+        /// <summary>The request's content as JSON: each request is logged with it, so the log shows what the client sent.</summary>
+        private static string RequestJson(Frame frame)
+        {
+            Type type = FindType(frame.bodyType);
+            if (type == null)
+                return "{}";
+            using (MemoryStream ms = new MemoryStream(frame.body))
+            {
+                return JsonSerializer.Serialize(Serializer.NonGeneric.Deserialize(type, ms), type, s_json);
+            }
         }
 
         private static Type FindType(string fullName)
