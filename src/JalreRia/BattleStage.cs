@@ -43,6 +43,7 @@ namespace JalreRia
 			C2SBattleGetScoreRequest request = new C2SBattleGetScoreRequest();
 			request.is_winner = 1;
 			request.allcopy = 1;
+			request.killed_unit_cnt = score.nAllKillCount;
 			request.time = (long)score.fCurCostTime;
 			request.signature = GameUtility.GetSign(request);
 			RpcNet.stubBattleSevice.GetScore(RpcNet.Instance.SetCallBack(ResGetScore), request, null);

@@ -190,7 +190,7 @@ namespace Game.Tests
 
         // J8, the stage-layer copy's stages and end: stage 10101 cleared -> the copy's next stage in
         // PVMParam (10104, one monster) -> cleared, the copy's last -> the copy is over -> GetScore
-        // -> the win screen with the reply's score; its leave -> CopyScore -> the town.
+        // (with its kills) -> the win screen with the reply's score; its leave -> CopyScore -> the town.
         [Fact]
         public void QuickRunGameStagesAreClearedThenItEndsSettlesAndLeavesToTheTown()
         {
@@ -202,16 +202,23 @@ namespace Game.Tests
                     score = (BattleScoreData)data;
             };
             Global.Messenger.AddListener<string, object>(DgMsgID.DgMsgID_UICtrlOpenWithParam, open);
+            // The server stand-in (in this process) logs each request with its content.
+            StringWriter log = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(TextWriter.Synchronized(log));
             KillBuiltMonsters(10101, 2);
             KillBuiltMonsters(10104, 1);
             Assert.Null(score);
             Scene scene = layer.GetCurCopy().GetCurScene();
             bool settled = RunUntil(() => score != null, 60);
+            Console.SetOut(console);
             Global.Messenger.RemoveListener<string, object>(DgMsgID.DgMsgID_UICtrlOpenWithParam, open);
             Assert.True(settled);
             Assert.True(scene._bIsCopyOk);
             Assert.Equal(101, score.copyId);
             Assert.Equal(1000, score.score);
+            // The GetScore request carries the fight's kills (the three monsters of both stages).
+            Assert.Matches("C2SBattleService.GetScore asks [^\\n]*\"killed_unit_cnt\":3[,}]", log.ToString());
 
             Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeaveBattle);
             // In the town the lobby's copy takes the battle copy's place.

@@ -89,6 +89,8 @@ namespace JalreRia
             m_layer = layer;
             // The current scene's last part is cleared: the battle scene throws 592 up to its copy.
             RegisterMsg(592, OnCurStageOK);
+            // A killed enemy of the hero (25, thrown up from the scene) is counted by the stage layer's fight score.
+            RegisterMsg<EntityBase>((int)MsgIDEnum.MONSTER_KILLED, OnMonsterKilled);
         }
 
         public ForceSyncReferee g_ForceSyncReferee
@@ -239,6 +241,11 @@ namespace JalreRia
         {
             Fight_start = false;
             m_bNtfGetScore = true;
+        }
+
+        private void OnMonsterKilled(EntityBase entity)
+        {
+            m_layer.ProcessMsg<EntityBase>((int)MsgIDEnum.MONSTER_KILLED, entity, MsgDispatchDir.FromParentToChild, this);
         }
 
         /// <summary>The copy is over, lost: the fail screen opens, as for a lost lockstep battle.</summary>
