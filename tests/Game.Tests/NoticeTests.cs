@@ -94,6 +94,31 @@ namespace Game.Tests
             }
         }
 
+        // J4m: with the shipped hot settings a guest (an account of type 1) is limited: its payment is refused with the
+        // bind prompt; a non-guest's is not.
+        [Fact]
+        public void AGuestsPaymentIsRefusedWithTheBindPromptANonGuestsIsNot()
+        {
+            AntiAddictionModel anti = AntiAddictionModel.Get();
+            object prompt = null;
+            Callback<string, object> open = (name, arg) => prompt = name == "UIAntiAddictionCtrl" ? arg : prompt;
+            Global.Messenger.AddListener<string, object>(DgMsgID.UI_OPEN, open);
+            try
+            {
+                ModelLayer.Instance.playerModel.LoginSuccessAddAccount("guest", "", "9001", "", "1");
+                anti.OnC2SLoginResponse(new C2SLoginResponse());
+                Assert.False(anti.CheckPay(5000));
+                Assert.Equal(eUIAddictionPanelType.GuestBindTip, ((UIAntiAddictionArgs)prompt).uiType);
+            }
+            finally
+            {
+                Global.Messenger.RemoveListener<string, object>(DgMsgID.UI_OPEN, open);
+                ModelLayer.Instance.playerModel.LoginSuccessAddAccount("player", "", "9002", "", "0");
+                anti.OnC2SLoginResponse(new C2SLoginResponse());
+            }
+            Assert.True(anti.CheckPay(5000));
+        }
+
         /// <summary>Hands a push to the notice method of the Imp that takes its type, as TcpProtocol.OnNotice does.</summary>
         private static void Push(string imp, object ntf)
         {
