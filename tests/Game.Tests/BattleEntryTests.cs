@@ -184,11 +184,13 @@ namespace Game.Tests
             Assert.True(RunUntil(() => CountMonsters(201) == 2, 150), "state " + scene.GetComponent<SceneStateCtrl>()._sceneState.GetCurrentChildStateID());
             Assert.True(layer.GetCurCopy().IsInPvmNormal());
             Assert.True(scene.IsSceneAllowAI());
+            // The normal state opens the stage layer's battle panel (a blank asset).
+            Assert.True(UISystem.m_sys.Find("UIPvmController").viewer.IsShow);
         }
 
         // J8, the stage-layer copy's stages and end: stage 10101 cleared -> the copy's next stage in
         // PVMParam (10104, one monster) -> cleared, the copy's last -> the copy is over -> GetScore
-        // -> the win screen with the reply's score; its leave -> CopyScore -> the town.
+        // (with its kills) -> the win screen with the reply's score; its leave -> CopyScore -> the town.
         [Fact]
         public void QuickRunGameStagesAreClearedThenItEndsSettlesAndLeavesToTheTown()
         {
@@ -200,16 +202,23 @@ namespace Game.Tests
                     score = (BattleScoreData)data;
             };
             Global.Messenger.AddListener<string, object>(DgMsgID.DgMsgID_UICtrlOpenWithParam, open);
+            // The server stand-in (in this process) logs each request with its content.
+            StringWriter log = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(TextWriter.Synchronized(log));
             KillBuiltMonsters(10101, 2);
             KillBuiltMonsters(10104, 1);
             Assert.Null(score);
             Scene scene = layer.GetCurCopy().GetCurScene();
             bool settled = RunUntil(() => score != null, 60);
+            Console.SetOut(console);
             Global.Messenger.RemoveListener<string, object>(DgMsgID.DgMsgID_UICtrlOpenWithParam, open);
             Assert.True(settled);
             Assert.True(scene._bIsCopyOk);
             Assert.Equal(101, score.copyId);
             Assert.Equal(1000, score.score);
+            // The GetScore request carries the fight's kills (the three monsters of both stages).
+            Assert.Matches("C2SBattleService.GetScore asks [^\\n]*\"killed_unit_cnt\":3[,}]", log.ToString());
 
             Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeaveBattle);
             // In the town the lobby's copy takes the battle copy's place.
@@ -238,6 +247,58 @@ namespace Game.Tests
                     batch[0].DoAttackHurt(100000, null);
             }
             Assert.True(RunUntil(() => scene._bIsCopyOk, 60));
+        }
+
+        // J8, a lost stage-layer copy: the only hero falls with no hero left to swap in -> the fail
+        // screen (as the lockstep copy's loss shows it); its leave -> CopyScore -> the town.
+        [Fact]
+        public void QuickRunGameLostOpensTheFailScreenAndLeavesToTheTown()
+        {
+            StageLayer layer = EnterQuickRunGame();
+            object result = null;
+            Callback<string, object> open = (name, data) =>
+            {
+                if (name == "UIPvmWinAndFailCtrl")
+                    result = data;
+            };
+            Global.Messenger.AddListener<string, object>(DgMsgID.SHOW_UI_SECOND, open);
+            Assert.True(RunUntil(() => CountMonsters(201) == 2, 150));
+            EntityBase hero = m_world.GetCurHero();
+            while (hero.IsAlive())
+                hero.DoAttackHurt(100000, null);
+            bool failed = RunUntil(() => result != null, 60);
+            Global.Messenger.RemoveListener<string, object>(DgMsgID.SHOW_UI_SECOND, open);
+            Assert.True(failed);
+            Assert.Equal(LSGame.GameOverResult.RESULT_FAILED, result);
+            Assert.True(UISystem.m_sys.IsOpen("UIPvmWinAndFailCtrl"));
+
+            Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeaveBattle);
+            Assert.True(RunUntil(() => CurState == GameStateType.Hall && layer.GetCurCopy().GetType().Name == "LobbyStage", 300), "not back in town: " + CurState);
+        }
+
+        // J8, a stage no table has (10199): the copy's scene check logs it and destroys the scene;
+        // nothing throws.
+        [Fact]
+        public void QuickRunGameOfAnUnknownStageIsLoggedWithoutAnException()
+        {
+            StringWriter log = new StringWriter();
+            TextWriter console = Console.Error;
+            Console.SetError(log);
+            try
+            {
+                SendQuickRunGame(101, 10199);
+                Player.Program.Run(30, 1f / 30f);
+            }
+            finally
+            {
+                Console.SetError(console);
+            }
+            Assert.Contains("Copy.ActiveScene: scene 10199 has no part info", log.ToString());
+            Assert.DoesNotContain("[Exception]", log.ToString());
+            Copy copy = m_world.GetLayer<StageLayer>().GetCurCopy();
+            Assert.Null(copy.GetCurScene());
+            // The run game's end clears the scene's summons: a known stage is made so the next test can leave it.
+            Assert.True(m_world.GetLayer<StageLayer>().SwitchScene(1, 101, 10101, copy.GetCopyName(), 0));
         }
 
         // J10, the stage layer's monster AI in a plain quick-run game (nothing placed by hand): both
@@ -290,6 +351,14 @@ namespace Game.Tests
         /// <summary>Sends MSG_GOTO_QUICKRUNGAME for a copy (101) and runs until its scene has the hero.</summary>
         private StageLayer EnterQuickRunGame(int nCopyID = 101, int nStageID = 10101)
         {
+            SendQuickRunGame(nCopyID, nStageID);
+            StageLayer layer = m_world.GetLayer<StageLayer>();
+            Assert.True(RunUntil(() => m_world.GetCurHero() != null && layer.GetCurCopy().GetCurSceneID() == nStageID, 150));
+            return layer;
+        }
+
+        private void SendQuickRunGame(int nCopyID, int nStageID)
+        {
             // The player's hero 101 in the first slot, as the hero pushes after login give it.
             protocol.BuddyAttribute buddy = new protocol.BuddyAttribute();
             buddy.guid = 20011001100101;
@@ -305,10 +374,6 @@ namespace Game.Tests
             info.nCopyTempID = nCopyID;
             info.nStageTempID = nStageID;
             m_world.ProMsgToState<object[]>((int)msg.MSG_GOTO_QUICKRUNGAME, new object[] { info });
-
-            StageLayer layer = m_world.GetLayer<StageLayer>();
-            Assert.True(RunUntil(() => m_world.GetCurHero() != null && layer.GetCurCopy().GetCurSceneID() == nStageID, 150));
-            return layer;
         }
         int CountMonsters(int nTemplateID)
         {

@@ -89,6 +89,8 @@ namespace JalreRia
             m_layer = layer;
             // The current scene's last part is cleared: the battle scene throws 592 up to its copy.
             RegisterMsg(592, OnCurStageOK);
+            // A killed enemy of the hero (25, thrown up from the scene) is counted by the stage layer's fight score.
+            RegisterMsg<EntityBase>((int)MsgIDEnum.MONSTER_KILLED, OnMonsterKilled);
         }
 
         public ForceSyncReferee g_ForceSyncReferee
@@ -115,7 +117,7 @@ namespace JalreRia
         public virtual bool Init()
         {
             // The team's last hero dead (no one left to swap in): the copy is over, lost.
-            RegisterMsg((uint)MSG_CORE.BLACK_SCREEN_END, OnCopyOver);
+            RegisterMsg((uint)MSG_CORE.BLACK_SCREEN_END, OnCopyLost);
             cAvatarLoad = AddComponent<AvatarLoad>();
             InitComponent();
             return true;
@@ -151,7 +153,8 @@ namespace JalreRia
             scene.SetType(GetSceneType());
             PlugInMsgPipe(scene);
             m_CurScene = scene;
-            if (!scene.Init())
+            // NormalBattleScene.Init answers true whatever its base finds, so the part info is checked too.
+            if (!scene.Init() || scene.GetCurPartInfo() == null)
             {
                 LSLog.LogError("Copy.ActiveScene: scene " + nSceneTempID + " has no part info");
                 DestroyCurScene();
@@ -238,6 +241,18 @@ namespace JalreRia
         {
             Fight_start = false;
             m_bNtfGetScore = true;
+        }
+
+        private void OnMonsterKilled(EntityBase entity)
+        {
+            m_layer.ProcessMsg<EntityBase>((int)MsgIDEnum.MONSTER_KILLED, entity, MsgDispatchDir.FromParentToChild, this);
+        }
+
+        /// <summary>The copy is over, lost: the fail screen opens, as for a lost lockstep battle.</summary>
+        private void OnCopyLost()
+        {
+            OnCopyOver();
+            Global.Messenger.Broadcast<string, object>(DgMsgID.SHOW_UI_SECOND, "UIPvmWinAndFailCtrl", BattleLogic.LSGame.GameOverResult.RESULT_FAILED);
         }
         #endregion
 
