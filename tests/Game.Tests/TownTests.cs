@@ -115,6 +115,19 @@ namespace Game.Tests
             Assert.True(RunUntil(InTown, 900), "no town");
         }
 
+        /// <summary>Starts a path (as the world-map and NPC panels do) and runs until it succeeds.</summary>
+        internal static bool WalkTo(CityGame game, eNavType type, int value, LSVector pos)
+        {
+            bool arrived = false;
+            MapNavData nav = new MapNavData();
+            nav.navType = type;
+            nav.value = value;
+            nav.destPos = pos;
+            nav.onSuccess = delegate { arrived = true; };
+            game.m_NavMgr.TryStartPath(nav);
+            return RunUntil(() => arrived, 900);
+        }
+
         // J6: TryStartPath to a spot of the other town (1002 from 1001) switches the map (EnterTown, the player list
         // of that town) and there walks the hero on its path to the spot, whose end completes the navigation.
         // TryNpcTransmit's dialog, confirmed, switches the map again. (A town switch left over from an earlier test
@@ -127,17 +140,10 @@ namespace Game.Tests
             int from = SceneId;
             int to = from == 1001 ? 1002 : 1001;
 
-            bool arrived = false;
-            MapNavData nav = new MapNavData();
-            nav.navType = eNavType.CityPos;
-            nav.value = to;
-            nav.destPos = new LSVector(to == 1002 ? -300000 : 300000, 0, 0);
-            nav.onSuccess = delegate { arrived = true; };
-            world.m_CityGame.m_NavMgr.TryStartPath(nav);
-
-            Assert.True(RunUntil(() => arrived, 900), "not arrived");
+            LSVector dest = new LSVector(to == 1002 ? -300000 : 300000, 0, 0);
+            Assert.True(WalkTo(world.m_CityGame, eNavType.CityPos, to, dest), "not arrived");
             Assert.Equal(to, SceneId);
-            Assert.True(LSVector.Distance(world.m_CityGame.city.entityManager.curEntity.Transform.Pos, nav.destPos) < 100000);
+            Assert.True(LSVector.Distance(world.m_CityGame.city.entityManager.curEntity.Transform.Pos, dest) < 100000);
 
             Callback<string, object> confirm = delegate (string view, object data)
             {
@@ -173,26 +179,14 @@ namespace Game.Tests
         {
             TownPathTests.EnterTown();
             CityGame game = WorldManager.Instance().m_CityGame;
-            Assert.True(WalkTo(game, eNavType.NPC, 1, LSVector.Zero), "not arrived");
+            Assert.True(TownPathTests.WalkTo(game, eNavType.NPC, 1, LSVector.Zero), "not arrived");
             LSVector hero = game.city.entityManager.curEntity.Transform.Pos;
             Assert.True(LSVector.Distance(hero, new LSVector(100000, 0, 30000)) < 10000, "hero at " + hero);
             AssertHudOver("npc_1", new UnityEngine.Vector3(10f, 2f, 3f));
 
-            Assert.True(WalkTo(game, eNavType.CityPos, 1001, new LSVector(950000, 0, 0)), "not at the door");
+            Assert.True(TownPathTests.WalkTo(game, eNavType.CityPos, 1001, new LSVector(950000, 0, 0)), "not at the door");
             CityEntity door = game.city.entityManager.GetJumppointCityEntityByUid(1);
             AssertHudOver("door", door.Transform.MainTrans.position + new UnityEngine.Vector3(0f, 2f, 0f));
-        }
-
-        private static bool WalkTo(CityGame game, eNavType type, int value, LSVector pos)
-        {
-            bool arrived = false;
-            MapNavData nav = new MapNavData();
-            nav.navType = type;
-            nav.value = value;
-            nav.destPos = pos;
-            nav.onSuccess = delegate { arrived = true; };
-            game.m_NavMgr.TryStartPath(nav);
-            return TownPathTests.RunUntil(() => arrived, 900);
         }
 
         /// <summary>Once the camera has settled, a live HUD of that name sits on the screen point of the world point.</summary>
