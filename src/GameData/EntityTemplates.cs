@@ -4,10 +4,10 @@ using JalreRia;
 namespace GameData
 {
     /// <summary>
-    /// A number from a template table: the table keeps an integer (SRC_Value), read in hundredths
+    /// A number from a template table: the table keeps an integer (SRC_Value), read in tenths
     /// (Value: speeds, frames) or in thousandths (Divided). A walk speed is kept in logic units
-    /// per second, as the town moves by it (500000: 50 m/s); the stage layer's Action.SetVel
-    /// takes its hundredth (5000: 25 m/s).
+    /// per second, as the town moves by it (50000: 5 m/s); the stage layer's Action.SetVel
+    /// takes its tenth (5000: 25 m/s).
     /// </summary>
     public class TplNumber
     {
@@ -26,7 +26,7 @@ namespace GameData
 
         public float Value
         {
-            get { return SRC_Value / 100f; }
+            get { return SRC_Value / 10f; }
         }
 
         public float Divided

@@ -55,7 +55,7 @@ namespace GameData
         public int m_nSwopCostEnergy = 30;
         public int m_nMaxBoxingTimes = 3;
         public float m_fBoxingDeltaClearTime = 1f;
-        public TplNumber m_nComboOverTime = new TplNumber(200);
+        public TplNumber m_nComboOverTime = new TplNumber(20);
         public int m_nTriedBuffID;
         public int m_nMoveSpeed_Lv_Max = 200;
         public int m_nMoveSpeed_Lv_Min = 50;

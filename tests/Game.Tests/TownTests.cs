@@ -43,8 +43,8 @@ namespace Game.Tests
             string scenario = DefaultScenario.Replace("{\"stageId\": 1002, \"items\": []}",
                 "{\"stageId\": 1002, \"items\": [{\"user_id\": 40013, \"nickname\": \"fern\", \"buddy_up\": 2, \"x\": -2000, \"y\": 0}]}");
 
-            string log = Run(740, scenario, "280 key_down A\n284 key_up A\n300 touch 0 began 344 100\n302 touch 0 ended 344 100\n"
-                + "520 key_down A\n590 key_up A\n610 key_down D\n690 key_up D\n");
+            string log = Run(1300, scenario, "280 key_down A\n322 key_up A\n340 touch 0 began 344 100\n342 touch 0 ended 344 100\n"
+                + "520 key_down A\n1080 key_up A\n1150 key_down D\n1230 key_up D\n");
 
             Assert.Contains("GameState: GameState_Lobby -> GameState_City", log);
             Assert.Contains("C2TService.GetTownPlayerList -> protocol.C2TGetTownPlayerListResponse (scenario line 13)", log);
@@ -89,7 +89,7 @@ namespace Game.Tests
             return done();
         }
 
-        private static bool InTown()
+        internal static bool InTown()
         {
             WorldManager world = WorldManager.Instance();
             return world.m_stateGameMain.GetCurrentChildStateID() == GameStateType.Hall && world.m_CityGame != null
@@ -97,7 +97,7 @@ namespace Game.Tests
                 && !world.m_CityGame.IsSwitchingScene && world.m_CityGame.city.entityManager.curEntity != null;
         }
 
-        private static int SceneId
+        internal static int SceneId
         {
             get { return WorldManager.Instance().m_CityGame.city.CurScene.SceneID; }
         }
@@ -205,6 +205,34 @@ namespace Game.Tests
                 over |= UnityEngine.Vector2.Distance(point, head) < 2f;
             }
             Assert.True(over, name + " HUD at" + shown + ", above it " + head);
+        }
+    }
+
+    /// <summary>Door navigation in the started town, with a server of its own (a switch each of its two player lists).</summary>
+    public class TownDoorPathTests : IClassFixture<StartedGame>, IClassFixture<DefaultServer>
+    {
+        // J5, J6: TryStartPath to JumpPoint 1 (as the world-map panel starts it) walks the hero through door 1 (1001, 100 m)
+        // into 1002 (scenario line 15), where it stands beside door 2 (-100 m), its way back, outside the door's area, and
+        // stays; a path to JumpPoint 2 takes it through that door back to 1001 (line 16), beside door 1.
+        [Fact]
+        public void APathToADoorGoesThroughItToBesideTheDoorBack()
+        {
+            TownPathTests.EnterTown();
+            CityGame game = WorldManager.Instance().m_CityGame;
+            GoThrough(game, 1, 1002, -970000, -950000);
+            GoThrough(game, 2, 1001, 950000, 970000);
+        }
+
+        private static void GoThrough(CityGame game, int door, int town, long minX, long maxX)
+        {
+            MapNavData nav = new MapNavData();
+            nav.navType = eNavType.JumpPoint;
+            nav.value = door;
+            game.m_NavMgr.TryStartPath(nav);
+            Assert.True(TownPathTests.RunUntil(() => TownPathTests.InTown() && TownPathTests.SceneId == town, 1200), "not in " + town);
+            Player.Program.Run(60, 1f / 30f);
+            LSVector hero = game.city.entityManager.curEntity.Transform.Pos;
+            Assert.True(TownPathTests.SceneId == town && !game.IsSwitchingScene && hero.x >= minX && hero.x <= maxX, "hero at " + hero);
         }
     }
 }
