@@ -100,6 +100,21 @@ namespace Game.Tests
             Assert.Equal(0, hero.GetAttrDouble(crit));
         }
 
+        // J9 (stage layer): a buff that has run out, given again, adds its value again (its
+        // template row is left as the table gave it).
+        [Fact]
+        public void StageLayerBuffGivenAgainAfterItRanOutAddsItsValueAgain()
+        {
+            CharacterEntity hero = EnterStageWithHero();
+            SBuffAddContext context = SBuffAddContext.New();
+            context.nBuffID = 1;
+            hero.ProcessMsg<object>((int)DgMsgID.AddBuff, context, MsgDispatchDir.Down);
+            Player.Program.Run(180, 1f / 30f);
+            Assert.Equal(100, hero.GetAttrDouble(AttrID.Attr_NormalAttack + 2000));
+            hero.ProcessMsg<object>((int)DgMsgID.AddBuff, context, MsgDispatchDir.Down);
+            Assert.Equal(150, hero.GetAttrDouble(AttrID.Attr_NormalAttack + 2000));
+        }
+
         // J9 (stage layer): a hurt the battle reports takes the damage from the hero's attribute
         // life (template 1000); a hurt beyond what is left kills it at 0.
         [Fact]

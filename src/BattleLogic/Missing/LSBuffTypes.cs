@@ -92,16 +92,11 @@ namespace BattleLogic
 
     #region 模板
     /// <summary>One attribute a buff changes: base value, per-level ratio.</summary>
-    public class AttrCube
+    public struct AttrCube
     {
         public AttrID nAttrID;
         public int nAttrValue;
         public int nRatio;
-
-        public AttrCube Clone()
-        {
-            return (AttrCube)MemberwiseClone();
-        }
     }
 
     /// <summary>An effect a buff shows when it starts, while it lasts, or when it ends.</summary>
