@@ -63,7 +63,7 @@ namespace JalreRia
             Messenger.Broadcast((DgMsgID)DefineMsgId.MI_CMASTER_REMOVE);
             Messenger.Broadcast((DgMsgID)DefineMsgId.MI_PVP_REMOVE);
 
-            WorldManager.Instance().GetCurEntityMgr().ClearAllSummonEntity();   // 防止切换场景的时候资源未释放完
+            WorldManager.Instance().GetCurEntityMgr()?.ClearAllSummonEntity();   // 防止切换场景的时候资源未释放完
 
             Messenger.Broadcast((DgMsgID)DefineMsgId.MI_PVM_LOADING_HIDE);
             Messenger.Broadcast((DgMsgID)DefineMsgId.SHOW_HUD_WINDOW);

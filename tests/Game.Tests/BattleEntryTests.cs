@@ -277,17 +277,22 @@ namespace Game.Tests
         }
 
         // J8, a stage no table has (10199): the copy's scene check logs it and destroys the scene;
-        // nothing throws.
+        // nothing throws; leaving reaches the town, and a following quick-run game plays.
         [Fact]
-        public void QuickRunGameOfAnUnknownStageIsLoggedWithoutAnException()
+        public void QuickRunGameOfAnUnknownStageIsLoggedWithoutAnExceptionAndLeftToTheTown()
         {
             StringWriter log = new StringWriter();
             TextWriter console = Console.Error;
             Console.SetError(log);
+            StageLayer layer = m_world.GetLayer<StageLayer>();
+            bool left;
             try
             {
                 SendQuickRunGame(101, 10199);
                 Player.Program.Run(30, 1f / 30f);
+                Assert.Null(layer.GetCurCopy().GetCurScene());
+                Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeaveBattle);
+                left = RunUntil(() => CurState == GameStateType.Hall && layer.GetCurCopy().GetType().Name == "LobbyStage", 300);
             }
             finally
             {
@@ -295,10 +300,9 @@ namespace Game.Tests
             }
             Assert.Contains("Copy.ActiveScene: scene 10199 has no part info", log.ToString());
             Assert.DoesNotContain("[Exception]", log.ToString());
-            Copy copy = m_world.GetLayer<StageLayer>().GetCurCopy();
-            Assert.Null(copy.GetCurScene());
-            // The run game's end clears the scene's summons: a known stage is made so the next test can leave it.
-            Assert.True(m_world.GetLayer<StageLayer>().SwitchScene(1, 101, 10101, copy.GetCopyName(), 0));
+            Assert.True(left, "not back in town: " + CurState);
+            EnterQuickRunGame();
+            Assert.True(RunUntil(() => CountMonsters(201) == 2, 150));
         }
 
         // J10, the stage layer's monster AI in a plain quick-run game (nothing placed by hand): both
