@@ -110,6 +110,20 @@ namespace Game.Tests
             }
         }
 
+        // J17: the battle's sound listener (WwiseManager.Init makes it at the start) counts the
+        // monsters the battle parts announce into the mixes' monster parameter.
+        [Fact]
+        public void AnnouncedBattleMonstersSetTheMonsterCountParameter()
+        {
+            Global.Messenger.Broadcast(DgMsgID.WWISE_EVENT_MONSTERCREATE);
+            Global.Messenger.Broadcast(DgMsgID.WWISE_EVENT_MONSTERCREATE);
+            Global.Messenger.Broadcast(DgMsgID.WWISE_EVENT_MONSTERDEATH);
+            float value;
+            int type = 1;
+            Assert.Equal(AKRESULT.AK_Success, AkSoundEngine.GetRTPCValue("ZhanChang_Nmb_Monster_RTPC", null, 0, out value, ref type));
+            Assert.Equal(1f, value);
+        }
+
         // J19: the GM message FullMyHP refills the damaged hero of a running battle (a PvE seed as the
         // server sends it, entered through the battle state as CopyEntryCtrl does).
         [Fact]

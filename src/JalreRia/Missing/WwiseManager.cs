@@ -38,10 +38,11 @@ namespace JalreRia
         private uint m_nScenarioPlayingID = 0;
         private string m_strScenarioBgm = string.Empty;
         private readonly Dictionary<string, float> m_dictRTPC = new Dictionary<string, float>();
+        private WwiseEventListener m_eventListener;
 
         /// <summary>
-        /// Makes the sound root, the emitter pool and the 2D and music emitters; false when it
-        /// already ran.
+        /// Makes the sound root, the emitter pool, the 2D and music emitters and the battle's
+        /// event listener; false when it already ran.
         /// </summary>
         public bool Init()
         {
@@ -56,6 +57,8 @@ namespace JalreRia
             m_globalEmitter.state = eEmitterState.Used;
             m_bgmEmitter = WwiseEmitter.CreateEmitter(m_root.transform, "BgmEmitter");
             m_bgmEmitter.state = eEmitterState.Used;
+            m_eventListener = new WwiseEventListener();
+            m_eventListener.AddEvent();
             return true;
         }
 
