@@ -112,6 +112,21 @@ namespace Game.Tests
             Assert.Null(m_world.CurLSGame);
         }
 
+        // J19: the standalone battle (StandAloneManager.EnterGame, a test entry) reads the shipped
+        // seed (Resources/battle_seed.json: copy 101, stage 10101, hero 101) and plays its batch.
+        [Fact]
+        public void StandAloneBattleEntersCopy101FromTheShippedSeedAndPlays()
+        {
+            StandAloneManager.Instance().EnterGame();
+            Assert.True(RunUntil(() => m_world.CurLSGame != null && m_world.CurLSGame.IsLoadFinished, 300));
+            LSGame game = m_world.CurLSGame;
+            Assert.Equal(GameStateType.GSTYPE_BATTLE, CurState);
+            Assert.Equal(101, game.BattleSeedData.copyID);
+            Assert.Equal(101, game.Main_EntityWorld.EntitySelf.TemplateID);
+            Assert.Equal(1000, game.Main_EntityWorld.EntitySelf.Attribute.CurHp);
+            Assert.True(RunUntil(() => game.Main_EntityWorld.EntityCollection.Monsters.Count == 2, 30));
+        }
+
         /// <summary>A PvE seed of copy 102 (stage 10102: part 1 with batches 1 and 2, part 2 with batch 1).</summary>
         private static LSBattleSeedData Stage10102Seed()
         {
