@@ -112,6 +112,21 @@ namespace Game.Tests
             Assert.Null(m_world.CurLSGame);
         }
 
+        // J19: the standalone battle (StandAloneManager.EnterGame, a test entry) reads the shipped
+        // seed (Resources/battle_seed.json: copy 101, stage 10101, hero 101) and plays its batch.
+        [Fact]
+        public void StandAloneBattleEntersCopy101FromTheShippedSeedAndPlays()
+        {
+            StandAloneManager.Instance().EnterGame();
+            Assert.True(RunUntil(() => m_world.CurLSGame != null && m_world.CurLSGame.IsLoadFinished, 300));
+            LSGame game = m_world.CurLSGame;
+            Assert.Equal(GameStateType.GSTYPE_BATTLE, CurState);
+            Assert.Equal(101, game.BattleSeedData.copyID);
+            Assert.Equal(101, game.Main_EntityWorld.EntitySelf.TemplateID);
+            Assert.Equal(1000, game.Main_EntityWorld.EntitySelf.Attribute.CurHp);
+            Assert.True(RunUntil(() => game.Main_EntityWorld.EntityCollection.Monsters.Count == 2, 30));
+        }
+
         /// <summary>A PvE seed of copy 102 (stage 10102: part 1 with batches 1 and 2, part 2 with batch 1).</summary>
         private static LSBattleSeedData Stage10102Seed()
         {
@@ -277,17 +292,22 @@ namespace Game.Tests
         }
 
         // J8, a stage no table has (10199): the copy's scene check logs it and destroys the scene;
-        // nothing throws.
+        // nothing throws; leaving reaches the town, and a following quick-run game plays.
         [Fact]
-        public void QuickRunGameOfAnUnknownStageIsLoggedWithoutAnException()
+        public void QuickRunGameOfAnUnknownStageIsLoggedWithoutAnExceptionAndLeftToTheTown()
         {
             StringWriter log = new StringWriter();
             TextWriter console = Console.Error;
             Console.SetError(log);
+            StageLayer layer = m_world.GetLayer<StageLayer>();
+            bool left;
             try
             {
                 SendQuickRunGame(101, 10199);
                 Player.Program.Run(30, 1f / 30f);
+                Assert.Null(layer.GetCurCopy().GetCurScene());
+                Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeaveBattle);
+                left = RunUntil(() => CurState == GameStateType.Hall && layer.GetCurCopy().GetType().Name == "LobbyStage", 300);
             }
             finally
             {
@@ -295,10 +315,9 @@ namespace Game.Tests
             }
             Assert.Contains("Copy.ActiveScene: scene 10199 has no part info", log.ToString());
             Assert.DoesNotContain("[Exception]", log.ToString());
-            Copy copy = m_world.GetLayer<StageLayer>().GetCurCopy();
-            Assert.Null(copy.GetCurScene());
-            // The run game's end clears the scene's summons: a known stage is made so the next test can leave it.
-            Assert.True(m_world.GetLayer<StageLayer>().SwitchScene(1, 101, 10101, copy.GetCopyName(), 0));
+            Assert.True(left, "not back in town: " + CurState);
+            EnterQuickRunGame();
+            Assert.True(RunUntil(() => CountMonsters(201) == 2, 150));
         }
 
         // J10, the stage layer's monster AI in a plain quick-run game (nothing placed by hand): both
