@@ -127,6 +127,13 @@ namespace Game.Tests
             Assert.True(RunUntil(() => game.Main_EntityWorld.EntityCollection.Monsters.Count == 2, 30));
         }
 
+        /// <summary>Leaves the stage-layer copy (as its end screen does) and runs until the town is reached, where the lobby's copy takes the battle copy's place.</summary>
+        private bool LeaveToTheTown(StageLayer layer)
+        {
+            Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeaveBattle);
+            return RunUntil(() => CurState == GameStateType.Hall && layer.GetCurCopy().GetType().Name == "LobbyStage", 300);
+        }
+
         /// <summary>A PvE seed of copy 102 (stage 10102: part 1 with batches 1 and 2, part 2 with batch 1).</summary>
         private static LSBattleSeedData Stage10102Seed()
         {
@@ -235,9 +242,7 @@ namespace Game.Tests
             // The GetScore request carries the fight's kills (the three monsters of both stages).
             Assert.Matches("C2SBattleService.GetScore asks [^\\n]*\"killed_unit_cnt\":3[,}]", log.ToString());
 
-            Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeaveBattle);
-            // In the town the lobby's copy takes the battle copy's place.
-            Assert.True(RunUntil(() => CurState == GameStateType.Hall && layer.GetCurCopy().GetType().Name == "LobbyStage", 300), "not back in town: " + CurState);
+            Assert.True(LeaveToTheTown(layer), "not back in town: " + CurState);
         }
 
         // J8, a stage-layer stage of two parts (copy 103's 10105: batches 1 and 2 in part 1, batch 1
@@ -287,8 +292,7 @@ namespace Game.Tests
             Assert.Equal(LSGame.GameOverResult.RESULT_FAILED, result);
             Assert.True(UISystem.m_sys.IsOpen("UIPvmWinAndFailCtrl"));
 
-            Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeaveBattle);
-            Assert.True(RunUntil(() => CurState == GameStateType.Hall && layer.GetCurCopy().GetType().Name == "LobbyStage", 300), "not back in town: " + CurState);
+            Assert.True(LeaveToTheTown(layer), "not back in town: " + CurState);
         }
 
         // J8, a stage no table has (10199): the copy's scene check logs it and destroys the scene;
@@ -306,8 +310,7 @@ namespace Game.Tests
                 SendQuickRunGame(101, 10199);
                 Player.Program.Run(30, 1f / 30f);
                 Assert.Null(layer.GetCurCopy().GetCurScene());
-                Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeaveBattle);
-                left = RunUntil(() => CurState == GameStateType.Hall && layer.GetCurCopy().GetType().Name == "LobbyStage", 300);
+                left = LeaveToTheTown(layer);
             }
             finally
             {
