@@ -85,7 +85,7 @@ namespace JalreRia {
 			m_bIsInDelayTime = false;
 
 			// The ghost effect started by a run action with ghost parameters is stopped on exit.
-			if (m_eleAct.paramGhost != null) {
+			if (m_eleAct?.paramGhost != null) {
 				GetEntity().ProcessMsg((int)MsgEntityDefine.EEntity_StopGhostEffect, MsgDispatchDir.MDD_Down, this, 0);
 			}
 		}

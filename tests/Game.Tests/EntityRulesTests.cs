@@ -293,9 +293,10 @@ namespace Game.Tests
         }
 
         // J9 input (stage layer): with the joystick panel up, a held move key (A) steers the hero
-        // left (+x, as the joystick's reversed axis gives it); released, the hero stops.
+        // left (+x, as the joystick's reversed axis gives it); released, the hero stops and goes
+        // idle, and the attack key then starts an attack.
         [Fact]
-        public void StageLayerMoveKeySteersTheHeroAndItStopsOnRelease()
+        public void StageLayerMoveKeySteersTheHeroItStopsOnReleaseAndThenAttacks()
         {
             CharacterEntity hero = EnterStageWithHero();
             Global.Messenger.Broadcast<string>(DgMsgID.MSG_UI_SHOW, "UIJoystickCity_Ctrl");
@@ -309,6 +310,10 @@ namespace Game.Tests
             Vector3 stopped = hero.GetPos();
             Player.Program.Run(10, 1f / 30f);
             Assert.Equal(stopped, hero.GetPos());
+            Assert.Equal(EntityStateType.EST_Idle, hero.stateMain.GetCurrentChildStateID());
+            Global.Messenger.Broadcast<int>(DgMsgID.DM_INPUT_KEY_DOWN, (int)InputKeyDefine.Attack);
+            Player.Program.Run(1, 1f / 30f);
+            Assert.Equal(EntityStateType.EST_Attack, hero.stateMain.GetCurrentChildStateID());
             Global.Messenger.Broadcast<string>(DgMsgID.MSG_UI_DESTROY, "UIJoystickCity_Ctrl");
         }
 
