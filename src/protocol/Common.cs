@@ -813,16 +813,12 @@ namespace protocol
         public int fight_score { get; set; }
         [ProtoMember(8)]
         public List<GateItemInfo> gate { get; set; } = new List<GateItemInfo>();
-        [ProtoMember(9)]
-        public int guid { get; set; }
         [ProtoMember(10)]
         public int is_robot { get; set; }
         [ProtoMember(11)]
         public int level { get; set; }
         [ProtoMember(12)]
         public MasterShowInfo master_show_info { get; set; }
-        [ProtoMember(13)]
-        public string name { get; set; }
         [ProtoMember(14)]
         public string nick_name { get; set; }
         [ProtoMember(15)]
@@ -837,8 +833,6 @@ namespace protocol
         public int robot_hp_percent { get; set; }
         [ProtoMember(20)]
         public int rouse { get; set; }
-        [ProtoMember(21)]
-        public int seat_id { get; set; }
         [ProtoMember(22)]
         public int seat_index { get; set; }
         [ProtoMember(23)]

@@ -142,7 +142,7 @@ namespace Game.Tests
             seed.group_id = 1;
             seed.first_stage_id = 10102;
             protocol.PlayerSeedData player = new protocol.PlayerSeedData();
-            player.guid = 10001;
+            player.player_guid = 10001;
             protocol.BuddySeedData hero = new protocol.BuddySeedData();
             hero.template_id = 101;
             hero.max_hp = 1000;
@@ -408,8 +408,8 @@ namespace Game.Tests
             return n;
         }
         // J7, the newbie prologue: MSG_Copy_ReqEnterNewbieBattle builds its seed on the client from
-        // Misc row 1 ("group;copy;stage") and hero template 2, with no server round trip; then the
-        // first copy is entered from it.
+        // Misc row 1 ("group;copy;stage"), hero template 2 and the player's guid and name, with no
+        // server round trip; then the first copy is entered from it.
         [Fact]
         public void NewbiePrologueStartsOnTheMiscStageAndLeadsToTheFirstCopy()
         {
@@ -420,6 +420,9 @@ namespace Game.Tests
             Assert.Equal(101, game.BattleSeedData.copyID);
             Assert.Equal(10101, game.CurScene.SceneID);
             Assert.Equal(2, game.Main_EntityWorld.EntitySelf.TemplateID);
+            // The seed made on the client carries the logged-in player (user 10001, "player").
+            Assert.Equal(10001, game.Main_EntityWorld.PlayerTeamManager.GetMyPlayerTeam().PlayerGUID);
+            Assert.Equal("player", game.Main_EntityWorld.EntitySelf.PlayerName);
 
             // From the running prologue to the first copy: EnterBattle's seed comes while a game
             // runs, so it goes through the mid-battle state, which ends the prologue first.
@@ -507,9 +510,9 @@ namespace Game.Tests
             for (int seat = 0; seat < 2; seat++)
             {
                 protocol.PlayerSeedData player = new protocol.PlayerSeedData();
-                player.seat_id = seat;
+                player.seat_index = seat;
                 player.camp = seat + 1;
-                player.guid = 20001 + seat;
+                player.player_guid = 20001 + seat;
                 player.buddys.Add(new protocol.BuddySeedData { template_id = 101, max_hp = 1000 });
                 seed.players.Add(player);
             }

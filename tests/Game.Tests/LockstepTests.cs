@@ -39,10 +39,10 @@ namespace Game.Tests
             for (int i = 0; i < camps.Length; i++)
             {
                 protocol.PlayerSeedData player = new protocol.PlayerSeedData();
-                player.seat_id = i;
+                player.seat_index = i;
                 player.camp = camps[i];
-                player.guid = 77 + i;
-                player.name = "p" + (77 + i);
+                player.player_guid = 77 + i;
+                player.nick_name = "p" + (77 + i);
                 protocol.BuddySeedData hero = new protocol.BuddySeedData();
                 hero.template_id = 101;
                 hero.max_hp = 150;

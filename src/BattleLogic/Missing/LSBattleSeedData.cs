@@ -118,10 +118,10 @@ namespace BattleLogic
                 protocol.PlayerSeedData player = seed.players[i];
                 data.lstPlayersFromServer.Add(player);
                 GameData.LSPlayerSeedData playerSeed = new GameData.LSPlayerSeedData();
-                playerSeed.seatIndex = (int)player.seat_id;
+                playerSeed.seatIndex = (int)player.seat_index;
                 playerSeed.camp = (int)player.camp;
-                playerSeed.playerGUID = (long)player.guid;
-                playerSeed.playerName = player.name;
+                playerSeed.playerGUID = player.player_guid;
+                playerSeed.playerName = player.nick_name;
                 playerSeed.isRobot = Convert.ToBoolean(player.is_robot);
                 for (int j = 0; j < player.buddys.Count; j++)
                 {

@@ -36,7 +36,7 @@ namespace GameModel
             for (int i = 0; i < count; i++)
             {
                 VideoHeroInfo info = new VideoHeroInfo();
-                info.player_name = players[i].name ?? "";
+                info.player_name = players[i].nick_name ?? "";
                 int heroCount = Math.Min(players[i].buddys.Count, byte.MaxValue);
                 info.hero_count = (byte)heroCount;
                 info.hero_ids = new Int32[Math.Max(heroCount, 1)];
