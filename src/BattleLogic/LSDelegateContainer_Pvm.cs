@@ -288,9 +288,8 @@ namespace BattleLogic
                     CityGame.backType = LobbyBackType.BT_GroupMap;
                 }
                 pvmModel.m_curCopyId = 0;
-                // Reports the stored result again when leaving through the defeat screen.
-                ReqSettlement(game.gameResult);
-                Messenger.Broadcast<string>(DgMsgID.DgMsgID_UICtrlOpen, "UGUI_WesternJourneyDefeatCtrl");
+                // Leaves the battle; the result was already reported at game over.
+                Messenger.Broadcast(DgMsgID.DgMsgID_GMGoMap_NoSkillData);
             }
         }
         void OnBtnRewardUIQuitGame()
