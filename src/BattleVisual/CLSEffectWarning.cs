@@ -102,8 +102,8 @@ namespace BattleVisual
             {
                 if (this.Parent.Visual.MainObj != null)
                 {
-                    // Until MainObj exists, line stays null and SetLineEnable ignores calls, but
-                    // SetPosition below runs on a null line if the range checks pass.
+                    // Until MainObj exists, line stays null; SetLineEnable ignores calls and the
+                    // position update below is skipped.
                     line = (this.Parent.Visual.MainObj as GameObject).AddComponent<LineRenderer>();
                     line.positionCount = 2;
                     // Shader.Find returns null if "UI/Default" is not included in the build.
@@ -145,6 +145,11 @@ namespace BattleVisual
             }
 
             SetLineEnable(true);
+
+            if (line == null)
+            {
+                return;
+            }
 
             line.SetPosition(0,
                 Parent.Avatar.GetChestPos().ToVector3());
