@@ -31,7 +31,7 @@ namespace BattleVisual
 			}
 			// When the match lies more than five levels up, fall back to the direct parent so the
 			// scale is not taken from a distant ancestor.
-			if (num > 5)
+			if (num > 5 || parent == null)
 			{
 				parent = trans.parent;
 			}
@@ -623,6 +623,18 @@ namespace BattleVisual
 			// to 1 so the ghost's faces stay visible.
 			bool flag = (base.Parent.Visual.ModelObj as GameObject).transform.lossyScale.x < 0f;
 			bool flag2 = this.m_effectType == CLSGhostingComp.GhostingEffectType.Aeration;
+			if (!this.m_bCheckGhost)
+			{
+				this.m_bCheckGhost = true;
+				if (flag2)
+				{
+					CLSGhostingComp.aerationGhostingRoleCount++;
+				}
+				else
+				{
+					CLSGhostingComp.ghostingRoleCount++;
+				}
+			}
 			// At Low quality the shared render features are never activated, and the ghost copies
 			// are still placed and enabled.
 			if (!(GraphicsQualityConfig.effectQuality == EffectQuality.Low))
@@ -760,7 +772,7 @@ namespace BattleVisual
 				}
 			}
 			// The shared feature is released once per activation. m_bCheckGhost is set in SetParam
-			// and cleared here, so repeated idle frames do not keep decreasing the counter.
+			// or SetObjMesh and cleared here, so repeated idle frames do not keep decreasing the counter.
 			if (num2 == this.GhostingList.Count && this.m_bCheckGhost)
 			{
 				this.m_bCheckGhost = false;
