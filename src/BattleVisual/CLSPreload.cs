@@ -156,10 +156,12 @@ namespace BattleVisual
         public void OnLoadCallBack(string strAssetID, UnityEngine.Object obj)
         {
             // A failed load (null object) still counts toward progress so the total can be
-            // reached, but it neither registers the asset as used nor re-checks completion here.
+            // reached, but it does not register the asset as used.
             if (obj == null)
             {
                 IncreaseOk(strAssetID);
+                if (!(m_eEnvir == eUseEnvir.InBattle && Parent.IsCharacter))
+                    CheckFinished();
                 return;
             }
             AssetManager.AddToUsedAssets(this, strAssetID);
@@ -221,6 +223,8 @@ namespace BattleVisual
             {
                 m_assetManager.LoadAssetObject(listLoad[i], OnLoadFashionCallBack);
             }
+            if (m_nFashionTotalCount == 0)
+                CheckFinishedFashion();
         }
 
         /// <summary>
@@ -241,8 +245,8 @@ namespace BattleVisual
 
         private void CheckFinishedFashion()
         {
-            // Equality is tested only inside callbacks; an empty fashion list issues no loads and
-            // never notifies the avatar.
+            // Equality is tested inside callbacks, and once directly when the fashion list is
+            // empty.
             if (m_nFashionTotalCount == m_nLoadedFashionCount)
             {
                 if (Parent.Avatar != null)

@@ -167,6 +167,10 @@ namespace JalreRia
             {
                 m_assetManager.LoadAssetObject(listLoad[i], OnLoadFashionCallBack);
             }
+            if (m_nFashionTotalCount == 0)
+            {
+                CheckFinishedFashion();
+            }
         }
 
         public void OnLoadFashionCallBack(string strAssetID, Object obj)
@@ -195,7 +199,7 @@ namespace JalreRia
 
         private void CheckFinishedFashion()
         {
-            // For an empty fashion list this never runs, since no callback arrives to call it.
+            // Checked in each callback, and once directly when the fashion list is empty.
             if (m_nFashionTotalCount == m_nLoadedFashionCount)
             {
                 if (Parent.Avatar != null) Parent.Avatar.OnAvatarLoadOK();
