@@ -381,13 +381,15 @@ namespace BattleVisual
                 }
             }
 
-            // Both flags and the counter are reset first, so the finishing work below runs once
+            // The flags and the counter are reset first, so the finishing work below runs once
             // per load and not on every following Update.
             if (m_bSceneLoaded && m_bUILoaded)
             {
                 m_bSceneLoaded = false;
                 m_bUILoaded = false;
                 m_nAssetCount = 0;
+                m_bNeedWaitUIProgressFull = false;
+                m_bUIProgressFull = false;
 
                 // Heroes are created before the pools are warmed and before any finish message
                 // goes out, so listeners of MSG_LS_LOAD_FINISH can expect them to exist.
@@ -503,6 +505,10 @@ namespace BattleVisual
                 AssetManager.AddToUsedAssets(this, curEffect);
 
                 GameObject curHeroObj = PoolManager.Instance().Spawn(curEffect, AssObject, new Vector3(10000, 0, 0), PoolNames.effectPlayer, true); //创建仍然需要实例化一个新对象
+                if (curHeroObj == null)
+                {
+                    continue;
+                }
                 // Timeline effects are deactivated before they go back to the pool.
                 curHeroObj.SetActive(false);
                 PoolManager.Instance().Despawn(curEffect, curHeroObj, PoolNames.effectPlayer, true);
