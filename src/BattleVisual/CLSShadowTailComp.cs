@@ -45,6 +45,7 @@ namespace BattleVisual
                 meshList.Remove(meshList[k]);
                 k--;
                 Object.DestroyImmediate(mf._mesh);
+                Object.DestroyImmediate(mf._material);
             }
             meshList.Clear();
 
@@ -80,6 +81,7 @@ namespace BattleVisual
                 MeshInfo mf = meshList[k];
                 meshList.Remove(meshList[k]);
                 Object.Destroy(mf._mesh);
+                Object.Destroy(mf._material);
                 k--;
             }
 
@@ -110,6 +112,7 @@ namespace BattleVisual
                     meshList.Remove(meshList[k]);
                     k--;
                     Object.Destroy(mf._mesh);
+                    Object.Destroy(mf._material);
                 }
             }
 
@@ -214,6 +217,7 @@ namespace BattleVisual
                 meshList.Remove(meshList[k]);
                 k--;
                 Object.DestroyImmediate(mf._mesh);
+                Object.DestroyImmediate(mf._material);
             }
             // After Destroy the list is null, so no other method may run on this instance.
             meshList = null;
