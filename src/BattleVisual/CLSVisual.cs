@@ -1305,6 +1305,7 @@ namespace BattleVisual
 
             if ((Parent.IsCharacter || Parent.IsMonster || Parent.IsSummon) || Parent.Kind == (int)EntiBundleTypeTable.EntityType.EntityType_Mining)
             {
+                sceneCharacterSort = (MainObj as GameObject).GetComponent<SceneCharacterSort>();
                 if (sceneCharacterSort == null)
                     sceneCharacterSort = (MainObj as GameObject).AddComponent<SceneCharacterSort>();
             }
