@@ -24,7 +24,7 @@ namespace BattleVisual
                 return m_tSingleton;
             }
 
-            m_tSingleton = new AbstractVisual.TwinkleManager();
+            m_tSingleton = new CTwinkleManager();
             return m_tSingleton;
         }
         public static AbstractVisual.TwinkleManager Instance()
