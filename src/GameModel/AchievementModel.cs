@@ -561,12 +561,13 @@ namespace GameModel
             // degree level. This assumes rows are ordered by rising level.
             foreach (KeyValuePair<int, List<ActiveDegreeData>> pair in m_allDegreeDic)
             {
+                nIndex = -1;
                 for (int i = 0; i < pair.Value.Count; ++i)
                 {
                     if (nGridLevel >= pair.Value[i].level)
                     {
-                        // nIndex is not reset per group. If the first row of a group is already
-                        // above the player's level, the previous group's index (or -1) is used.
+                        // nIndex is reset per group. If the first row of a group is already
+                        // above the player's level, the group's first row is used.
                         nIndex = i;
                         continue;
                     }
@@ -575,6 +576,8 @@ namespace GameModel
                     
                 }
 
+                if (nIndex < 0)
+                    nIndex = 0;
                 m_activeDegreeList[pair.Key] = pair.Value[nIndex];
             }
             
