@@ -34,7 +34,7 @@ namespace GameModel {
                     LSLog.LogWarning(e.Message);
                     return;
                 }
-                if (PlayerAttrCount == 0) return;
+                if (PlayerAttrCount == 0) { m_nPlayerID = data.user_id; return; }
                 for (int i = 0; i < PlayerAttrCount; ++i)
                 {
                     nRecord = itemData[i].ID;
