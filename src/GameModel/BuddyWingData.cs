@@ -402,7 +402,7 @@ namespace GameModel
             {
                 DoubleIntClass consume = new DoubleIntClass();
                 consume.nKey = e.Current.Key;
-                consume.nValue = e.Current.Value * (miscData._wingImproveRecyclePrent / 100);
+                consume.nValue = (int)(e.Current.Value * (miscData._wingImproveRecyclePrent / 100.0f));
                 consumeList.Add(consume);
             }
 
