@@ -26,7 +26,7 @@ namespace GameModel
         public Dictionary<long, ChatPrivatePlayerInfo> privateChatDatas;    // 私聊信息
         /// <summary>
         /// Keyed by channel id, with values from UnityEngine.Time.time. CheckCanSend measures the
-        /// per-channel cooldown against this, and both incoming messages (AddChatData) and own
+        /// per-channel cooldown against this, and own messages arriving in AddChatData and own
         /// sends (SetSendTime) write it.
         /// </summary>
         public Dictionary<int, float> m_ChatLastTime;        //聊天计时
@@ -232,9 +232,8 @@ namespace GameModel
                     // The display time is the local receive time, formatted as HH:mm from
                     // TimeUtil.TimeStamp, not a time carried in the message.
                     newChatMessageData.sTime = TimeUtil.ConvertIntDateTime(TimeUtil.TimeStamp).ToString("HH:mm");
-                    // AddChatData also stamps m_ChatLastTime for this channel. That restarts the
-                    // send cooldown checked in CheckCanSend whenever anyone's message arrives on
-                    // the channel.
+                    // AddChatData also stamps m_ChatLastTime for this channel when the message is
+                    // our own. That restarts the send cooldown checked in CheckCanSend.
                     AddChatData(eChannel, newChatMessageData);
                     BrodcastGetMessage(newChatMessageData);
                 }
@@ -354,8 +353,9 @@ namespace GameModel
         {
             if (data == null)
                 return;
-            // The receive time goes into the same per-channel clock used for the send cooldown.
-            m_ChatLastTime[(int)channel] = UnityEngine.Time.time;
+            // For our own messages the receive time goes into the per-channel send cooldown clock.
+            if (data.userId == playerData.m_nPlayerID)
+                m_ChatLastTime[(int)channel] = UnityEngine.Time.time;
             // 检查频道是否存在
             if (!allChatMessage.ContainsKey(channel))
             {
@@ -1150,7 +1150,7 @@ namespace GameModel
         /// <param name="user_id"></param>
         public bool SendChatMessage(string msg, int channel_id, long user_id = 0, int chat_type = 0, string voiceID = "")
         {
-            if (CheckCanSend(channel_id, msg, 0))
+            if (CheckCanSend(channel_id, msg, chat_type))
             {
                 eChatChannel channel = IntConvertToChannel(channel_id);
                 string channelStr;
@@ -1160,7 +1160,7 @@ namespace GameModel
                     request1.channel = channelStr;
                     request1.chat_message = msg;
                     request1.user_id = user_id;
-                    request1.type = 2;
+                    request1.type = chat_type;
                     // When we own a lobby room its id is attached, so the message carries
                     // lobby_room_info that receivers see in OnChatMessageNtf.
                     if (ModelLayer.Instance.lobbyRoomModel.GetMySelfRoom() != null)
