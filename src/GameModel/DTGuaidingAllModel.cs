@@ -59,6 +59,7 @@ namespace GameModel
             StrucCTblDelegateTask taskInfo = tablemgr.Instance.g_oTblDelegateTask.Get(nCopyID);
             // This order fixes the row index: first prize is row 0, third is row 2.
             string[] arrayStrPrize = new string[] { taskInfo.m_strFirstPrize, taskInfo.m_strSecondPrize, taskInfo.m_strThirdPrize };
+            Array.Clear(m_info.nBaseProfits, 0, m_info.nBaseProfits.Length);
             for (int i = 0; i < arrayStrPrize.Length; i++)
             {
                 string[] arrayStrAwards = arrayStrPrize[i].Split(';');
