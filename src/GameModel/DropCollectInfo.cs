@@ -24,6 +24,7 @@ namespace GameModel
         public DropCollectInfo(int itemID,int nType, int curCount, int needCount)
         {
             this.itemId = itemID;
+            this.nType = nType;
             // beginCount is the baseline that FillTimeCount adds matches onto. curCount starts at
             // the same value.
             this.beginCount = curCount;
