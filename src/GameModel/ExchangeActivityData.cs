@@ -68,7 +68,7 @@ namespace GameModel
             // shape. An empty string means there is no preview phase.
             if (preTime != "")
             {
-                preShowTime = DateTime.ParseExact(preTime, "yyyy:MM:dd-HH:mm:ss", CultureInfo.CurrentCulture);
+                preShowTime = DateTime.ParseExact(preTime, "yyyy:MM:dd-HH:mm:ss", CultureInfo.InvariantCulture);
                 validTimePreStartToStart = curTime.Subtract(preShowTime);
             }
 
@@ -76,8 +76,8 @@ namespace GameModel
 
 
             // The preview phase is when the preview time has passed but the start has not. If the
-            // start is still ahead and preTime is empty, no branch matches, so bInActivityTime
-            // stays true and ToggleShowTime keeps its earlier text.
+            // start is still ahead outside the preview phase, bInActivityTime is cleared and
+            // ToggleShowTime is emptied.
             if (preTime != "" && validTimePreStartToStart.TotalSeconds > 0 && validTimeToStart.TotalSeconds < 0)
             {
                 bPreShowTime = true;
@@ -103,6 +103,11 @@ namespace GameModel
             {
                 bInActivityTime = false;
                 ToggleShowTime = PromptData.GetPrompt("ActivityEnd");
+            }
+            else if (validTimeToStart.TotalSeconds < 0)
+            {
+                bInActivityTime = false;
+                ToggleShowTime = string.Empty;
             }
 
 
