@@ -103,8 +103,8 @@ namespace GameModel
             // texts stay null.
             if (StartTimeStr != string.Empty && EndTimeStr != string.Empty)
             {
-                outEventTypeData.startDateTime = DateTime.ParseExact(StartTimeStr, "yyyy:MM:dd-HH:mm:ss", CultureInfo.CurrentCulture);
-                outEventTypeData.endDateTime = DateTime.ParseExact(EndTimeStr, "yyyy:MM:dd-HH:mm:ss", CultureInfo.CurrentCulture);
+                outEventTypeData.startDateTime = DateTime.ParseExact(StartTimeStr, "yyyy:MM:dd-HH:mm:ss", CultureInfo.InvariantCulture);
+                outEventTypeData.endDateTime = DateTime.ParseExact(EndTimeStr, "yyyy:MM:dd-HH:mm:ss", CultureInfo.InvariantCulture);
                 DateTime sevSt = TimeUtil.ConvertIntDateTime(TimeUtil.TimeStamp);
                 // A positive startSpan means the event has started. A positive endSpan means it
                 // has not yet ended.
@@ -116,7 +116,7 @@ namespace GameModel
 
                     if (PreShowTimeStr != string.Empty)
                     {
-                        outEventTypeData.preDateTime = DateTime.ParseExact(PreShowTimeStr, "yyyy:MM:dd-HH:mm:ss", CultureInfo.CurrentCulture);
+                        outEventTypeData.preDateTime = DateTime.ParseExact(PreShowTimeStr, "yyyy:MM:dd-HH:mm:ss", CultureInfo.InvariantCulture);
                         preSpan = sevSt.Subtract(outEventTypeData.preDateTime);
                     }
 
@@ -159,11 +159,11 @@ namespace GameModel
                 // It is independent of the display end time used above.
                 if (StartTimeStr != "" && EventReceiveTimeStr != "" && StartTimeStr != string.Empty && EventReceiveTimeStr != string.Empty)
                 {
-                    outEventTypeData.eventEndDateTime = DateTime.ParseExact(EventReceiveTimeStr, "yyyy:MM:dd-HH:mm:ss", CultureInfo.CurrentCulture);
+                    outEventTypeData.eventEndDateTime = DateTime.ParseExact(EventReceiveTimeStr, "yyyy:MM:dd-HH:mm:ss", CultureInfo.InvariantCulture);
                     receiveSpan = outEventTypeData.eventEndDateTime.Subtract(sevSt);
                     if (PreShowTimeStr != "")
                     {
-                        outEventTypeData.preDateTime = DateTime.ParseExact(PreShowTimeStr, "yyyy:MM:dd-HH:mm:ss", CultureInfo.CurrentCulture);
+                        outEventTypeData.preDateTime = DateTime.ParseExact(PreShowTimeStr, "yyyy:MM:dd-HH:mm:ss", CultureInfo.InvariantCulture);
                         preSpan = sevSt.Subtract(outEventTypeData.preDateTime);
                     }
 
