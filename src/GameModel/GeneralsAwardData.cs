@@ -274,8 +274,8 @@ namespace GameModel
         {
             if (!string.IsNullOrEmpty(startTime) && !string.IsNullOrEmpty(endTime))
             {
-                startDateTime = DateTime.ParseExact(startTime, "yyyy:MM:dd-HH:mm:ss", CultureInfo.CurrentCulture);
-                endDateTime = DateTime.ParseExact(endTime, "yyyy:MM:dd-HH:mm:ss", CultureInfo.CurrentCulture);
+                startDateTime = DateTime.ParseExact(startTime, "yyyy:MM:dd-HH:mm:ss", CultureInfo.InvariantCulture);
+                endDateTime = DateTime.ParseExact(endTime, "yyyy:MM:dd-HH:mm:ss", CultureInfo.InvariantCulture);
                 DateTime curTime = TimeUtil.ConvertIntDateTime(TimeUtil.TimeStamp);
 
                 TimeSpan validTimeToStart = curTime.Subtract(startDateTime);
@@ -286,7 +286,7 @@ namespace GameModel
                 {
                     if (preTime != string.Empty)
                     {
-                        preDateTime = DateTime.ParseExact(preTime, "yyyy:MM:dd-HH:mm:ss", CultureInfo.CurrentCulture);
+                        preDateTime = DateTime.ParseExact(preTime, "yyyy:MM:dd-HH:mm:ss", CultureInfo.InvariantCulture);
                         validTimePreStartToStart = curTime.Subtract(preDateTime);
                     }
 
@@ -450,7 +450,7 @@ namespace GameModel
                 if (pointList.Count < MAX_POINT_BOX_NUM)
                 {
 
-                    if (GetGeneralsAwardRewardList() == null)
+                    if (GetGeneralsAwardRewardList() == null || pointList.Count >= GetGeneralsAwardRewardList().Count)
                         return false;
                         
                     if (curScore < GetGeneralsAwardRewardList()[pointList.Count].nNeedPoint)
