@@ -381,8 +381,8 @@ namespace GameModel
             bEndTime = false;
             if (startTime != null && startTime != "" && endTime != null && endTime != "")
             {
-                startDateTime = DateTime.ParseExact(startTime, "yyyy:MM:dd-HH:mm:ss", System.Globalization.CultureInfo.CurrentCulture);
-                endDateTime = DateTime.ParseExact(endTime, "yyyy:MM:dd-HH:mm:ss", System.Globalization.CultureInfo.CurrentCulture);
+                startDateTime = DateTime.ParseExact(startTime, "yyyy:MM:dd-HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+                endDateTime = DateTime.ParseExact(endTime, "yyyy:MM:dd-HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 
                 DateTime curTime = TimeUtil.ConvertIntDateTime(TimeUtil.TimeStamp);
 
@@ -393,7 +393,7 @@ namespace GameModel
                 // start the method returns the start date text, not "".
                 if (preTime != "")
                 {
-                    preDateTime = DateTime.ParseExact(preTime, "yyyy:MM:dd-HH:mm:ss", System.Globalization.CultureInfo.CurrentCulture);
+                    preDateTime = DateTime.ParseExact(preTime, "yyyy:MM:dd-HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                     TimeSpan preTimecheck = curTime.Subtract(preDateTime);
                     if (preTimecheck.TotalSeconds > 0 && startTimecheck.TotalSeconds < 0)
                     {

@@ -84,10 +84,8 @@ namespace GameModel
             // If either one is empty, both are skipped.
             if (eventInfoStartTime != "" && eventInfoStartTime != string.Empty && eventInfoEndTime != "" && eventInfoEndTime != string.Empty)
             {
-                // In this pattern ':' is the current culture's time separator, so the config
-                // strings have to match that culture.
-                starDateTime = DateTime.ParseExact(eventInfoStartTime, "yyyy:MM:dd-HH:mm:ss", System.Globalization.CultureInfo.CurrentCulture);
-                endDateTime = DateTime.ParseExact(eventInfoEndTime, "yyyy:MM:dd-HH:mm:ss", System.Globalization.CultureInfo.CurrentCulture);
+                starDateTime = DateTime.ParseExact(eventInfoStartTime, "yyyy:MM:dd-HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+                endDateTime = DateTime.ParseExact(eventInfoEndTime, "yyyy:MM:dd-HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 
                 TimeSpan t1 = serverDateTime.Subtract(starDateTime);
                 TimeSpan t2 = endDateTime.Subtract(serverDateTime);
@@ -116,7 +114,7 @@ namespace GameModel
             // show as expired (-2) instead of not reached (0).
             if (eventInfoTaslEndTime != "" && eventInfoTaslEndTime != string.Empty)
             {
-                taskEndDateTime = DateTime.ParseExact(eventInfoTaslEndTime, "yyyy:MM:dd-HH:mm:ss", System.Globalization.CultureInfo.CurrentCulture);
+                taskEndDateTime = DateTime.ParseExact(eventInfoTaslEndTime, "yyyy:MM:dd-HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                 TimeSpan t3 = taskEndDateTime.Subtract(serverDateTime);
                 if (t3.TotalSeconds < 0)
                 {
