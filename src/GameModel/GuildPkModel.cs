@@ -382,8 +382,10 @@ namespace GameModel
             else
             {
                 // When the start weekday is after the end weekday, the end is pushed a week ahead.
-                // The current value is not shifted.
+                // A current value before the start is pushed a week ahead too.
                 int _endTimeValue = (endWeek + 7) * 10000 + endValue;
+                if (_nowValue < _startTimeValue)
+                    _nowValue += 7 * 10000;
                 if (_nowValue >= _startTimeValue && _nowValue < _endTimeValue)
                 {
                     return true;
@@ -412,7 +414,7 @@ namespace GameModel
             }
 
             // Each row's max_score is taken from the next row's min_score as the rows are
-            // enumerated. For min scores 0,100,200,300 this sets max scores 99,199,0 and leaves
+            // enumerated. For min scores 0,100,200,300 this sets max scores 99,199,299 and leaves
             // the last row unset. The list is then reversed, so the last enumerated row comes
             // first.
             int count = m_listReward.Count;
@@ -422,7 +424,7 @@ namespace GameModel
                 {
                     break;
                 }
-                else if (i<count-2) 
+                else if (i<count-1) 
                 {
                     m_listReward[i].max_score = m_listReward[i + 1].min_score-1;
                 }
