@@ -187,10 +187,11 @@ namespace GameModel
             {
                 return 1;
             }
-            else
+            else if (a.sort < b.sort)
             {
                 return -1;
             }
+            return 0;
         }
 
         /// <summary>
