@@ -154,10 +154,11 @@ namespace GameModel
             MatchMemberInfo user1Info = GetInfoById(ntf.user1_id);
             if (user1Info != null)
             {
-                // Only camp and position change; the member stays in its current list, and roomPos
-                // is not recalculated.
+                // Camp and position change, then the member is moved to the list for its new camp
+                // and roomPos is recalculated.
                 user1Info.camp = ntf.user1_camp;
                 user1Info.lobby_room_pos = ntf.user1_pos;
+                MoveToCampList(user1Info);
             }
 
             MatchMemberInfo user2Info = GetInfoById(ntf.user2_id);
@@ -165,6 +166,24 @@ namespace GameModel
             {
                 user2Info.camp = ntf.user2_camp;
                 user2Info.lobby_room_pos = ntf.user2_pos;
+                MoveToCampList(user2Info);
+            }
+
+            CheckSelfView();
+        }
+
+        private void MoveToCampList(MatchMemberInfo member)
+        {
+            fightMembers.Remove(member);
+            prepareFightMembers.Remove(member);
+            member.roomPos = DataLayer.Instance.freeFightData.GetPosByTypeCamp(eMatchType, member.camp, member.lobby_room_pos);
+            if (member.camp == (int)eCampKind.CAMP_1V1_2)
+            {
+                prepareFightMembers.Add(member);
+            }
+            else
+            {
+                fightMembers.Add(member);
             }
         }
         public void OnSwitchWatch(int open)
