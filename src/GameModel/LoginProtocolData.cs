@@ -375,6 +375,7 @@ namespace GameModel
             // rather than stacking a second copy of every key.
             m_ReqServerDataDic.Clear();
             m_queReqServerData.Clear();
+            canJump.SetAll(false);
 
             ModelLayer.Instance.runningHeroModel.resetData();
 
@@ -1639,7 +1640,8 @@ namespace GameModel
 
         void OnResGetMyGuildExerciseSkillInfo(ProtoBuf.IExtensible requestStub, ProtoBuf.IExtensible responseStub, ProtoBuf.IExtensible errorStub)
         {
-            canJump.Set((int)GetInfos.MyGuildExerciseSkillInfo, true);
+            if ((int)GetInfos.MyGuildExerciseSkillInfo < canJump.Length)
+                canJump.Set((int)GetInfos.MyGuildExerciseSkillInfo, true);
             if (errorStub != null)
             {
                 protocol.Error error = (protocol.Error)errorStub;
