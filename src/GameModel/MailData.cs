@@ -98,12 +98,12 @@ namespace GameModel
        /// </summary>
         public List<ItemData> prizelist = null;   
         /// <summary>
-        /// A mail with no prizes counts as claimed. prizelist must not be null here, yet UpdataMail
-        /// sets it to null when the message has no prize list.
+        /// A mail with no prizes counts as claimed. A null prizelist, which UpdataMail sets when
+        /// the message has no prize list, counts as no prizes.
         /// </summary>
         public bool IsPrizeGeted()
         {
-            return (prizelist.Count > 0 && bPrizeGeted == true) || prizelist.Count == 0;
+            return prizelist == null || (prizelist.Count > 0 && bPrizeGeted == true) || prizelist.Count == 0;
         }
 
         public void UpdataMail(MailInfo mail)
