@@ -841,6 +841,8 @@ namespace GameModel
             // yfList.
             for (int i = 0; i < yfList.Count; i++)
             {
+                count = 0;
+                activeYfFlag = true;
                 switch (yfList[i].nTypeYF)
                 {
                     case TypeYF.JewelryYFQuality:
@@ -1142,6 +1144,8 @@ namespace GameModel
             Dictionary<int, double>.Enumerator it = m_DicFightSoulAttr.GetEnumerator();
             while (it.MoveNext())
             {
+                if (!m_changedAttr.Contains(it.Current.Key))
+                    m_changedAttr.Add(it.Current.Key);
                 if (m_DicAttr.ContainsKey(it.Current.Key))
                     m_DicAttr[it.Current.Key] -= it.Current.Value;
             }
