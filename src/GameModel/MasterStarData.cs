@@ -202,6 +202,8 @@ namespace GameModel
                         m_DicPercentAttr = m_Template.Slot6PercentAttrDic;
                         break;
                 }
+                m_DicAttr.Clear();
+                m_DicStarAllAttr.Clear();
                 //各基础属性赋值
                 foreach (int infoAttrKey in m_DicBaseAttr.Keys)
                 {
@@ -321,6 +323,8 @@ namespace GameModel
                         m_DicPercentAttrNextLevel = m_NextLevelTemplate.Slot6PercentAttrDic;
                         break;
                 }
+                m_DicAttrNextLevel.Clear();
+                m_DicStarAllAttrNextLevel.Clear();
                 //各基础属性赋值
                 foreach (int infoAttrKey in m_DicBaseAttrNextLevel.Keys)
                 {
