@@ -262,19 +262,21 @@ namespace GameModel
         {
             // open_time holds segments split by '|', each one "start;end". "1200;1400|2000;2200"
             // appends "12:00-14:00 20:00-22:00 ". A segment without ';' adds only a space.
+            Times1V1 = "";
             string[] arr = info1.open_time.Split('|');
             for (int i = 0; i < arr.Length;i++)
             {
                 string[] time = arr[i].Split(';');
                 if(time.Length > 1)
                 {
-                    // Text is appended to the existing value, and Clear does not reset Times1V1 or
-                    // Times2V2, so repeated calls grow the string.
+                    // Each call rebuilds Times1V1 and Times2V2 from empty strings. Clear does not
+                    // reset them.
                     Times1V1 += GetFormatTime(time[0], time[1]);
                 }
                 Times1V1 += " ";
             }
 
+            Times2V2 = "";
             arr = info2.open_time.Split('|');
             for (int i = 0; i < arr.Length; i++)
             {
