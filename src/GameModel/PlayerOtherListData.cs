@@ -124,7 +124,7 @@ namespace GameModel
 
             // Data for the local player only refreshes its master model and is never stored in the
             // other-player list.
-            if (data.profile.user_id == playerModel.GetPlayerAttrInt64(PlayerAttrID.player_uid))
+            if (data.profile != null && data.profile.user_id == playerModel.GetPlayerAttrInt64(PlayerAttrID.player_uid))
             {
                 playerModel.m_MasterModel.UpdatePlayerData(data);
             }
