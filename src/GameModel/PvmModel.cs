@@ -2007,8 +2007,8 @@ namespace GameModel
                     }
                 }
 
-                // The incoming group id is compared against m_curCopyId, not m_curGroupId.
-                if (id == this.m_curCopyId)
+                // The incoming group id is compared against m_curGroupId.
+                if (id == this.m_curGroupId)
                 {
                     this.m_curGroupData = gdata;
                 }
