@@ -67,14 +67,14 @@ public class ServiceActivityData : ModelData
         }
         else
         {
-            // TryGetValue leaves the template null for an ID missing from the table, and the next
-            // line then dereferences it.
+            // TryGetValue leaves the template null for an ID missing from the table; such an
+            // activity has no award time and counts as over.
             ServiceActivityTemplate serviceActicityTemplate = null;
             m_DictTemplate.TryGetValue(activityID, out serviceActicityTemplate);
 
             // Hours are turned into seconds, e.g. nAwardTime 72 gives 259200 s, so the activity is
             // over once 259200 s have passed since opening.
-            if ((serviceActicityTemplate.nAwardTime * 60 * 60 - (GameData.TimeUtil.TimeStamp - ServeiceActivityOpenTime) <= 0L))
+            if (serviceActicityTemplate == null || (serviceActicityTemplate.nAwardTime * 60 * 60 - (GameData.TimeUtil.TimeStamp - ServeiceActivityOpenTime) <= 0L))
                 overTime = true;
         }
         return overTime;
