@@ -161,7 +161,9 @@ namespace GameModel
         /// </summary> 
         public void SetSkillLevelBySort(int skillSort, int skillLevel)
         {         
-            skillLevelDict[skillSort] = skillLevel;
+            int currentLevel;
+            if (!skillLevelDict.TryGetValue(skillSort, out currentLevel) || skillLevel > currentLevel)
+                skillLevelDict[skillSort] = skillLevel;
         }
 
         /// <summary>
