@@ -140,9 +140,9 @@ namespace GameModel
             if (strStart != "" && strEnd != "" && strStart != string.Empty && strEnd != string.Empty)
             {
                 // The format uses colons between date parts, e.g. "2000:01:31-20:00:00";
-                // CurrentCulture only matters for the separators.
-                DateTime start1 = DateTime.ParseExact(strStart, "yyyy:MM:dd-HH:mm:ss", System.Globalization.CultureInfo.CurrentCulture);
-                DateTime end1 = DateTime.ParseExact(strEnd, "yyyy:MM:dd-HH:mm:ss", System.Globalization.CultureInfo.CurrentCulture);
+                // InvariantCulture keeps each colon a literal colon.
+                DateTime start1 = DateTime.ParseExact(strStart, "yyyy:MM:dd-HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+                DateTime end1 = DateTime.ParseExact(strEnd, "yyyy:MM:dd-HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                
                 startD = start1;
                 endD = end1;
