@@ -153,8 +153,8 @@ public class TurnplateLuckyDrawData : ModelData {
     {
         if( startTime != string.Empty && endTime != string.Empty )
         {
-            DateTime start = System.DateTime.ParseExact( startTime, "yyyy:MM:dd-HH:mm:ss", System.Globalization.CultureInfo.CurrentCulture );
-            DateTime end = System.DateTime.ParseExact( endTime, "yyyy:MM:dd-HH:mm:ss", System.Globalization.CultureInfo.CurrentCulture );
+            DateTime start = System.DateTime.ParseExact( startTime, "yyyy:MM:dd-HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture );
+            DateTime end = System.DateTime.ParseExact( endTime, "yyyy:MM:dd-HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture );
             
             startDateTime = start;
             endDateTime = end;
@@ -172,7 +172,7 @@ public class TurnplateLuckyDrawData : ModelData {
                 highItemList = data2.item_list;
                 if( preTime != string.Empty )
                 {
-                    preDateTime = DateTime.ParseExact( preTime, "yyyy:MM:dd-HH:mm:ss", System.Globalization.CultureInfo.CurrentCulture );
+                    preDateTime = DateTime.ParseExact( preTime, "yyyy:MM:dd-HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture );
                     diff = curTime.Subtract( preDateTime );
                 }
                 // Preview state needs a preview time already passed while the start is still
@@ -241,9 +241,9 @@ public class TurnplateLuckyDrawData : ModelData {
                         data.rewardList.Add( itemdata );
                     }
                 }
-                // The last tier is given an end one below the next tier's start; rankList[i + 1]
-                // is read for every tier with a reward, including the last entry.
-                data.lastRank = rankList[i + 1].rank - 1;
+                // Each tier is given an end one below the next tier's start; the last entry,
+                // having no next tier, covers only its own rank.
+                data.lastRank = i + 1 < rankList.Count ? rankList[i + 1].rank - 1 : data.nRank;
                 // nnextRank equals lastRank in both branches; the split only names the single-rank
                 // case.
                 if(data.lastRank == data.nRank)
@@ -280,7 +280,7 @@ public class TurnplateLuckyDrawData : ModelData {
                         data.rewardList.Add( itemdata );
                     }
                 }
-                data.lastRank = highRankList[i + 1].rank - 1;
+                data.lastRank = i + 1 < highRankList.Count ? highRankList[i + 1].rank - 1 : data.nRank;
                 if (data.lastRank == data.nRank)
                 {
                     data.nnextRank = data.nRank;
