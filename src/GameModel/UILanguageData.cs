@@ -39,10 +39,12 @@ namespace GameModel
 			string strPath = string.Format("gamedata/uilanguage/{0}.unity3d", GameConfig.strLanguage.ToLower());
 			strPath = FileSystem.Instance().GetResDirByPath(strPath) + strPath;
             AssetBundle bundle = AssetBundle.LoadFromFile(strPath);
-            // A missing bundle leaves the dictionary null, so GetUILanByName then throws instead
-            // of returning null.
+            // A missing bundle leaves the dictionary empty, so GetUILanByName returns null.
             if (bundle == null)
+            {
+                m_dictAllUILan = new Dictionary<string, UILan>();
                 return;
+            }
 
             MemoryStream mstream = new MemoryStream(bundle.LoadAsset<TextAsset>(GameConfig.strLanguage.ToLower()).bytes);
 			BinaryReader br = new BinaryReader(mstream);
