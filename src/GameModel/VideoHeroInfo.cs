@@ -160,18 +160,17 @@ namespace GameModel
                 return ret;
             }
 
-            if (hero_ids.Length <= hero_count)
+            if (hero_ids.Length != hero_count)
             {
                 hero_ids = new Int32[hero_count];
-                for (int i = 0; i < (int)hero_count; i++)
+            }
+            for (int i = 0; i < (int)hero_count; i++)
+            {
+                ret = srcBuf.readInt32( ref hero_ids[i]);
+                if (ret != TdrError.ErrorType.TDR_NO_ERROR)
                 {
-                    ret = srcBuf.readInt32( ref hero_ids[i]);
-                    if (ret != TdrError.ErrorType.TDR_NO_ERROR)
-                    {
-                        TdrDebug.tdrTrace();
-                        return ret;
-                    }
-
+                    TdrDebug.tdrTrace();
+                    return ret;
                 }
 
             }
