@@ -258,7 +258,7 @@ namespace GameModel
                 {
                     // Removal must happen before UpdateInfo, since wearWingDict is keyed by the
                     // old entityID, which that call overwrites.
-                    if (info.buddy_id <= 0)
+                    if (info.buddy_id <= 0 || info.buddy_id != data.entityID)
                     {
                         if (wearWingDict.ContainsValue(data))
                         {
