@@ -32,6 +32,7 @@ namespace JalreRia
         protected override void OnStateBegin(object[] parameter)
         {
             // Example: with rest time 3 and range 2, the wait is anywhere in [3, 5).
+            fLastTime = 0;
             frestStandTime = m_AISystem._restStandTime + m_AISystem._restStandTimeRange * UnityEngine.Random.value;
             m_AISystem._locomotion.AddEvent(LocomotionEventID.LocationStand);
             m_AISystem._locomotion.UpdateEvent();
@@ -48,8 +49,8 @@ namespace JalreRia
             if (GetEntity().GetType() == typeof(CharacterEntity))
                 return;
 
-            // fLastTime is never cleared on entry, so a rest that was cut off carries its elapsed
-            // time into the next one.
+            // fLastTime is cleared on entry, so each rest counts its elapsed
+            // time from zero.
             fLastTime += UnityEngine.Time.deltaTime;
             if (fLastTime >= frestStandTime)
             {
