@@ -243,6 +243,7 @@ namespace JalreRia
                 m_dictNeedClearWhileAniEnd = new Dictionary<string, List<EffectPlayer>>();
                 m_listNeedClearWhileStateEnd = new List<EffectPlayer>();
                 m_queSyncData = new Queue<sSyncData>();
+                m_bCreated = true;
             }         
 
             this.m_trunk = (EntityBase)this.m_Parent;
@@ -637,6 +638,8 @@ namespace JalreRia
             m_curSkillBaseData = skillBaseData;
 
             m_curSkillDataByLevel = skillDataByLevel;
+
+            m_nCurSkillLevel = nSkillLevel;
 
             m_nCopyItemID = copyItemID;
 
