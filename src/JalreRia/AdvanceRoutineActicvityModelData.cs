@@ -274,7 +274,7 @@ namespace JalreRia
             bool haveUnFinishdTask = true;
             if (m_taskProgressInfoLst != null)
             {
-                bool finishedAllTask = true;
+                bool finishedAllTask = false;
                 foreach (var vTaskInfo in m_taskProgressInfoLst)
                 {
                     if (vTaskInfo !=null)
