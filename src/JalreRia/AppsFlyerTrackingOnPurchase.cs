@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Global;
 
 namespace JalreRia
@@ -14,9 +15,9 @@ namespace JalreRia
             this.eventID = "af_purchase";
             int num = 0;
             int.TryParse(currency_amount, out num);
-            // The float is turned into text with the current culture, so the decimal separator can
-            // differ by device locale.
-            string af_revenue = ((float)num / 100f).ToString();
+            // The float is turned into text with the invariant culture, so the decimal separator is
+            // the same on every device locale.
+            string af_revenue = ((float)num / 100f).ToString(CultureInfo.InvariantCulture);
             this.af_revenue = af_revenue;
             this.af_currency = currency_type;
             this.PrintTrackingEvent(this.GetDictionaryInfo());
