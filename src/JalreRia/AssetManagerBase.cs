@@ -185,6 +185,16 @@ namespace JalreRia
                 if (refCount <= 0)
                 {
                     refCount = 1;
+                    if (bundleInfo != null)
+                    {
+                        bundleInfo.IncreaseRefCount();
+                        for (int i = 0; i < bundleInfo.deps.Length; i++)
+                        {
+                            BundleInfo dep = GetCachedBundleInfo(bundleInfo.deps[i]);
+                            if (dep != null)
+                                dep.IncreaseRefCount();
+                        }
+                    }
                 }
                 else
                 {
@@ -570,7 +580,7 @@ namespace JalreRia
                         {
                             // A request can complete with a null AssetBundle. The asset is then
                             // dropped and the callback gets null.
-                            if (tInfo == null || tInfo.ab == null)
+                            if (tInfo == null || abInfo.ab == null)
                             {
                                 loadingAssets.Remove(strAssetID);
                                 if (callback != null)
@@ -704,6 +714,8 @@ namespace JalreRia
                     if (assetInfoLoad.refCount <= 0)
                     {
                         loadingAssets.Remove(strAssetID);
+                        if (assetInfoLoad.bundleInfo != null)
+                            assetInfoLoad.bundleInfo.Unload(true);
                     }
                 }
             }
