@@ -96,10 +96,10 @@ namespace JalreRia
         }
 
         /// <summary>
-        /// Euler angles in radians: 180 * Deg2Rad is about 3.1416 on X and Z, subtracted from the
+        /// Euler angles in degrees: 180 on X and Z, subtracted from the
         /// bone's degree angles when the avatar faces left.
         /// </summary>
-        Vector3 vecCache = new Vector3(180f * Mathf.Deg2Rad, 0, 180f * Mathf.Deg2Rad);
+        Vector3 vecCache = new Vector3(180f, 0, 180f);
         public override void Update()
         {
             // Both transforms may be missing, for example when the model has no Dummy_01 bone
