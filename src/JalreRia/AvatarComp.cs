@@ -176,9 +176,10 @@ namespace JalreRia
                     {
                         if (m_curAssetID == wingTplData.strAssetID)
                         {
-                            if (m_curWingObj != null && !m_curWingObj.activeSelf)
+                            if (m_curWingObj != null)
                             {
-                                m_curWingObj.SetActive(true);
+                                if (!m_curWingObj.activeSelf)
+                                    m_curWingObj.SetActive(true);
                             }
                             else
                             {
@@ -318,6 +319,7 @@ namespace JalreRia
                 else
                 {
                     AssetManager.AddToUsedAssets(this, tempAssetID);
+                    effectObjList.Add(UnityEngine.Object.Instantiate(_Asset) as GameObject);
                     effectObjList.Add(UnityEngine.Object.Instantiate(_Asset) as GameObject);
                 }
             }
@@ -576,6 +578,7 @@ namespace JalreRia
                         if (!m_curWingObj.activeSelf)
                             m_curWingObj.SetActive(true);
                     }
+                }
 
                     if(m_curEffectAssetID != m_tempEffectAssetID && !string.IsNullOrEmpty(m_tempEffectAssetID))
                     {
@@ -596,7 +599,6 @@ namespace JalreRia
                             m_curEffectAssetID = m_tempEffectAssetID;
                         }
                     }
-                }
 
                 SetWingPoint();
             }
@@ -1275,7 +1277,7 @@ namespace JalreRia
                         if (isContainSkin != null)
                         {
                             if (weaponObj.ContainsKey(m_nBasicWeaponPoint[i]))
-                                InitPointSkin(isContainSkin, weaponObj[m_nBasicWeaponPoint[i]], m_dictPointBaseTexture[m_nBasicWeaponPoint[i]]);
+                                InitPointSkin(isContainSkin, weaponObj[m_nBasicWeaponPoint[i]], m_dictPointBaseTexture.ContainsKey(m_nBasicWeaponPoint[i]) ? m_dictPointBaseTexture[m_nBasicWeaponPoint[i]] : null);
                             if (m_curGodWeaponEffectAsset2 != null && m_curGodWeaponEffect2 != null)
                             {
                                 if (m_curGodWeaponEffect2.ContainsKey(m_nBasicWeaponPoint[i]))
@@ -1299,9 +1301,9 @@ namespace JalreRia
                                     }
                                 }
 
-                                // Reached only when effect asset 2 is set, but this branch also
-                                // reads the first effect map without a null check.
-                                if (m_curGodWeaponEffect.ContainsKey(m_nBasicWeaponPoint[i]))
+                                // Reached only when effect asset 2 is set. The first effect map
+                                // may not exist yet, so it is checked before reading.
+                                if (m_curGodWeaponEffect != null && m_curGodWeaponEffect.ContainsKey(m_nBasicWeaponPoint[i]))
                                 {
                                     List<GameObject> tempList = m_curGodWeaponEffect[m_nBasicWeaponPoint[i]];
                                     int tempNum = 0;
@@ -2303,10 +2305,21 @@ namespace JalreRia
             transNew.position = objOld.position;
             transNew.rotation = objOld.rotation;
             transNew.localScale = objOld.localScale;
-            DestroyImmediate(objOld);
-            // Only the local copy is reassigned, so m_dictPointTrans still holds the destroyed
-            // transform.
+            // The point map is moved to the new transform before the old object is destroyed.
+            ReplacePointTrans(objOld, transNew);
+            DestroyImmediate(objOld.gameObject);
             objOld = transNew;
+        }
+        private void ReplacePointTrans(Transform oldTrans, Transform newTrans)
+        {
+            List<int> keys = new List<int>();
+            foreach (KeyValuePair<int, Transform> kv in m_dictPointTrans)
+            {
+                if (kv.Value == oldTrans)
+                    keys.Add(kv.Key);
+            }
+            for (int i = 0; i < keys.Count; i++)
+                m_dictPointTrans[keys[i]] = newTrans;
         }
         void obj_ChangeMaterialTexture(Transform obj, object param)
         {
@@ -2912,9 +2925,9 @@ namespace JalreRia
                                 objTemp.gameObject.Visible(true);
                             }
                         }
-                        // k counts every path, not only skinned ones, so it stays aligned with
-                        // skinweaponPath only when every entry is a skinned path.
-                        k++;
+                        // k counts only skinned paths, so it stays aligned with skinweaponPath.
+                        if (str.Contains("skin_weapon"))
+                            k++;
                     }
                 }
                 else
