@@ -262,6 +262,8 @@ namespace JalreRia
                     if (m_listTimeTri[i].IsRemove())
                     {
                         m_listTimeTri.Remove(m_listTimeTri[i]);
+                        nCount--;
+                        i--;
                     }
                 }
             }
@@ -287,6 +289,7 @@ namespace JalreRia
                 {
                     ReqCopyEntity(m_nSceneID, m_nCurPartID, m_listKillTri[i].GetBatch());
                     m_listKillTri.Remove(m_listKillTri[i]);
+                    i--;
                 }
             }
         }
@@ -298,6 +301,7 @@ namespace JalreRia
                 {
                     ReqCopyEntity(m_nSceneID, m_nCurPartID, m_listDoorTri[i].GetBatch());
                     m_listDoorTri.Remove(m_listDoorTri[i]);
+                    i--;
                 }
             }
         }
@@ -309,6 +313,7 @@ namespace JalreRia
                 {
                     ReqCopyEntity(m_nSceneID, m_nCurPartID, m_listRemainTri[i].GetBatch());
                     m_listRemainTri.Remove(m_listRemainTri[i]);
+                    i--;
                 }
             }
         }
