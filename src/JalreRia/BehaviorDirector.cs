@@ -321,6 +321,7 @@ namespace JalreRia
                     num = UnityEngine.Random.value;
                     if (behaviorComboData.Probability >= num)
                     {
+                        flag = true;
                         if (flag)
                         {
                             result = behaviorComboData;
