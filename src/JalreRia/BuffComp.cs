@@ -200,11 +200,12 @@ namespace JalreRia
                         m_listRemove.Add(bufInstance);
                     }
                 }
-                // Interval ticks are measured against nIntervalStartFrame, which nothing here
-                // advances. ParseBuffAttr adds no attributes for Timer, so this mainly refreshes
-                // the UI.
+                // Interval ticks are measured against nIntervalStartFrame, which is moved forward
+                // on each tick. ParseBuffAttr adds no attributes for Timer, so this mainly
+                // refreshes the UI.
                 if (Time.time - bufInstance.nIntervalStartFrame >= bufInstance.nIntervalFrame)
                 {
+                    bufInstance.nIntervalStartFrame = Time.time;
                     ParseBuffAttr(bufInstance, it.Current.Key, bufInstance.nLevel_Attr, bufInstance.buffTempData.listAttr, bufInstance.buffTempData.listAttrAdd, eAttrParType.Timer);
                     NfyUIToUpdateBuff(bufInstance);
                 }
@@ -776,8 +777,8 @@ namespace JalreRia
                     Debug.LogError(string.Format("not exsit this buffid : {0}", buffID));
                     return;
                 }
-                // A buff with no triggers also stops the loop for all the remaining IDs.
-                if (buffData.listBuffTri == null) return;
+                // A buff with no triggers is skipped, and the remaining IDs are still processed.
+                if (buffData.listBuffTri == null) continue;
                 int triCount = buffData.listBuffTri.Count;
                 for (int j = 0; j < triCount; ++j)
                 {
@@ -816,7 +817,7 @@ namespace JalreRia
                     Debug.LogError(string.Format("not exsit this buffid : {0}", buffID));
                     return;
                 }
-                if (buffData.listBuffTri == null) return;
+                if (buffData.listBuffTri == null) continue;
                 int triCount = buffData.listBuffTri.Count;
                 for (int j = 0; j < triCount; ++j)
                 {
@@ -933,6 +934,7 @@ namespace JalreRia
                 DoEndEffect(buff.buffTempData);
             }
             NfyUIToRemoveBuff(context.nBuffID);
+            RemoveToInsDict(context.nBuffID);
 
             if(!buff.bForceRemove&&alive)AddBuffEndTriggerBuffID(buff);
 
