@@ -71,9 +71,9 @@ namespace JalreRia
                     if(data.request != null && data.request.isDone)
                     {
                         TextAsset ass = data.request.asset as TextAsset;
-                        if(data.callback != null && ass != null)
+                        if(data.callback != null)
                         {
-                            data.callback(ass.bytes);
+                            data.callback(ass != null ? ass.bytes : null);
                         }
                         this.lstLoadAsset.RemoveAt(i);
                     }else
