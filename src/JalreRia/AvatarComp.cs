@@ -664,10 +664,11 @@ namespace JalreRia
             //基础武器挂接点
             m_nBasicWeaponPoint = new List<int>();
             // The basic weapon points are a comma-separated list of ints, with quotes stripped,
-            // for example "1,2" gives [1, 2]. An empty or non-numeric item makes int.Parse throw.
+            // for example "1,2" gives [1, 2]; an empty string gives no points. A non-numeric item
+            // makes int.Parse throw.
             string strBasicWeaponPoint = heroData.modelBasicWeaponPoint.Replace("\"", "");
             string[] strWeaponPoint = strBasicWeaponPoint.Split(',');
-            if (strWeaponPoint.Length > 0)
+            if (strWeaponPoint.Length > 0 && strBasicWeaponPoint.Length > 0)
             {
                 for (int i = 0; i < strWeaponPoint.Length; i++)
                 {

@@ -250,7 +250,7 @@ public class CityAvatarComp : CityAvatarBase
         // that is not found is stored as null, and callers check for null before use.
         for (int i = 2; i < (int)PartBoneChangeType.count; i++)
         {
-            if (m_dataTpl.m_nIsSplitModel == 1)
+            if (Parent.IsUIEntity && m_dataTpl.m_nIsSplitModel == 1)
             {
                 boneTrans = m_trans.Find(AvatarDefine.partBoneNameList_86[m_nAvatarType, i]);
             }
@@ -277,10 +277,10 @@ public class CityAvatarComp : CityAvatarBase
         m_nBasicWeaponPoint = new List<int>();
         // modelBasicWeaponPoint is a comma-separated list of point keys with quotes stripped. For
         // example, "\"3,4\"" gives [3, 4]. Every entry must parse as an int; an empty string
-        // splits into one empty entry, which int.Parse rejects.
+        // gives no points.
         string strAssetPath = data.modelBasicWeaponPoint.Replace("\"", "");
         string[] nMainAssetID = strAssetPath.Split(',');
-        if (nMainAssetID.Length > 0)
+        if (nMainAssetID.Length > 0 && strAssetPath.Length > 0)
         {
             for (int i = 0; i < nMainAssetID.Length; i++)
             {
@@ -447,6 +447,7 @@ public class CityAvatarComp : CityAvatarBase
                         WeaponResList.Add(modelPoint.strRes);
 
                         InitPointSkin(skinWeapon, objTemp);
+                        objTemp = skinWeapon.gameObject;
                     }
                     else
                     {
@@ -629,8 +630,12 @@ public class CityAvatarComp : CityAvatarBase
                         skinWeapon = dumPointTransTemp.parent.Find("skin_weapon_01");
                     if (skinWeapon != null)
                     {
-                        if (weaponObj.ContainsKey(m_nBasicWeaponPoint[i]))
-                            InitPointSkin(skinWeapon, weaponObj[m_nBasicWeaponPoint[i]], m_dictPointBaseTexture[m_nBasicWeaponPoint[i]]);
+                        if (weaponObj.ContainsKey(m_nBasicWeaponPoint[i]) && weaponObj[m_nBasicWeaponPoint[i]] != skinWeapon.gameObject)
+                        {
+                            Texture baseTexture;
+                            m_dictPointBaseTexture.TryGetValue(m_nBasicWeaponPoint[i], out baseTexture);
+                            InitPointSkin(skinWeapon, weaponObj[m_nBasicWeaponPoint[i]], baseTexture);
+                        }
                     }
                     else
                     {
@@ -690,6 +695,7 @@ public class CityAvatarComp : CityAvatarBase
 
         if (m_curWeaponMainAsset != null)
         {
+            m_curWeaponMainAssetDic = GetWeaponAssetDic(m_curWeaponMainAsset);
             if (m_dictWeaponRes.ContainsKey(m_curWeaponMainAsset))
             {
                 m_curWeapon = m_dictWeaponRes[m_curWeaponMainAsset];
@@ -1026,6 +1032,7 @@ public class CityAvatarComp : CityAvatarBase
             tf.localScale = tfPoint.localScale;
 
             OnDumPointChange(partType, tf);
+            return true;
         }
         return false;
     }
@@ -1117,20 +1124,20 @@ public class CityAvatarComp : CityAvatarBase
     {
         if (m_curWeapon != null)
         {
-            for (int i = 0; i < m_curWeapon.Count; i++)
+            foreach (GameObject weapon in m_curWeapon.Values)
             {
-                if (m_curWeapon[i].activeSelf)
-                    m_curWeapon[i].SetActive(false);
+                if (weapon.activeSelf)
+                    weapon.SetActive(false);
             }
         }
 
         if (m_basicWeapon != null)
         {
             m_curWeapon = m_basicWeapon;
-            for (int i = 0; i < m_curWeapon.Count; i++)
+            foreach (GameObject weapon in m_curWeapon.Values)
             {
-                if (!m_curWeapon[i].activeSelf)
-                    m_curWeapon[i].SetActive(true);
+                if (!weapon.activeSelf)
+                    weapon.SetActive(true);
             }
         }
 
@@ -1653,7 +1660,7 @@ public class CityAvatarComp : CityAvatarBase
 
                     // m_partBase now points into the new model. ChangeAvatarMainModel then
                     // rebuilds the rest of the part references through InitOrigAvatar.
-                    Transform objTrans = m_trans.Find(AvatarDefine.partBoneNameList[m_nAvatarType, 0]);
+                    Transform objTrans = (Parent.IsUIEntity && m_dataTpl.m_nIsSplitModel == 1) ? m_trans.Find(AvatarDefine.partBoneNameList_86[m_nAvatarType, 0]) : m_trans.Find(AvatarDefine.partBoneNameList[m_nAvatarType, 0]);
                     m_partBase = objTrans.gameObject;
                 }
             }
@@ -1952,7 +1959,8 @@ public class CityAvatarComp : CityAvatarBase
                             modelItemTrans.gameObject.Visible(true, true);
                         }
                     }
-                    skinWeaponIndex++;
+                    if (perPath.Contains("skin_weapon"))
+                        skinWeaponIndex++;
                 }
                 continue;
             }
