@@ -111,7 +111,7 @@ namespace JalreRia
                     }
 
                     PlayActingFrame(i);
-                    lastActFrameIndex = curFrameIndex;
+                    lastActFrameIndex = i;
                 }
             }
 
