@@ -198,6 +198,7 @@ namespace JalreRia
                 if (curEntity == entity)
                 {
                     curEntity = null;
+                    bInSelfChange = false;
                 }
 
                 entityList.Remove(entity);
