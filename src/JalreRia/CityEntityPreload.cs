@@ -97,9 +97,9 @@ namespace JalreRia
                 return;
             }
 
-            // The total is overwritten on each call while m_nLoadedCount is never reset, so a
-            // second activation can leave the two counts unequal forever.
+            // Both counts restart on each call, so a second activation counts only its own loads.
             m_nTotalCount = listLoad.Count;
+            m_nLoadedCount = 0;
 
             for (int i = 0; i < m_nTotalCount; i++)
             {
