@@ -218,9 +218,9 @@ namespace JalreRia
             return (EntityStateType)LastSubStateID;
         }
 
-        public EntityState GetCurrentChildState()
+        public CityEntityState GetCurrentChildState()
         {
-            return (EntityState)GetSubState();
+            return (CityEntityState)GetSubState();
         }
 
         protected CityEntity GetEntity()
