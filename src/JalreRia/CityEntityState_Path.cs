@@ -187,7 +187,7 @@ namespace JalreRia
         {
             if (dir != LSVector.Zero)
             {
-                Global.Messenger.Broadcast(DgMsgID.AP_Petbattle_Join_OpenDlg);
+                GotoBrotherState((int) CityEntityStateName.STATE_IDLE);
             }
         }
 
