@@ -15,6 +15,7 @@ namespace JalreRia
 
         private CityEntityActing acting;
         private string eleAct;
+        private LSVector lastDir;
 
         public CityEntityState_Walk(int stateid, State parent)
             : base(stateid, parent)
@@ -73,12 +74,11 @@ namespace JalreRia
             switch (input)
             {
                 case InputKeyDefine.IKD_Attack:
-                    // A nonzero horizontal velocity enters Run with a flag; standing still enters
-                    // Run with no parameter.
+                    // Run is entered with the last walking direction in both cases.
                     if (Parent.Transform.Vel.x != 0)
-                        GotoBrotherState((int)EntityStateType.EST_Run, new object[] { true });
+                        GotoBrotherState((int)EntityStateType.EST_Run, new object[] { lastDir });
                     else
-                        GotoBrotherState((int)EntityStateType.EST_Run);
+                        GotoBrotherState((int)EntityStateType.EST_Run, new object[] { lastDir });
                     break;
                 case InputKeyDefine.IKD_Skill:
                     // 67 is not an EntityStateType member used elsewhere here, so the parent must
@@ -128,6 +128,7 @@ namespace JalreRia
         /// </summary>
         private void MoveToDir(LSVector vecDir)
         {
+            lastDir = vecDir;
             var velDir = LSVector.Zero;
             velDir.x = vecDir.x * Parent.Attribute.WalkSpeed.x / 10000;
             velDir.z = vecDir.z * Parent.Attribute.WalkSpeed.z / 10000;
