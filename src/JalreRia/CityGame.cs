@@ -370,6 +370,7 @@ namespace JalreRia
                 protocol.Error error = errorStub as Error;
                 Global.Messenger.Broadcast<string, object>((uint)DgMsgID.UI_OPEN_PARAM, "UGUI_Prompt_TipsCtrl", error.code);
                 LSLog.LogError(error.code + "C2TGetTownPlayerListResponse" + error.info);
+                ClearSceneData();
                 return;
             }
 
@@ -477,8 +478,9 @@ namespace JalreRia
             m_NavMgr.CheckNavigation();
             if (loadFinished != null)
             {
-                loadFinished(loadFinishedData);
+                LoadFinishedCallBack callback = loadFinished;
                 loadFinished = null;
+                callback(loadFinishedData);
             }
 
             // This marks the scene side as done. The main interface then waits only for
