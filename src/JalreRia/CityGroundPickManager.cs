@@ -12,8 +12,8 @@ namespace JalreRia
     public class CityGroundPickManager : IMsgPipe
     {
         /// <summary>
-        /// The loaded asset data. CalculatePointNotBlockZ reads uiYCount from it, so it must be set
-        /// before that call.
+        /// The loaded asset data. CalculatePointNotBlockZ uses the parsed row count rather than
+        /// this field.
         /// </summary>
         private LSPickDataHolder pickData;
         private int walkBoundL;
@@ -521,7 +521,7 @@ namespace JalreRia
                 int nIndexX = 0;
                 int nIndexY = 0;
                 PointToIndex(fX, fZ, out nIndexX, out nIndexY);
-                for (int i = 0; i < pickData.uiYCount; i++)
+                for (int i = 0; i < y_count; i++)
                 {
                     CityGroundPickInfo pickInfo = GetPointInfo(nIndexX, i);
                     if (!pickInfo.blocked)
