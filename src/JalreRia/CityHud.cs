@@ -603,6 +603,10 @@ namespace JalreRia
 
 		public void OnChangeDesignation()
 		{
+			if (this.m_designation == null)
+			{
+				return;
+			}
 			string iconName = "";
 			string atlas = "";
 			int masterDesignationId = ModelLayer.Instance.playerModel.m_MasterModel.GetMasterDesignationId();
