@@ -37,6 +37,7 @@ namespace JalreRia
         public GameObject ObjScene { get { return objScene; } }
 
         private bool active = false;
+        private bool destroyed = false;
 
         public eSwitchType m_SwitchType;
         public int lastSceneId;    //最后一个场景ID
@@ -147,6 +148,12 @@ namespace JalreRia
                 // On a failed load the scene stays inactive and the later steps never run.
                 if (cameraObj == null)
                     return;
+                // A scene destroyed while loading gives the loaded asset back at once.
+                if (destroyed)
+                {
+                    AssetManager.globalAssetManager.UnloadAsset(str);
+                    return;
+                }
                 // Registers the asset under this scene so Destroy can release it with
                 // UnloadAndRemoveUsedAsset.
                 AssetManager.AddToUsedAssets(this, str);
@@ -178,6 +185,11 @@ namespace JalreRia
                 {
                     if (obj == null)
                         return;
+                    if (destroyed)
+                    {
+                        AssetManager.globalAssetManager.UnloadAsset(str2);
+                        return;
+                    }
                     AssetManager.AddToUsedAssets(this, str2);
                     objScene = Object.Instantiate(obj) as GameObject;
                     LSSingleton<LSVisualhelper>.Instance.SetLayer("BaseScene", objScene);
@@ -735,6 +747,16 @@ namespace JalreRia
             }
 
 
+            if (!isLoop)
+            {
+                searchPathScenes.Clear();
+            }
+            // A scene already on the current search path is not entered again.
+            if (!searchPathScenes.Add(curSceneId))
+            {
+                return targetDoorID;
+            }
+
             // Copy the door list so removing the entry door below leaves the scene's own
             // configuration untouched.
             List<int> list = new List<int>(curSceneData.CityJumpPointId);
@@ -769,6 +791,7 @@ namespace JalreRia
                     }
                 }
             }
+            searchPathScenes.Remove(curSceneId);
             if (!isLoop)
             {
                 // Misses are cached too, so a pair with no path is not searched again.
@@ -1050,6 +1073,7 @@ namespace JalreRia
         public void Destroy()
         {
             // Emitters are returned before the asset release and object destruction.
+            destroyed = true;
             CheckDestoryAmb();
             AssetManager.UnloadAndRemoveUsedAsset(this);
             WorldManager.Instance().m_CityGame.GroundPickManager.UnloadPickData(SceneConfig.citySceneMapData.strPickDataAssetID);
@@ -1076,5 +1100,6 @@ namespace JalreRia
         /// scene and door data not changing.
         /// </summary>
         private static Dictionary<string, int> dictTargetScene = new Dictionary<string, int>();
+        private HashSet<int> searchPathScenes = new HashSet<int>();
     }
 }
