@@ -334,10 +334,11 @@ namespace JalreRia
                         else
                         {
                             LSLog.LogError(string.Format("组件命名错误: {0} 下面没有找到ModelName 为：{1} 的节点",m_mainobj,strModelName));
+                            m_objModel = m_mainobj;
                         }
 
-                        // When the named model node was not found, m_objModel still holds its
-                        // earlier value here.
+                        // When the named model node was not found, m_objModel falls back to the
+                        // main object here.
                         if (m_objModel.GetComponent<AnimationEvent>() == null)
                             m_objModel.AddComponent<AnimationEvent>();
 
