@@ -256,6 +256,7 @@ namespace JalreRia
 			//进入帮会试炼
 			Global.Messenger.RemoveListener<sCopyUnit, bool>(DgMsgID.MSG_Copy_ReqEnterGuildPVP, OnReqEnterGuildPVP);
 			Global.Messenger.RemoveListener<S2CMatchmakingMatchResultNtf>(DgMsgID.MSG_Notify_MatchOk, OnMatchResultNtf);
+            Global.Messenger.RemoveListener<S2CTopSportsFinalStartNtf>(DgMsgID.MSG_Copy_SwitchBattle, OnSwitchBattle);
             Global.Messenger.RemoveListener<bool>(DgMsgID.MSG_Player_StartMatch, OnStartMatchMsg);
 
             Global.Messenger.RemoveListener<GameModel.LobbyStartFightParam>(DgMsgID.MSG_Copy_ReqLobbyStartFight, OnReqLobbyStartFight);
