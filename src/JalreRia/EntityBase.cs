@@ -1594,7 +1594,7 @@ namespace JalreRia
             long maxHp = (long)GetAttrDouble(AttrID.MAX_HP);
             BuffComp buffComp = GetComponent<BuffComp>();
             if(null != buffComp)
-                buffComp.OnLifeChange(maxHp == 0? 0:hp / maxHp);
+                buffComp.OnLifeChange(maxHp == 0? 0:hp * 100f / maxHp);
             if (IsAlive())
             {
                 // The percentage is an integer. For example, hp 750 with a maximum of 1000 gives
