@@ -402,6 +402,7 @@ namespace JalreRia
             param.eCamp = info.eMyCamp;
             param.bScale = true;
             var res = m_entityFactory.ConstructEntity(ref param);
+            if (res == null) return null;
             // Model entities live only in m_listModelHero. They never enter the ID dictionary, so
             // lookups by net ID do not find them.
             AddModelEntity(res.mEntity);
@@ -547,7 +548,7 @@ namespace JalreRia
                         if (CanDelAsset(itor.Value))
                             itor.Value.Destroy(true);
                         else
-                            itor.Value.Destroy(true);
+                            itor.Value.Destroy(false);
                         listDelete.Add(itor.Value);
                     }
                     if (bIsDeleteAll)
