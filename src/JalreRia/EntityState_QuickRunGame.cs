@@ -42,7 +42,7 @@ namespace JalreRia
             // Velocity is zeroed on exit so the next state does not inherit drift.
             m_action.SetVel(Vector3.zero);
             // Ends any afterimage the action started so it does not linger after the state ends.
-            if ( m_eleAct.paramGhost != null )                  // 解决任务残影的问题
+            if ( m_eleAct != null && m_eleAct.paramGhost != null )                  // 解决任务残影的问题
                 GetEntity().ProcessMsg( (int)MsgID.END_GHOST , MsgDispatchDir.SELF, this );
         }
         public override void  OnAnimateEnd( string strName )
