@@ -19,6 +19,10 @@ namespace JalreRia
         /// Always 0 in the code here. It is passed unchanged as the door id to EnterCityNormal.
         /// </summary>
         private int nDestDoorId = 0;
+        /// <summary>
+        /// True between begin and end of the state. Replies that arrive outside that window are ignored.
+        /// </summary>
+        private bool isCityStateActive = false;
 
         public GameState_City(int stateid, State parent) : base(stateid, parent)
         {
@@ -30,12 +34,14 @@ namespace JalreRia
             // The request is not sent here. OnUpdate sends it once RpcNet reports that the town
             // connection is usable.
             this.needCheckEnterTown = true;
+            this.isCityStateActive = true;
         }
 
         protected override void OnStateEnd()
         {
             // Cleared before leaving so a late OnUpdate cannot start a new enter-town chain.
             this.needCheckEnterTown = false;
+            this.isCityStateActive = false;
             WorldManager.Instance().m_CityGame.ReqLeaveTown();
             base.OnStateEnd();
         }
@@ -85,6 +91,10 @@ namespace JalreRia
             }
             else
             {
+                if (!this.isCityStateActive)
+                {
+                    return;
+                }
                 C2SGetTownInfoResponse response = null;
                 try
                 {
@@ -125,6 +135,10 @@ namespace JalreRia
             }
             else
             {
+                if (!this.isCityStateActive)
+                {
+                    return;
+                }
                 C2SEnterTownRequest decode = null;
                 C2SEnterTownResponse response = null;
                 try
@@ -170,6 +184,10 @@ namespace JalreRia
             }
             else
             {
+                if (!this.isCityStateActive)
+                {
+                    return;
+                }
                 C2TGetTownPlayerListResponse response = (C2TGetTownPlayerListResponse) responseStub;
                 // The scene is entered before the broadcast so the listeners have a city to place
                 // the players in.
