@@ -152,8 +152,8 @@ namespace JalreRia
 
         private void StartActionSteayDelaying( float fDelay, float fDur, Color color, string strAniName )
         {
-            // A zero delay starts the active phase at once. The animation name is only stored once
-            // the phase becomes active.
+            // A zero delay starts the active phase at once. The animation name is kept during the
+            // delay and carried into the active phase.
             if( fDelay == 0.0f )
             {
                 StartActionSteaying( fDur, color, strAniName );
@@ -162,7 +162,7 @@ namespace JalreRia
             {
                 m_fAnimationGodDelay = fDelay;
                 m_fAnimationGodDuration = fDur;
-                m_GodAniName = null;
+                m_GodAniName = strAniName;
                 m_ActionGodState = ActionGodState.ActionGodDelaying;
                 m_cColor = color;
             }
