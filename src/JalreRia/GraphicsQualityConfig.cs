@@ -41,7 +41,7 @@ public class GraphicsQualityConfig
     private const int lowResHeight = 810;
     public static int[] very_high_scheme = new int[] {0,0,1,0,0,0,0};
     public static int[] high_scheme = new int[] {0,2,0,0,1,1,0};
-    public static int[] middle_scheme = new int[] {1,2,2,1,2,2,1};
+    public static int[] middle_scheme = new int[] {1,2,2,1,1,2,1};
     public static int[] low_scheme = new int[] {1,2,2,2,2,2,2};
     private static int srcHeight = Screen.height;
     private static float m_fRatWH = (float)Screen.width / (float)Screen.height;
