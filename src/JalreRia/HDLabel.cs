@@ -375,22 +375,25 @@ namespace JalreRia
         {
             int tIndex = 1;
             // Without regex, the whole text is the key and is replaced by its translation in one
-            // pass. With regex, each pass picks one key_<type>_<id>_<name>, lower-cases it and
-            // replaces it, until no "key_" remains.
+            // pass. With regex, each pass picks one key_<type>_<id>_<name>, looks it up lower-cased
+            // and replaces it, until no "key_" remains.
             while (text.Contains("key_"))
             {
                 string tempText;
+                string lookupKey;
                 if(regex)
                 {
-                    tempText = RegexTextKey(text).ToLower();
+                    tempText = RegexTextKey(text);
+                    lookupKey = tempText.ToLower();
                 }
                 else
                 {
                     tempText = text;
+                    lookupKey = text;
                 }
 
                 string textLangKey;
-                bool findValue = m_RecoderKeyValue.TryGetValue(tempText, out textLangKey);
+                bool findValue = m_RecoderKeyValue.TryGetValue(lookupKey, out textLangKey);
                 if (!findValue)
                 {
                     if (tIndex == 1)
@@ -398,8 +401,8 @@ namespace JalreRia
                         tIndex++;
                         m_RecoderKeyValue.Clear();
                     }
-                    textLangKey = languageData.GetLanguageText(tempText);
-                    m_RecoderKeyValue.Add(tempText, textLangKey);
+                    textLangKey = languageData.GetLanguageText(lookupKey);
+                    m_RecoderKeyValue.Add(lookupKey, textLangKey);
                 }
 
                 if (textLangKey == null)
