@@ -90,6 +90,7 @@ namespace JalreRia
             IComponent comp = Activator.CreateInstance(Comp) as IComponent;
             m_dictCom.Add(key, comp);
             comp.m_Parent = this;
+            comp.Parent = this as CityEntity;
             PlugInMsgPipe(comp);
             comp.Init(obj);
             comp.bEnable = true;
@@ -109,6 +110,7 @@ namespace JalreRia
                 return;
 
             Comp.m_Parent = this;
+            Comp.Parent = this as CityEntity;
             PlugInMsgPipe(Comp);
             Comp.Init(obj);
             Comp.bEnable = true;
