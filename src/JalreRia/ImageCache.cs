@@ -51,7 +51,7 @@ namespace JalreRia
         /// </summary>
         public bool hasSameCom(ImageCache cache)
         {
-            if ((this.imageCache == cache.imageCache) || (this.rayImageCache == cache.rayImageCache))
+            if (((this.imageCache != null) && (this.imageCache == cache.imageCache)) || ((this.rayImageCache != null) && (this.rayImageCache == cache.rayImageCache)))
             {
                 this.bOverride = true;
                 return true;
