@@ -127,7 +127,7 @@ namespace JalreRia
         /// </summary>
         public void TryStartPath(MapNavData mapNavData)
         {
-            if(navState == eNavState.Run)
+            if(m_MapNavData != null)
             {
                 CancelNavigation();
             }
