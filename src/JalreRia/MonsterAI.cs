@@ -52,6 +52,8 @@ namespace JalreRia
                 // one is found.
                 if (m_player == null)
                     m_player = WorldManager.Instance().GetLayer<StageLayer>().GetEntityManager().GetCurHero();
+                if (m_player == null)
+                    return;
 
                 if (this.IsAIthink())
                 {
