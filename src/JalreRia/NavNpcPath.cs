@@ -73,6 +73,9 @@ namespace JalreRia
                 Int64 distance = LSVector.Distance(entity.Transform.Pos, currNode.destPos);
                 if (distance < 5)
                 {
+                    Global.Messenger.RemoveListener<Int64, object, object>(DgMsgID.ENTITY_PATH_NAV_END, OnEventPathNavEnd);
+                    Global.Messenger.RemoveListener(DgMsgID.PLAYER_STOP_PATHE, OnStopPathMove);
+                    Global.Messenger.RemoveListener(DgMsgID.PLAYER_CANCEL_PATH, OnStopPathMove);
                     s_DoPathCompletedCallback_(task_id_);
                     firstCompleted = true;
                     inPathing = false;
