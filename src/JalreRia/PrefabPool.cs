@@ -77,7 +77,7 @@ namespace JalreRia
             var rot = Quaternion.identity;
             if (!mFaceRight)
             {
-                rot.y = 180;
+                rot = Quaternion.Euler(0f, 180f, 0f);
             }
 
             return Spawn(assetId, pos, rot, parent);
@@ -154,6 +154,11 @@ namespace JalreRia
                 for (int i = 0; i < spawned.Count; i++)
                 {
                     var go = spawned[i];
+                    if (go == null)
+                    {
+                        enumerator.Current.Value.Spawned.Remove(go);
+                        continue;
+                    }
                     enumerator.Current.Value.DespawnInstance(go);
                 }
             }
