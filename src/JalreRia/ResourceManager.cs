@@ -146,7 +146,7 @@ namespace JalreRia
             }
 
             UnityEngine.Object asset  = LoadAssetSync(loadType, absName, assetName);
-            AssetBundleInfo abinfo = GetLoadedAssetBundle(absName);
+            AssetBundleInfo abinfo = GetLoadedAssetBundle(absName.ToLower());
 
             if(abinfo != null)
             {
@@ -166,7 +166,7 @@ namespace JalreRia
                 {
                     abinfo.assetBundle.Unload(false);
                     abinfo.assetBundle = null;
-                    m_LoadedAssetBundles.Remove(absName);
+                    m_LoadedAssetBundles.Remove(abinfo.abName);
                 }
             }
 
@@ -175,7 +175,7 @@ namespace JalreRia
             AssetData data;
             // When the ID is already cached, the existing entry is kept and the callback gets the
             // object that was just loaded.
-            if (!m_dictLoadAsset.TryGetValue(info.strID, out data))
+            if (asset != null && !m_dictLoadAsset.TryGetValue(info.strID, out data))
             {
                 data = new AssetData(info.strID, absName, asset, info.eType);
                 m_dictLoadAsset.Add(info.strID, data);                
