@@ -18,6 +18,7 @@ namespace JalreRia
         private TimeCounter loadingTime = new TimeCounter();
         private bool bCheckGotoNext = false;
         private bool bCreateOK = false;
+        private bool bCreateStarted = false;
         private bool bLoadHideOver = false;
 
         public ScenarioSceneState_Loading(int stateid, State parent):base(stateid, parent)
@@ -40,6 +41,7 @@ namespace JalreRia
             Global.Messenger.AddListener(DgMsgID.DGMSG_ID_UI_PUSH, OnRoomLoadingStepHideCompltete);
             Global.Messenger.Broadcast<string>(DgMsgID.DGMSG_ID_LOADINGSCREEN_SHOW, "UIRoomLoadingCtrl");
             bCreateOK = false;
+            bCreateStarted = false;
             // Preloading starts at once, but Create only runs after the screen is covered and this
             // preload reports done.
             scene.preloadComponent = new ScenarioScenePreLoad(scene.sceneData);
@@ -60,7 +62,8 @@ namespace JalreRia
                 }
 
                 // 需要等待遮罩完全遮住之后才加载
-                if(!bCreateOK && bLoadHideOver && scene.preloadComponent.PreloadOK()){
+                if(!bCreateOK && !bCreateStarted && bLoadHideOver && scene.preloadComponent.PreloadOK()){
+                    bCreateStarted = true;
                     Create();
                 }
             }
