@@ -30,6 +30,7 @@ namespace JalreRia
         public void UpdateRenderObj(GameObject gObj, int depth = 0)
         {
             FindAllMat(gObj);
+            curRenderQ = 0;
             Player();
         }
         /// <summary>
@@ -41,6 +42,7 @@ namespace JalreRia
             listMat.Clear();
             for (int i = 0; i < renders.Length; i++)
                 listMat.Add(renders[i].GetComponent<Renderer>().material);
+            curRenderQ = 0;
             Player();
         }
         public void Player()
@@ -182,7 +184,7 @@ namespace JalreRia
             if (spr != null && spr.drawCall != null)
                 Player(spr.drawCall.renderQueue);
             else
-                Player(nRenderQ);
+                Player();
 
             //处理动画超出遮挡问题，后续继续优化新手动画
             if (arrAnimator != null)
