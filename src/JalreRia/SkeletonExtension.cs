@@ -60,10 +60,13 @@ public static class SkeletonExtension
             if (bundleAsset != null)
             {
                 AssetManager.AddToUsedAssets(typeof(SkeletonExtension), strSkeletonAssetID);
-                // The path for an already-loaded bundle never starts the default animation; only
-                // the async path below does.
+                // The path for an already-loaded bundle starts the default animation the same way
+                // as the async path below.
                 skeleGraphic.skeletonDataAsset = bundleAsset as SkeletonDataAsset;
                 skeleGraphic.Initialize(true);
+                if (string.IsNullOrEmpty(defaultAnimName))
+                    defaultAnimName = "idle";
+                skeleGraphic.AnimationState.SetAnimation(0, defaultAnimName, true);
                 callBack?.Invoke(strSkeletonAssetID, skeleGraphic);
             }
             else
@@ -112,21 +115,23 @@ public static class SkeletonExtension
 
     public static void PauseSpine(this SkeletonGraphic skeletonGraphic)
     {
-        // Unlike the other helpers, there is no null check here, and GetCurrent(0) is null when
-        // track 0 has nothing playing.
-        skeletonGraphic.AnimationState.GetCurrent(0).TimeScale = 0;
+        // Unlike the other helpers, the component is not null-checked here. GetCurrent(0) is null
+        // when track 0 has nothing playing, and then nothing is changed.
+        var entry = skeletonGraphic.AnimationState.GetCurrent(0);
+        if (entry != null)
+            entry.TimeScale = 0;
     }
 
     public static void ResumeSpine(this SkeletonGraphic skeletonGraphic)
     {
-        // Only the component is null-checked; track 0 must have an entry playing.
-        if (skeletonGraphic != null)
+        // Nothing is changed when track 0 has no entry playing.
+        if (skeletonGraphic != null && skeletonGraphic.AnimationState.GetCurrent(0) != null)
             skeletonGraphic.AnimationState.GetCurrent(0).TimeScale = 1;
     }
 
     public static void SetSpineSpeed(this SkeletonGraphic skeletonGraphic, float speed)
     {
-        if (skeletonGraphic != null)
+        if (skeletonGraphic != null && skeletonGraphic.AnimationState.GetCurrent(0) != null)
             skeletonGraphic.AnimationState.GetCurrent(0).TimeScale = speed;
     }
 
