@@ -419,9 +419,9 @@ namespace JalreRia
 
 			if (GameSetManager.Instance().IsCurModeInNormal())
 			{
-				// Needs normal mode and m_joyStick set. Otherwise nothing is sent to the team
-				// manager.
-				if (m_joyStick != null)
+				// Needs normal mode, and m_joyStick set unless the direction is zero. Otherwise
+				// nothing is sent to the team manager.
+				if (m_joyStick != null || vecDir == Vector3.zero)
 				{
 					bMove = true;
 					if(bIsKeyBoardMove)
