@@ -207,7 +207,7 @@ namespace JalreRia
 			if (null != data["is_new"])
 				gateItemInfo.is_new = (int)data["is_new"];
 			if (null != data["item_guid"])
-				gateItemInfo.item_guid = (long)(int)data["item_guid"];
+				gateItemInfo.item_guid = System.Int64.Parse(data["item_guid"].ToString());
 			if (null != data["item_id"])
 				gateItemInfo.item_id = (int)data["item_id"];
 			if (null != data["level"])
@@ -368,7 +368,7 @@ namespace JalreRia
 			// The text check runs before the indexer, so "master_show_info" is only read when that
 			// name appears somewhere in this player's serialized JSON. When read, all four of its
 			// fields are required.
-			if(data.ToString().Contains("master_show_info"))
+			if(data.ToJson().Contains("master_show_info"))
 				if (null != data["master_show_info"])
 				{
 					playerSeedData.master_show_info = new protocol.MasterShowInfo();
