@@ -445,6 +445,7 @@ namespace JalreRia
             if (m_ChangedChild.Count > 0)
             {
                 int cnt = m_ChangedChild.Count;
+                int depthIndex = 0;
                 for (int i = 0; i < cnt; i++)
                 {
                     m_ChangedChild[i].SetParent(m_OrigParent[i]);
@@ -453,17 +454,17 @@ namespace JalreRia
                     // 恢复UI位置.
                     if (m_OrigUIPanelDepth.Count > 0)
                     {
-                        // Saved orders are reapplied by position from the start of the flat list,
-                        // stopping when the list runs out. This call omits the true argument, so
-                        // inactive canvases are not included.
-                        var p = m_ChangedChild[i].GetComponentsInChildren<Canvas>();
+                        // Saved orders are reapplied by position, continuing through the flat list
+                        // across children, stopping when the list runs out. Inactive canvases are
+                        // included, matching how the orders were saved.
+                        var p = m_ChangedChild[i].GetComponentsInChildren<Canvas>(true);
                         if (p != null)
                         {
                             for (int j = 0; j < p.Length; ++j)
                             {
-                                if (j >= m_OrigUIPanelDepth.Count)
+                                if (depthIndex >= m_OrigUIPanelDepth.Count)
                                     break;
-                                p[j].sortingOrder = m_OrigUIPanelDepth[j];
+                                p[j].sortingOrder = m_OrigUIPanelDepth[depthIndex++];
                             }
                         }
                     }
@@ -554,7 +555,7 @@ namespace JalreRia
         /// <param name="arg"></param>
         public override void Show(object arg = null)
         {
-            base.Show();
+            base.Show(arg);
             PlayUIAudio(true);
             // CheckMyTriggerData has to run before dispatchShowGuidTrigger, because it fills
             // m_ShowTriggerEvent; on the first Show that list is empty until then.
