@@ -196,16 +196,19 @@ namespace  JalreRia
 			while (text.Contains("key_"))
 			{
 				string targetKey;
+				string matchKey;
 				if (regex)
 				{
 					// With regex, each pass replaces only the first
-					// key_<word>_<digits>_<lowercase> match, lowercased. Without regex, the whole
+					// key_<word>_<digits>_<lowercase> match, looked up lowercased. Without regex, the whole
 					// text is taken as the key.
-					targetKey = RegexTextKey(text).ToLower();
+					matchKey = RegexTextKey(text);
+					targetKey = matchKey.ToLower();
 				}
 				else
 				{
 					targetKey = text;
+					matchKey = text;
 				}
 				string value;
 				if (!m_RecoderKeyValue.TryGetValue(targetKey, out value))
@@ -231,7 +234,7 @@ namespace  JalreRia
 					LSLog.Log(LSLogTag.UI, "配置表中未找到多语言key:" + value);
 					break;
 				}
-				text = text.Replace(targetKey, value);
+				text = text.Replace(matchKey, value);
 			}
 			return SpecialSetting(text);
 		}
