@@ -173,7 +173,7 @@ namespace JalreRia
                         entityUnitList[needShowEntityInfos[i].rootIndex - 1].SetEntity(tempEntity);
                         entityUnitList[needShowEntityInfos[i].rootIndex - 1].checkAct = true;
                     }
-                    else
+                    else if (i < entityUnitList.Count)
                     {
                         CityEntity tempEntity = WorldManager.Instance().uiEntityManager.GetShowEntity(needShowEntityInfos[i].entityId, sceneType == EUISceneType.CreateRole, needShowEntityInfos[i].fashionId);
                         entityUnitList[i].SetEntity(tempEntity);
