@@ -111,6 +111,7 @@ namespace JalreRia
                 // URL playback routes sound through the AudioSource given to SetVideoPlayer.
                 // Bundle clips use Direct output instead.
                 curVideoPlay.audioOutputMode = VideoAudioOutputMode.AudioSource;
+                curVideoPlay.SetTargetAudioSource(0, audioSource);
                 // Subscribed once per Play. The handler removes itself after the first end, so
                 // repeated plays do not stack handlers.
                 curVideoPlay.loopPointReached += OnLoopPointReached;
@@ -199,8 +200,9 @@ namespace JalreRia
         void StartCallback(bool success) {
             if (videoEndCallBack != null)
             {
-                videoEndCallBack();
+                Callback endCallBack = videoEndCallBack;
                 videoEndCallBack = null;
+                endCallBack();
             }
             if (!success)
             {

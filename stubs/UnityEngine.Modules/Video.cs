@@ -90,6 +90,10 @@ namespace UnityEngine.Video
             m_Time = 0.0;
         }
 
+        public void SetTargetAudioSource(ushort trackIndex, AudioSource source)
+        {
+        }
+
         private void Start()
         {
             if (playOnAwake)
