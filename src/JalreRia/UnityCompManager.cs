@@ -164,6 +164,7 @@ namespace JalreRia
         {
             Canvas canvas = GameObject.Find("UILayer/Canvas").GetComponent<Canvas>();
             Camera tCamera = canvas.worldCamera;
+            _m_objUICamera = tCamera;
             VideoPlayer videoPlayer = tCamera.gameObject.GetComponent<VideoPlayer>();
             // Settings are applied only to a newly added VideoPlayer; one already on the camera
             // keeps its own configuration.
