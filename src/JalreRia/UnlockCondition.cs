@@ -129,8 +129,8 @@ namespace JalreRia
         public UnlockCondition_Time(string startTime, string endTime)
         {
             type = UnlockConditionType.Time;
-            startDateTime = DateTime.ParseExact(startTime, "yyyy-MM-dd-HH-mm-ss", CultureInfo.CurrentCulture);
-            endDateTime = DateTime.ParseExact(endTime, "yyyy-MM-dd-HH-mm-ss", CultureInfo.CurrentCulture);
+            startDateTime = DateTime.ParseExact(startTime, "yyyy-MM-dd-HH-mm-ss", CultureInfo.InvariantCulture);
+            endDateTime = DateTime.ParseExact(endTime, "yyyy-MM-dd-HH-mm-ss", CultureInfo.InvariantCulture);
         }
 
         public override bool IsUnlock()
