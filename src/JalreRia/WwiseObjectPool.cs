@@ -133,6 +133,7 @@ namespace JalreRia
             if (freeCount >= DEFAULT_COUNT)
             {
                 emitter.state = eEmitterState.Recovery;
+                emitter.Clean();
                 emitter.timer = 0;
                 recoveryCount++;
                 recoveryList.Add(emitter);
@@ -148,15 +149,17 @@ namespace JalreRia
         //回收所有发声体
         public void RecoverAll()
         {
-            foreach (var emit in emitterList)
+            foreach (var emit in usedEmitterList)
             {
                 Recovery(emit);
             }
+            usedEmitterList.Clear();
         }
         
         //更新
         public void Update()
         {
+            CheckRecovery();
             CheckDelayDestory();
         }
 
