@@ -66,9 +66,16 @@ public class TodayHeadLines {
             return ;
         }
 
-        // The dictionary is handed straight to the JNI call; the Java side must accept what Unity
-        // passes for it.
-        m_ajc.CallStatic ("HeadLineSetHeaderInfo" , headerInfo) ;
+        // The dictionary is copied into a java.util.HashMap for the JNI call; the Java side must accept
+        // what Unity passes for it.
+        using (AndroidJavaObject map = new AndroidJavaObject ("java.util.HashMap"))
+        {
+            foreach (KeyValuePair<string,string> kv in headerInfo)
+            {
+                using (map.Call<AndroidJavaObject> ("put" , kv.Key , kv.Value)) { }
+            }
+            m_ajc.CallStatic ("HeadLineSetHeaderInfo" , map) ;
+        }
     }
 
     public static void SetUserUniqueID(string userID)
