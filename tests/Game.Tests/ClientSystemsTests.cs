@@ -41,7 +41,8 @@ namespace Game.Tests
         [Fact]
         public void ChangedSettingsAreReadBackByTheNextStart()
         {
-            string[] keys = { "setlevel", "useoutline", "autorecord", "BloomSetting", "FrameRate" };
+            string[] keys = { "setlevel", "useoutline", "autorecord", "BloomSetting", "FrameRate", "AntialiasingMode", "EffectQuality",
+                "BattleFullScreenEffect", "RoleRenderingLevel", "ResolutionQuality" };
             Dictionary<string, int> saved = new Dictionary<string, int>();
             foreach (string key in keys)
             {
@@ -65,6 +66,14 @@ namespace Game.Tests
                 Assert.True(GameSetManager.Instance().GetAutoRecord());
                 Assert.Equal(BloomQuality.Low, GraphicsQualityConfig.bloomQuality);
                 Assert.Equal(30, Application.targetFrameRate);
+
+                // Each hardware level's preset (as a first start sets it) is reported as its scheme:
+                // level 3 as very high (1) down to level 0 as low (4).
+                for (int level = 0; level <= 3; level++)
+                {
+                    GraphicsQualityConfig.SetAllQualitySettingsByLevel(level);
+                    Assert.Equal(4 - level, GraphicsQualityConfig.GetQualityScheme());
+                }
             }
             finally
             {

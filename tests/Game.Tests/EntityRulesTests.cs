@@ -294,7 +294,7 @@ namespace Game.Tests
 
         // J9 input (stage layer): with the joystick panel up, a held move key (A) steers the hero
         // left (+x, as the joystick's reversed axis gives it); released, the hero stops and goes
-        // idle, and the attack key then starts an attack.
+        // idle, and the attack key then starts an attack; released after the panel closed, it stops too.
         [Fact]
         public void StageLayerMoveKeySteersTheHeroItStopsOnReleaseAndThenAttacks()
         {
@@ -314,7 +314,17 @@ namespace Game.Tests
             Global.Messenger.Broadcast<int>(DgMsgID.DM_INPUT_KEY_DOWN, (int)InputKeyDefine.Attack);
             Player.Program.Run(1, 1f / 30f);
             Assert.Equal(EntityStateType.EST_Attack, hero.stateMain.GetCurrentChildStateID());
+
+            // The panel closed while the key is held: released, the hero still stops.
+            Player.Program.Run(40, 1f / 30f);
+            InputState.SetKey(KeyCode.A, true);
+            Player.Program.Run(10, 1f / 30f);
             Global.Messenger.Broadcast<string>(DgMsgID.MSG_UI_DESTROY, "UIJoystickCity_Ctrl");
+            InputState.SetKey(KeyCode.A, false);
+            Player.Program.Run(5, 1f / 30f);
+            stopped = hero.GetPos();
+            Player.Program.Run(10, 1f / 30f);
+            Assert.Equal(stopped, hero.GetPos());
         }
 
         /// <summary>Runs frames until the hero's life changes (at most a few seconds); the frame index then.</summary>

@@ -57,6 +57,21 @@ namespace Game.Tests
             Assert.DoesNotContain("GameState_Room", log);
         }
 
+        // The player list of the town behind door 1 answered with an error (scenario line 15) ends that switch,
+        // so the hero, still in the door's area, takes the door again (line 16).
+        [Fact]
+        public void APlayerListErrorEndsTheSwitchSoTheDoorIsTakenAgain()
+        {
+            string scenario = DefaultScenario.Replace("\"json\": {\"stageId\": 1002, \"items\": []}}", "\"error\": 7, \"info\": \"busy\"}");
+
+            string log = Run(1150, scenario, "280 key_down A\n322 key_up A\n340 touch 0 began 344 100\n342 touch 0 ended 344 100\n"
+                + "520 key_down A\n1080 key_up A\n");
+
+            int error = log.IndexOf("C2TService.GetTownPlayerList -> error 7 (scenario line 15)");
+            Assert.True(error > 0, "no error reply");
+            Assert.True(log.IndexOf("C2TService.GetTownPlayerList -> protocol.C2TGetTownPlayerListResponse (scenario line 16)") > error, "door not taken again");
+        }
+
         // J5, the own-room path: CheckRoom answers with a room of the player (a free-fight match), so the lobby
         // goes to the room state, which loads the room's map with its members and reaches the normal room state.
         [Fact]
