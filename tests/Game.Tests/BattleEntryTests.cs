@@ -78,7 +78,7 @@ namespace Game.Tests
             return done();
         }
 
-        // J7, J8: MSG_Copy_ReqEnterBattle -> CopyBattle -> battle gate login -> EnterBattle ->
+        // MSG_Copy_ReqEnterBattle -> CopyBattle -> battle gate login -> EnterBattle ->
         // the copy state with the seed's hero -> the stage's batch -> cleared -> won -> GetScore;
         // the grade panel; leaving -> CopyScore -> the town.
         [Fact]
@@ -112,7 +112,7 @@ namespace Game.Tests
             Assert.Null(m_world.CurLSGame);
         }
 
-        // J19: the standalone battle (StandAloneManager.EnterGame, a test entry) reads the shipped
+        // The standalone battle (StandAloneManager.EnterGame, a test entry) reads the shipped
         // seed (Resources/battle_seed.json: copy 101, stage 10101, hero 101) and plays its batch.
         [Fact]
         public void StandAloneBattleEntersCopy101FromTheShippedSeedAndPlays()
@@ -164,7 +164,7 @@ namespace Game.Tests
             return game.Main_EntityWorld.EntityCollection.Monsters.FindAll(m => m.Attribute.IsAlive);
         }
 
-        // J8 rules: each batch comes when the one before is cleared, then the next part's; the last
+        // Rules: each batch comes when the one before is cleared, then the next part's; the last
         // one cleared wins; the heroes' death loses.
         [Fact]
         public void BatchesAndPartsComeInTurnAndDecideTheBattle()
@@ -188,7 +188,7 @@ namespace Game.Tests
             Assert.Equal(LSGame.GameOverResult.Lose, game.gameResult);
         }
 
-        // J8, the stage-layer path: MSG_GOTO_QUICKRUNGAME with the copy's parameters ->
+        // The stage-layer path: MSG_GOTO_QUICKRUNGAME with the copy's parameters ->
         // GameState_QuickRunGame -> StageLayer.SwitchScene -> CopyFactory -> NormalBattleCopy,
         // whose scene is made once its part's assets are in, with the player's hero.
         [Fact]
@@ -210,7 +210,7 @@ namespace Game.Tests
             Assert.True(UISystem.m_sys.Find("UIPvmController").viewer.IsShow);
         }
 
-        // J8, the stage-layer copy's stages and end: stage 10101 cleared -> the copy's next stage in
+        // The stage-layer copy's stages and end: stage 10101 cleared -> the copy's next stage in
         // PVMParam (10104, one monster) -> cleared, the copy's last -> the copy is over -> GetScore
         // (with its kills) -> the win screen with the reply's score; its leave -> CopyScore -> the town.
         [Fact]
@@ -245,7 +245,7 @@ namespace Game.Tests
             Assert.True(LeaveToTheTown(layer), "not back in town: " + CurState);
         }
 
-        // J8, a stage-layer stage of two parts (copy 103's 10105: batches 1 and 2 in part 1, batch 1
+        // A stage-layer stage of two parts (copy 103's 10105: batches 1 and 2 in part 1, batch 1
         // in part 2, one monster each): each batch comes once the one before is cleared, part 2
         // after part 1, and the last one cleared ends the copy.
         [Fact]
@@ -269,7 +269,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => scene._bIsCopyOk, 60));
         }
 
-        // J8, a lost stage-layer copy: the only hero falls with no hero left to swap in -> the fail
+        // A lost stage-layer copy: the only hero falls with no hero left to swap in -> the fail
         // screen (as the lockstep copy's loss shows it); its leave -> CopyScore -> the town.
         [Fact]
         public void QuickRunGameLostOpensTheFailScreenAndLeavesToTheTown()
@@ -295,7 +295,7 @@ namespace Game.Tests
             Assert.True(LeaveToTheTown(layer), "not back in town: " + CurState);
         }
 
-        // J8, a stage no table has (10199): the copy's scene check logs it and destroys the scene;
+        // A stage no table has (10199): the copy's scene check logs it and destroys the scene;
         // nothing throws; leaving reaches the town, and a following quick-run game plays.
         [Fact]
         public void QuickRunGameOfAnUnknownStageIsLoggedWithoutAnExceptionAndLeftToTheTown()
@@ -323,7 +323,7 @@ namespace Game.Tests
             Assert.True(RunUntil(() => CountMonsters(201) == 2, 150));
         }
 
-        // J10, the stage layer's monster AI in a plain quick-run game (nothing placed by hand): both
+        // The stage layer's monster AI in a plain quick-run game (nothing placed by hand): both
         // of the stage's monsters wake, engage the hero, walk to it and strike it; its life drops.
         // The farther one (80 m at 15 m/s) outlasts the 5 s approach: its escape strikes on arrival.
         [Fact]
@@ -407,7 +407,7 @@ namespace Game.Tests
             }
             return n;
         }
-        // J7, the newbie prologue: MSG_Copy_ReqEnterNewbieBattle builds its seed on the client from
+        // The newbie prologue: MSG_Copy_ReqEnterNewbieBattle builds its seed on the client from
         // Misc row 1 ("group;copy;stage"), hero template 2 and the player's guid and name, with no
         // server round trip; then the first copy is entered from it.
         [Fact]
@@ -435,7 +435,7 @@ namespace Game.Tests
             Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeaveBattle);
             Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
         }
-        // J7, J11: the prologue's hero takes its life from its seed (BuddyJH's life attribute of
+        // The prologue's hero takes its life from its seed (BuddyJH's life attribute of
         // template 2, hp_percent) and its normal attack (EntitySkill); the monsters come to it and
         // the attack key clears the first batch: won.
         [Fact]
@@ -456,7 +456,7 @@ namespace Game.Tests
             Assert.True(won, "hero life " + hero.Attribute.CurHp);
             Assert.Equal(LSGame.GameOverResult.Win, game.gameResult);
         }
-        // J7, matchmaking: MSG_Player_StartMatch -> StartMatch -> the match-found notice -> battle
+        // Matchmaking: MSG_Player_StartMatch -> StartMatch -> the match-found notice -> battle
         // login -> EnterDynamicBattle -> the duel's state (the match's loading id runs GameState_PVP)
         // -> the rival's team wiped out wins -> leaving -> the town.
         [Fact]
@@ -473,7 +473,7 @@ namespace Game.Tests
             Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeavePVR);
             Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
         }
-        // J7, offline PK: MSG_Copy_ReqEnterSocialOfflinePk -> AsyncBattle -> battle login ->
+        // Offline PK: MSG_Copy_ReqEnterSocialOfflinePk -> AsyncBattle -> battle login ->
         // EnterAsyncBattle -> its loading panel, which (once up) sends MSG_Copy_OfflinePkLoading ->
         // GameState_AsyncPVP -> the rival falls -> MSG_LeaveAsync -> the town.
         [Fact]
@@ -495,7 +495,7 @@ namespace Game.Tests
             Global.Messenger.Broadcast(DgMsgID.MSG_LeaveAsync);
             Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
         }
-        // J7, spectating: MSG_Video_StartWatch with a running duel's seed -> the watch center
+        // Spectating: MSG_Video_StartWatch with a running duel's seed -> the watch center
         // (through the gate) gives the watch gate -> its battle login -> GameState_Watch with both
         // seats -> leaving the watch room -> the town.
         [Fact]
@@ -524,7 +524,7 @@ namespace Game.Tests
             Global.Messenger.Broadcast(DgMsgID.MSG_Video_ReqLeaveVideoRoom);
             Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
         }
-        // J7, rejoin after a drop: MSG_Copy_ReqBattleAddr -> the player's battle address -> the
+        // Rejoin after a drop: MSG_Copy_ReqBattleAddr -> the player's battle address -> the
         // rejoin dialog, accepted -> battle login -> EnterDynamicBattle -> the duel again -> the town.
         [Fact]
         public void RejoinAcceptedGoesBackIntoTheDuelAndLeaves()

@@ -13,7 +13,7 @@ namespace Game.Tests
         {
         }
 
-        // J15: the reconnect state's waiting circle opens UICircleCtrl by name from its asset (a plain
+        // The reconnect state's waiting circle opens UICircleCtrl by name from its asset (a plain
         // UGUIBase on the shipped layout, under the UI root) and closes it once connected again; the
         // battle entry's loading message opens LoadingUIManager's view and the end of the load closes it.
         [Fact]
@@ -36,7 +36,7 @@ namespace Game.Tests
             Assert.False(UISystem.m_sys.Find(UIPanelName.UILoadingCtrl).viewer.IsShow);
         }
 
-        // J16: what a settings panel changes is saved and read back by the next start of the settings
+        // What a settings panel changes is saved and read back by the next start of the settings
         // (GameSetManager and GraphicsQualityConfig as WorldManager.CreateWorld starts them).
         [Fact]
         public void ChangedSettingsAreReadBackByTheNextStart()
@@ -91,7 +91,7 @@ namespace Game.Tests
             }
         }
 
-        // J17: a scene's camera made the main camera (as CityScene does) hears the sound; a sound and
+        // A scene's camera made the main camera (as CityScene does) hears the sound; a sound and
         // a game parameter set through WwiseManager reach the sound engine.
         [Fact]
         public void SoundsReachTheSoundEngineWithTheMainCameraListening()
@@ -119,7 +119,7 @@ namespace Game.Tests
             }
         }
 
-        // J17: the battle's sound listener (WwiseManager.Init makes it at the start) counts the
+        // The battle's sound listener (WwiseManager.Init makes it at the start) counts the
         // monsters the battle parts announce into the mixes' monster parameter.
         [Fact]
         public void AnnouncedBattleMonstersSetTheMonsterCountParameter()
@@ -133,7 +133,7 @@ namespace Game.Tests
             Assert.Equal(1f, value);
         }
 
-        // J19: the GM message FullMyHP refills the damaged hero of a running battle (a PvE seed as the
+        // The GM message FullMyHP refills the damaged hero of a running battle (a PvE seed as the
         // server sends it, entered through the battle state as CopyEntryCtrl does).
         [Fact]
         public void FullMyHPRefillsTheDamagedHeroInTheBattle()
@@ -155,7 +155,7 @@ namespace Game.Tests
             }
         }
 
-        // J20: the lobby's voice login goes to the platform SDK on its channel; the SDK's answer
+        // The lobby's voice login goes to the platform SDK on its channel; the SDK's answer
         // (unsupported) comes back as SDKEvent_VoiceInitializedFail and VoiceManager shows the
         // microphone prompt in the tips panel.
         [Fact]

@@ -42,7 +42,7 @@ namespace Game.Tests
             return buddy;
         }
 
-        // J9 (stage layer): the player's two heroes of the formation are built in a battle copy
+        // Stage layer: the player's two heroes of the formation are built in a battle copy
         // (its template's life full); a swap request (the swap button's message) puts the second
         // on the field where the first stood and the first into its swap cooldown, during which
         // it cannot be swapped back in; without energy no swap is made.
@@ -69,7 +69,7 @@ namespace Game.Tests
             Assert.Same(second, team.GetCurHero());
         }
 
-        // J9 (stage layer): a buff added to a built hero (the entity's AddBuff message; Buff row 1:
+        // Stage layer: a buff added to a built hero (the entity's AddBuff message; Buff row 1:
         // attack +50 for 5 s, row 3: crit +20) raises its attack total by the attribute rules
         // (template 100 + buff) and its crit total (none of its own) and ends after its time, the
         // totals back to the template's; an id the table lacks adds nothing.
@@ -100,7 +100,7 @@ namespace Game.Tests
             Assert.Equal(0, hero.GetAttrDouble(crit));
         }
 
-        // J9 (stage layer): a buff that has run out, given again, adds its value again (its
+        // Stage layer: a buff that has run out, given again, adds its value again (its
         // template row is left as the table gave it).
         [Fact]
         public void StageLayerBuffGivenAgainAfterItRanOutAddsItsValueAgain()
@@ -115,7 +115,7 @@ namespace Game.Tests
             Assert.Equal(150, hero.GetAttrDouble(AttrID.Attr_NormalAttack + 2000));
         }
 
-        // J9 (stage layer): a hurt the battle reports takes the damage from the hero's attribute
+        // Stage layer: a hurt the battle reports takes the damage from the hero's attribute
         // life (template 1000); a hurt beyond what is left kills it at 0.
         [Fact]
         public void StageLayerHurtTakesLifeAndAKillLeavesZero()
@@ -130,7 +130,7 @@ namespace Game.Tests
             Assert.False(hero.DoAttackHurt(100, null));
         }
 
-        // J10 (stage layer): once the scene is ready, the monsters of the stage's first batch are
+        // Stage layer: once the scene is ready, the monsters of the stage's first batch are
         // built, wake (their stage trigger) and their AI (AIPlayer) picks the closest enemy, the
         // hero, engages it (not the follow a friendly assist takes) and walks toward it.
         [Fact]
@@ -159,7 +159,7 @@ namespace Game.Tests
             Assert.True(Vector3.Distance(monster.GetPos(), hero.GetPos()) < distance, "monster at " + monster.GetPos());
         }
 
-        // J10 (stage layer): the first batch's monsters killed (a hurt beyond their life) leave the
+        // Stage layer: the first batch's monsters killed (a hurt beyond their life) leave the
         // entity manager; stage 10101 has no further batch or part, so the stage is done.
         [Fact]
         public void StageLayerKilledBatchIsRemovedAndTheSceneGoesOn()
@@ -190,7 +190,7 @@ namespace Game.Tests
             Assert.True(scene.IsCurStageOk());
         }
 
-        // J9/J10 (stage layer): a monster standing in its skill's range (SkillTpl 20101, 2 m
+        // Stage layer: a monster standing in its skill's range (SkillTpl 20101, 2 m
         // across), its AI started afresh, primes and strikes the hero for its attack total less the
         // hero's defence, at least 1 (40 - 50: 1), and, the strike over, engages and strikes
         // again; the hero's normal attack key (skill 10101, 3 m
@@ -247,7 +247,7 @@ namespace Game.Tests
         }
 
 
-        // J9 (stage layer): a hero hurt to 0 goes to its dead state and, after the dead-swap delay,
+        // Stage layer: a hero hurt to 0 goes to its dead state and, after the dead-swap delay,
         // the team's other hero comes in where it fell; the last hero dead, the copy is over (lost).
         [Fact]
         public void StageLayerDeadHeroIsSwappedOutAndTheLastDeathLosesTheCopy()
@@ -292,7 +292,7 @@ namespace Game.Tests
             return WorldManager.ms_TeamMgr.GetCurHero();
         }
 
-        // J9 input (stage layer): with the joystick panel up, a held move key (A) steers the hero
+        // Stage layer input: with the joystick panel up, a held move key (A) steers the hero
         // left (+x, as the joystick's reversed axis gives it); released, the hero stops and goes
         // idle, and the attack key then starts an attack; released after the panel closed, it stops too.
         [Fact]
@@ -339,7 +339,7 @@ namespace Game.Tests
             return game.GetFrameIndex();
         }
 
-        // J10 (lockstep): a monster of the stage's batch picks the closest hero, walks to it and, in
+        // Lockstep: a monster of the stage's batch picks the closest hero, walks to it and, in
         // reach, attacks it with its normal attack (monster 201: attack 40; the seed's hero has no
         // defence) once every ATTACK_INTERVAL frames; the player's own hero is not walked by its AI.
         [Fact]
@@ -372,7 +372,7 @@ namespace Game.Tests
             Assert.Equal(LSAISystem.ATTACK_INTERVAL, second - first);
         }
 
-        // J9 (lockstep): the swap key (1) puts the team's other hero on the field where the current
+        // Lockstep: the swap key (1) puts the team's other hero on the field where the current
         // one stands; the monsters' AI then targets it, no longer the hero that left.
         [Fact]
         public void SwapKeyPutsTheOtherHeroOnTheFieldAndTheMonstersTargetIt()

@@ -37,7 +37,7 @@ namespace Game.Tests
             m_game = game;
         }
 
-        // J1: BRIRATORGameAppComp.Start -> WorldManager -> GameState_Update (file system, InitGame) -> Login.
+        // BRIRATORGameAppComp.Start -> WorldManager -> GameState_Update (file system, InitGame) -> Login.
         [Fact]
         public void FirstFramesReachTheLoginStateWithTheWorldInPlace()
         {
@@ -49,14 +49,14 @@ namespace Game.Tests
             Assert.NotNull(world.GetLayer<StageLayer>());
         }
 
-        // J14 / tables: DataLayer read the shipped tables through tablemgr's own loader on MSG_FILESYSTEM_OK.
+        // Tables: DataLayer read the shipped tables through tablemgr's own loader on MSG_FILESYSTEM_OK.
         [Fact]
         public void ShippedTablesAreLoadedAtStart()
         {
             Assert.Equal("town_1001", tablemgr.Instance.g_oTblTown.m_hTblTown[1001].m_strTownName);
         }
 
-        // J4a: a profile push goes through the player service Imp and NetMsgRoute into PlayerModel.
+        // A profile push goes through the player service Imp and NetMsgRoute into PlayerModel.
         [Fact]
         public void ProfilePushReachesThePlayerModel()
         {

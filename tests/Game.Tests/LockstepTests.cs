@@ -76,7 +76,7 @@ namespace Game.Tests
             return WorldManager.Instance().CurLSGame;
         }
 
-        // J11: keys -> commands -> skill -> hit -> life -> death -> game over -> settlement request.
+        // Keys -> commands -> skill -> hit -> life -> death -> game over -> settlement request.
         [Fact]
         public void AttackKeyKillsAMonsterAndTheBattleEndsWithASettlementRequest()
         {
@@ -114,7 +114,7 @@ namespace Game.Tests
             Assert.Contains("C2SBattleService.GetScore", log.ToString());
         }
 
-        // J11: the match's time limit (Match table, 300 s for match 1) ends a battle nobody won as
+        // The match's time limit (Match table, 300 s for match 1) ends a battle nobody won as
         // undecided; the PvE container reports it for settlement like a loss, and input stops.
         [Fact]
         public void MatchTimeLimitEndsTheBattleUndecided()
@@ -149,7 +149,7 @@ namespace Game.Tests
             Assert.Contains("C2SBattleService.GetScore", log.ToString());
         }
 
-        // J12: the hero's visual is made once its preload is done (model, HUD) and its model
+        // The hero's visual is made once its preload is done (model, HUD) and its model
         // follows the logic position as the D key moves the hero.
         [Fact]
         public void HeroVisualIsMadeFromItsPreloadAndFollowsItsLogicPosition()
@@ -164,7 +164,7 @@ namespace Game.Tests
             Assert.Equal(hero.Transform.Pos.x / 10000f, model.transform.position.x, 1);
         }
 
-        // J13: a battle's seed and frames saved as a replay, found by the video list, played back by
+        // A battle's seed and frames saved as a replay, found by the video list, played back by
         // the replay state on the watch framework to the recorded battle's end; uploaded to the
         // video platform, played back from there alike.
         [Fact]
@@ -257,7 +257,7 @@ namespace Game.Tests
             }
         }
 
-        // Issue 20: the tutorial of copy 101 (GuideSerial table). The battle panels (not in this
+        // The tutorial of copy 101 (GuideSerial table). The battle panels (not in this
         // commit) raise its guide events: shown, the first step leaves the hero only the normal
         // attack key; their click ends it, the next step follows and the guide ends.
         [Fact]

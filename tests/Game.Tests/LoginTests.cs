@@ -4,7 +4,7 @@ namespace Game.Tests
 {
     public class LoginTests
     {
-        // J2 and J3: the game, started by the Player in its own process, asks the server list over
+        // The game, started by the Player in its own process, asks the server list over
         // HTTP, connects and logs in to the gate, then sends its after-login requests until all are
         // answered; the server stand-in runs on 127.0.0.1 at the ports the shipped settings name.
         [Fact]

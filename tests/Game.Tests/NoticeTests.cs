@@ -17,7 +17,7 @@ namespace Game.Tests
         {
         }
 
-        // J4: each joined family's push, handed to its registered Imp as TcpProtocol does, reaches its model.
+        // Each joined family's push, handed to its registered Imp as TcpProtocol does, reaches its model.
         [Fact]
         public void PushesOfTheJoinedFamiliesReachTheirModels()
         {
@@ -76,7 +76,7 @@ namespace Game.Tests
             Assert.Equal(6, models.battlePassData.GetBattlePassInfo(3).level);
         }
 
-        // J4m and l: with the shipped hot settings a child's payment over the pushed VIP single limit is refused, one under it allowed.
+        // With the shipped hot settings a child's payment over the pushed VIP single limit is refused, one under it allowed.
         [Fact]
         public void AChildsPaymentOverTheSingleLimitIsRefused()
         {
@@ -94,7 +94,7 @@ namespace Game.Tests
             }
         }
 
-        // J4m: with the shipped hot settings a guest (an account of type 1) is limited: its payment is refused with the
+        // With the shipped hot settings a guest (an account of type 1) is limited: its payment is refused with the
         // bind prompt; a non-guest's is not.
         [Fact]
         public void AGuestsPaymentIsRefusedWithTheBindPromptANonGuestsIsNot()
@@ -131,7 +131,7 @@ namespace Game.Tests
             }
         }
 
-        // J3: after-login replies, handed to LoginProtocolData's callbacks as RpcNet does, fill PvmModel and BagModelData.
+        // After-login replies, handed to LoginProtocolData's callbacks as RpcNet does, fill PvmModel and BagModelData.
         [Fact]
         public void AfterLoginRepliesFillPvmModelAndBagModelData()
         {
@@ -154,7 +154,7 @@ namespace Game.Tests
 
     public class LoginStartTests
     {
-        // J4m and l: the game (the Player in its own process) asks the anti-addiction config as login
+        // The game (the Player in its own process) asks the anti-addiction config as login
         // begins, hands the social login's reply (a child with time left) to the model, which sends
         // its heartbeat, and checks unfinished orders once the after-login data is in: unpaid.
         [Fact]

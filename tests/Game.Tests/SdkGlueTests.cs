@@ -6,7 +6,7 @@ namespace Game.Tests
 {
     public class SdkGlueTests
     {
-        // J20: PlayerModel fills SDKSubmitRoleParam and hands its dictionary to the SDK bridge.
+        // PlayerModel fills SDKSubmitRoleParam and hands its dictionary to the SDK bridge.
         [Fact]
         public void SubmitRoleParamGivesEveryKeyTheSdkReads()
         {

@@ -56,7 +56,7 @@ namespace Game.Tests
             return n;
         }
 
-        // J2: the platform SDK's logout callback reaches StageLayer, which closes the gate session;
+        // The platform SDK's logout callback reaches StageLayer, which closes the gate session;
         // the game is back in the Login state and logs in again.
         [Fact]
         public void LogoutCallbackGoesBackToLoginAndLogsInAgain()
@@ -71,7 +71,7 @@ namespace Game.Tests
             Assert.Equal(2, Count(log, "step=Login_Finish"));
         }
 
-        // J3: an after-login request left unanswered is sent again every ten seconds, also after
+        // An after-login request left unanswered is sent again every ten seconds, also after
         // the login state has given up waiting and entered the lobby; once it is answered, the
         // load ends and nothing more is sent again.
         [Fact]
@@ -85,7 +85,7 @@ namespace Game.Tests
             Assert.True(log.LastIndexOf(resend) > log.IndexOf("entering the lobby"), "resent after the lobby was entered");
         }
 
-        // J18: the chosen server's start_time starts the day clock; a day change reaches DayRefesh
+        // The chosen server's start_time starts the day clock; a day change reaches DayRefesh
         // and a request nobody answers is tried again three times.
         [Fact]
         public void ChosenServerStartsTheDayClockForDayRefreshAndRetries()

@@ -30,7 +30,7 @@ namespace Game.Tests
             }
         }
 
-        // J5 and J6, the default scenario: the lobby enters the town (CheckRoom: no room), GetTownInfo, EnterTown,
+        // The default scenario: the lobby enters the town (CheckRoom: no room), GetTownInfo, EnterTown,
         // GetTownPlayerList, then the town map with the hero, the other player of the list, the NPC and the doors of the tables. A tap on the NPC
         // (on screen once A has walked the hero a little to the left, +x: the town camera looks toward -z)
         // sends the hero on its path to it (the NPC learns it arrived); ten seconds in the town, the hero having
@@ -72,7 +72,7 @@ namespace Game.Tests
             Assert.True(log.IndexOf("C2TService.GetTownPlayerList -> protocol.C2TGetTownPlayerListResponse (scenario line 16)") > error, "door not taken again");
         }
 
-        // J5, the own-room path: CheckRoom answers with a room of the player (a free-fight match), so the lobby
+        // The own-room path: CheckRoom answers with a room of the player (a free-fight match), so the lobby
         // goes to the room state, which loads the room's map with its members and reaches the normal room state.
         [Fact]
         public void ARoomReplyTakesTheLobbyToTheRoom()
@@ -143,7 +143,7 @@ namespace Game.Tests
             return RunUntil(() => arrived, 900);
         }
 
-        // J6: TryStartPath to a spot of the other town (1002 from 1001) switches the map (EnterTown, the player list
+        // TryStartPath to a spot of the other town (1002 from 1001) switches the map (EnterTown, the player list
         // of that town) and there walks the hero on its path to the spot, whose end completes the navigation.
         // TryNpcTransmit's dialog, confirmed, switches the map again. (A town switch left over from an earlier test
         // class may have used the scenario's list of 1002: then the path goes to 1001, the town its later replies give.)
@@ -185,7 +185,7 @@ namespace Game.Tests
     /// </summary>
     public class TownNpcPathTests : IClassFixture<StartedGame>, IClassFixture<DefaultServer>
     {
-        // J6: TryStartPath to NPC 1 (as the NPC panel starts it) walks the hero to the NPC where it stands (100000, 0,
+        // TryStartPath to NPC 1 (as the NPC panel starts it) walks the hero to the NPC where it stands (100000, 0,
         // 30000: 10 m, 3 m, inside the path's 1 m margin from the walk bounds); there the NPC's HUD sits, through the UI
         // camera, on the screen point 2 m above the NPC (its HeroTpl fHudHigh). A path to a spot 5 m short of door 1
         // (100 m) brings the door on screen, with its HUD 2 m above it.
@@ -226,7 +226,7 @@ namespace Game.Tests
     /// <summary>Door navigation in the started town, with a server of its own (a switch each of its two player lists).</summary>
     public class TownDoorPathTests : IClassFixture<StartedGame>, IClassFixture<DefaultServer>
     {
-        // J5, J6: TryStartPath to JumpPoint 1 (as the world-map panel starts it) walks the hero through door 1 (1001, 100 m)
+        // TryStartPath to JumpPoint 1 (as the world-map panel starts it) walks the hero through door 1 (1001, 100 m)
         // into 1002 (scenario line 15), where it stands beside door 2 (-100 m), its way back, outside the door's area, and
         // stays; a path to JumpPoint 2 takes it through that door back to 1001 (line 16), beside door 1.
         [Fact]
