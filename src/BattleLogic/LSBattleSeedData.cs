@@ -102,24 +102,24 @@ namespace BattleLogic
             {
                 return data;
             }
-            data.type = (int)seed.type;
-            data.copySceneType = (int)seed.copy_scene_type;
+            data.type = seed.type;
+            data.copySceneType = seed.copy_scene_type;
             data.roomID = (long)seed.room_id;
-            data.copyID = (int)seed.copy_id;
-            data.levelID = (int)seed.level_id;
-            data.firstStageID = (int)seed.first_stage_id;
-            data.matchmakingID = (int)seed.matchmaking_id;
-            data.randomSeed = (int)seed.random_seed;
-            data.selfSeatIndex = (int)seed.self_seat_id;
-            data.frameNum = (int)seed.frame_num;
+            data.copyID = seed.copy_id;
+            data.levelID = seed.level_id;
+            data.firstStageID = seed.first_stage_id;
+            data.matchmakingID = seed.matchmaking_id;
+            data.randomSeed = seed.random_seed;
+            data.selfSeatIndex = seed.self_seat_id;
+            data.frameNum = seed.frame_num;
             data.isReconnect = Convert.ToBoolean(seed.is_reconnect);
             for (int i = 0; i < seed.players.Count; i++)
             {
                 protocol.PlayerSeedData player = seed.players[i];
                 data.lstPlayersFromServer.Add(player);
                 GameData.LSPlayerSeedData playerSeed = new GameData.LSPlayerSeedData();
-                playerSeed.seatIndex = (int)player.seat_index;
-                playerSeed.camp = (int)player.camp;
+                playerSeed.seatIndex = player.seat_index;
+                playerSeed.camp = player.camp;
                 playerSeed.playerGUID = player.player_guid;
                 playerSeed.playerName = player.nick_name;
                 playerSeed.isRobot = Convert.ToBoolean(player.is_robot);
@@ -127,10 +127,10 @@ namespace BattleLogic
                 {
                     protocol.BuddySeedData buddy = player.buddys[j];
                     GameData.LSHeroSeedData hero = new GameData.LSHeroSeedData();
-                    hero.templateID = (int)buddy.template_id;
-                    hero.fashionID = (int)buddy.fashion_id;
-                    hero.level = (int)buddy.level;
-                    hero.maxHp = (long)buddy.max_hp;
+                    hero.templateID = buddy.template_id;
+                    hero.fashionID = buddy.fashion_id;
+                    hero.level = buddy.level;
+                    hero.maxHp = buddy.max_hp;
                     hero.hpPercent = buddy.hp_percent;
                     for (int k = 0; k < buddy.skills.Count; k++)
                     {

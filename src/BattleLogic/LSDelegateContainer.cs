@@ -31,7 +31,7 @@ namespace BattleLogic
         /// <summary>Hands an entity death to the handlers registered for LS_Msg_EntityDead.</summary>
         public void OnEntityDead(LSEntity dead, LSEntity attacker)
         {
-            ProcessMsg<LSEntity, LSEntity>((long)(int)MsgID.LS_Msg_EntityDead, dead, attacker);
+            ProcessMsg<LSEntity, LSEntity>((int)MsgID.LS_Msg_EntityDead, dead, attacker);
         }
     }
 

@@ -27,7 +27,7 @@ namespace GameModel
         /// </summary>
         public long GetRemainTime()
         {
-            return endTime - (long)TimeUtil.TimeStamp;
+            return endTime - TimeUtil.TimeStamp;
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace GameModel
                 info.hero_ids = new Int32[Math.Max(heroCount, 1)];
                 for (int j = 0; j < heroCount; j++)
                 {
-                    info.hero_ids[j] = (int)players[i].buddys[j].template_id;
+                    info.hero_ids[j] = players[i].buddys[j].template_id;
                 }
                 heroInfos[i] = info;
             }

@@ -164,7 +164,7 @@ namespace JalreRia
             PartInfo part = scene.GetCurPartInfo();
             string[] assets = { part.strPickAssetID, part.strBaseAssetID };
             m_nSceneAssetWait = assets.Length;
-            AssetManager manager = (AssetManager)WorldManager.Instance().GetLayer<AssetLayer>().GetManager();
+            AssetManager manager = WorldManager.Instance().GetLayer<AssetLayer>().GetManager();
             for (int i = 0; i < assets.Length; ++i)
                 manager.LoadAssetObject(assets[i], delegate (string strAssetID, UnityEngine.Object obj) { OnSceneAssetLoaded(scene); });
             return true;

@@ -118,7 +118,7 @@ namespace JalreRia
                 LSLog.LogError("UIController: panel asset missing or not a prefab: " + assetID);
                 return;
             }
-            GameObject obj = Object.Instantiate(prefab, m_uiSystem.RootTrans) as GameObject;
+            GameObject obj = Object.Instantiate(prefab, m_uiSystem.RootTrans);
             obj.name = assetID;
             m_Obj = obj.transform;
             viewer.SetObjUI(obj);

@@ -65,8 +65,8 @@ namespace JalreRia
                 return;
             for (int i = 0; i < pingInfo.Count; i++)
             {
-                m_dictPing[pingInfo[i].user_id] = (int)pingInfo[i].ping;
-                m_dictNetType[pingInfo[i].user_id] = (int)pingInfo[i].client_net_type;
+                m_dictPing[pingInfo[i].user_id] = pingInfo[i].ping;
+                m_dictNetType[pingInfo[i].user_id] = pingInfo[i].client_net_type;
             }
         }
     }
