@@ -69,7 +69,7 @@ namespace Game.Tests
 
             new C2SPlayerServiceImp().ProfileNtf(null, profile, null);
 
-            Assert.Equal(77L, (long)ModelLayer.Instance.playerModel.m_nPlayerID);
+            Assert.Equal(77L, ModelLayer.Instance.playerModel.m_nPlayerID);
             Assert.Equal(5, ModelLayer.Instance.playerModel.GetPlayerAttrInt(PlayerAttrID.ID_LEVEL));
         }
     }

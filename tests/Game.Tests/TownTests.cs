@@ -208,7 +208,7 @@ namespace Game.Tests
         private static void AssertHudOver(string name, UnityEngine.Vector3 world)
         {
             Player.Program.Run(30, 1f / 30f);
-            UnityEngine.Vector3 head = ((CCameraManager)CameraManager.Instance).MainCamera.WorldToScreenPoint(world);
+            UnityEngine.Vector3 head = CameraManager.Instance.MainCamera.WorldToScreenPoint(world);
             string shown = "";
             bool over = false;
             foreach (UnityEngine.Transform hud in UISystem.UguiHudContainer)
