@@ -69,6 +69,21 @@ namespace JalreRia
             }
 
             /// <summary>
+            /// Takes the references a fresh load takes: one on this bundle and one on each loaded
+            /// dependency (Unload(true) gives them back).
+            /// </summary>
+            public void IncreaseRefCountWithDeps()
+            {
+                IncreaseRefCount();
+                for (int i = 0; i < deps.Length; i++)
+                {
+                    BundleInfo dep = GetCachedBundleInfo(deps[i]);
+                    if (dep != null)
+                        dep.IncreaseRefCount();
+                }
+            }
+
+            /// <summary>
             /// 主动卸载AssetBundle
             /// </summary>
             public void Unload(bool unloadDeps = true)
@@ -186,15 +201,7 @@ namespace JalreRia
                 {
                     refCount = 1;
                     if (bundleInfo != null)
-                    {
-                        bundleInfo.IncreaseRefCount();
-                        for (int i = 0; i < bundleInfo.deps.Length; i++)
-                        {
-                            BundleInfo dep = GetCachedBundleInfo(bundleInfo.deps[i]);
-                            if (dep != null)
-                                dep.IncreaseRefCount();
-                        }
-                    }
+                        bundleInfo.IncreaseRefCountWithDeps();
                 }
                 else
                 {
@@ -543,17 +550,8 @@ namespace JalreRia
                     {
                         unloadingBundles.Remove(pathName);
                         ab = bundleInfo.ab;
-                        // This takes the same references a fresh load would: one on the bundle and
-                        // one on each loaded dependency.
-                        bundleInfo.IncreaseRefCount();
-                        for (int i = 0; i < bundleInfo.deps.Length; i++)
-                        {
-                            BundleInfo abInfo = GetCachedBundleInfo(bundleInfo.deps[i]);
-                            if (abInfo != null)
-                            {
-                                abInfo.IncreaseRefCount();
-                            }
-                        }
+                        // This takes the same references a fresh load would.
+                        bundleInfo.IncreaseRefCountWithDeps();
                         return OnLoadAsset<T>(bundleInfo, info, strAssetID, callback);
                     }
                 }
