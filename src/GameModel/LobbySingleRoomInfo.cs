@@ -64,17 +64,7 @@ namespace GameModel
             MatchMemberInfo member = new MatchMemberInfo();
             member.m_posIndex = info.lobby_room_pos;
             member.UpdateInfoByServer(info);
-            member.roomPos = DataLayer.Instance.freeFightData.GetPosByTypeCamp(eMatchType, member.camp, member.lobby_room_pos);
-
-            // Camp CAMP_1V1_2 holds the waiting players; every other camp goes to the fight list.
-            if (member.camp == (int)eCampKind.CAMP_1V1_2)
-            {
-                prepareFightMembers.Add(member);
-            }
-            else
-            {
-                fightMembers.Add(member);
-            }
+            MoveToCampList(member);
 
             return member;
         }
@@ -172,11 +162,16 @@ namespace GameModel
             CheckSelfView();
         }
 
+        /// <summary>
+        /// Puts the member (taken out of the list it was in, if any) into the list of its camp, at
+        /// the room position of its camp and place.
+        /// </summary>
         private void MoveToCampList(MatchMemberInfo member)
         {
             fightMembers.Remove(member);
             prepareFightMembers.Remove(member);
             member.roomPos = DataLayer.Instance.freeFightData.GetPosByTypeCamp(eMatchType, member.camp, member.lobby_room_pos);
+            // Camp CAMP_1V1_2 holds the waiting players; every other camp goes to the fight list.
             if (member.camp == (int)eCampKind.CAMP_1V1_2)
             {
                 prepareFightMembers.Add(member);
