@@ -74,11 +74,8 @@ namespace JalreRia
             switch (input)
             {
                 case InputKeyDefine.IKD_Attack:
-                    // Run is entered with the last walking direction in both cases.
-                    if (Parent.Transform.Vel.x != 0)
-                        GotoBrotherState((int)EntityStateType.EST_Run, new object[] { lastDir });
-                    else
-                        GotoBrotherState((int)EntityStateType.EST_Run, new object[] { lastDir });
+                    // Run is entered with the last walking direction.
+                    GotoBrotherState((int)EntityStateType.EST_Run, new object[] { lastDir });
                     break;
                 case InputKeyDefine.IKD_Skill:
                     // 67 is not an EntityStateType member used elsewhere here, so the parent must
