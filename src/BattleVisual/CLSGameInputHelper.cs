@@ -168,6 +168,8 @@ namespace BattleVisual
                     return KeyCode.I;
                 case InputKeyDefine.Key_SkillC:
                     return KeyCode.O;
+                case InputKeyDefine.Key_SkillD:
+                    return KeyCode.Y;
                 case InputKeyDefine.Key_MagicSkill:
                     return KeyCode.P;
                 case InputKeyDefine.Key_Dash:

@@ -7,6 +7,7 @@ using protocol;
 using cs_relay;
 using System.Collections.Generic;
 using LitJson;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using tsf4g_tdr_csharp;
 using libLockstep;
@@ -68,6 +69,7 @@ namespace JalreRia
                     int seedLength = binaryReader.ReadInt32();
                     byte[] seedBuffer = binaryReader.ReadBytes(seedLength);
                     BinaryFormatter formatter = new BinaryFormatter();
+                    formatter.Binder = new SeedBinder();
                     MemoryStream seedMemoryStream = new MemoryStream(seedBuffer);
                     seed = formatter.Deserialize(seedMemoryStream) as LSBattleSeedData;
                     seedMemoryStream.Close();
@@ -231,5 +233,46 @@ namespace JalreRia
             }
         }
 
+        /// <summary>
+        /// A replay's seed may name only the seed's own types: its classes, their generic
+        /// collections and primitives. Any other type in the file is refused.
+        /// </summary>
+        private class SeedBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (type == null || !IsSeedType(type))
+                {
+                    throw new SerializationException("replay seed holds a type that is not the seed's: " + typeName);
+                }
+                return type;
+            }
+
+            private static bool IsSeedType(Type type)
+            {
+                if (type.IsArray)
+                {
+                    return IsSeedType(type.GetElementType());
+                }
+                if (type.IsGenericType)
+                {
+                    if (type.Namespace != "System.Collections.Generic" || type.Assembly != typeof(List<>).Assembly)
+                    {
+                        return false;
+                    }
+                    foreach (Type arg in type.GetGenericArguments())
+                    {
+                        if (!IsSeedType(arg))
+                        {
+                            return false;
+                        }
+                    }
+                    return true;
+                }
+                return type.IsPrimitive || type == typeof(string) || type == typeof(LSBattleSeedData) || type == typeof(LSPlayerSeedData)
+                    || type == typeof(LSHeroSeedData) || type == typeof(RoomAngleOfView);
+            }
+        }
     }
 }

@@ -114,6 +114,36 @@ namespace Game.Tests
             Assert.Contains("C2SBattleService.GetScore", log.ToString());
         }
 
+        // The skill keys after the normal attack (U, I, O, Y) cast the skills the seed lists after
+        // it: Y the fourth, skill D.
+        [Fact]
+        public void SkillDKeyCastsTheFourthSkill()
+        {
+            LSBattleSeedData seed = Seed(0, 1);
+            seed.firstStageID = 10106;
+            seed.listPlayerSeeds[0].lstHeros[0].skills.AddRange(new[] { 0, 0, 0, 10101 });
+            LSGame game = Enter(GameStateType.PVM, seed);
+            LSEntity monster = Assert.Single(game.Main_EntityWorld.EntityCollection.Monsters, m => m.Attribute.IsBoss);
+            Press(KeyCode.D, 6);
+            Press(KeyCode.Y, 2);
+            Assert.Equal(410, monster.Attribute.CurHp);
+        }
+
+        // A replay whose seed names a type that is not the seed's is refused as it is read.
+        [Fact]
+        public void ReplayWhoseSeedHoldsAnotherTypeIsRefused()
+        {
+            MemoryStream seed = new MemoryStream();
+#pragma warning disable SYSLIB0011
+            new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(seed, new Version(1, 2));
+#pragma warning restore SYSLIB0011
+            byte[] data = new byte[8 + seed.Length];
+            BitConverter.GetBytes((int)seed.Length).CopyTo(data, 0);
+            seed.ToArray().CopyTo(data, 4);
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(
+                () => VideoManager.Instance.ReadVideo(LZ4Compress.Compress(data), out _, out _, out _));
+        }
+
         // The match's time limit (Match table, 300 s for match 1) ends a battle nobody won as
         // undecided; the PvE container reports it for settlement like a loss, and input stops.
         [Fact]
