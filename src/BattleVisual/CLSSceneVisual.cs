@@ -372,6 +372,14 @@ namespace BattleVisual
             // Assumes the stage root has an Animator; it throws if Active never created the stage
             // or there is no Animator.
             Animator sceneAnimator = scene.GetComponent<Animator>();
+            if (active)
+            {
+                sceneAnimator.enabled = true;
+                (LSSingleton<AudioManager>.Instance as CAudioManager).PlayBGM();
+                if (!scene.activeSelf)
+                    scene.SetActive(true);
+                return;
+            }
             sceneAnimator.enabled = false;
 
             (LSSingleton<AudioManager>.Instance as CAudioManager).PauseBGM();
