@@ -163,6 +163,7 @@ namespace GameModel
                     copyInfo.copy_id = serverInfo.copy_id;
                     copyInfo.max_group = serverInfo.max_groups;
                     copyInfo.perfectRewards = serverInfo.perfect_reward;
+                    copyInfo.nLevelStar = serverInfo.star;
                     m_struggleInfo.struggle_list.Add(copyInfo);
                 }
             }
@@ -253,6 +254,7 @@ namespace GameModel
                     item.best_speed = curItem.best_speed;
                     item.copy_id = curItem.copy_id;
                     item.perfectRewards = curItem.perfect_reward; 
+                    item.nLevelStar = curItem.star;
                     m_treasureInfo.treasure_list.Add(item);
                 }
             }

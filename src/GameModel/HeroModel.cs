@@ -582,8 +582,8 @@ namespace GameModel
         }
 
         /// <summary>
-        /// Keyed by template id. Dictionary.Add throws if two owned heroes share a template id, for
-        /// example two placeholders still at 0.
+        /// Keyed by template id. Owned heroes that share a template id, for example two
+        /// placeholders still at 0, keep the last one's state.
         /// </summary>
         public Dictionary<int, HeroPosState> GetAllOwnHeroState(MatrixType matrixType)
         {
@@ -607,7 +607,7 @@ namespace GameModel
                 {
                     state.state = EHeroPosState.State_NoFight;
                 }
-                heroDic.Add(state.templateId, state);
+                heroDic[state.templateId] = state;
             }
 
             return heroDic;

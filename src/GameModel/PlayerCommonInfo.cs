@@ -52,7 +52,7 @@ namespace GameModel
             attrData.Initialize();
             attrData.UpdateData(tempBattleBuddy);
             attrData.UpdateAssistanceData(data.assistance_buddy);
-            attrData.UpdateLevel(playerData.GetPlayerAttrInt(GameData.PlayerAttrID.player_id));
+            attrData.UpdateLevel(playerData.GetPlayerAttrInt(GameData.PlayerAttrID.ID_LEVEL));
 
             nGuildId = data.guild_id;
             sGuildName = data.guild_nickname;
@@ -69,7 +69,7 @@ namespace GameModel
             skillData.UpdateRuneDetailInfoList(data.runelist);
 
             MasterModelData = new MasterModel();
-            MasterModelData.SetAttrbuteValue(GameData.AttrID.level, playerData.GetPlayerAttrInt(GameData.PlayerAttrID.player_id));
+            MasterModelData.SetAttrbuteValue(GameData.AttrID.level, playerData.GetPlayerAttrInt(GameData.PlayerAttrID.ID_LEVEL));
             MasterModelData.m_nPlayerID = data.profile.user_id;
             MasterModelData.InitProperty();
             MasterModelData.UpdateEquip(data.equiplist);

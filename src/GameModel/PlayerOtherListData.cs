@@ -91,7 +91,7 @@ namespace GameModel
                 m_curPlayer.attrData = new EntityAttrData();
                 m_curPlayer.attrData.Initialize();
                 m_curPlayer.attrData.ParseData(data);
-                m_curPlayer.attrData.UpdateLevel(m_curPlayer.playerData.GetPlayerAttrInt(PlayerAttrID.player_id));
+                m_curPlayer.attrData.UpdateLevel(m_curPlayer.playerData.GetPlayerAttrInt(PlayerAttrID.ID_LEVEL));
 
                 EquipModel equipModel = ModelLayer.Instance.equipModel;
                 if (equipModel != null)
@@ -108,7 +108,7 @@ namespace GameModel
                 m_curPlayer.MatrixData.ParseData(data);
 
                 m_curPlayer.MasterModelData = new MasterModel();
-                m_curPlayer.MasterModelData.SetAttrbuteValue(AttrID.level, m_curPlayer.playerData.GetPlayerAttrInt(PlayerAttrID.player_id));
+                m_curPlayer.MasterModelData.SetAttrbuteValue(AttrID.level, m_curPlayer.playerData.GetPlayerAttrInt(PlayerAttrID.ID_LEVEL));
                 m_curPlayer.MasterModelData.m_nPlayerID = data.profile.user_id;
                 m_curPlayer.MasterModelData.InitProperty();
                 m_curPlayer.MasterModelData.UpdatePlayerData(data);
@@ -150,7 +150,7 @@ namespace GameModel
                     playerCommonData.attrData = new EntityAttrData();
                     playerCommonData.attrData.Initialize();
                     playerCommonData.attrData.ParseData(data);
-                    playerCommonData.attrData.UpdateLevel(playerCommonData.playerData.GetPlayerAttrInt(PlayerAttrID.player_id));
+                    playerCommonData.attrData.UpdateLevel(playerCommonData.playerData.GetPlayerAttrInt(PlayerAttrID.ID_LEVEL));
                     playerCommonData.attrData.UpdateBuddyBattleProp(data);
 
                     EquipModel equipModel = ModelLayer.Instance.equipModel;
@@ -168,7 +168,7 @@ namespace GameModel
                     playerCommonData.MatrixData.ParseData(data);
 
                     playerCommonData.MasterModelData = new MasterModel();
-                    playerCommonData.MasterModelData.SetAttrbuteValue(AttrID.level, playerCommonData.playerData.GetPlayerAttrInt(PlayerAttrID.player_id));
+                    playerCommonData.MasterModelData.SetAttrbuteValue(AttrID.level, playerCommonData.playerData.GetPlayerAttrInt(PlayerAttrID.ID_LEVEL));
                     playerCommonData.MasterModelData.m_nPlayerID = data.profile.user_id;
                     playerCommonData.MasterModelData.InitProperty();
                     playerCommonData.MasterModelData.UpdatePlayerData(data);
@@ -209,11 +209,11 @@ namespace GameModel
             PlayerCommonInfo playerInfo = null;
             m_dictOtherPlayer.TryGetValue(PlayerID, out playerInfo);
 
-            // In team mode, a lookup that misses falls back to the local player, but only when its
-            // id matches playerId.
+            // In team mode, a lookup that misses falls back to the local player when the id asked
+            // for is its own.
             if (WorldManager.Instance().IsTeam && playerInfo == null && m_curPlayer != null)
             {
-                if (m_curPlayer.nPlayerID == playerId)
+                if (m_curPlayer.nPlayerID == PlayerID)
                 {
                     playerInfo = m_curPlayer;
                 }

@@ -97,6 +97,8 @@ namespace protocol
         public int max_groups { get; set; }
         [ProtoMember(3)]
         public int perfect_reward { get; set; }
+        [ProtoMember(4)]
+        public int star { get; set; }
     }
 
     [ProtoContract]
@@ -149,5 +151,7 @@ namespace protocol
         public int copy_id { get; set; }
         [ProtoMember(3)]
         public int perfect_reward { get; set; }
+        [ProtoMember(4)]
+        public int star { get; set; }
     }
 }

@@ -48,6 +48,33 @@ namespace Game.Tests
             new C2SItemServiceImp().WingItemListNtf(null, wings, null);
             Assert.Equal(1, models.wingModel.GetBuddyWingData(7001).tplData.nQuality);
 
+            // A second hero whose attributes have not come yet: the owned heroes' states (the
+            // guide panel's list) still come out, the last of a shared template id kept.
+            BuddyInfo next = new BuddyInfo { guid = HERO + 1, template_id = 102 };
+            next.buddy_attrs = new BuddyAttribute { guid = HERO + 1 };
+            next.buddy_skills = new SkillDetailInfo { guid = HERO + 1 };
+            new C2SBuddyServiceImp().BuddyInfoNtf(null, new S2CBuddyInfoNtf { buddy = next }, null);
+            Assert.Equal(HERO + 1, models.heroModel.GetAllOwnHeroState(MatrixType.MATRIX_TYPE_MAIN)[0].guid);
+
+            // d: another player's formation gives its master and attributes the profile's level.
+            MatrixFightInfo other = new MatrixFightInfo { profile = new PlayerProfile { user_id = 424242 } };
+            other.profile.profile_items.Add(new ProfileItem { ID = (int)PlayerAttrID.ID_LEVEL, int_value = 27 });
+            Push("JalreRia.C2SMatrixServiceImp", other);
+            Assert.Equal(27, models.playerOtherListData.GetPlayerCommonInfo(424242).MasterModelData.GetAttrbuteValue(AttrID.level));
+            // In a team battle the local player's own id finds its entry, with its level.
+            PlayerData self = new PlayerData { profile = new PlayerProfile { user_id = 515151 }, title = "" };
+            self.profile.profile_items.Add(new ProfileItem { ID = (int)PlayerAttrID.ID_LEVEL, int_value = 31 });
+            models.playerOtherListData.AddCurPlayerDataByTcp(self);
+            WorldManager.Instance().IsTeam = true;
+            try
+            {
+                Assert.Equal(31, models.playerOtherListData.GetPlayerCommonInfo(515151).MasterModelData.GetAttrbuteValue(AttrID.level));
+            }
+            finally
+            {
+                WorldManager.Instance().IsTeam = false;
+            }
+
             // e: hero team-copy count.
             Push("JalreRia.C2SDynamicServiceImp", new S2CTeamCopyCountNtf { level_team_count = 4, profile = new PlayerProfile() });
             Assert.Equal(4, models.teamCopyModel.m_nUnifyBattleTimes);
@@ -149,6 +176,32 @@ namespace Game.Tests
             typeof(LoginProtocolData).GetMethod("OnResGetPropItem", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(models.loginProtocolData, new object[] { new C2SGetPropInfoRequest(), props, null });
             Assert.True(models.bagModel.dictAllStuff.ContainsKey(9101));
+        }
+
+        // After-login challenge replies give each struggle and treasure copy its stars; three make
+        // it a three-star copy.
+        [Fact]
+        public void AfterLoginChallengeRepliesGiveTheStarsOfTheirCopies()
+        {
+            ChallengeModuleData challenge = ModelLayer.Instance.challengeModuleData;
+            C2SContestAllInfoResponse contest = new C2SContestAllInfoResponse { info = new ContestInfo() };
+            contest.info.contest_list.Add(new ContestItem { copy_id = 301, star = 3 });
+            contest.info.contest_list.Add(new ContestItem { copy_id = 302, star = 2 });
+            Reply("OnC2SContestAllInfoResponse", new C2SContestAllInfoRequest(), contest);
+            Assert.True(challenge.IsCopyThreeStar(eGroupType.ChallengeCopy_CopyType_Struggle, 301));
+            Assert.False(challenge.IsCopyThreeStar(eGroupType.ChallengeCopy_CopyType_Struggle, 302));
+
+            C2STreasureAllInfoResponse treasure = new C2STreasureAllInfoResponse { info = new TreasureInfo() };
+            treasure.info.treasure_list.Add(new TreasureItem { copy_id = 401, star = 3 });
+            Reply("OnC2STreasureAllInfoResponse", new C2STreasureAllInfoRequest(), treasure);
+            Assert.True(challenge.IsCopyThreeStar(eGroupType.ChallengeCopy_CopyType_Treasure, 401));
+        }
+
+        /// <summary>Hands a reply to LoginProtocolData's callback, as RpcNet does.</summary>
+        private static void Reply(string callback, object request, object response)
+        {
+            typeof(LoginProtocolData).GetMethod(callback, BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(ModelLayer.Instance.loginProtocolData, new object[] { request, response, null });
         }
     }
 
