@@ -713,7 +713,7 @@ namespace GameModel
                         otherinfo.MainHeroGuid = info.MainHeroGuid;
                         otherinfo.MainHeroTpl = info.MainHeroTpl;
                         otherinfo.fight_score = info.fight_score;
-                        otherinfo.fight_score_pvp = info.fight_score;
+                        otherinfo.fight_score_pvp = info.fight_score_pvp;
                         otherinfo.fashionId = info.fashionId;
                         otherinfo.level = info.level;
                         otherinfo.mysteryLevel = info.mysteryLevel;

@@ -472,6 +472,12 @@ namespace Game.Tests
             Assert.Equal(LSGame.GameOverResult.Win, game.gameResult);
             Global.Messenger.Broadcast(DgMsgID.MSG_Copy_ReqLeavePVR);
             Assert.True(RunUntil(() => CurState == GameStateType.Hall, 300), "not back in town: " + CurState);
+
+            // The local player's entry, rebuilt when a hero or gate item changes, keeps its PvP score.
+            MatchModuleModel match = ModelLayer.Instance.matchModuleModel;
+            match.m_TeamMatchMember.Add(new MatchMemberInfo { user_id = 77 });
+            Assert.True(match.ModifyTeamMatchMem(new MatchMemberInfo { user_id = 77, fight_score = 900, fight_score_pvp = 700 }));
+            Assert.Equal(700, match.m_TeamMatchMember[match.m_TeamMatchMember.Count - 1].fight_score_pvp);
         }
         // Offline PK: MSG_Copy_ReqEnterSocialOfflinePk -> AsyncBattle -> battle login ->
         // EnterAsyncBattle -> its loading panel, which (once up) sends MSG_Copy_OfflinePkLoading ->
