@@ -268,6 +268,15 @@ namespace JalreRia
             this.SetAttributeRefresh(AttrID.Attr_MaxLife, new AttributeRefresh(this.OnRefreshAttr_MaxLife));
             this.SetAttributeRefresh(AttrID.Attr_MaxRage, new AttributeRefresh(this.OnRefreshAttr_MaxRage));
             this.SetAttributeRefresh(AttrID.Attr_Fight, new AttributeRefresh(this.OnRefreshAttr_Fight));
+            // The totals an attribute change (a wing, message 0x555 or 0x559) works out again.
+            this.SetAttrbuteFunc(AttrID.Attr_NormalAttack, new AttributeRefreshNoParam(this.FreshGongji));
+            this.SetAttrbuteFunc(AttrID.Attr_NormalDefence, new AttributeRefreshNoParam(this.FreshFangyu));
+            this.SetAttrbuteFunc(AttrID.Attr_MaxLife, new AttributeRefreshNoParam(this.FreshMaxLife));
+            this.SetAttrbuteFunc(AttrID.Attr_Hit, new AttributeRefreshNoParam(this.FreshMingZhong));
+            this.SetAttrbuteFunc(AttrID.Attr_Dodge, new AttributeRefreshNoParam(this.FreshHuiBi));
+            this.SetAttrbuteFunc(AttrID.Attr_Crit, new AttributeRefreshNoParam(this.FreshBaoJi));
+            this.SetAttrbuteFunc(AttrID.Attr_MoveSpeed, new AttributeRefreshNoParam(this.FreshMoveSpeed));
+            this.SetAttrbuteFunc(AttrID.Attr_NormalAttackSpeed, new AttributeRefreshNoParam(this.FreshNomalAttackSpeed));
         }
         /// <summary>
         /// Ids above Attr_SkillCoolDown12 are silently ignored. Dictionary.Add throws on a

@@ -100,6 +100,28 @@ namespace Game.Tests
             Assert.Equal(0, hero.GetAttrDouble(crit));
         }
 
+        // Stage layer: a wing the hero wears (attack +30) adds to its attack total; taken off (the
+        // wing panel's call), the total is worked out again without it.
+        [Fact]
+        public void StageLayerWingTakenOffLeavesTheAttackTotal()
+        {
+            ModelLayer.Instance.wingModel.GetAllWings(new List<WingInfo> { new WingInfo { id = 7101, template_id = 5001, buddy_id = 1001 } });
+            BuddyWingData wing = ModelLayer.Instance.wingModel.GetWearWingData(1001);
+            wing.attrDict[(int)AttrID.Attr_NormalAttack] = 30;
+            wing.attrIDList.Add((int)AttrID.Attr_NormalAttack);
+            try
+            {
+                CharacterEntity hero = EnterStageWithHero();
+                Assert.Equal(130, hero.GetAttrDouble(AttrID.Attr_NormalAttack + 2000));
+                hero.PutDownWing();
+                Assert.Equal(100, hero.GetAttrDouble(AttrID.Attr_NormalAttack + 2000));
+            }
+            finally
+            {
+                ModelLayer.Instance.wingModel.GetAllWings(null);
+            }
+        }
+
         // Stage layer: a buff that has run out, given again, adds its value again (its
         // template row is left as the table gave it).
         [Fact]
