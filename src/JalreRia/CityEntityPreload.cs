@@ -109,14 +109,13 @@ namespace JalreRia
 
         public void OnLoadCallBack(string strAssetID, Object obj)
         {
-            // A failed load is still counted, so the counters can match, but finish is only
-            // checked here on success. If the last callback fails, completion waits for another
-            // CheckFinished call.
+            // A failed load is still counted and checked for finish, so a failed last load does
+            // not hold completion back; it is not registered as used.
             IncreaseOk(strAssetID);
 
-            //资源出问题了，不认为加载完成
             if (obj == null)
             {
+                CheckFinished();
                 return;
             }
 

@@ -462,11 +462,11 @@ namespace JalreRia
 
         public void OnLoadCallBack(string strAssetID, UnityEngine.Object obj)
         {
-            // A failed load still counts toward the total, but then returns before the completion
-            // check, so if the last callback fails, completion is never reported.
+            // A failed load still counts toward the total and is checked for completion like any
+            // other.
             this.IncreaseOk(strAssetID);
 
-            if (obj == null) return;
+            if (obj == null) { this.CheckFinished(); return; }
 
             this.CheckFinished();
         }

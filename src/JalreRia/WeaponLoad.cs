@@ -93,13 +93,12 @@ namespace JalreRia
         public void OnLoadCallBack(string strAssetID, Object obj)
         {
             //资源出问题了，不认为加载完成
-            CheckFinish();
             if (obj == null)
             {
                 return;
             }
             m_nAssetCount++;
-            
+            CheckFinish();
         }
 
         public void CheckFinish()
