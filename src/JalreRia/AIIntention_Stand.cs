@@ -52,9 +52,8 @@ namespace JalreRia
             }
             else
             {
-                // Random.Range gets the range field as its upper bound. It is not added to the
-                // base time.
-                fengageStandTime = UnityEngine.Random.Range(m_AISystem._engageStandTime, m_AISystem._engageStandTimeRange);
+                // The base time plus a random part of up to the range field, as the rest wait.
+                fengageStandTime = UnityEngine.Random.Range(m_AISystem._engageStandTime, m_AISystem._engageStandTime + m_AISystem._engageStandTimeRange);
             }
 
             engageStandTimeCounter.Reset(fengageStandTime);

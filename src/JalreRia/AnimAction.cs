@@ -378,13 +378,13 @@ namespace JalreRia
             SetVanishEndPostionAndFace(paramFlash, assignTarget);
 
             // A flash that ends above the target's height leaves the entity airborne and starts a
-            // 50-second air stay without a position lock. The time is set after SetAirStay, so the
-            // stay only takes effect if a previous stay time was still positive.
+            // 50-second air stay without a position lock. The time is set first, as SetAirStay
+            // only starts a stay that has time left.
             if (paramFlash.vecRelatPos.y > 0)
             {
                 SetInTheAir(true);
-                SetAirStay(true);
                 SetAirStayTime(50);
+                SetAirStay(true);
             }
         }
 

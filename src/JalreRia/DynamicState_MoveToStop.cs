@@ -22,8 +22,8 @@ namespace JalreRia
 
         protected override void OnStateBegin(object[] parameter)
         {
-            // _speed is not reset here. It continues from this instance's last value, which is 0
-            // on first entry.
+            // Slows down from the full speed the move state ran at.
+            _speed = Dynamic.MoveSpeed;
             _acceleration = -Dynamic._accspeed;
         }
 

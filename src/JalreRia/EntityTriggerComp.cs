@@ -23,11 +23,10 @@ namespace JalreRia
         private void InitData()
         {
             m_isTrigger.Clear();
-            // GetCurScene is read here without a null check, although the next line checks it.
-            m_lastStageId = WorldManager.Instance().GetCurScene().GetStageID();
             EntityBase entity = this.m_Parent as EntityBase;
             if (WorldManager.Instance().GetCurScene() != null)
             {
+                m_lastStageId = WorldManager.Instance().GetCurScene().GetStageID();
                 // Only the current hero loads entity triggers; other entities keep whatever list
                 // they already had.
                 if (entity == WorldManager.Instance().GetCurHero()) { m_MyTriggerData = WorldManager.Instance().GuideManager.GetEntityTriggerData(0, WorldManager.Instance().GetCurScene().GetStageID()); };
@@ -74,7 +73,7 @@ namespace JalreRia
         {
             // When the stage changes, the triggers and their fired flags are reloaded, so position
             // triggers can fire again.
-            if (m_lastStageId != WorldManager.Instance().GetCurScene().GetStageID())//检查场景链条，切换时初始化数据
+            if (WorldManager.Instance().GetCurScene() != null && m_lastStageId != WorldManager.Instance().GetCurScene().GetStageID())//检查场景链条，切换时初始化数据
             {
                 InitData();
             }

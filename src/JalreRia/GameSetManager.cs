@@ -447,6 +447,7 @@ namespace JalreRia
             var devicesCpuFrequency = tablemgr.Instance.g_oTblDevicecpufrequency.m_hTblDevicecpufrequency;
             var enumerator = devicesCpuFrequency.GetEnumerator();
             var deviceModel = SystemInfo.deviceModel;
+            SupportedFrameRate = 30;
             while(enumerator.MoveNext())
             {
                 if(enumerator.Current.Value.m_strdevicetype.Contains(deviceModel))
@@ -462,7 +463,6 @@ namespace JalreRia
                     break;
                 }
             }
-            SupportedFrameRate = 30;
         }
 
         void CheckAndSetGameLevel()

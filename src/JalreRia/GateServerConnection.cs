@@ -662,9 +662,6 @@ namespace JalreRia
         {
             var request = new C2NLoginGateChatRequest();
             request.server_id = serverId;//聊天服使用區服id沒用,所以可以不區分區服(socket連接類型限制了TcpService.cs的反序列化故傳回來的結果值會被忽略不計)
-            // This also overwrites BattleServer.serverID, which is the value a later battle
-            // relogin will use.
-            BattleServer.serverID = serverId;
 
             RpcNet.stubGateS.LoginGateChat(RpcNet.Instance.SetCallBack(OnLoginGateChatResponse), request, null);
         }

@@ -137,16 +137,19 @@ namespace JalreRia
             return true;
         }
 		/// <summary>
-		/// Only the base fields are written; Direction is not. A move read back by DeSerialize has
-		/// a zero Direction, so CanMove returns false for it.
+		/// Direction is written after the base fields as x, y, z, and read back in the same order.
 		/// </summary>
 		override protected void OnSerialize(System.IO.BinaryWriter writer)
         {
 			base.OnSerialize(writer);
+			writer.Write(this.Direction.x);
+			writer.Write(this.Direction.y);
+			writer.Write(this.Direction.z);
         }
         override protected void OnDeSerialize(System.IO.BinaryReader reader)
         {
 			base.OnDeSerialize(reader);
+			this.Direction = new Vector3(reader.ReadSingle(), reader.ReadSingle(), reader.ReadSingle());
         }
         public static void Serialize(InputCommand_Move obj, System.IO.BinaryWriter bw)
         {
