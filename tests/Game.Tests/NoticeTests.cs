@@ -173,8 +173,7 @@ namespace Game.Tests
 
             C2SGetPropInfoResponse props = new C2SGetPropInfoResponse();
             props.proplist.Add(new ItemInfo { item_guid = 9101, template_id = 1001, count = 5 });
-            typeof(LoginProtocolData).GetMethod("OnResGetPropItem", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(models.loginProtocolData, new object[] { new C2SGetPropInfoRequest(), props, null });
+            Reply("OnResGetPropItem", new C2SGetPropInfoRequest(), props);
             Assert.True(models.bagModel.dictAllStuff.ContainsKey(9101));
         }
 
